@@ -1,0 +1,61 @@
+namespace VelmeVel.View.PayFolder
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Input;
+    using VelmeVel.ViewModel.PayFolder;
+    using VelmeVel.ViewModelHelper;
+    using StyleCommon.BaseControls;
+
+    /// <summary>
+    /// CreditAmountView.xaml 的交互逻辑
+    /// </summary>
+    public partial class CreditAmountView : BaseWindow
+    {
+        private CreditAmountViewModel vm;
+        public CreditAmountView(decimal paidAmount)
+        {
+            InitializeComponent();
+
+            this.DataContext = this.vm = new CreditAmountViewModel(this.okClose, paidAmount);
+            
+            vm.OwnerWindow = this;
+        }
+
+        /// <summary>
+        /// Setting DialogResult to true makes the caller's ShowDialog return true, which marks the
+        /// credit as confirmed.
+        /// </summary>
+        private void okClose()
+        {
+            this.DialogResult = true;
+            this.Close();
+        }
+
+        /// <summary>
+        /// Limits the discount rate to 10 or less and allows only one decimal point.
+        /// </summary>
+        private void DiscountRate_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+            int i;
+
+            if (DiscountRate.Text.Contains(".") && e.Text == ".")
+            {
+                e.Handled = true;
+                return;
+            }
+
+            //e.Text 正在输入信息 DiscountRate.Text
+            if (int.TryParse(DiscountRate.Text + e.Text, out i))
+            {
+                // Only text that parses as an int reaches this check: "9" plus "5" gives 95 and is
+                // refused, while "9.5" does not parse as an int and is not checked here.
+                if (i > 10)
+                {
+                    e.Handled = true;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VelmeVel.ViewModel.RoomManageFolder
+{
+    /// <summary>
+    /// 房间列表viewmodel
+    /// </summary>
+    public partial class RoomListUserControlViewModel : BaseViewModel
+    {
+    }
+}

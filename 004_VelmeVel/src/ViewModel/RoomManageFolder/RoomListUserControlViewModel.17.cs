@@ -1,0 +1,6 @@
+namespace VelmeVel.ViewModel.RoomManageFolder
+{
+    public partial class RoomListUserControlViewModel : BaseViewModel
+    {
+    }
+}

@@ -1,0 +1,44 @@
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using Model.Attributes;
+using Models.Attributes;
+
+namespace Models.DBModels
+{
+    /// <summary>
+    /// 产品单位实体
+    /// </summary>
+    public class t_bi_unit : BaseModel
+    {
+        /// <summary>
+        /// 加盟商ID
+        /// </summary>
+        public int spid { get; set; }
+
+        /// <summary>
+        /// 店铺ID
+        /// </summary>
+        public int sid { get; set; }
+
+        /// <summary>
+        /// 单位ID
+        /// </summary>
+        [MaxLength(20)]
+        [Unique]
+        [PrimaryKey]
+        public string unitid { get; set; }
+
+        /// <summary>
+        /// 单位名称
+        /// </summary>
+        [MaxLength(30)]
+        public string name { get; set; }
+
+        /// <summary>
+        /// 状态(1.正常 0.删除)
+        /// </summary>
+        [DefaultValue("1")]
+        [Default]
+        public int? status { get; set; }
+    }
+}
