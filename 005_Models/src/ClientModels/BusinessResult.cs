@@ -94,5 +94,25 @@ namespace Models.ClientModels
             this.iRetValue = iretvalue;
             this.Data = data;
         }
+
+        /// <summary>
+        /// 分页查询返回：ArrayData 依次放总条数、合计行、本页数据
+        /// </summary>
+        /// <param name="success"></param>
+        /// <param name="message"></param>
+        /// <param name="total">总条数</param>
+        /// <param name="sum">合计行</param>
+        /// <param name="list">本页数据</param>
+        public BusinessResult(bool success, string message, int total, object sum, object list)
+        {
+            this.Success = success;
+            this.Message = message;
+            this.ArrayData = new object[] { total, sum, list };
+        }
+
+        public BusinessResult(bool success)
+        {
+            this.Success = success;
+        }
     }
 }

@@ -157,7 +157,7 @@ namespace Models.DBModels
         /// <param name="code">参数编码</param>
         /// <param name="value">参数值</param>
         /// <param name="type">参数类型</param>
-        public t_bi_parameter(int sid, int spid, string code, string value, string type)
+        public t_bi_parameter(int sid, int spid, string code, string value, string type = "")
         {
             // Field initializers run before this body, so only these five fields come from the
             // arguments. createtime and updatetime keep the construction-time Now, and operid,

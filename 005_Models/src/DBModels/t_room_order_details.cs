@@ -1,5 +1,4 @@
 using Model.Attributes;
-using Model.BindRelationAttributes;
 using Models.Attributes;
 using System;
 using System.ComponentModel.DataAnnotations;

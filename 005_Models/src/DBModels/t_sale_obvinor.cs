@@ -1,4 +1,3 @@
-using CommonCore.Common;
 using Model;
 using Model.Attributes;
 using Models.Attributes;

@@ -1,4 +1,3 @@
-using Models.Entities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -908,6 +907,11 @@ namespace Models.DtoModels
 
 
         public string cardno { get; set; }
+
+        /// <summary>
+        /// 会员类型
+        /// </summary>
+        public string typeid { get; set; }
 
         public string consumptionstypeid { get; set; }
 

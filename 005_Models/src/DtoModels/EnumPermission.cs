@@ -182,5 +182,185 @@ namespace Models.DtoModels
         HYCZZSJE = 141,
         [Description("余额调整(赠送金额)")]
         YETZZSJE = 426,
+
+        // 以下是调用处使用的别名，值与对应的权限相同（OnlyCheckPermission 按数值查权限），
+        // Description 也相同，GetEnumDesc 无论取到哪个名字都得到同一个标题。
+        // 房间
+        [Description("脏房设置")]
+        Action_SetDirtyRoom = ZFSZ,
+        [Description("维修房设置")]
+        Action_SetFix = WXFSZ,
+        [Description("过夜房设置")]
+        RoomRest = GYFSZ,
+        [Description("预约管理")]
+        新增预约权限 = YYGL,
+        [Description("预约管理")]
+        预约入客权限 = YYGL,
+        [Description("预约管理")]
+        预约操作 = YYGL,
+        [Description("开房")]
+        Action_RoomShortcutOpenRoom = KAIFANG,
+        [Description("调派技师")]
+        点钟操作 = DPJS,
+        [Description("调派技师")]
+        Order_Deploy = DPJS,
+        [Description("商品下单")]
+        卡项退卡 = SPXD,
+        [Description("呼叫服务")]
+        Order_Service = HJFW,
+        [Description("上钟")]
+        上钟 = SHANGZHONG,
+        [Description("上钟")]
+        OnClock = SHANGZHONG,
+        [Description("下钟")]
+        下钟 = XIAZHONG,
+        [Description("下钟")]
+        DownClock = XIAZHONG,
+        [Description("加钟")]
+        加钟 = JIAZHONG,
+        [Description("加钟")]
+        AddClock = JIAZHONG,
+        [Description("退钟")]
+        退钟项目 = TUIZHONG,
+        [Description("退钟")]
+        ReturnKnock = TUIZHONG,
+        [Description("改时间")]
+        修改上钟时间 = GSJ,
+        [Description("改时间")]
+        UpdateClockTime = GSJ,
+        [Description("换项目")]
+        换项目 = HXM,
+        [Description("换项目")]
+        TechnicianChangeProject = HXM,
+        [Description("换技师")]
+        换技师 = HJS,
+        [Description("换技师")]
+        TechnicianChangeTechnician = HJS,
+        [Description("换推荐人")]
+        换推卡人 = HTJR,
+        [Description("换推荐人")]
+        TechnicianChangeReferrers = HTJR,
+        [Description("配送")]
+        商品配送 = PEISONG,
+        [Description("退商品")]
+        退商品 = TSP,
+        [Description("换房")]
+        换房 = HUANFANG,
+        [Description("联房")]
+        联房 = LIANFANG,
+        [Description("开牌")]
+        HandCardOpen = KAIPAI,
+        [Description("手牌状态管理")]
+        HandCardSet = SPZTGL,
+        [Description("退手牌")]
+        手牌操作_退手牌权限 = TSPP,
+        [Description("开灯")]
+        灯光开灯按钮 = KD,
+        [Description("关灯")]
+        灯光关灯按钮 = GD,
+        [Description("取鞋单")]
+        系统_餐牌_绑定手牌权限 = QXD,
+        // 结账
+        [Description("打折")]
+        打折 = DAZHE,
+        [Description("打折")]
+        ProjectAt = DAZHE,
+        [Description("赠单")]
+        S_Mobile_GiveRoom = ZENGDAN,
+        [Description("赠单")]
+        PresentSingle = ZENGDAN,
+        [Description("抹零")]
+        PB_NOT_SET_ZERO = MOLING,
+        [Description("减免金额")]
+        PB_NOT_Derate = JMJE,
+        [Description("收银结账")]
+        结账 = SYJZ,
+        [Description("收银结账")]
+        Pay_Bill = SYJZ,
+        // 技师
+        [Description("调牌")]
+        TechnicianOperation = TIAOPAI,
+        [Description("请假管理")]
+        TechnicianAskForLeaveProcessing = QJGL,
+        [Description("圈牌")]
+        TechnicianMark = QUANPAI,
+        [Description("上下班打卡")]
+        TechnicianSignIn = SXBDK,
+        [Description("上钟记录")]
+        TechnitianMyDetermine = SZJL,
+        [Description("预约&等待")]
+        PredestinateQueryAdd = YYDD,
+        [Description("预约&等待")]
+        TechnitianMyPerdetermine = YYDD,
+        // 会员
+        [Description("开卡")]
+        vipOpen = KAIKA,
+        [Description("开卡")]
+        会员开卡 = KAIKA,
+        [Description("修改密码")]
+        vipPwd = XGMM,
+        [Description("作废")]
+        vipNull = ZUOFEI,
+        [Description("挂失")]
+        vipLose = GUASHI,
+        [Description("停启用")]
+        vipStopUse = TQY,
+        [Description("续期")]
+        vipDate = XUQI,
+        [Description("转账")]
+        vipTransfer = ZHUANZHANG,
+        [Description("积分冲减")]
+        vipAddPoint = JFCJ,
+        [Description("余额调整")]
+        vipMoney = YYTZ,
+        [Description("补换卡")]
+        vipSupply = BHK,
+        [Description("充值")]
+        vipAddMoney = CHONGZHI,
+        [Description("充值")]
+        会员充值 = CHONGZHI,
+        [Description("还款")]
+        vipMarginSave = HUANKUAN,
+        [Description("兑换")]
+        pointExchange = DUIHUAN,
+        [Description("修改信息")]
+        vipInfoEdit = XGXX,
+        [Description("次卡信息")]
+        vipCardNumDetail = CKXX,
+        [Description("余额明细")]
+        vipExpenseDetail = YEMX,
+        [Description("积分信息")]
+        vipPointDetail = JFXX,
+        [Description("积分信息")]
+        NumMemberManageUpdate = XGSL,
+        [Description("会员充值(赠送金额)")]
+        _141 = HYCZZSJE,
+        [Description("会员充值(赠送金额)")]
+        会员开卡赠送金额 = HYCZZSJE,
+        [Description("余额调整(赠送金额)")]
+        MemberAdjustIntegralAfter = YETZZSJE,
+        // 数据查询
+        [Description("营业概况")]
+        数据总览 = YYGK,
+        [Description("订单查询")]
+        订单查询 = DDCX,
+        [Description("库存查询")]
+        库存查询 = CCCX,
+        [Description("库存调整")]
+        库存调整查询 = KCTZ,
+        [Description("订单退款")]
+        订单退货 = DDTK,
+        [Description("反结账")]
+        反结账 = FJZ,
+        // 交班
+        [Description("交接班")]
+        MP000201 = JJB,
+        [Description("交接记录")]
+        MP000202 = JJJL,
+        // 设置
+        [Description("抹零设置")]
+        All_PZ = MLSZ,
+        [Description("日志上传")]
+        Db_Upload = RZSC,
     }
 }

@@ -1,4 +1,3 @@
-using Models.SyrisModels;
 using System;
 
 namespace Models.DtoModels

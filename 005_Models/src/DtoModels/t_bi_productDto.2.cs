@@ -1,5 +1,3 @@
-using Infrastructure;
-using Models.QueryModels;
 using System.Collections.Generic;
 
 namespace Models.DtoModels

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
-using Infrastructure;
-using Models.QueryModels;
 
 namespace Models.DtoModels
 {

@@ -1,6 +1,4 @@
 using System;
-using Infrastructure;
-using Models.QueryModels;
 
 namespace Models.DtoModels
 {

@@ -1,5 +1,3 @@
-using Infrastructure;
-using Models.QueryModels;
 using System;
 
 namespace Models.DtoModels

@@ -1,5 +1,3 @@
-using Infrastructure;
-using Models.QueryModels;
 
 namespace Models.DtoModels
 {

@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using Model.Enums;
 namespace Models.DtoModels
 {
     /// <summary>

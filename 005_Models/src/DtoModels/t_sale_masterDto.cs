@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using Model.Enums;
 using Model.Attributes;
 using Models.Attributes;
 namespace Models.DtoModels

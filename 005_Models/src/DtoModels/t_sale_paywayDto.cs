@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel.DataAnnotations;
-using Model.Enums;
 namespace Models.DtoModels
 {
     /// <summary>

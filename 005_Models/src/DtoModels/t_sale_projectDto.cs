@@ -1,7 +1,5 @@
 using System;
 using System.ComponentModel.DataAnnotations;
-using Model.Enums;
-using Common;
 namespace Models.DtoModels
 {
     /// <summary>

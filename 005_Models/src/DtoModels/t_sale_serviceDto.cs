@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 
-using Model.Enums;
 namespace Models.DtoModels
 {
     /// <summary>

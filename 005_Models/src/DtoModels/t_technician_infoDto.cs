@@ -1,6 +1,4 @@
 using System;
-using Model.Enums;
-using Common;
 
 namespace Models.DtoModels
 {

@@ -1,5 +1,4 @@
 using System;
-using Model.Entitys;
 
 namespace Models.DtoModels
 {

@@ -1,0 +1,9 @@
+// Stand-in for Aliyun.OSS.ObjectMetadata (cloud storage SDK, which can't be had here), with only the
+// member AliyunOSSService sets: ContentMd5, the base64 MD5 of the object that PutObject checks.
+namespace Aliyun.OSS
+{
+    public class ObjectMetadata
+    {
+        public string ContentMd5 { get; set; }
+    }
+}
