@@ -68,7 +68,8 @@ namespace SeviceLayer
             IntPtr pBytes = Marshal.StringToCoTaskMemAnsi(data);
             try
             {
-                return SendBytesToPrinter(printerName, pBytes, data.Length);
+                // ANSI bytes, not characters: a Chinese character takes two
+                return SendBytesToPrinter(printerName, pBytes, System.Text.Encoding.Default.GetByteCount(data));
             }
             finally
             {

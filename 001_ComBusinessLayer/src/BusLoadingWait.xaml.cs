@@ -137,7 +137,8 @@ namespace ComBusinessLayer
         }
         private void BusinessBaseWindows_Closed(object sender, EventArgs e)
         {
-            closeCommand("");
+            // Closing after the request finished (RunWorkerCompleted) asks nothing.
+            if (BWAsyn.IsBusy) closeCommand("");
         }
     }
 }

@@ -1,6 +1,6 @@
 using ComBusinessLayer.IBaseBusiness;
 using Models.DtoModels;
-using SeviceLayer.DbHelper;
+using static SeviceLayer.DbHelper;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -24,7 +24,6 @@ using Newtonsoft.Json;
 using System.Configuration;
 using ComBusinessLayer.WebApiBusiness;
 using ComBusinessLayer.Model;
-using SeviceLayer.HttpApiService.AliOss;
 using System.Diagnostics;
 using System.Management;
 using Microsoft.Win32;

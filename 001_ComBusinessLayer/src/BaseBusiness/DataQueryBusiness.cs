@@ -6,17 +6,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using SeviceLayer.HttpClient;
 using Models;
-using Models.DBModels.Control;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows;
-using SeviceLayer.Logger;
 using System.Speech.Synthesis;
 using System.Windows.Media.Media3D;
 using System.Data;
-using Models.R4ApiModels;
-using SeviceLayer.KingTTsCOM;
 namespace ComBusinessLayer.BaseBusiness
 {
     /// <summary>

@@ -7,7 +7,6 @@ using Models.DtoModels;
 using Models.DBModels;
 using Dapper;
 using SeviceLayer;
-using SeviceLayer.ClassHelper;
 using ComBusinessLayer.ServiceHelper;
 
 

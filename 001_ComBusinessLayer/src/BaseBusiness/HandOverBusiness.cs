@@ -6,6 +6,7 @@ using System.Linq.Expressions;
 using System.Text;
 using Models.DBModels;
 using Models.DtoModels;
+using Models.Extensions;
 using SeviceLayer;
 using ComBusinessLayer.IBaseBusiness;
 using Models.ClientModels;

@@ -1,8 +1,7 @@
 using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;
 using Models.DtoModels;
-using SeviceLayer;
-using SeviceLayer.DbHelper;
+using static SeviceLayer.DbHelper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +25,7 @@ namespace ComBusinessLayer.BaseBusiness
                 var listsetting = DtoMapper.Convert<List<t_appearancesettingDto>, List<t_appearancesetting>>(model);
                 if (DbContext.From<t_appearancesetting>().Insert(listsetting) > 0)
                 {
-                    Log4NetService.NotesToFile("初始化卡片成功");
+                    SeviceLayer.Log4NetService.NotesToFile("初始化卡片成功");
                 }
             }
         }

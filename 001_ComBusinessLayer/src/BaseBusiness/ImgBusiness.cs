@@ -2,7 +2,6 @@ using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;
 using Newtonsoft.Json;
 using SeviceLayer;
-using SeviceLayer.DbHelper;
 using System;
 using System.Collections.Generic;
 using System.IO;

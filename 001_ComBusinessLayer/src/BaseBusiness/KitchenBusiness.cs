@@ -2,7 +2,6 @@ using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;
 using Models.DtoModels;
 using SeviceLayer;
-using SeviceLayer.DbHelper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,7 +59,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// 获取厨打列表
         /// </summary>
 
-        public List<t_bi_print_infoDto> GetKitchenListByProduct(int type)
+        public List<t_bi_print_infoDto> GetKitchenListByProduct(int type = 0)
         {
             return DtoMapper.Convert<t_bi_print_info, t_bi_print_infoDto>(DbHelper.DbContext.From<t_bi_print_info>().Where(i => i.SID == CommBusiness.SID && i.Status > 0 && i.StopFlag == 0 && i.CDPrintType == type).Select().ToList());
         }

@@ -12,7 +12,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// document is loaded, when the key is missing (item is null), or when the key is not a
         /// valid XPath step.
         /// </summary>
-        public static string GetXmlLocalizedString(string key, string defaultMessage = "")
+        public static string GetXmlLocalizedString(this string key, string defaultMessage = "")
         {
             try
             {

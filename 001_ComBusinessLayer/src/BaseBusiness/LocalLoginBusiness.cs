@@ -4,7 +4,6 @@ using Models.ClientModels;
 using Models.DBModels;
 using Newtonsoft.Json;
 using SeviceLayer;
-using SeviceLayer.DbHelper;
 using System;
 using System.Data;
 using System.Linq;

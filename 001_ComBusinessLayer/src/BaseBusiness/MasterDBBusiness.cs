@@ -1,7 +1,7 @@
 using System;
 using Models.DBModels;
 using ComBusinessLayer.ServiceHelper;
-using SeviceLayer.DbHelper;
+using SeviceLayer;
 using ComBusinessLayer.IBaseBusiness;
 using Models.DtoModels;
 using System.Windows;

@@ -106,7 +106,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// <param name="pageno">分页页号</param>
         /// <param name="pagesize">分页大小</param>       
         /// <returns></returns>
-        public BusinessResult GetMemberList(string code, string pageno, string pagesize, bool accurately, bool localExists, string localExistVipNo, string opertype = "")
+        public BusinessResult GetMemberList(string code, string pageno, string pagesize, bool accurately = false, bool localExists = false, string localExistVipNo = "", string opertype = "")
         {
             string errmsg = "";          
             List<t_vip_infoDto> rightList = new List<t_vip_infoDto>();

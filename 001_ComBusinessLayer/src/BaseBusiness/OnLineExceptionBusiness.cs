@@ -1,6 +1,5 @@
 using ComBusinessLayer.IBaseBusiness;
 using SeviceLayer;
-using SeviceLayer.WebApi;
 
 namespace ComBusinessLayer.BaseBusiness
 {

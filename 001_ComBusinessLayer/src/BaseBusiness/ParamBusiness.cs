@@ -1,6 +1,5 @@
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.WebApiBusiness;
-using CommBusiness;
 using Dapper;
 using GalaSoft.MvvmLight.Messaging;
 using Models.ClientModels;
@@ -8,7 +7,6 @@ using Models.DBModels;
 using Models.DtoModels;
 using Newtonsoft.Json;
 using SeviceLayer;
-using SeviceLayer.SysUtils;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;

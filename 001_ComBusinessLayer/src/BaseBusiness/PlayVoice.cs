@@ -838,7 +838,13 @@ namespace ComBusinessLayer.BaseBusiness
             CancelOrder = 17,
             ReminderOrder = 18,
             VipPayOK = 19,
-            RoomKeepTime = 20
+            RoomKeepTime = 20,
+            // 其它叫法
+            微信微信收款到账 = PayOK,
+            支付失败 = PayFail,
+            倒计时语音 = RoomKeepTime,
+            剩余10分钟提醒 = RoomKeepTime,
+            计时提示 = RoomKeepTime
         }
 
         /// <summary>
@@ -855,7 +861,24 @@ namespace ComBusinessLayer.BaseBusiness
             [System.ComponentModel.Description("newbowerbellitems.wav")]
             NewBowerBellItems,//新下钟
             TimeoutReminder,//超时提醒
-
+            // 其它叫法：同值的成员共用播报内容；ToString 可能取到同值的任一名字，所以文件名也要标上
+            [System.ComponentModel.Description("newordersforgoods.wav")]
+            ProductNew = NewOrdersForGoods,
+            [System.ComponentModel.Description("newordersforgoods.wav")]
+            BillOfProducts = NewOrdersForGoods,
+            [System.ComponentModel.Description("newordersforgoods.wav")]
+            日结订水 = NewOrdersForGoods,
+            [System.ComponentModel.Description("newclockupitems.wav")]
+            AddClock = NewClockUpItems,
+            [System.ComponentModel.Description("newclockupitems.wav")]
+            项目入钟提醒 = NewClockUpItems,
+            [System.ComponentModel.Description("newbowerbellitems.wav")]
+            XiaTongZhi = NewBowerBellItems,
+            [System.ComponentModel.Description("newbowerbellitems.wav")]
+            回钟提示 = NewBowerBellItems,
+            [System.ComponentModel.Description("newsubscribeitems.wav")]
+            房间提示 = NewSubscribeItems,
+            超时语音 = TimeoutReminder,
         }
 
     }

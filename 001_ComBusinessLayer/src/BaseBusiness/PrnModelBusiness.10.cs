@@ -1,16 +1,12 @@
 using Models.DtoModels;
 using Models.PrintModels;
-using Models.SaleModels;
 using Newtonsoft.Json.Linq;
 using SeviceLayer;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using SeviceLayer.POSService;
 using System.Text;
-using ComBusinessLayer.QueueBusiness;
-using ComBusinessLayer.IQueueBusiness;
 using ComBusinessLayer.IBaseBusiness;
 
 namespace ComBusinessLayer.BaseBusiness

@@ -4,11 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
 using Models.DtoModels;
-using Models.EnumModels;
 using Models.PrintModels;
 using Models.ClientModels;
-using Models.ResultModel;
 using ComBusinessLayer.IBaseBusiness;
+using SeviceLayer;
 
 namespace ComBusinessLayer.BaseBusiness
 {

@@ -2,7 +2,6 @@ using AutoMapper;
 using ComBusinessLayer.IBaseBusiness;
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.EntityModels;
 using Models.PrintModels;
 using Newtonsoft.Json;
 using SeviceLayer;

@@ -1,6 +1,5 @@
 using Models.DtoModels;
 using System.Collections.Generic;
-using SeviceLayer.Utils;
 using ComBusinessLayer.IBaseBusiness;
 using Models.PrintModels;
 using Newtonsoft.Json;

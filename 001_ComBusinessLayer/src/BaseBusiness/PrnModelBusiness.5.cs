@@ -4,7 +4,6 @@ using System.Reflection;
 using Models.PrintModels;
 using Models.DtoModels;
 using ComBusinessLayer.IBaseBusiness;
-using Models.CustomControl;
 
 namespace ComBusinessLayer.BaseBusiness
 {

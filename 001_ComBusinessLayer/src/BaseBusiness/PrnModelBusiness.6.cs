@@ -1,22 +1,10 @@
  using Models.PrintModels;
- using Models.BaseModels;
  using System.Collections.Generic;
  using System;
- using WPFClient.Utils;
  using Models.DtoModels;
- using ComBusinessLayer.AssistBusiness;
- using Models.DataModels;
- using Models.PageModels;
  using ComBusinessLayer.IBaseBusiness;
- using ComExLayer.Utils;
- using ComBusinessLayer.Common;
- using SeviceLayer.Utils;
  using Newtonsoft.Json;
- using CFClient.BaseClass;
  using ComBusinessLayer.BaseBusiness;
- using ComControlLayer.Printer;
- using SeviceLayer.PrintSrv.Plugin.protocol.IePlugin;
- using Models.Constants;
  namespace ComBusinessLayer.BaseBusiness
  {
      public partial class PrnModelBusiness : IPrnModelBusiness

@@ -1,8 +1,6 @@
-using ComBusinessLayer.ICommonBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using Models.PrintModels;
 using Models.DtoModels;
-using Models.Constants;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -144,7 +142,7 @@ namespace ComBusinessLayer.BaseBusiness
                     item.iOverWidth = 1;
                 }
                 //begin 进行截取项目值添加
-                PrnItemWordCutAndLine(tmpStr2, item.iItemWidth.Value, item.iOverWidth.Value, out tmpStr, out rowsnum);
+                PrnItemWordCutAndLine(tmpStr2, item.iItemWidth.Value, item.iOverWidth.Value, ref tmpStr, ref rowsnum);
                 //将读取出来的值按项目设置的宽度进行截取(需要按设置的对齐方式截取)
                 if (!string.IsNullOrWhiteSpace(item.sItemName) && !string.IsNullOrWhiteSpace(item.sItemValue) && item.sItemName.Contains("票头") && item.sItemValue.Contains("@"))
                 {
@@ -346,7 +344,7 @@ namespace ComBusinessLayer.BaseBusiness
                         continue;//退出循环，进行下一个项目打印
                     }
                     //begin 进行截取项目值添加
-                    PrnItemWordCutAndLine(tmpStr2, itemsub.iItemWidth.Value, itemsub.iOverWidth.Value, out tmpStr, out rowsnum);
+                    PrnItemWordCutAndLine(tmpStr2, itemsub.iItemWidth.Value, itemsub.iOverWidth.Value, ref tmpStr, ref rowsnum);
                     //将读取出来的值按项目设置的宽度进行截取(需要按设置的对齐方式截取)
                     strList = SplitStrByLen(tmpStr, itemsub.iItemWidth.Value, itemsub.iPrnAlign.Value);
                     //end 进行截取项目值添加
@@ -441,7 +439,7 @@ namespace ComBusinessLayer.BaseBusiness
                     }
                     else
                     {
-                        PrnItemWordCutAndLine(tmpStr2, item.iItemWidth.Value, item.iOverWidth.Value, out tmpStr, out rowsnum);
+                        PrnItemWordCutAndLine(tmpStr2, item.iItemWidth.Value, item.iOverWidth.Value, ref tmpStr, ref rowsnum);
                         //将读取出来的值按项目设置的宽度进行截取(需要按设置的对齐方式截取)
                         if (!string.IsNullOrWhiteSpace(item.sItemName) && !string.IsNullOrWhiteSpace(item.sItemValue) && item.sItemName.Contains("票尾") && item.sItemValue.Contains("@"))
                         {

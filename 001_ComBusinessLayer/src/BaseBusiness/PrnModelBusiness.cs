@@ -3,6 +3,7 @@ using Models;
 using Models.ClientModels;
 using Models.DtoModels;
 using Models.PrintModels;
+using SeviceLayer;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ComBusinessLayer.IBaseBusiness;
-using Constants = Models.Constants;
+using Constants = ComBusinessLayer.BaseBusiness.Constants;
 using Models.DBModels;
 using Models.DtoModels;
 using SeviceLayer;
@@ -8,7 +8,6 @@ using SeviceLayer.IData;
 using ComBusinessLayer.ServiceHelper;
 using Models;
 using System.Linq;
-using SeviceLayer.Config;
 using System;
 
 namespace ComBusinessLayer.BaseBusiness

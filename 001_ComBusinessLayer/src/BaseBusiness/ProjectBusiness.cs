@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ComBusinessLayer.IBaseBusiness;
-using Constants = Models.Constants;
+using Constants = ComBusinessLayer.BaseBusiness.Constants;
 using Models.DBModels;
 using Models.DtoModels;
 using Models.ClientModels;
@@ -8,9 +8,7 @@ using SeviceLayer;
 using SeviceLayer.IData;
 using System.Linq;
 using Models;
-using Models.InputEntityModels;
 using ComBusinessLayer.ServiceHelper;
-using SeviceLayer.Config;
 using System;
 
 namespace ComBusinessLayer.BaseBusiness

@@ -81,7 +81,7 @@ namespace ComBusinessLayer.BaseBusiness
                 {
                     t_vip_infoDto minfo = null;
                     //优先查询内存里的
-                    BusunessResult msresult = ApiMemberBusiness.GetMemberInfoAccurately(item.vipid, 2, item.vipid);
+                    BusinessResult msresult = ApiMemberBusiness.GetMemberInfoAccurately(item.vipid, 2, item.vipid);
                     if (msresult.Success)
                     {
                         minfo = ((List<t_vip_infoDto>)msresult.Data).FirstOrDefault();
@@ -99,7 +99,7 @@ namespace ComBusinessLayer.BaseBusiness
                     }
                     // A negative amount reverses the member charge. The reference is "R" plus the
                     // bill number.
-                    BusunessResult res = ApiMemberBusiness.Pay(item.vipid, item.vipno, item.payid, item.payname, item.rramt * -1, "R" + billno);
+                    BusinessResult res = ApiMemberBusiness.Pay(item.vipid, item.vipno, item.payid, item.payname, item.rramt * -1, "R" + billno);
                     if (!res.Success)
                     {
                         success = false;
@@ -113,7 +113,7 @@ namespace ComBusinessLayer.BaseBusiness
                 {
                     t_vip_infoDto minfo = null;
                     //优先查询内存里的
-                    BusunessResult msresult = ApiMemberBusiness.GetMemberInfoAccurately(item.vipid, 2, item.vipid);
+                    BusinessResult msresult = ApiMemberBusiness.GetMemberInfoAccurately(item.vipid, 2, item.vipid);
                     if (msresult.Success)
                     {
                         minfo = ((List<t_vip_infoDto>)msresult.Data).FirstOrDefault();
@@ -129,7 +129,7 @@ namespace ComBusinessLayer.BaseBusiness
                     }
                     // Unlike payid "02", this uses payamt and passes "R" plus the sale id as well
                     // as the bill number.
-                    BusunessResult res = ApiMemberBusiness.WrittenPay(item.vipid, item.vipno, item.payamt * -1, "R" + item.saleid, "R" + billno, "");
+                    BusinessResult res = ApiMemberBusiness.WrittenPay(item.vipid, item.vipno, item.payamt * -1, "R" + item.saleid, "R" + billno, "");
                     if (!res.Success)
                     {
                         success = false;
@@ -197,7 +197,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// <param name="detailList"></param>
         /// <param name="salePayList"></param>
         /// <returns></returns>
-        public BusunessResult SavePartReturnBill(t_sale_masterDto returnMaster, List<t_sale_projectDto> detailList, List<t_sale_paywayDto> salePayList)
+        public BusinessResult SavePartReturnBill(t_sale_masterDto returnMaster, List<t_sale_projectDto> detailList, List<t_sale_paywayDto> salePayList)
         {
             SeviceLayer.Log4NetService.NotesToFile("按商品退货[" + returnMaster.billno + "] 组装数据");
 
@@ -234,19 +234,19 @@ namespace ComBusinessLayer.BaseBusiness
             //保存退款单
             if (!detailBusiness.InsertDetail(returnMaster, salePayList, returndetailList))
             {
-                return new BusunessResult(false, "保存退款单据失败");
+                return new BusinessResult(false, "保存退款单据失败");
             }
 
             ObservableCollection<t_sale_projectDto> listret = new ObservableCollection<t_sale_projectDto>(returndetailList);
             ObservableCollection<t_sale_paywayDto> listpayret = new ObservableCollection<t_sale_paywayDto>(salePayList);
             // Data is an array holding the detail lines first and the pay lines second.
-            return new BusunessResult(true, "成功", new object[] { listret, listpayret });
+            return new BusinessResult(true, "成功", new object[] { listret, listpayret });
         }
 
         /// <summary>
         /// 解析订单明细
         /// </summary>
-        public BusunessResult GetOrderDetail(t_sale_masterDto salemaster)
+        public BusinessResult GetOrderDetail(t_sale_masterDto salemaster)
         {
             List<t_sale_paywayDto> walst = salemaster.SalePaywayDtos;
 
@@ -291,7 +291,7 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             // The pay list is passed through as the same list, not a copy.
-            return new BusunessResult(true, "", PlstNew, walst);
+            return new BusinessResult(true, "", PlstNew, walst);
         }
 
     }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ComBusinessLayer.IBaseBusiness;
-using Constants = Models.Constants;
+using Constants = ComBusinessLayer.BaseBusiness.Constants;
 using Models.DBModels;
 using Models.DtoModels;
 using SeviceLayer;
@@ -59,9 +59,9 @@ namespace ComBusinessLayer.BaseBusiness
             foreach (var p in salePaywaylist)
             {
                 i++;
-                if (p.payid == Models.Constants.PAY_WECHAT ||
-                                    p.payid == Models.Constants.PAY_ALIPAY ||
-                                     p.payid == Models.Constants.PAY_UNIONPAY)
+                if (p.payid == Constants.PAY_WECHAT ||
+                                    p.payid == Constants.PAY_ALIPAY ||
+                                     p.payid == Constants.PAY_UNIONPAY)
                 {
                     // A zero refund amount on a WeChat, Alipay or UnionPay line aborts the whole
                     // refund at once. Later lines are not processed.
@@ -148,7 +148,7 @@ namespace ComBusinessLayer.BaseBusiness
                     }
                     retn = true;
                 }
-                else if (p.payid == Models.Constants.PAY_DOUYIN && !douyinFree)
+                else if (p.payid == Constants.PAY_DOUYIN && !douyinFree)
                 {
                     // 撤销抖音的团购订单核销
                     var writtenPayResult = apiDouYinPayBusiness.UnVerify(p.saleid, 0);
@@ -163,7 +163,7 @@ namespace ComBusinessLayer.BaseBusiness
                     douyinFree = true;
                     retn = true;
                 }
-                else if (p.payid == Models.Constants.PAY_JKONECARD)
+                else if (p.payid == Constants.PAY_JKONECARD)
                 {
                     //退一卡通支付
                     var writtenPayResult = jKCardMemberBusiness.OneCardMemberUnPay(p.vipid, p.vipno,
@@ -178,7 +178,7 @@ namespace ComBusinessLayer.BaseBusiness
 
                     retn = true;
                 }
-                else if (p.payid == Models.Constants.PAY_FAVOURABLE && !string.IsNullOrWhiteSpace(p.voucher))
+                else if (p.payid == Constants.PAY_FAVOURABLE && !string.IsNullOrWhiteSpace(p.voucher))
                 {
                     //核销赠券信息
                     var param = new List<GiftWriteOffParmDto>();
@@ -200,7 +200,7 @@ namespace ComBusinessLayer.BaseBusiness
 
                     retn = true;
                 }
-                else if (p.payid == Models.Constants.PAY_POINTTOCASH && !string.IsNullOrWhiteSpace(p.voucher))
+                else if (p.payid == Constants.PAY_POINTTOCASH && !string.IsNullOrWhiteSpace(p.voucher))
                 {
                     //会员积分抵现
                     if (Decimal.TryParse(p.voucher, out var useablePoint))
@@ -219,7 +219,7 @@ namespace ComBusinessLayer.BaseBusiness
                         retn = true;
                     }
                 }
-                else if (p.payid == Models.Constants.PAY_MeiTuanTuanGou && !meituanFlag)
+                else if (p.payid == Constants.PAY_MeiTuanTuanGou && !meituanFlag)
                 {
                     // 撤销美团的团购订单核销
                     var writtenPayResult = apiDouYinPayBusiness.UnVerify(p.saleid, 1);
@@ -234,7 +234,7 @@ namespace ComBusinessLayer.BaseBusiness
                     meituanFlag = true;
                     retn = true;
                 }
-                else if (p.payid == Models.Constants.PAY_KuaiShou && !kuaishouFlag)
+                else if (p.payid == Constants.PAY_KuaiShou && !kuaishouFlag)
                 {
                     // 撤销快手的团购订单核销
                     var writtenPayResult = apiDouYinPayBusiness.UnVerify(p.saleid, 3);

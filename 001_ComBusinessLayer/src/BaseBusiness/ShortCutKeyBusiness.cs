@@ -4,7 +4,7 @@ using ComBusinessLayer.ServiceHelper;
 using Models;
 using Models.DBModels;
 using Models.DtoModels;
-using SeviceLayer.DbHelper;
+using static SeviceLayer.DbHelper;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ComBusinessLayer;
 using ComBusinessLayer.IBaseBusiness;
-using SeviceLayer.DbHelper;
+using static SeviceLayer.DbHelper;
 using System.Data.SQLite;
 using ComBusinessLayer.ServiceHelper;
 using Models.DtoModels;

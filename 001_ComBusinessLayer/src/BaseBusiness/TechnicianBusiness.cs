@@ -1,4 +1,3 @@
-using ComBusinessLayer.Common;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
@@ -11,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Models.WebApiModels;
 using ComBusinessLayer.ServiceHelper;
 using System.Windows;
 

@@ -1,6 +1,5 @@
 using Aliyun.OSS;
 using AutoMapper;
-using CommBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.ServiceHelper;
 using ComBusinessLayer.WebApiBusiness;
@@ -9,7 +8,6 @@ using Models.ClientModels;
 using Models.DtoModels;
 using Newtonsoft.Json;
 using SeviceLayer;
-using SeviceLayer.SysUtils;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -2,7 +2,6 @@ using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;
 using Models.DtoModels;
 using SeviceLayer;
-using SeviceLayer.SysUtils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -14,7 +14,7 @@ namespace ComBusinessLayer.IBaseBusiness
         t_sale_obvinorDto InitOBVINOR();//初始化交接班Model        
         List<t_sale_obvinor_detailDto> GetOBVINORFlowSummaryData(t_sale_obvinorDto info);//根据交接班Model查询流水汇总
         void SetOBVINORData(t_sale_obvinorDto info, ObservableCollection<t_sale_obvinor_detailDto> OBVINORFlowList);//设置交接班交接值
-        BusunessResult SaveOBVINORInfo(t_sale_obvinorDto info, ObservableCollection<t_sale_obvinor_detailDto> flowList);//保存交接班 
+        BusinessResult SaveOBVINORInfo(t_sale_obvinorDto info, ObservableCollection<t_sale_obvinor_detailDto> flowList);//保存交接班 
 
 
         #region 数据同步

@@ -19,7 +19,10 @@ namespace ComBusinessLayer.IBaseBusiness
 
         List<t_bi_print_infoDto> GetKitchenList();
 
-        List<t_bi_print_infoDto> GetKitchenListByProduct(int type);
+        /// <summary>
+        /// type: 0 商品厨打, 1 项目厨打 (CDPrintType); without it, the product printers.
+        /// </summary>
+        List<t_bi_print_infoDto> GetKitchenListByProduct(int type = 0);
 
     }
 }

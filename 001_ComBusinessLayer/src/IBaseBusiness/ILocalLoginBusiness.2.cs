@@ -5,7 +5,7 @@ namespace ComBusinessLayer.IBaseBusiness
 {
     /// <summary>
     /// Login against local data. CodeLogin needs a password, MobileLogin takes none, and
-    /// OffLineLoginData returns a BusunessResult instead of a user.
+    /// OffLineLoginData returns a BusinessResult instead of a user.
     /// </summary>
     public interface ILocalLoginBusiness
     {
@@ -30,7 +30,7 @@ namespace ComBusinessLayer.IBaseBusiness
         /// <param name="code">工号</param>
         /// <param name="pwd">密码</param>
         /// <returns></returns>
-        BusunessResult OffLineLoginData(string loginmethod,string account, string code, string pwd);
+        BusinessResult OffLineLoginData(string loginmethod,string account, string code, string pwd);
 
     }
 }

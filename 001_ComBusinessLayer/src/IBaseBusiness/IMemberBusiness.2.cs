@@ -30,7 +30,7 @@ namespace ComBusinessLayer.IBaseBusiness
         /// <summary>
         /// Paging values are passed as strings. opertype defaults to an empty string.
         /// </summary>
-        BusunessResult GetMemberList(string code, string pageno, string pagesize, bool accurately, bool localExists, string localExistVipNo, string opertype = "");
+        BusinessResult GetMemberList(string code, string pageno, string pagesize, bool accurately, bool localExists, string localExistVipNo, string opertype = "");
 
         /// <summary>
         /// Returns the table model; QueryPrnVIPByID returns a DTO instead.

@@ -52,7 +52,7 @@ namespace ComBusinessLayer.IBaseBusiness
         /// <param name="localExistVipNo">本地已存在会员卡号</param>
         /// <param name="opertype">删除员工删除使用传入1</param>
         /// <returns></returns>
-        BusinessResult GetMemberList(string code,string pageno, string pagesize, bool accurately, bool localExists, string localExistVipNo,string opertype="");
+        BusinessResult GetMemberList(string code,string pageno, string pagesize, bool accurately = false, bool localExists = false, string localExistVipNo = "",string opertype="");
         /// <summary>
         /// Returns the table model t_vip_info, unlike the DTO-returning member queries.
         /// </summary>

@@ -50,7 +50,7 @@ namespace ComBusinessLayer.IBaseBusiness
         /// <param name="master"></param>
         /// <param name="SalePaywaylist"></param>
         /// <returns></returns>
-        BusunessResult MasterCalc(t_sale_masterDto master, ObservableCollection<t_sale_paywayDto> SalePaywaylist);
+        BusinessResult MasterCalc(t_sale_masterDto master, ObservableCollection<t_sale_paywayDto> SalePaywaylist);
 
 
     }

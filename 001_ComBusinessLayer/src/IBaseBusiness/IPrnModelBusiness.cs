@@ -34,11 +34,6 @@ namespace ComBusinessLayer.IBaseBusiness
         /// passed as it is.
         /// </summary>
         EnumPrinterStatus LDPrnTickInfoThread(string createname, string handcardno, System.Collections.ObjectModel.ObservableCollection<LDSelectedProductAndProjectDto> printList, PrinterParamDto PrnReceipt, PrnSendModelDto PrnSendParam);
-        /// <summary>
-        /// The commission rows and the period are passed separately, and nothing here fetches rows
-        /// for that period. The caller keeps starttime and endtime consistent with RoyalyList.
-        /// </summary>
-        EnumPrinterStatus LDPrnCommissionTickInfo(System.Collections.ObjectModel.ObservableCollection<RoyalyDetailDto> RoyalyList, string tname, DateTime starttime, DateTime endtime, PrinterParamDto PrnReceipt, PrnSendModelDto PrnSendParam);
 
         /// <summary>
         /// 打印会员操作小票

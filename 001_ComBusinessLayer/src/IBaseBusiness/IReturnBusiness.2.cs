@@ -33,7 +33,7 @@ namespace ComBusinessLayer.IBaseBusiness
         /// <param name="detailList"></param>
         /// <param name="salePayList"></param>
         /// <returns></returns>
-        BusunessResult SavePartReturnBill(t_sale_masterDto master,List<t_sale_projectDto> detailList, 
+        BusinessResult SavePartReturnBill(t_sale_masterDto master,List<t_sale_projectDto> detailList, 
             List<t_sale_paywayDto> salePayList);
 
 
@@ -42,6 +42,6 @@ namespace ComBusinessLayer.IBaseBusiness
         /// </summary>
         /// <param name="salemaster"></param>
         /// <returns></returns>
-        BusunessResult GetOrderDetail(t_sale_masterDto salemaster);
+        BusinessResult GetOrderDetail(t_sale_masterDto salemaster);
     }
 }

@@ -5,7 +5,7 @@ using System;
 namespace ComBusinessLayer.IWebApiBusiness
 {
     /// <summary>
-    /// Booking queries and updates. Every call returns a BusunessResult instead of throwing.
+    /// Booking queries and updates. Every call returns a BusinessResult instead of throwing.
     /// </summary>
     public interface IApiAboutBusiness
     {
@@ -15,24 +15,24 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// 获取预约单列表
         /// </summary>
         /// <returns></returns>
-        BusunessResult GetAboutMasterList(string roomname, string mobile, DateTime? startDateTime, DateTime? endDateTime, int pageindex, int pagesize, string onstatus = "", string roomid = "", string status = "", string aboutfalg = "");
+        BusinessResult GetAboutMasterList(string roomname, string mobile, DateTime? startDateTime, DateTime? endDateTime, int pageindex, int pagesize, string onstatus = "", string roomid = "", string status = "", string aboutfalg = "");
         // 获取预约单详情
-        BusunessResult GetAboutByBillId(string billid);
+        BusinessResult GetAboutByBillId(string billid);
         //修改预约单
-        BusunessResult UpdateAbout(t_about_masterDto aboutmaster);
+        BusinessResult UpdateAbout(t_about_masterDto aboutmaster);
 
         /// <summary>
         /// status is passed as a string, not an enum.
         /// </summary>
-        BusunessResult UpdateAboutStatus(string billid, string status);
+        BusinessResult UpdateAboutStatus(string billid, string status);
 
         //查找指定用户的预约
-        BusunessResult GetFindAboutMe(string userid);
+        BusinessResult GetFindAboutMe(string userid);
         /// <summary>
         /// 获取存在的预约单及明细
         /// </summary>
         /// <returns></returns>
-        BusunessResult GetAboutExistByRoomid();
+        BusinessResult GetAboutExistByRoomid();
 
         #endregion 预约
     }

@@ -22,8 +22,9 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="roomid"></param>
         /// <param name="status"></param>
         /// <param name="aboutfalg">预约标识 0：表示全部，1：只是在线预约</param>
+        /// <param name="iswait">预约管理第一页传 "1"，其它传空</param>
         /// <returns></returns>
-        BusinessResult GetAboutMasterList(string roomname, string mobile, DateTime? startDateTime, DateTime? endDateTime, int pageindex, int pagesize, string onstatus = "",string roomid="",string status = "",string aboutfalg="");
+        BusinessResult GetAboutMasterList(string roomname, string mobile, DateTime? startDateTime, DateTime? endDateTime, int pageindex, int pagesize, string onstatus = "",string roomid="",string status = "",string aboutfalg="",string iswait="");
 
 
         /// <summary>

@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 namespace ComBusinessLayer.IWebApiBusiness
 {
     /// <summary>
-    /// Hand card operations. Every call returns a BusunessResult.
+    /// Hand card operations. Every call returns a BusinessResult.
     /// </summary>
     public interface IApiHandCardBusiness
     {
@@ -16,28 +16,28 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// Generic over the item type, so any element type compiles. The implementation decides
         /// which fields it reads.
         /// </summary>
-        BusunessResult UpdateHandcardStatus<T>(IEnumerable<T> list);
+        BusinessResult UpdateHandcardStatus<T>(IEnumerable<T> list);
 
         /// <summary>
         /// stopflag is an int flag, not a bool.
         /// </summary>
-        BusunessResult StopHandcard(string handcardid, int stopflag);
+        BusinessResult StopHandcard(string handcardid, int stopflag);
         /// <summary>
         /// 获取手牌列表
         /// </summary>
-        BusunessResult GetHandcardList(string cond, string handcardtypeid, string handcardstatus, string snnum = "");
+        BusinessResult GetHandcardList(string cond, string handcardtypeid, string handcardstatus, string snnum = "");
 
         /// <summary>
         /// The cards to link are an untyped List&lt;object&gt;, so the compiler does not check
         /// their element type.
         /// </summary>
-        BusunessResult NitedHandcard(string handcardid, List<object> handcardlist);
+        BusinessResult NitedHandcard(string handcardid, List<object> handcardlist);
 
 
         /// <summary>
         /// 修改手牌
         /// </summary>
-        BusunessResult UpdateHandCard(string oldhandcardid, string handcardid, string handcardno);
+        BusinessResult UpdateHandCard(string oldhandcardid, string handcardid, string handcardno);
         /// <summary>
         /// 设置项目流水的手牌id
         /// </summary>
@@ -47,21 +47,21 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="handcardid"></param>
         /// <param name="handcardno"></param>
         /// <returns></returns>
-        BusunessResult SetProHandcardid(string roomid, string onlyid, string billid, string handcardid, string handcardno);
+        BusinessResult SetProHandcardid(string roomid, string onlyid, string billid, string handcardid, string handcardno);
 
 
         /// <summary>
         /// Identifies the line by roomid, onlyid and billid together, the same key set used by
         /// SetProHandcardid.
         /// </summary>
-        BusunessResult UpdateBed(string roomid, string onlyid, string billid, string bedid, string bedname);
+        BusinessResult UpdateBed(string roomid, string onlyid, string billid, string bedid, string bedname);
 
         /// <summary>
         /// Moves a hand card to a room, passing both the room id and the display name.
         /// </summary>
-        BusunessResult UpdateHandCardUpdateRoom(string handcardid, string roomid, string roomname);
+        BusinessResult UpdateHandCardUpdateRoom(string handcardid, string roomid, string roomname);
 
-        BusunessResult GetHandCardByHandcardid(string handcardid);
+        BusinessResult GetHandCardByHandcardid(string handcardid);
 
         /// <summary>
         /// 手牌组
@@ -69,7 +69,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="handcardlist"></param>
         /// <param name="groupflag"></param>
         /// <returns></returns>
-        BusunessResult GroupOpenHandcard(ObservableCollection<t_handcard_infoDto> handcardlist, int groupflag);
+        BusinessResult GroupOpenHandcard(ObservableCollection<t_handcard_infoDto> handcardlist, int groupflag);
 
 
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace ComBusinessLayer.IWebApiBusiness
 {
     /// <summary>
-    /// Member card, balance, point, coupon and credit operations, all returning BusunessResult.
+    /// Member card, balance, point, coupon and credit operations, all returning BusinessResult.
     /// Money is decimal except in MmberReturn. Pay and WrittenPay identify the member by vipid and
     /// vipno strings instead of a t_vip_infoDto.
     /// </summary>
@@ -18,19 +18,19 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="code">手机，卡号，刷卡</param>
         /// <param name="searchType">查询方式</param>
         /// <returns></returns>
-        BusunessResult GetMemberInfoAccurately(string code, int searchType, string vipid = "", string opertype = "");
+        BusinessResult GetMemberInfoAccurately(string code, int searchType, string vipid = "", string opertype = "");
 
 
         /// <summary>
         /// Takes only the member model, with no payway or amount, so it carries no payment.
         /// </summary>
-        BusunessResult Update(t_vip_infoDto model);
+        BusinessResult Update(t_vip_infoDto model);
 
         /// <summary>
         /// Opening a card carries its payment in the same call: card type, payway, operator and
         /// payamt travel with the new member. billno identifies the document.
         /// </summary>
-        BusunessResult Add(t_vip_infoDto model, t_vip_typeDto memberType, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, string billno);
+        BusinessResult Add(t_vip_infoDto model, t_vip_typeDto memberType, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, string billno);
         /// <summary>
         /// 会员充值
         /// </summary>
@@ -41,27 +41,27 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="sendamt"></param>
         /// <param name="billno"></param>
         /// <returns></returns>
-        BusunessResult Recharge(t_vip_infoDto model, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, decimal sendamt, string billno, string remark);
+        BusinessResult Recharge(t_vip_infoDto model, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, decimal sendamt, string billno, string remark);
         /// <summary>
         /// 补卡、冻结、换卡
         /// </summary>
         /// <param name="model"></param>
         /// <param name="operType"></param>
         /// <returns></returns>
-        BusunessResult UpdateCardStatus(t_vip_infoDto model, int operType);
+        BusinessResult UpdateCardStatus(t_vip_infoDto model, int operType);
 
         /// <summary>
         /// Takes both the current and the replacement member models. Card status changes without a
         /// new card go through UpdateCardStatus with an operType instead.
         /// </summary>
-        BusunessResult ChangeCard(t_vip_infoDto model, t_vip_infoDto newMember);
+        BusinessResult ChangeCard(t_vip_infoDto model, t_vip_infoDto newMember);
 
         #region 密码
         /// <summary>
         /// Sets a caller-supplied password. InitPwd below takes none.
         /// </summary>
-        BusunessResult ChangePwd(t_vip_infoDto model, string password);
-        BusunessResult InitPwd(t_vip_infoDto model);
+        BusinessResult ChangePwd(t_vip_infoDto model, string password);
+        BusinessResult InitPwd(t_vip_infoDto model);
 
         #endregion
 
@@ -70,7 +70,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <summary>
         /// point is a decimal, so fractional values pass through this contract unchanged.
         /// </summary>
-        BusunessResult AddPoint(t_vip_infoDto model, decimal point, string remark, string billno);
+        BusinessResult AddPoint(t_vip_infoDto model, decimal point, string remark, string billno);
 
         #endregion
 
@@ -79,7 +79,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <summary>
         /// newdate is the target expiry date, not a length of extension.
         /// </summary>
-        BusunessResult ReNewDate(t_vip_infoDto model, t_bi_paywayDto payway, DateTime newdate, t_technician_infoDto user, decimal payamt, string billno);
+        BusinessResult ReNewDate(t_vip_infoDto model, t_bi_paywayDto payway, DateTime newdate, t_technician_infoDto user, decimal payamt, string billno);
 
         #endregion
 
@@ -88,7 +88,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// Recharge, where payamt and sendamt are adjacent. Check positional arguments when
         /// switching between the two.
         /// </summary>
-        BusunessResult UpdateNowMoney(t_vip_infoDto model, t_bi_paywayDto payway, decimal payamt, string billno, string remark, decimal givemoney);
+        BusinessResult UpdateNowMoney(t_vip_infoDto model, t_bi_paywayDto payway, decimal payamt, string billno, string remark, decimal givemoney);
 
         #region 挂账
 
@@ -97,7 +97,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        BusunessResult GetWrittenList(t_vip_infoDto model);
+        BusinessResult GetWrittenList(t_vip_infoDto model);
 
         /// <summary>
         /// 挂账还款
@@ -109,7 +109,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="billno"></param>
         /// <param name="remark"></param>
         /// <returns></returns>
-        BusunessResult WrittenRePayment(t_vip_infoDto model, MemberWrittenDto writtenInfo, t_bi_paywayDto payway, decimal payamt, string billno, string remark);
+        BusinessResult WrittenRePayment(t_vip_infoDto model, MemberWrittenDto writtenInfo, t_bi_paywayDto payway, decimal payamt, string billno, string remark);
 
         #endregion
         /// <summary>
@@ -123,13 +123,13 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="billno"></param>
         /// <param name="memo"></param>
         /// <returns></returns>
-        BusunessResult Pay(string vipid, string vipno, string payid, string payname, decimal payamt, string billno, string memo);
+        BusinessResult Pay(string vipid, string vipno, string payid, string payname, decimal payamt, string billno, string memo);
 
         /// <summary>
         /// Unlike Pay, it takes no payid or payname. It takes both billid and billno, plus the
         /// rooms as one string.
         /// </summary>
-        BusunessResult WrittenPay(string vipid, string vipno, decimal payamt, string billid, string billno, string rooms, string memo);
+        BusinessResult WrittenPay(string vipid, string vipno, decimal payamt, string billid, string billno, string rooms, string memo);
 
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="givemoney"></param>
         /// <param name="password"></param>
         /// <returns></returns>
-        BusunessResult Transfer(t_vip_infoDto member, t_vip_infoDto inMember, decimal capitalmoney, decimal givemoney, string password, string remark);
+        BusinessResult Transfer(t_vip_infoDto member, t_vip_infoDto inMember, decimal capitalmoney, decimal givemoney, string password, string remark);
 
         /// <summary>
         /// 查询会员本金明细
@@ -151,7 +151,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="currentPage"></param>
         /// <param name="pageSize"></param>
         /// <returns></returns>
-        BusunessResult QueryNowMoneyList(t_vip_infoDto member, queryConditionDto queryCond, int currentPage, int pageSize);
+        BusinessResult QueryNowMoneyList(t_vip_infoDto member, queryConditionDto queryCond, int currentPage, int pageSize);
 
         /// <summary>
         /// 查询会员积分明细
@@ -161,14 +161,14 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="currentPage"></param>
         /// <param name="pageSize"></param>
         /// <returns></returns>
-        BusunessResult QueryNowPointList(t_vip_infoDto member, queryConditionDto queryCond, int currentPage, int pageSize);
+        BusinessResult QueryNowPointList(t_vip_infoDto member, queryConditionDto queryCond, int currentPage, int pageSize);
 
         /// <summary>
         /// 获取可兑换礼品
         /// </summary>
         /// <param name="member"></param>
         /// <returns></returns>
-        BusunessResult GetExchangeGiftList(t_vip_infoDto member);
+        BusinessResult GetExchangeGiftList(t_vip_infoDto member);
 
         /// <summary>
         /// 积分兑换
@@ -179,7 +179,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="point"></param>
         /// <param name="billno"></param>
         /// <returns></returns>
-        BusunessResult PointExchange(t_vip_infoDto member, MemberExchangeGiftDto giftModel, int qty, decimal point, string billno);
+        BusinessResult PointExchange(t_vip_infoDto member, MemberExchangeGiftDto giftModel, int qty, decimal point, string billno);
 
 
         /// <summary>
@@ -187,14 +187,14 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// </summary>
         /// <param name="member"></param>
         /// <returns></returns>
-        BusunessResult GetCardNumList(t_vip_infoDto member);
+        BusinessResult GetCardNumList(t_vip_infoDto member);
 
 
         /// <summary>
         /// 查询卡券设置列表
         /// </summary>
         /// <returns></returns>
-        BusunessResult GetCardNumSetList();
+        BusinessResult GetCardNumSetList();
 
 
         /// <summary>
@@ -209,7 +209,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="remark"></param>
         /// <param name="billno"></param>
         /// <returns></returns>
-        BusunessResult CardNumAdd(t_vip_infoDto member, MemberCardNumDto typeModel, List<Dictionary<object, object>> cardNumModelList,
+        BusinessResult CardNumAdd(t_vip_infoDto member, MemberCardNumDto typeModel, List<Dictionary<object, object>> cardNumModelList,
                                        t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, string remark, string billno, int qty);
         /// <summary>
         /// 卡券续期
@@ -219,13 +219,13 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="remark"></param>
         /// <param name="billno"></param>
         /// <returns></returns>
-        BusunessResult CardNumDelay(t_vip_infoDto member, List<Dictionary<string, string>> delaysList, string remark, string billno);
+        BusinessResult CardNumDelay(t_vip_infoDto member, List<Dictionary<string, string>> delaysList, string remark, string billno);
 
         /// <summary>
         /// 获取可退款卡券
         /// </summary>
         /// <returns></returns>
-        BusunessResult GetCardNumRefundList(t_vip_infoDto member, string validetaflag = "");
+        BusinessResult GetCardNumRefundList(t_vip_infoDto member, string validetaflag = "");
 
         /// <summary>
         /// 卡券退款
@@ -239,7 +239,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="remark"></param>
         /// <param name="billno"></param>
         /// <returns></returns>
-        Models.ClientModels.BusunessResult CardNumReturn(t_vip_infoDto member, MemberCardNumDto typeModel, List<Dictionary<object, object>> returnList,
+        Models.ClientModels.BusinessResult CardNumReturn(t_vip_infoDto member, MemberCardNumDto typeModel, List<Dictionary<object, object>> returnList,
                                      t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, string remark, string billno);
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="billno"></param>
         /// <param name="saletype"></param>
         /// <returns></returns>
-        BusunessResult CardNumSales(t_vip_infoDto member, List<Dictionary<object, object>> salesList, string remark, string billno, string saletype = "1");
+        BusinessResult CardNumSales(t_vip_infoDto member, List<Dictionary<object, object>> salesList, string remark, string billno, string saletype = "1");
 
         /// <summary>
         /// 获取充值赠送方案
@@ -259,7 +259,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="member"></param>
         /// <param name="amt"></param>
         /// <returns></returns>
-        BusunessResult GetRechargeRule(t_vip_infoDto member, decimal amt);
+        BusinessResult GetRechargeRule(t_vip_infoDto member, decimal amt);
 
 
 
@@ -267,19 +267,19 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// 生成会员卡号
         /// </summary>
         /// <returns></returns>
-        BusunessResult GenerateVipCode();
+        BusinessResult GenerateVipCode();
 
         /// <summary>
         /// 短信验证码
         /// </summary>
         /// <param name="phone"></param>
         /// <returns></returns>
-        BusunessResult GetCode(string phone, int smstype = 7);
+        BusinessResult GetCode(string phone, int smstype = 7);
 
         /// <summary>
         /// smstype defaults to 7, the same default as GetCode.
         /// </summary>
-        BusunessResult AuthMsmCode(string phone, string code, int smstype = 7);
+        BusinessResult AuthMsmCode(string phone, string code, int smstype = 7);
 
         /// <summary>
         /// 查询会员优惠券列表
@@ -289,7 +289,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="pageindex"></param>
         /// <param name="pagesize"></param>
         /// <returns></returns>
-        BusunessResult GetMemberCouponsList(string vipid, string useflag, string usageflag, int pageindex, int pagesize);
+        BusinessResult GetMemberCouponsList(string vipid, string useflag, string usageflag, int pageindex, int pagesize);
 
         /// <summary>
         /// 查询会员可用优惠券列表
@@ -298,13 +298,13 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="master"></param>
         /// <param name="projectlist"></param>
         /// <returns></returns>
-        BusunessResult GetMemeberAvailableCouponsList(string vipid, t_sale_masterDto master, List<t_sale_projectDto> projectlist);
+        BusinessResult GetMemeberAvailableCouponsList(string vipid, t_sale_masterDto master, List<t_sale_projectDto> projectlist);
 
         /// <summary>
         /// amt is a string here, while every other member money parameter is decimal. Format the
         /// amount before calling.
         /// </summary>
-        BusunessResult MmberReturn(string vipid, string vipno, string saleid, string salename, string payid, string payname, string amt, string remark);
+        BusinessResult MmberReturn(string vipid, string vipno, string saleid, string salename, string payid, string payname, string amt, string remark);
 
     }
 }

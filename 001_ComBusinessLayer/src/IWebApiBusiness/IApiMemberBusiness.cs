@@ -16,7 +16,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="code"></param>
         /// <param name="searchType"></param>
         /// <returns></returns>
-        BusinessResult GetMemberInfoAccurately(string code, Int32 searchType, string vipid = "", string opertype = "", bool showLoading = true);
+        BusinessResult GetMemberInfoAccurately(string code, Int32 searchType, string vipid = "", string operType = "", bool showLoading = true);
 
         /// <summary>
         /// 更新会员资料

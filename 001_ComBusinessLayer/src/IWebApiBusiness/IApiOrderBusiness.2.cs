@@ -7,7 +7,7 @@ namespace ComBusinessLayer.IWebApiBusiness
 {
     /// <summary>
     /// Orders and reports. UpLoadSaleInfo returns a bool; every other method returns
-    /// BusunessResult.
+    /// BusinessResult.
     /// </summary>
     public interface IApiOrderBusiness
     {
@@ -24,19 +24,19 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="currentpage"></param>
         /// <param name="pagesize"></param>
         /// <returns></returns>
-        BusunessResult GetOnlineOderList(DateTime startdate, DateTime enddate, string roomno, string billno, string cond, int currentpage, int pagesize);
+        BusinessResult GetOnlineOderList(DateTime startdate, DateTime enddate, string roomno, string billno, string cond, int currentpage, int pagesize);
         /// <summary>
         /// 获取在线订单详情
         /// </summary>
         /// <param name="saleid"></param>
         /// <returns></returns>
-        BusunessResult GetOnlineOderDetails(string saleid);
+        BusinessResult GetOnlineOderDetails(string saleid);
         /// <summary>
         /// 获取订单详情
         /// </summary>
         /// <param name="saleid"></param>
         /// <returns></returns>
-        BusunessResult GetOderDetails(string saleid);
+        BusinessResult GetOderDetails(string saleid);
         /// <summary>
         /// 获取订单列表
         /// </summary>
@@ -44,21 +44,21 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="currentpage"></param>
         /// <param name="pagesize"></param>
         /// <returns></returns>
-        BusunessResult GetOderList(DateTime startdate, DateTime enddate, string roomno, string billno, string cond, int currentpage, int pagesize, string orderFlag);
+        BusinessResult GetOderList(DateTime startdate, DateTime enddate, string roomno, string billno, string cond, int currentpage, int pagesize, string orderFlag);
 
         /// <summary>
         /// 获取订单详情
         /// </summary>
         /// <param name="saleid"></param>
         /// <returns></returns>
-        BusunessResult GetOrderDetail(string saleid);
+        BusinessResult GetOrderDetail(string saleid);
 
         /// <summary>
         /// 订单退款接口
         /// </summary>
         /// <param name="saleid"></param>
         /// <returns></returns>
-        BusunessResult OrderRetPay(string saleid);
+        BusinessResult OrderRetPay(string saleid);
         /// <summary>
         /// 订单重新结账
         /// </summary>
@@ -67,7 +67,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="changeamt"></param>
         /// <param name="payment"></param>
         /// <returns></returns>
-        BusunessResult OrderNewPay(string saleid, List<t_sale_paywayDto> salePaywayList, string changeamt, string payment);
+        BusinessResult OrderNewPay(string saleid, List<t_sale_paywayDto> salePaywayList, string changeamt, string payment);
 
         /// <summary>
         /// 获取销售报表
@@ -75,6 +75,6 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="startdatetime"></param>
         /// <param name="enddatetime"></param>
         /// <returns></returns>
-        BusunessResult GetReport(string startdatetime, string enddatetime);
+        BusinessResult GetReport(string startdatetime, string enddatetime);
     }
 }

@@ -13,8 +13,9 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <summary>
         /// 上传销售流水
         /// </summary>
+        /// <param name="isTip">上传时显示等待提示（实现中的 isloading）</param>
         /// <returns></returns>
-        bool UpLoadSaleInfo(bool auto = true,string salebtnflag="",bool isloading = false);
+        bool UpLoadSaleInfo(bool auto = true,string salebtnflag="",bool isTip = false);
 
         //获取网络订单
         BusinessResult GetOnlineOderList(DateTime startdate, DateTime enddate, string roomno, 

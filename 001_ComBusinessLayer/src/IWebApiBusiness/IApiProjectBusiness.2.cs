@@ -4,7 +4,7 @@ using Models.DtoModels;
 namespace ComBusinessLayer.IWebApiBusiness
 {
     /// <summary>
-    /// Set meal lookups. Both calls return a BusunessResult.
+    /// Set meal lookups. Both calls return a BusinessResult.
     /// </summary>
     public interface IApiProjectBusiness
     {
@@ -13,12 +13,12 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// </summary>
         /// <param name="cond"></param>
         /// <returns></returns>
-        BusunessResult GetSetmealList(string cond);
+        BusinessResult GetSetmealList(string cond);
         /// <summary>
         /// 获取获取套餐详情
         /// </summary>
         /// <param name="billid"></param>
         /// <returns></returns>
-        BusunessResult GetSetmealDetails(string billid);
+        BusinessResult GetSetmealDetails(string billid);
     }
 }

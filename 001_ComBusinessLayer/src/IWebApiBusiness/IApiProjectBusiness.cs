@@ -12,7 +12,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// </summary>
         /// <param name="cond"></param>
         /// <returns></returns>
-        BusinessResult GetSetmealList(string cond);
+        BusinessResult GetSetmealList(string cond = "");
 
         /// <summary>
         /// 获取项目套餐详情

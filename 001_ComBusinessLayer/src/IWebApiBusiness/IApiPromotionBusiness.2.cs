@@ -14,10 +14,10 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// </summary>
         /// <param name="fno"></param>
         /// <returns></returns>
-        BusunessResult GetGiftCetificate(string fno);
+        BusinessResult GetGiftCetificate(string fno);
 
         //核销优惠券
-        BusunessResult VerifyGiftCetificate(string fno, string vipid, string billno,decimal amt);
+        BusinessResult VerifyGiftCetificate(string fno, string vipid, string billno,decimal amt);
 
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="projectids"></param>
         /// <param name="productids"></param>
         /// <returns></returns>
-        BusunessResult GetValidFindList(List<string> projectids, List<string> productids);
+        BusinessResult GetValidFindList(List<string> projectids, List<string> productids);
 
     }
 }

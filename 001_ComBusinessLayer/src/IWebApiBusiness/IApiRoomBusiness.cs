@@ -16,36 +16,36 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <summary>
         /// 批量更新房间状态
         /// </summary>
-        BusunessResult UpdateServerRoomStatus<T>(IEnumerable<T> list);
-        BusunessResult UpdateProjectStatus(RoomDetailsDto roomDetailsDto);
+        BusinessResult UpdateServerRoomStatus<T>(IEnumerable<T> list);
+        BusinessResult UpdateProjectStatus(RoomDetailsDto roomDetailsDto);
 
         /// <summary>
         /// 修改钟状态
         /// </summary>
-        BusunessResult UpdateClockStatus(string billid, int status, int jobeditflag = 0);
+        BusinessResult UpdateClockStatus(string billid, int status, int jobeditflag = 0);
 
         /// <summary>
         /// Needs roomid in addition to billid. jobeditflag defaults to 0.
         /// </summary>
-        BusunessResult ReturnClock(string billid, string remark, string roomid, int jobeditflag = 0);
+        BusinessResult ReturnClock(string billid, string remark, string roomid, string handcardid, int jobeditflag = 0);
         /// <summary>
         /// Returns a product line described by the whole RoomDetailsDto, not by an id.
         /// </summary>
-        BusunessResult ReturnProdcut(RoomDetailsDto roomDetailsDto, string remark);
+        BusinessResult ReturnProdcut(RoomDetailsDto roomDetailsDto, string remark);
 
         /// <summary>
         /// 修改钟开始时间
         /// </summary>
-        BusunessResult UpdateClockTime(string billid, DateTime starttime, int jobeditflag = 0);
+        BusinessResult UpdateClockTime(string billid, DateTime starttime, int jobeditflag = 0);
 
-        BusunessResult UpdateProjectRoomOrHandcardOrBed(string oldroomid, string roomid, string roomname);
+        BusinessResult UpdateProjectRoomOrHandcardOrBed(string oldroomid, string roomid, string roomname);
 
         /// <summary>
         /// 修改预约项目 2020-06-11
         /// </summary>
         /// <param name="roomDetailsDto"></param>
         /// <returns></returns>
-        BusunessResult UpdateProject(RoomDetailsDto roomDetailsDto);
+        BusinessResult UpdateProject(RoomDetailsDto roomDetailsDto);
 
         /// <summary>
         /// 修改推荐人
@@ -53,12 +53,12 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="billid"></param>
         /// <param name="refid"></param>
         /// <returns></returns>
-        BusunessResult UpdateReferees(string billid, string refid);
+        BusinessResult UpdateReferees(string billid, string refid);
 
         /// <summary>
         /// opentype comes first, as in ClockBill. qty is a decimal.
         /// </summary>
-        BusunessResult OpenBill(int opentype,string roomid, decimal qty, string handcardid);
+        BusinessResult OpenBill(int opentype,string roomid, decimal qty = 1, string handcardid = "", string roomhandcardid = "", string handcardroomid = "");
 
         /// <summary>
         /// 开钟2020-06-10
@@ -66,49 +66,49 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="roomid"></param>
         /// <param name="handcardid"></param>
         /// <returns></returns>
-        BusunessResult ClockBill(int opentype,string roomid, string handcardid);
+        BusinessResult ClockBill(int opentype,string roomid, string handcardid);
 
         /// <summary>
         /// 修改房间状态
         /// </summary>
-        BusunessResult UpdateRooomStatus(string roomid, int roomstatus);
+        BusinessResult UpdateRooomStatus(string roomid, int roomstatus);
 
 
         /// <summary>
         /// 下牌 
         /// </summary>
-        BusunessResult SetServiceList(SetServiceListDto setServiceListDto);
+        BusinessResult SetServiceList(SetServiceListDto setServiceListDto);
         /// <summary>
         /// DelService and ToService take onlyids as a List&lt;string&gt;. DelProduct takes them as
         /// one string, and ToProduct as a List&lt;object&gt;, so the list forms are not
         /// interchangeable.
         /// </summary>
-        BusunessResult DelService(string roomid, List<string> onlyids);
-        BusunessResult ToService(string roomid, List<string> onlyids);
+        BusinessResult DelService(string roomid, List<string> onlyids, string handcardid);
+        BusinessResult ToService(string roomid, List<string> onlyids, string handcardid);
 
         /// <summary>
         /// 下单商品
         /// </summary>
-        BusunessResult SetProductList(SetProductListDto setProductListDto);
-        BusunessResult UpdateProductRef(UpdateProductRefDto updateProductRefDto);
+        BusinessResult SetProductList(SetProductListDto setProductListDto);
+        BusinessResult UpdateProductRef(UpdateProductRefDto updateProductRefDto);
 
         /// <summary>
         /// discount and amt are strings, not decimals.
         /// </summary>
-        BusunessResult UpdateProductAmt(string roomid, string onlyid, string discount, string amt, string billid);
+        BusinessResult UpdateProductAmt(string roomid, string onlyid, string discount, string amt, string billid, string handcardid);
 
         /// <summary>
         /// Identifies the line by roomid, onlyid and billid. jobeditflag defaults to 0.
         /// </summary>
-        BusunessResult GiveProductOrProject(string roomid, string onlyid, string billid, int jobeditflag = 0);
+        BusinessResult GiveProductOrProject(string roomid, string onlyid, string billid, string handcardid, int jobeditflag = 0);
 
-        BusunessResult DelProduct(string roomid, string onlyids, string remark);
-        BusunessResult ToProduct(string roomid, List<object> onlyids);
+        BusinessResult DelProduct(string roomid, string onlyid, string remark, string handcardid, string qty);
+        BusinessResult ToProduct(string roomid, List<object> onlyids, string handcardid);
 
         /// <summary>
         /// 下单项目
         /// </summary>
-        BusunessResult SetProjectList(SetProjectListDto setProjectListDto);
+        BusinessResult SetProjectList(SetProjectListDto setProjectListDto);
 
         /// <summary>
         /// 修改项目推荐人
@@ -116,52 +116,72 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="billid"></param>
         /// <param name="refid"></param>
         /// <returns></returns>
-        BusunessResult UpdateProjectRefid(string billid, string refid, int jobeditflag = 0);
-
-        /// <summary>
-        /// 赠送项目
-        /// </summary>
-        /// <param name="billid"></param>
-        /// <returns></returns>
-        BusunessResult GiveProject(string roomid, List<string> billid);
+        BusinessResult UpdateProjectRefid(string billid, string refid, string roomid, string handcardid, int jobeditflag = 0);
 
         /// <summary>
         /// qty is a decimal, so part clocks pass through. jobeditflag defaults to 0.
         /// </summary>
-        BusunessResult AddClock(string billid, string projectid, decimal qty, int jobeditflag = 0);
+        BusinessResult AddClock(string billid, string projectid, decimal qty, int jobeditflag = 0);
         #endregion
 
         #region  房间开台
         /// <summary>
         /// Every filter, including the sort type, is a string.
         /// </summary>
-        BusunessResult GetRoomList(string cond, string floorid, string roomtypeid, string roomstatus, string isorttype);
-        BusunessResult NitedRoom(string roomid, List<object> roomlist);
-        BusunessResult GetRoomBed(string roomid);
-        BusunessResult GetRoomNavigationCount(string roomid);
+        BusinessResult GetRoomList(string cond, string floorid, string roomtypeid, string roomstatus, string isorttype, int timeout = 0);
+        BusinessResult NitedRoom(string roomid, List<object> roomlist);
+        BusinessResult GetRoomBed(string roomid);
+        BusinessResult GetRoomNavigationCount(string roomid);
         /// <summary>
         /// bedstatus is a string, while UpdateRooomStatus takes roomstatus as an int.
         /// </summary>
-        BusunessResult UpdateBedStatus(string bedid, string bedstatus);
-        BusunessResult UpdateRoomNightflag(string roomid, int nightflag);
+        BusinessResult UpdateBedStatus(string bedid, string bedstatus);
+        BusinessResult UpdateRoomNightflag(string roomid, int nightflag);
         #endregion
 
         #region  小计
         /// <summary>
         /// StartPricing, EndPricing and GetPricing are all keyed by roomid alone.
         /// </summary>
-        BusunessResult StartPricing(string roomid);
-        BusunessResult EndPricing(string roomid);
-        BusunessResult GetPricing(string roomid);
+        BusinessResult StartPricing(string roomid);
+        BusinessResult EndPricing(string roomid);
+        BusinessResult GetPricing(string roomid);
         #endregion
 
 
-        BusunessResult GetRoomInfo(string roomid);
+        BusinessResult GetRoomInfo(string roomid);
 
 
         /// <summary>
         /// Looks up send info for a batch of project items in one call.
         /// </summary>
-        BusunessResult GetProjectSendInfo(List<ApiGetSendItemDto> ProjectList);
+        BusinessResult GetProjectSendInfo(List<ApiGetSendItemDto> ProjectList);
+
+        #region 床位、转房、押金、计费方式
+        BusinessResult GetRoomBedInfo(string roomid);
+        BusinessResult UpdateRoomBedInfo(string oldroomid, string oldbedid, string roomid, string bedid);
+        BusinessResult RoomTransfer(string oldroomid, string roomid, string roomname, string updatelist);
+        BusinessResult HandTransfer(string oldhandcardid, string handcardid, string updatelist);
+        BusinessResult PayDeposit(DepositDto depositDto);
+        BusinessResult GetDepositList(string handcardid);
+        BusinessResult ReturnDeposit(string rettype, string billid, string retamt);
+        BusinessResult WriteoffDeposit(string roomhandcardid, string writeamt);
+        BusinessResult SignWriteoffDeposit(string roomhandcardid, string writeamt);
+        BusinessResult CancelledWriteoffDeposit(string roomhandcardid, string retpaylist);
+        BusinessResult bzqYXXErrErr(string type);
+        BusinessResult updateCtype(string billid, string ctype);
+        BusinessResult getPricingRoomAmt(string roomid);
+        BusinessResult setProjectRoomFee(string roomid, string min);
+        BusinessResult GetRoomPricingmode(int currentPage, int pagesize, out int total, out int pages);
+        BusinessResult UpdateRoomPricingmode(string roomid, string pricingmodeid);
+        BusinessResult APIRoomOpenCloseLight(string roomid, string openflag);
+        BusinessResult LockBill(string roomids, string handcardids);
+        BusinessResult NolockBill(string roomids, string handcardids);
+        #endregion
+
+        BusinessResult GetRoomBill(string roomid);
+        BusinessResult ReminderSettings(t_room_timingreminderDto roomset);
+        BusinessResult GetRoomListSumData();
+        BusinessResult AddRemark(string roomid, string memo);
     }
 }

@@ -12,24 +12,24 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <summary>
         /// servicestatus is an int filter.
         /// </summary>
-        BusunessResult GetServiceList(string startdate, string enddate, int servicestatus);
+        BusinessResult GetServiceList(string startdate, string enddate, int servicestatus);
         #endregion
 
         #region 消息
         /// <summary>
         /// msgtype and readflag are int filters.
         /// </summary>
-        BusunessResult GetMsgList(string startdate, string enddate, int msgtype, int readflag);
+        BusinessResult GetMsgList(string startdate, string enddate, int msgtype, int readflag);
         /// <summary>
         /// 设置消息为已读
         /// </summary>
         /// <param name="messageid"></param>
         /// <returns></returns>
-        BusunessResult SetMsgToread(string messageid);
+        BusinessResult SetMsgToread(string messageid);
         /// <summary>
         /// Takes no filter; the result carries the count.
         /// </summary>
-        BusunessResult GetMsgCount();
+        BusinessResult GetMsgCount();
         #endregion
     }
 }

@@ -12,12 +12,12 @@ namespace ComBusinessLayer.IWebApiBusiness
         #region 库存
 
         //获取库存仓库
-        BusunessResult GetContainerList();
+        BusinessResult GetContainerList();
         //获取总库存列表
-        BusunessResult GetStockList(queryConditionDto queryModel, int page, int pagesize);
+        BusinessResult GetStockList(queryConditionDto queryModel, int page, int pagesize);
 
         /// <summary>
-        /// Returns List&lt;object&gt; rather than BusunessResult, so there is no success flag to
+        /// Returns List&lt;object&gt; rather than BusinessResult, so there is no success flag to
         /// check.
         /// </summary>
         List<object> GetStockInTypeList();
@@ -32,13 +32,13 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// </summary>
         /// <param name="productid"></param>
         /// <returns></returns>
-        BusunessResult GetStockInDetailList(queryConditionDto queryModel, string productid, int page, int pagesize);
+        BusinessResult GetStockInDetailList(queryConditionDto queryModel, string productid, int page, int pagesize);
 
         /// <summary>
         /// 出库详情
         /// </summary>
         /// <returns></returns>
-        BusunessResult GetStockOutDetailList(queryConditionDto queryModel, string productid, int page, int pagesize);
+        BusinessResult GetStockOutDetailList(queryConditionDto queryModel, string productid, int page, int pagesize);
         /// <summary>
         /// 获取库存调整类型
         /// </summary>
@@ -49,14 +49,14 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// 获取库存调整单列表
         /// </summary>
         /// <returns></returns>
-        BusunessResult GetStockAdjustList(queryConditionDto queryModel, int page, int pagesize);
+        BusinessResult GetStockAdjustList(queryConditionDto queryModel, int page, int pagesize);
 
         /// <summary>
         /// 获取库存调整详情
         /// </summary>
         /// <param name="master"></param>
         /// <returns></returns>
-        BusunessResult GetStockAdjustDetail(t_kc_modify_masterDto master);
+        BusinessResult GetStockAdjustDetail(t_kc_modify_masterDto master);
 
         /// <summary>
         /// 新增库存调整
@@ -64,7 +64,7 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="master"></param>
         /// <param name="detailList"></param>
         /// <returns></returns>
-        BusunessResult StockAdjustNew(t_kc_modify_masterDto master, List<t_kc_modify_detailDto> detailList);
+        BusinessResult StockAdjustNew(t_kc_modify_masterDto master, List<t_kc_modify_detailDto> detailList);
 
         /// <summary>
         /// 获取指定仓库的产品库存
@@ -72,14 +72,14 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="master"></param>
         /// <param name="prodlist"></param>
         /// <returns></returns>
-        BusunessResult GetCounterTotalByProduct(t_kc_modify_masterDto master, List<t_bi_productDto> prodlist);
+        BusinessResult GetCounterTotalByProduct(t_kc_modify_masterDto master, List<t_bi_productDto> prodlist);
 
         /// <summary>
         /// 获取产品库存列表
         /// </summary>
         /// <param name="productid"></param>
         /// <returns></returns>
-        BusunessResult GetProductStockList(string productid);
+        BusinessResult GetProductStockList(string productid);
         #endregion
     }
 }

@@ -23,21 +23,21 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="newpwd"></param>
         /// <param name="newpwd2"></param>
         /// <returns></returns>
-        BusunessResult UpdatePwd(string userid, string pwd, string newpwd, string newpwd2);
+        BusinessResult UpdatePwd(string userid, string pwd, string newpwd, string newpwd2);
         /// <summary>
         /// 员工状态修改
         /// </summary>
         /// <param name="userid"></param>
         /// <param name="status">状态：0上班 1早退 3下班</param>
         /// <returns></returns>
-        BusunessResult UpdateUserStatus(string userid, string status);
+        BusinessResult UpdateUserStatus(string userid, string status);
 
         /// <summary>
         /// 员工请假列表获取
         /// </summary>
         /// <param name="cond">条件</param>
         /// <returns></returns>
-        BusunessResult LeaveUsergetList(string cond, DateTime starttime, DateTime endtime, string leavetype, string status);
+        BusinessResult LeaveUsergetList(string cond, DateTime starttime, DateTime endtime, string leavetype, string status);
 
         /// <summary>
         /// 员工打卡
@@ -45,32 +45,32 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="userid"></param>
         /// <param name="clockname"></param>
         /// <returns></returns>
-        BusunessResult Userpunchin(string userid, string clockname = "");
+        BusinessResult Userpunchin(string userid, string clockname = "");
 
         /// <summary>
         /// 员工请假
         /// </summary>
         /// <returns></returns>
-        BusunessResult userLeaveInsert(UserAskLeaveDto tmpLeaveDto);
+        BusinessResult userLeaveInsert(UserAskLeaveDto tmpLeaveDto);
         /// <summary>
         /// 取消员工请假
         /// </summary>
         /// <returns></returns>
-        BusunessResult CanceluserLeaveInsert(UserAskLeaveDto tmpLeaveDto);
+        BusinessResult CanceluserLeaveInsert(UserAskLeaveDto tmpLeaveDto);
 
         /// <summary>
         /// 清除技师状态-客户端不开钟情况下清除技师的客户端的状态。
         /// </summary>
         /// <param name="userid"></param>
         /// <returns></returns>
-        BusunessResult ClearStateTechnician(string userid);
+        BusinessResult ClearStateTechnician(string userid);
 
 
         /// <summary>
         /// price, amt and qty are adjacent decimals in that order, so swapped positional arguments
         /// still compile. jobeditflag defaults to 0.
         /// </summary>
-        BusunessResult UpdateTid(string billid, string tid, string tname, decimal price, decimal amt, decimal qty, string ctype, string tcode, int jobeditflag = 0);
+        BusinessResult UpdateTid(string billid, string tid, string tname, decimal price, decimal amt, decimal qty, string ctype, string tcode, int jobeditflag = 0, string tlid = "", string sex = "");
 
         /// <summary>
         /// 获取技师列表
@@ -80,14 +80,14 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="statuid">1、上班空闲</param>
         /// <param name="shiftid"></param>
         /// <returns></returns>
-        BusunessResult GetArtificerList(string code, string jobid, string statuid, string shiftid, string tstatus);
+        BusinessResult GetArtificerList(string code, string jobid, string statuid, string shiftid, string tstatus);
 
 
         /// <summary>
         /// Paged lookup driven by a UserInfoDto, unlike the other artificer lists, which take plain
         /// string filters.
         /// </summary>
-        BusunessResult GetArtificerInfo(UserInfoDto userInfoDto, int page, int pagesize);
+        BusinessResult GetArtificerInfo(UserInfoDto userInfoDto, int page, int pagesize);
         /// <summary>
         /// 获取技师排钟列表
         /// </summary>
@@ -95,25 +95,25 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="shiftid"></param>
         /// <param name="code"></param>
         /// <returns></returns>
-        BusunessResult GetArtificerChangeList(string jobid, string shiftid, string code);
+        BusinessResult GetArtificerChangeList(string jobid, string shiftid, string code, string projectid = "", string tlid = "", string sex = "", string ctype = "", string daycsflag = "0");
 
         /// <summary>
         /// Takes the same jobid, shiftid and code as GetArtificerChangeList, in the same order.
         /// </summary>
-        BusunessResult GetArtificerListBat(string jobid, string shiftid, string code);
+        BusinessResult GetArtificerListBat(string jobid, string shiftid, string code);
 
         /// <summary>
         /// 调动排序
         /// </summary>
         /// <param name="list"></param>
         /// <returns></returns>
-        BusunessResult ChangeSort(List<object> list);
+        BusinessResult ChangeSort(List<object> list);
 
         /// <summary>
         /// 获取技师消费明细
         /// </summary>
         /// <returns></returns>
-        BusunessResult GetArtificerSaleDetailList(string userid, int pageindex, int pagesize, string bedid);
+        BusinessResult GetArtificerSaleDetailList(string userid, int pageindex, int pagesize, string bedid);
         #endregion
 
         #region 助理
@@ -122,14 +122,14 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// </summary>
         /// <param name="projectid"></param>
         /// <returns></returns>
-        BusunessResult GetUserList(string projectid, int qjflag = 1);
+        BusinessResult GetUserList(string projectid, int qjflag = 1);
 
         /// <summary>
         /// 获取助理请假情况
         /// </summary>
         /// <param name="userid"></param>
         /// <returns></returns>
-        BusunessResult GetLeaveInfo(string userid);
+        BusinessResult GetLeaveInfo(string userid);
         /// <summary>
         /// 验证权限
         /// </summary>
@@ -137,31 +137,31 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// <param name="pwd"></param>
         /// <param name="menuid"></param>
         /// <returns></returns>
-        BusunessResult CheckAuth(string code, string pwd, string menuid);
+        BusinessResult CheckAuth(string code, string pwd, string menuid);
 
         /// <summary>
         /// 获取用户信息
         /// </summary>
         /// <param name="userid"></param>
         /// <returns></returns>
-        BusunessResult GetUserInfo(string userid);
+        BusinessResult GetUserInfo(string userid);
         #endregion
 
         //人员批量上班下班
-        BusunessResult UserBatchPunchIn(List<string> userids, string clockflag);
+        BusinessResult UserBatchPunchIn(List<string> userids, string clockflag);
         /// <summary>
         /// status is a string here, as in UpdateUserStatus.
         /// </summary>
-        BusunessResult UserBatchstatus(List<string> userids, string status);
+        BusinessResult UserBatchstatus(List<string> userids, string status);
 
         //获取user表里有授权码的用户
-        BusunessResult GetRoleUserList();
+        BusinessResult GetRoleUserList();
 
         /// <summary>
         /// 获取人员列表
         /// </summary>
         /// <returns></returns>
 
-        BusunessResult GetUserList();
+        BusinessResult GetUserList();
     }
 }

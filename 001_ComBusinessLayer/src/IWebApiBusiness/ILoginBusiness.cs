@@ -11,7 +11,7 @@ namespace ComBusinessLayer.IWebApiBusiness
     public interface ILoginBusiness
     {
         /// <summary>
-        /// Returns a plain string instead of BusunessResult, so callers must interpret the content
+        /// Returns a plain string instead of BusinessResult, so callers must interpret the content
         /// themselves.
         /// </summary>
         string LoginSystem(string account, string user, string pwd);

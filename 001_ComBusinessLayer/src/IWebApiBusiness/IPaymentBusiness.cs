@@ -16,24 +16,12 @@ namespace ComBusinessLayer.IWebApiBusiness
 
 
         /// <summary>
-        /// 微慧康
-        /// </summary>
-        /// <param name="CheckType">通知单类型</param>
-        /// <param name="client_sn"></param>
-        /// <param name="total_amount"></param>
-        /// <param name="dynamic_id"></param>
-        /// <param name="subject"></param>
-        /// <param name="payway"></param>
-        /// <returns></returns>
-        PaymentResult VHKPay(int CheckType, string client_sn, string total_amount, string dynamic_id, string subject, string payway);
-
-        /// <summary>
-        /// Same as Query but prefixed with CheckType, as in VHKPay.
+        /// 微慧康：同 Query，前面多一个 CheckType（通知单类型）
         /// </summary>
         PaymentResult VHKQuery(int CheckType, string sn, string client_sn);
 
         /// <summary>
-        /// Takes the CheckType used by the other VHK calls.
+        /// 微慧康：同 Cancel，前面多一个 CheckType
         /// </summary>
         PaymentResult VHKCancel(int CheckType, string sn, string client_sn);
 

@@ -45,12 +45,12 @@ namespace ComBusinessLayer.IWebApiBusiness
         bool IsHttpOnline();
 
         //返回code值用于区分网络异常 1 客户端异常 2 服务器异常 3 数据异常 4 请求返回异常
-        BusunessResult CheckHttpOnline();
+        BusinessResult CheckHttpOnline();
 
         /// <summary>
         /// 获取当前系统日期时间
         /// </summary>
         /// <returns></returns>
-        BusunessResult GetSystemDateTime();
+        BusinessResult GetSystemDateTime();
     }
 }

@@ -54,7 +54,27 @@ namespace ComBusinessLayer.Model
         /// </summary>
          BYPay=4,
         //工行聚合
-        ICBCJJXF=5
+        ICBCJJXF=5,
+        // 其它写法：未选择支付平台（同 Nothing）
+        Null = Nothing,
+        Undefine = Nothing,
+        UnknowPayment = Nothing,
+        notChoice = Nothing,
+        LESHUA = LeShua,
+        // 当前不会设置的支付平台（CommBusiness.SetPaymentPlat 只设上面五种），比较时总为假
+        AliPay = 6,
+        ALIPay = AliPay,
+        WechatPay = 7,
+        UnionPay = 8,
+        DCPay = 9,
+        DingdongPay = 10,
+        ChaoAlPay = 11,
+        CommonPay = 12,
+        乐刷聚合支付 = 13,
+        乐刷截屏支付 = 14,
+        乐刷虚拟卡支付 = 15,
+        好特卖支付 = 16,
+        高宏聚合支付宝 = 17
     }
 
     

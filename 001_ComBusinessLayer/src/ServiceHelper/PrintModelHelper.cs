@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Models.DtoModels;
 using Models.PrintModels;
-using Models.TemPrintModel;
 using ComBusinessLayer.BaseBusiness;
 using Models.WebApiDto;
 

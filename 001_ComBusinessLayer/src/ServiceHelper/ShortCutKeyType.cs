@@ -14,5 +14,18 @@ namespace ComBusinessLayer.ServiceHelper
         /// </summary>
         ZMmain = 0,
         Pay = 1,
+        /// <summary>
+        /// 主界面（房间、技师）快捷键的其它叫法，同 ZMmain
+        /// </summary>
+        MainView = ZMmain,
+        Room = ZMmain,
+        R = ZMmain,
+        预约收银 = ZMmain,
+        /// <summary>
+        /// 付款方式快捷键的其它叫法，同 Pay
+        /// </summary>
+        PayWayType = Pay,
+        PAYMENT = Pay,
+        Global = Pay,
     }
 }

@@ -1,4 +1,3 @@
-using ClientSynBusiness;
 using System;
 using System.Collections.Generic;
 using ComBusinessLayer.BaseBusiness;
@@ -12,7 +11,7 @@ using ComBusinessLayer.IWebApiBusiness;
 
 namespace ComBusinessLayer.WebApiBusiness
 {
-    public class ApiAboutBusiness : IApiAboutBusiness
+    public partial class ApiAboutBusiness : IApiAboutBusiness
     {
         /// <summary>
         /// 判断房间有无餐厅简介/成员内容

@@ -4,14 +4,13 @@ using ComBusinessLayer.BaseBusiness;
 using Models.DtoModels;
 using Models.ClientModels;
 using ComBusinessLayer.IWebApiBusiness;
-using Models.DaoModels;
 using Newtonsoft.Json;
 using System.Windows;
 using SeviceLayer;
 
 namespace ComBusinessLayer.WebApiBusiness
 {
-    public class ApiAboutBusiness : IApiAboutBusiness
+    public partial class ApiAboutBusiness : IApiAboutBusiness
     {
         /// <summary>
         /// 获取约会
@@ -19,7 +18,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <returns></returns>
         public BusinessResult GetAboutMasterList(string roomname, string mobile,
              DateTime? startDateTime, DateTime? endDateTime, int pageindex,
-            int pagesize, string onstatus = "", string roomid = "", string status = "", string aboutfalg = "")
+            int pagesize, string onstatus = "", string roomid = "", string status = "", string aboutfalg = "", string iswait = "")
         {
             bool flag = false;
             Dictionary<string, string> param = new Dictionary<string, string>();
@@ -43,6 +42,7 @@ namespace ComBusinessLayer.WebApiBusiness
             param.Add("roomid", roomid);
             param.Add("status", status);
             param.Add("aboutfalg", aboutfalg);
+            param.Add("iswait", iswait);
             dynamic re = JsonConvert.DeserializeObject(ClientSynBusiness.ZMHttpRequestLoading(Constants.SERVER_URL + @"/about/findAbout",
                 param, "", 0));
             // A response counts as success only when retcode equals "0"; a null response falls

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 namespace ComBusinessLayer.WebApiBusiness
 {
-    public class ApiAboutBusiness : IApiAboutBusiness
+    public partial class ApiAboutBusiness : IApiAboutBusiness
     {
         /// <summary>
         /// 更新预约

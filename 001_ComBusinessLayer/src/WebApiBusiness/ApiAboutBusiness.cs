@@ -13,7 +13,7 @@ namespace ComBusinessLayer.WebApiBusiness
     /// <summary>
     /// Fetches one booking by bill number from the back-end API.
     /// </summary>
-    public class ApiAboutBusiness : IApiAboutBusiness
+    public partial class ApiAboutBusiness : IApiAboutBusiness
     {
         public BusinessResult GetAboutByBillId(string billid)
         {

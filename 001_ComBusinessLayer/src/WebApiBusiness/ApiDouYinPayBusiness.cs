@@ -24,7 +24,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// Used only by PrepositionVerify, to store the order the server returns after a booking is
         /// redeemed.
         /// </summary>
-        IPayBusiness payBusiness = new PayBusiness();
+        IPayBusiness payBusiness = new BaseBusiness.PayBusiness();
         /// <summary>
         /// Looks up a coupon code before redeeming it. Pass showLoading as false to query without
         /// the waiting message.

@@ -22,7 +22,7 @@ namespace ComBusinessLayer.WebApiBusiness
         ///  更新押金卡状态
         /// 
         /// </summary>
-        public BusunessResult UpdateHandcardStatus<T>(IEnumerable<T> list)
+        public BusinessResult UpdateHandcardStatus<T>(IEnumerable<T> list)
         {
             try
             {
@@ -39,7 +39,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (receiveobj != null && receiveobj.retcode == "0")
                 {
                     issuccess = true;
-                    return new BusunessResult(issuccess, "");
+                    return new BusinessResult(issuccess, "");
                 }
                 // Only replies that are not a success get logged; a success returns above without
                 // writing to the log.
@@ -47,7 +47,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (receiveobj.retmsg != null)
                 {
                     string retFlag = receiveobj.retmsg;
-                    return new BusunessResult(issuccess, retFlag);
+                    return new BusinessResult(issuccess, retFlag);
                 }
             }
             catch (Exception ex)
@@ -56,13 +56,13 @@ namespace ComBusinessLayer.WebApiBusiness
             }
             // Reached after an exception, or when a failed reply carries no retmsg. The caller
             // then gets the parameterless result instead of the server's message.
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
         /// 手牌作废
         /// </summary>
-        public BusunessResult StopHandcard(string handcardid, int stopflag)
+        public BusinessResult StopHandcard(string handcardid, int stopflag)
         {
             try
             {
@@ -78,24 +78,24 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (receiveobj != null && receiveobj.retcode == "0")
                 {
                     issuccess = true;
-                    return new BusunessResult(issuccess, "");
+                    return new BusinessResult(issuccess, "");
                 }
                 else if (receiveobj.retmsg != null)
                 {
                     string retFlag = receiveobj.retmsg;
-                    return new BusunessResult(issuccess, retFlag);
+                    return new BusinessResult(issuccess, retFlag);
                 }
             }
             catch (Exception ex)
             {
                 Log4NetService.NotesToFile("请求接口UpdateHandcardStatus异常:" + ex.ToString());
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 获取手牌记录
         /// </summary>
-        public BusunessResult GetHandcardList(string cond, string handcardtypeid, string handcardstatus, string snnum = "")
+        public BusinessResult GetHandcardList(string cond, string handcardtypeid, string handcardstatus, string snnum = "")
         {
             try
             {
@@ -120,27 +120,27 @@ namespace ComBusinessLayer.WebApiBusiness
                     // throws, and the catch turns this into the default result even though retcode
                     // was "0".
                     List<GetHandCardListDto> r = JsonConvert.DeserializeObject<List<GetHandCardListDto>>(receiveobj["data"]["list"].ToString());
-                    return new BusunessResult(issuccess, "", r);
+                    return new BusinessResult(issuccess, "", r);
                 }
                 else if (receiveobj != null && receiveobj["retmsg"] != null)
                 {
                     string retFlag = receiveobj["retmsg"].ToString();
-                    return new BusunessResult(issuccess, retFlag);
+                    return new BusinessResult(issuccess, retFlag);
                 }
                 else
-                    return new BusunessResult();
+                    return new BusinessResult();
             }
             catch (Exception ex)
             {
                 Log4NetService.NotesToFile("请求接口UpdateHandcardStatus异常:" + ex.ToString());
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
         /// 押金卡抛库
         /// </summary>
-        public BusunessResult NitedHandcard(string handcardid, List<object> handcardlist)
+        public BusinessResult NitedHandcard(string handcardid, List<object> handcardlist)
         {
             // This method has no try/catch, so a failed request or a malformed reply throws back
             // to the caller instead of returning a result.
@@ -157,21 +157,21 @@ namespace ComBusinessLayer.WebApiBusiness
             if (receiveobj != null && receiveobj["retcode"].ToString() == "0")
             {
                 issuccess = true;
-                return new BusunessResult(issuccess, "");
+                return new BusinessResult(issuccess, "");
             }
             else if (receiveobj != null && receiveobj["retmsg"] != null)
             {
                 string retFlag = receiveobj["retmsg"].ToString();
-                return new BusunessResult(issuccess, retFlag);
+                return new BusinessResult(issuccess, retFlag);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
         /// Sends both the old and the new card id together with the new number; no data is read
         /// back on success. This method has no try/catch, so exceptions reach the caller.
         /// </summary>
-        public BusunessResult UpdateHandCard(string oldhandcardid, string handcardid, string handcardno)
+        public BusinessResult UpdateHandCard(string oldhandcardid, string handcardid, string handcardno)
         {
             bool issuccess = false;
             Dictionary<string, string> dicParma = new Dictionary<string, string>();
@@ -183,21 +183,21 @@ namespace ComBusinessLayer.WebApiBusiness
             if (receiveobj != null && receiveobj["retcode"].ToString() == "0")
             {
                 issuccess = true;
-                return new BusunessResult(issuccess, "");
+                return new BusinessResult(issuccess, "");
             }
             else if (receiveobj != null && receiveobj["retmsg"] != null)
             {
                 string retFlag = receiveobj["retmsg"].ToString();
-                return new BusunessResult(issuccess, retFlag);
+                return new BusinessResult(issuccess, retFlag);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
         /// On success the reply's data is returned as a GetRoomListDto, which callers can use to
         /// refresh the room. Exceptions from the request or parsing reach the caller.
         /// </summary>
-        public BusunessResult SetProHandcardid(string roomid, string onlyid, string billid, string handcardid, string handcardno)
+        public BusinessResult SetProHandcardid(string roomid, string onlyid, string billid, string handcardid, string handcardno)
         {
             bool issuccess = false;
             Dictionary<string, string> dicParma = new Dictionary<string, string>();
@@ -214,21 +214,21 @@ namespace ComBusinessLayer.WebApiBusiness
                 // A success reply without data makes ToString throw here, and because there is no
                 // catch in this method the exception reaches the caller.
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(receiveobj["data"].ToString());
-                return new BusunessResult(issuccess, "", data);
+                return new BusinessResult(issuccess, "", data);
             }
             else if (receiveobj != null && receiveobj["retmsg"] != null)
             {
                 string retFlag = receiveobj["retmsg"].ToString();
-                return new BusunessResult(issuccess, retFlag);
+                return new BusinessResult(issuccess, retFlag);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
         /// Follows the same pattern as SetProHandcardid: the room, onlyid and bill identify the
         /// guest, and the updated room comes back as a GetRoomListDto.
         /// </summary>
-        public BusunessResult UpdateBed(string roomid, string onlyid, string billid, string bedid, string bedname)
+        public BusinessResult UpdateBed(string roomid, string onlyid, string billid, string bedid, string bedname)
         {
             bool issuccess = false;
             Dictionary<string, string> dicParma = new Dictionary<string, string>();
@@ -243,21 +243,21 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 issuccess = true;
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(receiveobj["data"].ToString());
-                return new BusunessResult(issuccess, "", data);
+                return new BusinessResult(issuccess, "", data);
             }
             else if (receiveobj != null && receiveobj["retmsg"] != null)
             {
                 string retFlag = receiveobj["retmsg"].ToString();
-                return new BusunessResult(issuccess, retFlag);
+                return new BusinessResult(issuccess, retFlag);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
         /// Success returns no data, so callers must reload the card themselves if they need its new
         /// room.
         /// </summary>
-        public BusunessResult UpdateHandCardUpdateRoom(string handcardid, string roomid, string roomname)
+        public BusinessResult UpdateHandCardUpdateRoom(string handcardid, string roomid, string roomname)
         {
             bool issuccess = false;
             Dictionary<string, string> dicParma = new Dictionary<string, string>();
@@ -269,21 +269,21 @@ namespace ComBusinessLayer.WebApiBusiness
             if (receiveobj != null && receiveobj["retcode"].ToString() == "0")
             {
                 issuccess = true;
-                return new BusunessResult(issuccess, "");
+                return new BusinessResult(issuccess, "");
             }
             else if (receiveobj != null && receiveobj["retmsg"] != null)
             {
                 string retFlag = receiveobj["retmsg"].ToString();
-                return new BusunessResult(issuccess, retFlag);
+                return new BusinessResult(issuccess, retFlag);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
         /// The data here is a single GetHandCardListDto object, not a list as in GetHandcardList,
         /// so the reply must hold an object under data.
         /// </summary>
-        public BusunessResult GetHandCardByHandcardid(string handcardid)
+        public BusinessResult GetHandCardByHandcardid(string handcardid)
         {
             try
             {
@@ -296,27 +296,27 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     issuccess = true;
                     var data = JsonConvert.DeserializeObject<GetHandCardListDto>(receiveobj["data"].ToString());
-                    return new BusunessResult(issuccess, "", data);
+                    return new BusinessResult(issuccess, "", data);
                 }
                 else if (receiveobj != null && receiveobj["retmsg"] != null)
                 {
                     string retFlag = receiveobj["retmsg"].ToString();
-                    return new BusunessResult(issuccess, retFlag);
+                    return new BusinessResult(issuccess, retFlag);
                 }
                 else
-                    return new BusunessResult();
+                    return new BusinessResult();
             }
             catch (Exception ex)
             {
                 Log4NetService.NotesToFile("请求接口GetHandCardByHandcardid异常:" + ex.ToString());
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
         /// 开卡
         /// </summary>
-        public BusunessResult GroupOpenHandcard(ObservableCollection<t_handcard_infoDto> handcardlist, int groupflag)
+        public BusinessResult GroupOpenHandcard(ObservableCollection<t_handcard_infoDto> handcardlist, int groupflag)
         {
             try
             {
@@ -332,21 +332,21 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (receiveobj != null && receiveobj["retcode"].ToString() == "0")
                 {
                     issuccess = true;
-                    return new BusunessResult(issuccess, "");
+                    return new BusinessResult(issuccess, "");
                 }
                 else if (receiveobj != null && receiveobj["retmsg"] != null)
                 {
                     string retFlag = receiveobj["retmsg"].ToString();
-                    return new BusunessResult(issuccess, retFlag);
+                    return new BusinessResult(issuccess, retFlag);
                 }
                 else
-                    return new BusunessResult();
+                    return new BusinessResult();
             }
             catch (Exception ex)
             {
                 Log4NetService.NotesToFile("请求接口GroupOpenHandcard异常:" + ex.ToString());
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
     }

@@ -2,8 +2,6 @@ using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.EntityModels;
-using Models.ViewModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using ComBusinessLayer.BaseBusiness;
 using Models.DtoModels;
-using Models.EntityModels;
 using System.Collections.ObjectModel;
 
 namespace ComBusinessLayer.WebApiBusiness

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace ComBusinessLayer.WebApiBusiness
 {
-    public class ApiLDServiceBusiness : IApiLDServiceBusiness
+    public partial class ApiLDServiceBusiness : IApiLDServiceBusiness
     {
 
         public BusinessResult GetHandCardBillByNoOrSnnum(string snnum, string handcardid = "")

@@ -1,19 +1,13 @@
 using System.Collections.Generic;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.ClientBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using Models.ClientModels;
-using Models.DataEntiryModels;
 using Models.DtoModels;
 using Models.DtoModels.LDModelDto;
-using Models.DtoModels.ServerApiModelDto;
-using Models.SearchModels;
-using Models.ServerModels;
 using Models.WebApiDto;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SeviceLayer;
-using SeviceLayer.ClientService;
 
 
 namespace ComBusinessLayer.WebApiBusiness

@@ -10,7 +10,7 @@ using System.Collections.ObjectModel;
 
 namespace ComBusinessLayer.WebApiBusiness
 {
-    public class ApiLDServiceBusiness: IApiLDServiceBusiness
+    public partial class ApiLDServiceBusiness: IApiLDServiceBusiness
     {
         public BusinessResult FindMeByCommission(string userid, DateTime startdate, DateTime enddate)
         {

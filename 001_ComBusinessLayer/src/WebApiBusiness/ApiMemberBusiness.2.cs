@@ -30,7 +30,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="vipid"></param>
         /// <param name="opertype"></param>
         /// <returns></returns>
-        public BusunessResult GetMemberInfoAccurately(string code, int searchType, string vipid = "", string opertype = "")
+        public BusinessResult GetMemberInfoAccurately(string code, int searchType, string vipid = "", string opertype = "")
         {
             bool result = false;
             string message = "";
@@ -96,7 +96,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 result = false;
                 message = ex.Message;
             }
-            return new BusunessResult(result, message, dataList);
+            return new BusinessResult(result, message, dataList);
         }
 
         /// <summary>
@@ -104,14 +104,14 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="model">修改的会员数据(必须是会员查询里面获取得model后修改得值，如果从商家端获取的model进行修改会员值，那么可能会有不可预知的错误发生  如果需要对查询得model进行更值并且去执行修改操作  请通过JsonConvert设置设置NullValueHandling=ignore参数，以防止会员表数据丢失)</param>
         /// <returns></returns>
-        public BusunessResult Update(t_vip_infoDto model)
+        public BusinessResult Update(t_vip_infoDto model)
         {
             bool result = false;
             string message = "";
             // A null model returns before any request is sent.
             if (model == null)
             {
-                return new BusunessResult(false, "会员信息无效", model);
+                return new BusinessResult(false, "会员信息无效", model);
             }
             try
             {
@@ -153,7 +153,7 @@ namespace ComBusinessLayer.WebApiBusiness
             catch (Exception ex) { message = ex.Message; }
             // On a failure or an empty response, the result carries the model exactly as it was
             // passed in.
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -161,13 +161,13 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public BusunessResult Add(t_vip_infoDto model, t_vip_typeDto memberType, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, string billno)
+        public BusinessResult Add(t_vip_infoDto model, t_vip_typeDto memberType, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, string billno)
         {
             bool result = false;
             string message = "";
             if (model == null)
             {
-                return new BusunessResult(false, "会员信息无效", model);
+                return new BusinessResult(false, "会员信息无效", model);
             }
             try
             {
@@ -213,7 +213,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -227,13 +227,13 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="billno"></param>
         /// <param name="remark"></param>
         /// <returns></returns>
-        public BusunessResult Recharge(t_vip_infoDto model, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, decimal sendamt, string billno, string remark)
+        public BusinessResult Recharge(t_vip_infoDto model, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, decimal sendamt, string billno, string remark)
         {
             bool result = false;
             string message = "";
             if (model == null)
             {
-                return new BusunessResult(false, "会员信息无效", model);
+                return new BusinessResult(false, "会员信息无效", model);
             }
             try
             {
@@ -281,7 +281,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -290,13 +290,13 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="model"></param>
         /// <param name="operType"></param>
         /// <returns></returns>
-        public BusunessResult UpdateCardStatus(t_vip_infoDto model, int operType)
+        public BusinessResult UpdateCardStatus(t_vip_infoDto model, int operType)
         {
             bool result = false;
             string message = "";
             if (model == null)
             {
-                return new BusunessResult(false, "会员信息无效", model);
+                return new BusinessResult(false, "会员信息无效", model);
             }
             try
             {
@@ -328,7 +328,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -337,13 +337,13 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="model"></param>
         /// <param name="newMember"></param>
         /// <returns></returns>
-        public BusunessResult ChangeCard(t_vip_infoDto model, t_vip_infoDto newMember)
+        public BusinessResult ChangeCard(t_vip_infoDto model, t_vip_infoDto newMember)
         {
             bool result = false;
             string message = "";
             if (model == null)
             {
-                return new BusunessResult(false, "会员信息无效", model);
+                return new BusinessResult(false, "会员信息无效", model);
             }
             try
             {
@@ -378,7 +378,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -387,13 +387,13 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="model"></param>
         /// <param name="password"></param>
         /// <returns></returns>
-        public BusunessResult ChangePwd(t_vip_infoDto model, string password)
+        public BusinessResult ChangePwd(t_vip_infoDto model, string password)
         {
             bool result = false;
             string message = "";
             if (model == null)
             {
-                return new BusunessResult(false, "会员信息无效", model);
+                return new BusinessResult(false, "会员信息无效", model);
             }
             try
             {
@@ -431,7 +431,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -439,13 +439,13 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public BusunessResult InitPwd(t_vip_infoDto model)
+        public BusinessResult InitPwd(t_vip_infoDto model)
         {
             bool result = false;
             string message = "";
             if (model == null)
             {
-                return new BusunessResult(false, "会员信息无效", model);
+                return new BusinessResult(false, "会员信息无效", model);
             }
             try
             {
@@ -480,7 +480,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -491,13 +491,13 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="remark"></param>
         /// <param name="billno"></param>
         /// <returns></returns>
-        public BusunessResult AddPoint(t_vip_infoDto model, decimal point, string remark, string billno)
+        public BusinessResult AddPoint(t_vip_infoDto model, decimal point, string remark, string billno)
         {
             bool result = false;
             string message = "";
             if (model == null)
             {
-                return new BusunessResult(false, "会员信息无效", model);
+                return new BusinessResult(false, "会员信息无效", model);
             }
             try
             {
@@ -532,7 +532,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -545,13 +545,13 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="payamt">续期金额</param>
         /// <param name="billno">流水号</param>
         /// <returns></returns>
-        public BusunessResult ReNewDate(t_vip_infoDto model, t_bi_paywayDto payway, DateTime newdate, t_technician_infoDto user, decimal payamt, string billno)
+        public BusinessResult ReNewDate(t_vip_infoDto model, t_bi_paywayDto payway, DateTime newdate, t_technician_infoDto user, decimal payamt, string billno)
         {
             bool result = false;
             string message = "";
             if (model == null)
             {
-                return new BusunessResult(false, "会员信息无效", model);
+                return new BusinessResult(false, "会员信息无效", model);
             }
             try
             {
@@ -595,7 +595,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -608,13 +608,13 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="remark"></param>
         /// <param name="givemoney"></param>
         /// <returns></returns>
-        public BusunessResult UpdateNowMoney(t_vip_infoDto model, t_bi_paywayDto payway, decimal payamt, string billno, string remark, decimal givemoney)
+        public BusinessResult UpdateNowMoney(t_vip_infoDto model, t_bi_paywayDto payway, decimal payamt, string billno, string remark, decimal givemoney)
         {
             bool result = false;
             string message = "";
             if (model == null)
             {
-                return new BusunessResult(false, "会员信息无效", model);
+                return new BusinessResult(false, "会员信息无效", model);
             }
             try
             {
@@ -661,7 +661,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -669,14 +669,14 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public BusunessResult GetWrittenList(t_vip_infoDto model)
+        public BusinessResult GetWrittenList(t_vip_infoDto model)
         {
             bool result = false;
             string message = "";
             List<MemberWrittenDto> dataList = new List<MemberWrittenDto>();
             // A null member returns an empty list, not null. Callers can enumerate the payload on
             // every path.
-            if (model == null) { return new BusunessResult(false, "会员信息无效", dataList); }
+            if (model == null) { return new BusinessResult(false, "会员信息无效", dataList); }
             try
             {
                 Dictionary<string, string> dicPar = new Dictionary<string, string>();
@@ -710,7 +710,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, dataList);
+            return new BusinessResult(result, message, dataList);
         }
 
         /// <summary>
@@ -723,7 +723,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="billno"></param>
         /// <param name="remark"></param>
         /// <returns></returns>
-        public BusunessResult WrittenRePayment(t_vip_infoDto model, MemberWrittenDto writtenInfo, t_bi_paywayDto payway, decimal payamt, string billno, string remark)
+        public BusinessResult WrittenRePayment(t_vip_infoDto model, MemberWrittenDto writtenInfo, t_bi_paywayDto payway, decimal payamt, string billno, string remark)
         {
             // model is not null-checked in this method. A null model throws at the first dicPar
             // entry and returns a failed result with a null payload.
@@ -778,7 +778,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, model);
+            return new BusinessResult(result, message, model);
         }
 
         /// <summary>
@@ -792,7 +792,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="billno"></param>
         /// <param name="memo"></param>
         /// <returns></returns>
-        public BusunessResult Pay(string vipid, string vipno, string payid, string payname, decimal payamt, string billno, string memo)
+        public BusinessResult Pay(string vipid, string vipno, string payid, string payname, decimal payamt, string billno, string memo)
         {
             bool result = false;
             string message = "";
@@ -853,7 +853,7 @@ namespace ComBusinessLayer.WebApiBusiness
             catch (Exception ex) { message = ex.Message; }
             // Both failure and success return without a payload. Callers that need the new balance
             // must read the local record or query again.
-            return new BusunessResult(result, message);
+            return new BusinessResult(result, message);
         }
 
         /// <summary>
@@ -867,7 +867,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="rooms">房间号</param>
         /// <param name="memo">备注</param>
         /// <returns></returns>
-        public BusunessResult WrittenPay(string vipid, string vipno, decimal payamt, string billid, string billno, string rooms, string memo)
+        public BusinessResult WrittenPay(string vipid, string vipno, decimal payamt, string billid, string billno, string rooms, string memo)
         {
             bool result = false;
             string message = "";
@@ -920,7 +920,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message);
+            return new BusinessResult(result, message);
         }
 
         /// <summary>
@@ -933,7 +933,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="password"></param>
         /// <param name="remark"></param>
         /// <returns></returns>
-        public BusunessResult Transfer(t_vip_infoDto member, t_vip_infoDto inMember, decimal capitalmoney, decimal givemoney, string password, string remark)
+        public BusinessResult Transfer(t_vip_infoDto member, t_vip_infoDto inMember, decimal capitalmoney, decimal givemoney, string password, string remark)
         {
             bool result = false;
             string message = "";
@@ -977,7 +977,7 @@ namespace ComBusinessLayer.WebApiBusiness
             catch (Exception ex) { message = ex.Message; }
             // On success with data, the result holds the server's copy of the outgoing member.
             // Otherwise it holds the member that was passed in.
-            return new BusunessResult(result, message, member);
+            return new BusinessResult(result, message, member);
         }
 
         /// <summary>
@@ -988,7 +988,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="currentPage"></param>
         /// <param name="pageSize"></param>
         /// <returns></returns>
-        public BusunessResult QueryNowMoneyList(t_vip_infoDto member, queryConditionDto queryCond, int currentPage, int pageSize)
+        public BusinessResult QueryNowMoneyList(t_vip_infoDto member, queryConditionDto queryCond, int currentPage, int pageSize)
         {
             bool result = false;
             string message = "";
@@ -1053,7 +1053,7 @@ namespace ComBusinessLayer.WebApiBusiness
             catch (Exception ex) { message = ex.Message; }
             // The result takes total, sumdata and the list in that order. On failure they are 0,
             // an empty object and an empty list.
-            return new BusunessResult(result, message, total, sumdata, dataList);
+            return new BusinessResult(result, message, total, sumdata, dataList);
         }
 
         /// <summary>
@@ -1064,7 +1064,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="currentPage"></param>
         /// <param name="pageSize"></param>
         /// <returns></returns>
-        public BusunessResult QueryNowPointList(t_vip_infoDto member, queryConditionDto queryCond, int currentPage, int pageSize)
+        public BusinessResult QueryNowPointList(t_vip_infoDto member, queryConditionDto queryCond, int currentPage, int pageSize)
         {
             bool result = false;
             string message = "";
@@ -1123,14 +1123,14 @@ namespace ComBusinessLayer.WebApiBusiness
             catch (Exception ex) { message = ex.Message; }
             // The returned values have the same shape and defaults as QueryNowMoneyList, with
             // point rows in place of money rows.
-            return new BusunessResult(result, message, total, sumdata, dataList);
+            return new BusinessResult(result, message, total, sumdata, dataList);
         }
 
         /// <summary>
         /// 获取积分兑换列表
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetExchangeGiftList(t_vip_infoDto member)
+        public BusinessResult GetExchangeGiftList(t_vip_infoDto member)
         {
             bool result = false;
             string message = "";
@@ -1172,7 +1172,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, dataList);
+            return new BusinessResult(result, message, dataList);
         }
 
         /// <summary>
@@ -1184,7 +1184,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="point"></param>
         /// <param name="billno"></param>
         /// <returns></returns>
-        public BusunessResult PointExchange(t_vip_infoDto member, MemberExchangeGiftDto giftModel, int qty, decimal point, string billno)
+        public BusinessResult PointExchange(t_vip_infoDto member, MemberExchangeGiftDto giftModel, int qty, decimal point, string billno)
         {
             bool result = false;
             string message = "";
@@ -1225,14 +1225,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message);
+            return new BusinessResult(result, message);
         }
 
         /// <summary>
         /// 会员卡次卡查询列表
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetCardNumList(t_vip_infoDto member)
+        public BusinessResult GetCardNumList(t_vip_infoDto member)
         {
             bool result = false;
             string message = "";
@@ -1270,14 +1270,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, dataList);
+            return new BusinessResult(result, message, dataList);
         }
 
         /// <summary>
         /// 获取次卡设置
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetCardNumSetList()
+        public BusinessResult GetCardNumSetList()
         {
             bool result = false;
             string message = "";
@@ -1305,14 +1305,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, dataList);
+            return new BusinessResult(result, message, dataList);
         }
 
         /// <summary>
         /// 会员次卡增加
         /// </summary>
         /// <returns></returns>
-        public BusunessResult CardNumAdd(t_vip_infoDto member, MemberCardNumDto typeModel, List<Dictionary<object, object>> cardNumModelList, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, string remark, string billno, int qty)
+        public BusinessResult CardNumAdd(t_vip_infoDto member, MemberCardNumDto typeModel, List<Dictionary<object, object>> cardNumModelList, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, string remark, string billno, int qty)
         {
             bool result = false;
             string message = "";
@@ -1353,7 +1353,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message);
+            return new BusinessResult(result, message);
         }
 
         /// <summary>
@@ -1364,7 +1364,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="remark"></param>
         /// <param name="billno"></param>
         /// <returns></returns>
-        public BusunessResult CardNumDelay(t_vip_infoDto member, List<Dictionary<string, string>> delaysList, string remark, string billno)
+        public BusinessResult CardNumDelay(t_vip_infoDto member, List<Dictionary<string, string>> delaysList, string remark, string billno)
         {
             bool result = false;
             string message = "";
@@ -1392,14 +1392,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message);
+            return new BusinessResult(result, message);
         }
 
         /// <summary>
         /// 退次卡列表
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetCardNumRefundList(t_vip_infoDto member, string validetaflag = "")
+        public BusinessResult GetCardNumRefundList(t_vip_infoDto member, string validetaflag = "")
         {
             bool result = false;
             string message = "";
@@ -1428,7 +1428,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, dataList);
+            return new BusinessResult(result, message, dataList);
         }
 
         /// <summary>
@@ -1443,7 +1443,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="remark"></param>
         /// <param name="billno"></param>
         /// <returns></returns>
-        public BusunessResult CardNumReturn(t_vip_infoDto member, MemberCardNumDto typeModel, List<Dictionary<object, object>> returnList, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, string remark, string billno)
+        public BusinessResult CardNumReturn(t_vip_infoDto member, MemberCardNumDto typeModel, List<Dictionary<object, object>> returnList, t_bi_paywayDto payway, t_technician_infoDto user, decimal payamt, string remark, string billno)
         {
             bool result = false;
             string message = "";
@@ -1480,7 +1480,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message);
+            return new BusinessResult(result, message);
         }
 
         /// <summary>
@@ -1492,7 +1492,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="billno"></param>
         /// <param name="saletype"></param>
         /// <returns></returns>
-        public BusunessResult CardNumSales(t_vip_infoDto member, List<Dictionary<object, object>> salesList, string remark, string billno, string saletype = "1")
+        public BusinessResult CardNumSales(t_vip_infoDto member, List<Dictionary<object, object>> salesList, string remark, string billno, string saletype = "1")
         {
             bool result = false;
             string message = "";
@@ -1535,7 +1535,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, member);
+            return new BusinessResult(result, message, member);
         }
 
         /// <summary>
@@ -1544,7 +1544,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="member"></param>
         /// <param name="amt"></param>
         /// <returns></returns>
-        public BusunessResult GetRechargeRule(t_vip_infoDto member, decimal amt)
+        public BusinessResult GetRechargeRule(t_vip_infoDto member, decimal amt)
         {
             bool result = false;
             string message = "";
@@ -1590,7 +1590,7 @@ namespace ComBusinessLayer.WebApiBusiness
             catch (Exception ex) { message = ex.Message; }
             // The payload order is the gift amount and then modpreamtflag. Both are 0 when the
             // call fails or the keys are absent.
-            return new BusunessResult(result, message, giftamt, modpreamtflag);
+            return new BusinessResult(result, message, giftamt, modpreamtflag);
         }
 
         #region 电商线上
@@ -1598,7 +1598,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// 获取会员卡号
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GenerateVipCode()
+        public BusinessResult GenerateVipCode()
         {
             bool result = false;
             string message = "";
@@ -1627,7 +1627,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, retVipCode);
+            return new BusinessResult(result, message, retVipCode);
         }
 
         /// <summary>
@@ -1636,7 +1636,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="phone"></param>
         /// <param name="smstype"></param>
         /// <returns></returns>
-        public BusunessResult GetCode(string phone, int smstype = 6)
+        public BusinessResult GetCode(string phone, int smstype = 6)
         {
             bool result = false;
             string message = "";
@@ -1667,7 +1667,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, retCodeInfo);
+            return new BusinessResult(result, message, retCodeInfo);
         }
 
         /// <summary>
@@ -1677,7 +1677,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="code"></param>
         /// <param name="smstype"></param>
         /// <returns></returns>
-        public BusunessResult AuthMsmCode(string phone, string code, int smstype = 6)
+        public BusinessResult AuthMsmCode(string phone, string code, int smstype = 6)
         {
             bool result = false;
             string message = "";
@@ -1708,14 +1708,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 }
             }
             catch (Exception ex) { message = ex.Message; }
-            return new BusunessResult(result, message, retCodeInfo);
+            return new BusinessResult(result, message, retCodeInfo);
         }
 
         /// <summary>
         /// 获取会员优惠券列表
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetMemberCouponsList(string vipid, string useflag, string usageflag, int pageindex, int pagesize)
+        public BusinessResult GetMemberCouponsList(string vipid, string useflag, string usageflag, int pageindex, int pagesize)
         {
             bool result = false;
             string message = "";
@@ -1747,7 +1747,7 @@ namespace ComBusinessLayer.WebApiBusiness
 
                             // Success with data returns early with the collection and the total.
                             // total is 0 when absent.
-                            return new BusunessResult(result, message, outlist,totalnumber);
+                            return new BusinessResult(result, message, outlist,totalnumber);
                         }
                     }
                     else
@@ -1759,14 +1759,14 @@ namespace ComBusinessLayer.WebApiBusiness
             catch (Exception ex) { message = ex.Message; }
             // This fallback payload is an empty string, not a collection. Callers must check the
             // payload type, because it differs between the success path and this one.
-            return new BusunessResult(result, message, retCodeInfo);
+            return new BusinessResult(result, message, retCodeInfo);
         }
 
         /// <summary>
         /// 获取会员可用优惠券列表
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetMemeberAvailableCouponsList(string vipid, t_sale_masterDto master, List<t_sale_projectDto> projectlist)
+        public BusinessResult GetMemeberAvailableCouponsList(string vipid, t_sale_masterDto master, List<t_sale_projectDto> projectlist)
         {
             bool result = false;
             string message = "";
@@ -1790,7 +1790,7 @@ namespace ComBusinessLayer.WebApiBusiness
                             outlist = JsonConvert.DeserializeObject<ObservableCollection<VipMemberCouponsDto>>(jsonObj["data"]["list"].ToString());
                             // Success with data returns the collection early. Every other path
                             // returns the empty string below.
-                            return new BusunessResult(result, message, outlist);
+                            return new BusinessResult(result, message, outlist);
                         }
                     }
                     else
@@ -1802,7 +1802,7 @@ namespace ComBusinessLayer.WebApiBusiness
             catch (Exception ex) { message = ex.Message; }
             // As in GetMemberCouponsList, the fallback payload is an empty string and not a
             // collection.
-            return new BusunessResult(result, message, retCodeInfo);
+            return new BusinessResult(result, message, retCodeInfo);
         }
         #endregion 电商线上
 
@@ -1819,7 +1819,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="amt"></param>
         /// <param name="remark">备注</param>
         /// <returns></returns>
-        public BusunessResult MmberReturn(string vipid, string vipno, string saleid, string salename, string payid, string payname, string amt, string remark)
+        public BusinessResult MmberReturn(string vipid, string vipno, string saleid, string salename, string payid, string payname, string amt, string remark)
         {
             bool result = false;
             string message = "";
@@ -1844,7 +1844,7 @@ namespace ComBusinessLayer.WebApiBusiness
                         result = true;
                         // This early return gives the same result as falling through, with true
                         // and an empty message.
-                        return new BusunessResult(result, message);
+                        return new BusinessResult(result, message);
                     }
                     else
                     {
@@ -1855,7 +1855,7 @@ namespace ComBusinessLayer.WebApiBusiness
             catch (Exception ex) { message = ex.Message; }
             // A failure or an empty reply returns false with the server message, or with an empty
             // message when there was no reply.
-            return new BusunessResult(result, message);
+            return new BusinessResult(result, message);
         }
         #endregion 独立登录
     }

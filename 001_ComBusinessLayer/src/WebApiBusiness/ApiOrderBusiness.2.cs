@@ -14,7 +14,7 @@ namespace ComBusinessLayer.WebApiBusiness
 {
     /// <summary>
     /// Wraps the head-office order endpoints. Each method posts form fields, parses the JSON reply
-    /// and turns it into a BusunessResult. A reply with retcode "0" counts as success, and retmsg
+    /// and turns it into a BusinessResult. A reply with retcode "0" counts as success, and retmsg
     /// is passed on when it fails.
     /// </summary>
     public class ApiOrderBusiness : IApiOrderBusiness
@@ -144,7 +144,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="currentpage"></param>
         /// <param name="pagesize"></param>
         /// <returns></returns>
-        public BusunessResult GetOnlineOderList(DateTime startdate, DateTime enddate, string roomno, string billno, string cond, int currentpage, int pagesize)
+        public BusinessResult GetOnlineOderList(DateTime startdate, DateTime enddate, string roomno, string billno, string cond, int currentpage, int pagesize)
         {
             // Fetches one page of online orders, newest billdate first. Both dates are sent as
             // yyyy-MM-dd HH:mm:ss on a 24-hour clock, e.g. 2:05 pm becomes 14:05:00.
@@ -175,17 +175,17 @@ namespace ComBusinessLayer.WebApiBusiness
                 // whatever fields outside "list" that type maps.
                 var t_salemasterdata = JsonConvert.DeserializeObject<t_salemasterdata>(jobjRetCode["data"].ToString());
 
-                return new BusunessResult(isSuccess, "", saleMasterDtos, t_salemasterdata);
+                return new BusinessResult(isSuccess, "", saleMasterDtos, t_salemasterdata);
             }
             else if (jobjRetCode != null && jobjRetCode["retmsg"] != null)
             {
                 var msg = jobjRetCode["retmsg"].ToString();
-                return new BusunessResult(isSuccess, msg);
+                return new BusinessResult(isSuccess, msg);
             }
 
             // No parseable reply and no retmsg leaves the result at its default constructor
             // values.
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
 
@@ -195,7 +195,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="saleid"></param>
         /// <returns></returns>
-        public BusunessResult GetOnlineOderDetails(string saleid)
+        public BusinessResult GetOnlineOderDetails(string saleid)
         {
             // Builds a fresh master DTO and fills only its four child lists from this reply.
             // Master-level fields are not read here. A missing list leaves that property at its
@@ -231,15 +231,15 @@ namespace ComBusinessLayer.WebApiBusiness
                     t_sale_masterDto.SaleServiceDtos = saleServiceDtos;
                 }
 
-                return new BusunessResult(isSuccess, "", t_sale_masterDto);
+                return new BusinessResult(isSuccess, "", t_sale_masterDto);
             }
             else if (jobjRetCode != null && jobjRetCode["retmsg"] != null)
             {
                 var msg = jobjRetCode["retmsg"].ToString();
-                return new BusunessResult(isSuccess, msg);
+                return new BusinessResult(isSuccess, msg);
             }
 
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
 
@@ -249,7 +249,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="saleid"></param>
         /// <returns></returns>
-        public BusunessResult GetOderDetails(string saleid)
+        public BusinessResult GetOderDetails(string saleid)
         {
             // Reads a sale through the table-named keys of /sale/getSaleInfo rather than the mall
             // detail endpoint.
@@ -290,15 +290,15 @@ namespace ComBusinessLayer.WebApiBusiness
                     t_sale_masterDto.SaleServiceDtos = saleServiceDtos;
                 }
 
-                return new BusunessResult(isSuccess, "", t_sale_masterDto);
+                return new BusinessResult(isSuccess, "", t_sale_masterDto);
             }
             else if (jobjRetCode != null && jobjRetCode["retmsg"] != null)
             {
                 var msg = jobjRetCode["retmsg"].ToString();
-                return new BusunessResult(isSuccess, msg);
+                return new BusinessResult(isSuccess, msg);
             }
 
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
 
@@ -315,7 +315,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="pagesize"></param>
         /// <param name="orderflag">1为查询所有账单，其它不查</param>
         /// <returns></returns>
-        public BusunessResult GetOderList(DateTime startdate, DateTime enddate, string roomno, string billno, string cond, int currentpage, int pagesize, string orderflag)
+        public BusinessResult GetOderList(DateTime startdate, DateTime enddate, string roomno, string billno, string cond, int currentpage, int pagesize, string orderflag)
         {
             // Daily bill query scoped to this terminal through machno. orderflag is sent as
             // getallorder exactly as given.
@@ -347,15 +347,15 @@ namespace ComBusinessLayer.WebApiBusiness
                 var saleMasterDtos = JsonConvert.DeserializeObject<ObservableCollection<t_sale_masterDto>>(jobjRetCode["data"]["list"].ToString());
                 var t_salemasterdata = JsonConvert.DeserializeObject<t_salemasterdata>(jobjRetCode["data"].ToString());
 
-                return new BusunessResult(isSuccess, "", saleMasterDtos, t_salemasterdata);
+                return new BusinessResult(isSuccess, "", saleMasterDtos, t_salemasterdata);
             }
             else if (jobjRetCode != null && jobjRetCode["retmsg"] != null)
             {
                 var msg = jobjRetCode["retmsg"].ToString();
-                return new BusunessResult(isSuccess, msg);
+                return new BusinessResult(isSuccess, msg);
             }
 
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
 
@@ -365,7 +365,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="saleid"></param>
         /// <returns></returns>
-        public BusunessResult GetOrderDetail(string saleid)
+        public BusinessResult GetOrderDetail(string saleid)
         {
             // Same endpoint and same list mapping as GetOnlineOderDetails, so a change to the
             // reply layout affects both methods.
@@ -400,15 +400,15 @@ namespace ComBusinessLayer.WebApiBusiness
                     t_sale_masterDto.SaleServiceDtos = saleServiceDtos;
                 }
 
-                return new BusunessResult(isSuccess, "", t_sale_masterDto);
+                return new BusinessResult(isSuccess, "", t_sale_masterDto);
             }
             else if (jobjRetCode != null && jobjRetCode["retmsg"] != null)
             {
                 var msg = jobjRetCode["retmsg"].ToString();
-                return new BusunessResult(isSuccess, msg);
+                return new BusinessResult(isSuccess, msg);
             }
 
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
 
@@ -418,7 +418,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="saleid">销售ID</param>
         /// <returns></returns>
-        public BusunessResult OrderRetPay(string saleid)
+        public BusinessResult OrderRetPay(string saleid)
         {
             // Success is judged only by retcode "0". Nothing from the reply's data is read.
             bool isSuccess = false;
@@ -430,15 +430,15 @@ namespace ComBusinessLayer.WebApiBusiness
             if (jobjRetCode != null && jobjRetCode["retcode"].ToString() == "0")
             {
                 isSuccess = true;
-                return new BusunessResult(isSuccess, ""); ;
+                return new BusinessResult(isSuccess, ""); ;
             }
             else if (jobjRetCode != null && jobjRetCode["retmsg"] != null)
             {
                 var msg = jobjRetCode["retmsg"].ToString();
-                return new BusunessResult(isSuccess, msg);
+                return new BusinessResult(isSuccess, msg);
             }
 
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
 
@@ -449,7 +449,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="saleid">销售ID</param>
         /// <param name="payment">付款方式代码</param>
         /// <returns></returns>
-        public BusunessResult OrderNewPay(string saleid, List<t_sale_paywayDto> salePaywayList, string changeamt, string payment)
+        public BusinessResult OrderNewPay(string saleid, List<t_sale_paywayDto> salePaywayList, string changeamt, string payment)
         {
             // Sends the new pay lines as one JSON array in t_sale_payway. changeamt and payment
             // are passed as the caller formatted them.
@@ -465,15 +465,15 @@ namespace ComBusinessLayer.WebApiBusiness
             if (jobjRetCode != null && jobjRetCode["retcode"].ToString() == "0")
             {
                 isSuccess = true;
-                return new BusunessResult(isSuccess, ""); ;
+                return new BusinessResult(isSuccess, ""); ;
             }
             else if (jobjRetCode != null && jobjRetCode["retmsg"] != null)
             {
                 var msg = jobjRetCode["retmsg"].ToString();
-                return new BusunessResult(isSuccess, msg);
+                return new BusinessResult(isSuccess, msg);
             }
 
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
 
@@ -485,7 +485,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="startdatetime"></param>
         /// <param name="enddatetime"></param>
         /// <returns></returns>
-        public BusunessResult GetReport(string startdatetime, string enddatetime)
+        public BusinessResult GetReport(string startdatetime, string enddatetime)
         {
             // The window goes out as logintime and logouttime strings unchanged, so the caller
             // must supply the format the server expects. Only success and the message come back.
@@ -501,18 +501,18 @@ namespace ComBusinessLayer.WebApiBusiness
             if (jobjRetCode != null && jobjRetCode["retcode"].ToString() == "0")
             {
                 isSuccess = true;
-                return new BusunessResult(isSuccess, "");
+                return new BusinessResult(isSuccess, "");
             }
             else
             {
                 if (jobjRetCode != null && jobjRetCode["retmsg"] != null)
                 {
                     var msg = jobjRetCode["retmsg"].ToString();
-                    return new BusunessResult(isSuccess, msg);
+                    return new BusinessResult(isSuccess, msg);
                 }
             }
 
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
 

@@ -19,7 +19,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="cond">项目套餐名称或编码</param>
         /// <returns></returns>
-        public BusunessResult GetSetmealList(string cond)
+        public BusinessResult GetSetmealList(string cond)
         {
             // The list starts empty, so every path that returns without data still hands back an
             // empty list.
@@ -65,14 +65,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 isSuccess = false;
                 msg = ex.Message;
             }
-            return new BusunessResult(isSuccess, msg, list);
+            return new BusinessResult(isSuccess, msg, list);
         }
         /// <summary>
         /// 查询项目套餐详情
         /// </summary>
         /// <param name="billid">项目套餐单据ID</param>
         /// <returns></returns>
-        public BusunessResult GetSetmealDetails(String billid)
+        public BusinessResult GetSetmealDetails(String billid)
         {
             // Returns the projects contained in one package, read from data.projectlist, using the
             // same empty-data rules as GetSetmealList.
@@ -110,7 +110,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 isSuccess = false;
                 msg = ex.Message;
             }
-            return new BusunessResult(isSuccess, msg, list);
+            return new BusinessResult(isSuccess, msg, list);
         }
     }
 }

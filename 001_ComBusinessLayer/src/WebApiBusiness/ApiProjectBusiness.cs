@@ -20,7 +20,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// 获取套餐列表
         /// </summary>
         /// <returns></returns>
-        public BusinessResult GetSetmealList(string cond)
+        public BusinessResult GetSetmealList(string cond = "")
         {
             bool issuccess = false;
             string resultmsg = "";

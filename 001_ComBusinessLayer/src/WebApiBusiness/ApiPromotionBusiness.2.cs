@@ -22,7 +22,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="fno"></param>
         /// <returns></returns>
-        public BusunessResult GetGiftCetificate(string fno)
+        public BusinessResult GetGiftCetificate(string fno)
         {
             // A voucher DTO is attached only when data is non-empty. A success with no DTO is
             // possible, so callers must check the payload as well as the flag.
@@ -41,10 +41,10 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     var giftCertificateDto = JsonConvert.DeserializeObject<ApiGiftCertificateDto>(jobjRetCode["data"].ToString());
 
-                    return new BusunessResult(isSuccess, "", giftCertificateDto);
+                    return new BusinessResult(isSuccess, "", giftCertificateDto);
                 }
 
-                return new BusunessResult(isSuccess, "");
+                return new BusinessResult(isSuccess, "");
             }
             else
             {
@@ -52,10 +52,10 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     var msg = jobjRetCode["retmsg"].ToString();
 
-                    return new BusunessResult(isSuccess, msg);
+                    return new BusinessResult(isSuccess, msg);
                 }
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
 
@@ -68,7 +68,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="billno"></param>
         /// <param name="amt"></param>
         /// <returns></returns>
-        public BusunessResult VerifyGiftCetificate(string fno, string vipid, string billno, decimal amt)
+        public BusinessResult VerifyGiftCetificate(string fno, string vipid, string billno, decimal amt)
         {
             // Checks a voucher against a member and bill. Only success and the message come back.
             bool isSuccess = false;
@@ -84,7 +84,7 @@ namespace ComBusinessLayer.WebApiBusiness
             if (jobjRetCode != null && jobjRetCode["retcode"].ToString() == "0")
             {
                 isSuccess = true;
-                return new BusunessResult(isSuccess, "");
+                return new BusinessResult(isSuccess, "");
             }
             else
             {
@@ -92,10 +92,10 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     var msg = jobjRetCode["retmsg"].ToString();
 
-                    return new BusunessResult(isSuccess, msg);
+                    return new BusinessResult(isSuccess, msg);
                 }
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
 
@@ -105,7 +105,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// Looks up promotions valid for the given items. Ids are comma-joined, e.g. ["P1","P2"]
         /// becomes "P1,P2", and an empty list sends an empty string.
         /// </summary>
-        public BusunessResult GetValidFindList(List<string> projectids, List<string> productids)
+        public BusinessResult GetValidFindList(List<string> projectids, List<string> productids)
         {
             bool isSuccess = false;
             Dictionary<string, string> pairs = new Dictionary<string, string>();
@@ -122,10 +122,10 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     var promotions = JsonConvert.DeserializeObject<List<PromotionDto>>(jobjRetCode["data"]["list"].ToString());
 
-                    return new BusunessResult(isSuccess, "", promotions);
+                    return new BusinessResult(isSuccess, "", promotions);
                 }
 
-                return new BusunessResult(isSuccess, "");
+                return new BusinessResult(isSuccess, "");
             }
             else
             {
@@ -133,10 +133,10 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     var msg = jobjRetCode["retmsg"].ToString();
 
-                    return new BusunessResult(isSuccess, msg);
+                    return new BusinessResult(isSuccess, msg);
                 }
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         #endregion
     }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace ComBusinessLayer.WebApiBusiness
 {
-    public class ApiRoomBusiness:IApiRoomBusiness
+    public partial class ApiRoomBusiness:IApiRoomBusiness
     {
         public BusinessResult GetRoomBill(string roomid)
         {
@@ -15,7 +15,7 @@ namespace ComBusinessLayer.WebApiBusiness
            
             Dictionary<string, string> httpParams = new Dictionary<string, string>();
             httpParams.Add("roomid", roomid);
-            dynamic data = JsonConvert.DeserializeObject(ComBusinessLayer.BaseBusiness.ClientSynBusiness.ZMHttpRequestLoading(BaseBusiness.Constants.SERVER_URL + "/salebill/getRoomBill", httpParams));
+            dynamic data = JsonConvert.DeserializeObject(ClientSynBusiness.ZMHttpRequestLoading(BaseBusiness.Constants.SERVER_URL + "/salebill/getRoomBill", httpParams));
 
             if (data != null && data.retcode == "0")
             {

@@ -1,6 +1,5 @@
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.Dtos;
 using Models.WebApiDto;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

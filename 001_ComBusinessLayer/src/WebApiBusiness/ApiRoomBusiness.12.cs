@@ -3,7 +3,6 @@ using ComBusinessLayer.IWebApiBusiness;
 using Models;
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.Project;
 using Models.WebApiDto;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -14,14 +13,14 @@ using System.Text;
 
 namespace ComBusinessLayer.WebApiBusiness
 {
-    public class ApiRoomBusiness: IApiRoomBusiness
+    public partial class ApiRoomBusiness: IApiRoomBusiness
     {
         /// <summary>
         /// Sends a bill's timing status to the server. With jobeditflag 0 the reply holds the room
         /// list, otherwise one room's item details. Exceptions from the request or parsing are not
         /// caught here and reach the caller.
         /// </summary>
-        public BusunessResult UpdateClockStatus(string billid, int status, int jobeditflag = 0)
+        public BusinessResult UpdateClockStatus(string billid, int status, int jobeditflag = 0)
         {
             bool success = false;
 
@@ -42,12 +41,12 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (jobeditflag == 0)
                 {
                     GetRoomListDto getRoomListDtos = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                    return new BusunessResult(success, "", getRoomListDtos);
+                    return new BusinessResult(success, "", getRoomListDtos);
                 }
                 else
                 {
                     RoomDetailsDto roomDetailsDto = DtoMapper.Convert<RoomProjectDto, RoomDetailsDto>(JsonConvert.DeserializeObject<RoomProjectDto>(result["data"].ToString()));
-                    return new BusunessResult(success, "", roomDetailsDto);
+                    return new BusinessResult(success, "", roomDetailsDto);
                 }
             }
             else
@@ -56,18 +55,18 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (result!=null && result["retmsg"]!=null)
                 {
                     string retmsg = result["retmsg"].ToString();
-                    return new BusunessResult(success, retmsg);
+                    return new BusinessResult(success, retmsg);
                 }
             }
             // Reached when the reply is null or carries no retmsg.
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
         /// Reports a change to a customer's service item and returns the bill id from the reply.
         /// Any exception is logged and ends in the default result.
         /// </summary>
-        public BusunessResult UpdateProjectStatus(RoomDetailsDto roomDetailsDto)
+        public BusinessResult UpdateProjectStatus(RoomDetailsDto roomDetailsDto)
         {
             try
             {
@@ -104,7 +103,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     success = true;
                     // The bill id comes from the reply data, not from the sent aboutbillid.
-                    return new BusunessResult(success, "", result.data.billid);
+                    return new BusinessResult(success, "", result.data.billid);
                 }
                 else
                 {
@@ -112,7 +111,7 @@ namespace ComBusinessLayer.WebApiBusiness
                     if(result!=null && result.retmsg!=null)
                     {
                         string retmsg = result.retmsg;
-                        return new BusunessResult(success, retmsg);
+                        return new BusinessResult(success, retmsg);
                     }
                 }
             }
@@ -121,7 +120,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 Log4NetService.NotesToFile("请求接口UpdateProjectStatus异常:" + ex);
  
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
     }
 }

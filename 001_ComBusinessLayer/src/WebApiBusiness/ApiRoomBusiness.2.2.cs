@@ -22,7 +22,7 @@ namespace ComBusinessLayer.WebApiBusiness
 		/// 房态同步服务器
 		/// </summary>
 		/// <returns></returns>
-		public BusunessResult UpdateServerRoomStatus<T>(IEnumerable<T> list)
+		public BusinessResult UpdateServerRoomStatus<T>(IEnumerable<T> list)
 		{
 			try
 			{
@@ -41,12 +41,12 @@ namespace ComBusinessLayer.WebApiBusiness
 				if (resu != null && resu.retcode == "0")
 				{
 					returnFlag = true;
-					return new BusunessResult(returnFlag, "");
+					return new BusinessResult(returnFlag, "");
 				}
 				Log4NetService.NotesToFile("请求接口UpdateServerRoomStatus返回:" + resu);
 				if (resu.retmsg != null)
 				{
-					return new BusunessResult(returnFlag, resu.retmsg);
+					return new BusinessResult(returnFlag, resu.retmsg);
 				}
 
 			}
@@ -55,10 +55,10 @@ namespace ComBusinessLayer.WebApiBusiness
 				Log4NetService.NotesToFile("请求接口UpdateServerRoomStatus异常:" + ex.ToString());
 			}
 			// Reached after an exception, or when the reply carries no retmsg.
-			return new BusunessResult();
+			return new BusinessResult();
 		}
 
-		public BusunessResult ReturnClock(string billid, string remark, string roomid, int jobeditflag = 0)
+		public BusinessResult ReturnClock(string billid, string remark, string roomid, int jobeditflag = 0)
 		{
 			var returnFlag = false;
 
@@ -80,17 +80,17 @@ namespace ComBusinessLayer.WebApiBusiness
 				// On success "data" holds the updated room list, turned back into text and read as
 				// GetRoomListDto.
 				var roomsState = JsonConvert.DeserializeObject<GetRoomListDto>(resu["data"].ToString());
-				return new BusunessResult(returnFlag, "", roomsState);
+				return new BusinessResult(returnFlag, "", roomsState);
 			}
 			else if ((resu != null && resu["retmsg"] != null))
 			{
 				string retmsg = resu["retmsg"].ToString();
-				return new BusunessResult(returnFlag, retmsg);
+				return new BusinessResult(returnFlag, retmsg);
 			}
 
 
 
-			return new BusunessResult();
+			return new BusinessResult();
 		}
 	}
 }

@@ -1,13 +1,9 @@
 using AutoMapper;
-using ClientServerCommSolution.TransferModel.HttpData;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
-using Microsoft.Practices.ServiceLocation;
 using Models;
-using Models.BaseInfo;
 using Models.ClientModels;
 using Models.WebApiDto;
-using Models.WebApiModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SeviceLayer;
@@ -44,7 +40,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (responJson != null && responJson.retcode == "0")
                 {
                     result = true;
-                    return new BusinessResult(isSuccess: result, msg: "");
+                    return new BusinessResult(result, "");
                 }
                 Log4NetService.NotesToFile("请求接口UpdateServerRoomStatus返回:" + responJson);
                 if (responJson.retmsg != null)
@@ -81,7 +77,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 result = true;
                 // On success the data field holds the refreshed room, returned as GetRoomListDto.
                 GetRoomListDto roomInfo = JsonConvert.DeserializeObject<GetRoomListDto>(resData["data"].ToString());
-                return new BusinessResult(isSuccess: result, msg: "", data: roomInfo);
+                return new BusinessResult(result, "", data: roomInfo);
             }
             // A failure reply without retmsg falls through to the default result.
             if (resData != null && resData["retmsg"] != null)

@@ -21,7 +21,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="roomDetailsDto">商品、房间、手牌、床位及交易时间信息</param>
         /// <param name="remark">备注</param>
         /// <returns></returns>
-        public BusunessResult ReturnProdcut(RoomDetailsDto roomDetailsDto, string remark)
+        public BusinessResult ReturnProdcut(RoomDetailsDto roomDetailsDto, string remark)
         {
             var isSuccess = false;
 
@@ -49,7 +49,7 @@ namespace ComBusinessLayer.WebApiBusiness
             if (json != null && json.retcode == "0")
             {
                 isSuccess = true;
-                return new BusunessResult(isSuccess, "");
+                return new BusinessResult(isSuccess, "");
             }
             else
             {
@@ -58,12 +58,12 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (json != null && json.retmsg != null)
                 {
                     string retmsg = json.retmsg;
-                    return new BusunessResult(isSuccess, retmsg);
+                    return new BusinessResult(isSuccess, retmsg);
                 }
             }
             // Reached when the reply is empty, not JSON, or has no retmsg, so the caller gets a
             // default result with no server text.
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
 
@@ -74,7 +74,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="starttime"></param>
         /// <param name="jobeditflag"></param>
         /// <returns></returns>
-        public BusunessResult UpdateClockTime(string billid, DateTime starttime, int jobeditflag = 0)
+        public BusinessResult UpdateClockTime(string billid, DateTime starttime, int jobeditflag = 0)
         {
             bool isSuccess = false;
             Dictionary<string, string> dicNeed = new Dictionary<string, string>();
@@ -91,18 +91,18 @@ namespace ComBusinessLayer.WebApiBusiness
                 // with the result.
                 GetRoomListDto getRoomListDto = JsonConvert.DeserializeObject<GetRoomListDto>(json["data"].ToString());
 
-                return new BusunessResult(isSuccess, "", getRoomListDto);
+                return new BusinessResult(isSuccess, "", getRoomListDto);
             }
             else
             {
                 if (json != null && json["retmsg"] != null)
                 {
                     var returnMessage = json["retmsg"].ToString();
-                    return new BusunessResult(isSuccess, returnMessage);
+                    return new BusinessResult(isSuccess, returnMessage);
                 }
             }
 
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
     }

@@ -14,7 +14,7 @@ namespace ComBusinessLayer.WebApiBusiness
     /// Posts room-bill changes to the central server; a retcode of "0" means success, otherwise the
     /// server's retmsg is returned as the message.
     /// </summary>
-    public class ApiRoomBusiness : IApiRoomBusiness
+    public partial class ApiRoomBusiness : IApiRoomBusiness
     {
         /// <summary>
         /// 退菜

@@ -14,7 +14,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <summary>
         /// Moves open sale bills from oldroomid to roomid.
         /// </summary>
-        public BusunessResult UpdateProjectRoomOrHandcardOrBed(string oldroomid, string roomid, string roomname)
+        public BusinessResult UpdateProjectRoomOrHandcardOrBed(string oldroomid, string roomid, string roomname)
         {
             bool result = false;
 
@@ -31,7 +31,7 @@ namespace ComBusinessLayer.WebApiBusiness
             if (objValue != null && objValue.retcode == "0")
             {
                 result = true;
-                return new BusunessResult(result, "");
+                return new BusinessResult(result, "");
             }
             else
             {
@@ -41,11 +41,11 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (objValue != null && objValue.retmsg != null)
                 {
                     string retmsg = objValue.retmsg;
-                    return new BusunessResult(result, retmsg);
+                    return new BusinessResult(result, retmsg);
                 }
                 else
                 {
-                    return new BusunessResult();
+                    return new BusinessResult();
                 }
             }
         }

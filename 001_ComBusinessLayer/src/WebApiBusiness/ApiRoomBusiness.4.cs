@@ -1,11 +1,7 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.Default;
 using ComBusinessLayer.IWebApiBusiness;
 using Models;
 using Models.ClientModels;
-using Models.Model;
-using Models.Other;
-using Models.ServerModels;
 using Newtonsoft.Json;
 using SeviceLayer;
 using System.Collections.Generic;

@@ -16,7 +16,7 @@ namespace ComBusinessLayer.WebApiBusiness
 {
     public partial class ApiRoomBusiness : IApiRoomBusiness
     {
-        public BusunessResult UpdateProject(RoomDetailsDto roomDetailsDto)
+        public BusinessResult UpdateProject(RoomDetailsDto roomDetailsDto)
         {
             bool success = false;
 
@@ -42,7 +42,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 success = true;
                 // The reply's data field is parsed as the refreshed room list and returned with an
                 // empty message.
-                return new BusunessResult(success, "", Newtonsoft.Json.JsonConvert.DeserializeObject<GetRoomListDto>(ret["data"].ToString()));
+                return new BusinessResult(success, "", Newtonsoft.Json.JsonConvert.DeserializeObject<GetRoomListDto>(ret["data"].ToString()));
             }
             else
             {
@@ -50,13 +50,13 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (ret != null && ret.retmsg != null)
                 {
                     // The server's retmsg becomes the failure message.
-                    return new BusunessResult(success, (string)ret.retmsg);
+                    return new BusinessResult(success, (string)ret.retmsg);
                 }
               
             }
             // Reached only when the reply is null or has no retmsg, so the caller gets a default
             // result with no message.
-            return new BusunessResult();
+            return new BusinessResult();
         }
     }
 }

@@ -1,18 +1,14 @@
 using ComBusinessLayer.BaseBusiness;
-using ComDataLayer;
 using Models;
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.MedicalGroupAdvice;
 using Models.WebApiDto;
-using Models.WebApiModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SeviceLayer;
 using System.Collections.Generic;
 using System.Web;
 using System.Windows;
-using static ComBusinessLayer.ApiBusiness.ApiSynTempDataBusiness;
 
 namespace ComBusinessLayer.WebApiBusiness
 {

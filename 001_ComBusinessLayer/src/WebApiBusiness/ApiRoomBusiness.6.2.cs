@@ -22,7 +22,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// 退款申请修改售货员单据
         /// </summary>
         /// <returns></returns>
-        public BusunessResult UpdateReferees(string billid, string refid)
+        public BusinessResult UpdateReferees(string billid, string refid)
         {
             bool ZMIsSucess = false;
             Dictionary<string, string> paramList = new Dictionary<string, string>();
@@ -36,20 +36,20 @@ namespace ComBusinessLayer.WebApiBusiness
             if (responseObj != null && responseObj.retcode == "0")
             {
                 ZMIsSucess = true;
-                return new BusunessResult(ZMIsSucess, "");
+                return new BusinessResult(ZMIsSucess, "");
             }
             // This is logged only on failure, including when the body did not parse to an object.
             Log4NetService.NotesToFile("请求接口UpdateReferees返回:" + responseObj);
             if (responseObj != null && responseObj.retmsg != null)
             {
                 string retmsg = responseObj.retmsg;
-                return new BusunessResult(ZMIsSucess, retmsg);
+                return new BusinessResult(ZMIsSucess, retmsg);
             }
             else
             {
                 // With no response or no retmsg, the caller gets the default result and no server
                 // message.
-                return new BusunessResult();
+                return new BusinessResult();
             }
         }
 
@@ -57,7 +57,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// 开台
         /// </summary>
         /// <returns></returns>
-        public BusunessResult OpenBill(int opentype, string roomid, decimal qty, string handcardid)
+        public BusinessResult OpenBill(int opentype, string roomid, decimal qty, string handcardid)
         {
             bool ZMIsSucess = false;
             Dictionary<string, string> paramList = new Dictionary<string, string>();
@@ -76,18 +76,18 @@ namespace ComBusinessLayer.WebApiBusiness
                 // details parsed from that same data object.
                 string openTime = responseObj["data"]["opentime"].ToString();
                 GetRoomListDto getRoomsResult = JsonConvert.DeserializeObject<GetRoomListDto>(responseObj["data"].ToString());
-                return new BusunessResult(ZMIsSucess, "", getRoomsResult, openTime);
+                return new BusinessResult(ZMIsSucess, "", getRoomsResult, openTime);
             }
             else if (responseObj != null && responseObj["retmsg"] != null)
             {
                 // The server message is returned unchanged so the caller can show why opening
                 // failed.
                 string retmsg = responseObj["retmsg"].ToString();
-                return new BusunessResult(ZMIsSucess, retmsg);
+                return new BusinessResult(ZMIsSucess, retmsg);
             }
             else
             {
-                return new BusunessResult();
+                return new BusinessResult();
             }
         }
     }

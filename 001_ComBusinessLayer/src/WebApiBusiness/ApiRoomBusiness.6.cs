@@ -24,7 +24,7 @@ namespace ComBusinessLayer.WebApiBusiness
             if (result != null && result.retcode == "0")
             {
                 isSuccess = true;
-                return new BusinessResult(success: isSuccess, errorMsg: "");
+                return new BusinessResult(isSuccess, "");
 
             }
             // Only non-success responses reach this log.
@@ -32,16 +32,16 @@ namespace ComBusinessLayer.WebApiBusiness
             if (result.retmsg != null)
             {
                 string errMsg = result.retmsg;
-                return new BusinessResult(success: isSuccess, errorMsg: errMsg);
+                return new BusinessResult(isSuccess, errMsg);
             }
             // Used when the server gives no retmsg, so no error text is supplied.
             return new BusinessResult() { };
         }
         /// <summary>
-        /// The two optional card ids default to empty strings and are always sent, even when not
-        /// given.
+        /// qty defaults to 1 and the card ids to empty strings; all of them are always sent, even
+        /// when not given.
         /// </summary>
-        public BusinessResult OpenBill(int opentype, string roomid, decimal qty, string handcardid, string roomhandcardid = "", string handcardroomid = "")
+        public BusinessResult OpenBill(int opentype, string roomid, decimal qty = 1, string handcardid = "", string roomhandcardid = "", string handcardroomid = "")
         {
             bool isSuccess = false;
             Dictionary<string, string> dicParam = new Dictionary<string, string>();
@@ -60,12 +60,12 @@ namespace ComBusinessLayer.WebApiBusiness
                 // is also mapped to the room DTO.
                 string opentime = result["data"]["opentime"].ToString();
                 GetRoomListDto getRoomListData = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusinessResult(success: isSuccess, errorMsg: "", data: getRoomListData, otherData: opentime); ;
+                return new BusinessResult(isSuccess, "", getRoomListData, opentime); ;
             }
             if (result != null&& result["retmsg"]!=null)
             {
                 var errMsg = result["retmsg"].ToString();
-                return new BusinessResult(success: isSuccess, errorMsg: errMsg);
+                return new BusinessResult(isSuccess, errMsg);
             }
             return new BusinessResult() { };
         }

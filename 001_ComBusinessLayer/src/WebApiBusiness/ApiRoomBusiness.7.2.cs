@@ -18,7 +18,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="roomid"></param>
         /// <param name="handcardid"></param>
         /// <returns></returns>
-        public BusunessResult ClockBill(int opentype, string roomid, string handcardid)
+        public BusinessResult ClockBill(int opentype, string roomid, string handcardid)
         {
             bool issuccess = false;
             Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -33,20 +33,20 @@ namespace ComBusinessLayer.WebApiBusiness
             if (dyresult != null && dyresult.retcode == "0")
             {
                 issuccess = true;
-                return new BusunessResult(issuccess, "");
+                return new BusinessResult(issuccess, "");
             }
 
             // The server's retmsg is passed on as the error text only when the reply carries one.
             if (dyresult != null && dyresult.retmsg != null)
             {
                 string errormsg = (string)dyresult.retmsg;
-                return new BusunessResult(issuccess, errormsg);
+                return new BusinessResult(issuccess, errormsg);
             }
             else
             {
                 // Reached when the reply is empty or has no retmsg. The caller gets the default
                 // result without a message.
-                return new BusunessResult();
+                return new BusinessResult();
             }
         }
 
@@ -56,7 +56,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="roomid"></param>
         /// <param name="roomstatus"></param>
         /// <returns></returns>
-        public BusunessResult UpdateRooomStatus(string roomid, int roomstatus)
+        public BusinessResult UpdateRooomStatus(string roomid, int roomstatus)
         {
             bool issuccess = false;
             Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -70,17 +70,17 @@ namespace ComBusinessLayer.WebApiBusiness
             if (dyresult != null && dyresult.retcode == "0")
             {
                 issuccess = true;
-                return new BusunessResult(issuccess, "");
+                return new BusinessResult(issuccess, "");
             }
 
             if (dyresult != null && dyresult.retmsg != null)
             {
                 string errormsg = (string)dyresult.retmsg;
-                return new BusunessResult(issuccess, errormsg);
+                return new BusinessResult(issuccess, errormsg);
             }
             else
             {
-                return new BusunessResult();
+                return new BusinessResult();
             }
         }
 
@@ -89,7 +89,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="setServiceListDto"></param>
         /// <returns></returns>
-        public BusunessResult SetServiceList(SetServiceListDto setServiceListDto)
+        public BusinessResult SetServiceList(SetServiceListDto setServiceListDto)
         {
             bool issuccess = false;
             Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -115,17 +115,17 @@ namespace ComBusinessLayer.WebApiBusiness
                 // On success the list in data.servicelist is returned with the result, so callers
                 // get the service list as the server now holds it.
                 List<t_sale_serviceDto> servicelist = JsonConvert.DeserializeObject<List<t_sale_serviceDto>>(jbresult["data"]["servicelist"].ToString());
-                return new BusunessResult(issuccess, "", servicelist);
+                return new BusinessResult(issuccess, "", servicelist);
             }
 
             if (jbresult != null && jbresult["retmsg"] != null)
             {
                 string errormsg = jbresult["retmsg"].ToString();
-                return new BusunessResult(issuccess, errormsg);
+                return new BusinessResult(issuccess, errormsg);
             }
             else
             {
-                return new BusunessResult();
+                return new BusinessResult();
             }
         }
 
@@ -136,7 +136,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="roomid">客房id</param>
         /// <param name="onlyids">老消费项目清单</param>
         /// <returns></returns>
-        public BusunessResult DelService(string roomid, List<string> onlyids)
+        public BusinessResult DelService(string roomid, List<string> onlyids)
         {
             bool issuccess = false;
             Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -154,17 +154,17 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 issuccess = true;
                 List<t_sale_serviceDto> servicelist = JsonConvert.DeserializeObject<List<t_sale_serviceDto>>(jbresult["data"]["servicelist"].ToString());
-                return new BusunessResult(issuccess, "", servicelist);
+                return new BusinessResult(issuccess, "", servicelist);
             }
 
             if (jbresult != null && jbresult["retmsg"] != null)
             {
                 string errormsg = jbresult["retmsg"].ToString();
-                return new BusunessResult(issuccess, errormsg);
+                return new BusinessResult(issuccess, errormsg);
             }
             else
             {
-                return new BusunessResult();
+                return new BusinessResult();
             }
         }
     }

@@ -13,7 +13,7 @@ namespace ComBusinessLayer.WebApiBusiness
     /// Each method posts a string-only form to a /salebill endpoint on the server and treats
     /// retcode "0" as success; any other reply becomes a failure carrying retmsg.
     /// </summary>
-    public class ApiRoomBusiness: IApiRoomBusiness
+    public partial class ApiRoomBusiness: IApiRoomBusiness
 
     {
         /// <summary>

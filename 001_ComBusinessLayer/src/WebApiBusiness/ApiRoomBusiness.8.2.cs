@@ -20,7 +20,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="roomid"></param>
         /// <param name="onlyids"></param>
         /// <returns></returns>
-        public BusunessResult ToService(string roomid, List<string> onlyids)
+        public BusinessResult ToService(string roomid, List<string> onlyids)
         {
             var status = false;
             // The ids travel as one comma-joined field named "onlyid", so ["a","b"] becomes "a,b"
@@ -42,18 +42,18 @@ namespace ComBusinessLayer.WebApiBusiness
                 status = true;
                 // Only data.servicelist is returned; any other fields under data are left unread.
                 var servicelist = JsonConvert.DeserializeObject<List<t_sale_serviceDto>>(result["data"]["servicelist"].ToString());
-                return new BusunessResult(status, "", servicelist);
+                return new BusinessResult(status, "", servicelist);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 // This branch is reached when retcode is not "0" and the reply carries retmsg.
                 // status stays false and the server's message is passed back to the caller.
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
             // This is reached when the reply is not a JSON object, or when it failed without a
-            // retmsg. The caller gets the parameterless BusunessResult and no server message.
-            return new BusunessResult();
+            // retmsg. The caller gets the parameterless BusinessResult and no server message.
+            return new BusinessResult();
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="setProductListDto"></param>
         /// <returns></returns>
-        public BusunessResult SetProductList(SetProductListDto setProductListDto)
+        public BusinessResult SetProductList(SetProductListDto setProductListDto)
         {
             // status starts false and is set true only after retcode "0" is seen.
             var status = false;
@@ -87,14 +87,14 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 status = true;
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="updateProductRefDto"></param>
         /// <returns></returns>
-        public BusunessResult UpdateProductRef(UpdateProductRefDto updateProductRefDto)
+        public BusinessResult UpdateProductRef(UpdateProductRefDto updateProductRefDto)
         {
             var status = false;
             var str = JsonConvert.SerializeObject(updateProductRefDto);
@@ -122,14 +122,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 // On success the server returns the room with its updated lines as a
                 // GetRoomListDto.
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 更新条目转销售金额 余额
@@ -139,7 +139,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="discount"></param>
         /// <param name="amt"></param>
         /// <returns></returns>
-        public BusunessResult UpdateProductAmt(string roomid, string onlyid, string discount, string amt,string billid)
+        public BusinessResult UpdateProductAmt(string roomid, string onlyid, string discount, string amt,string billid)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -158,14 +158,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 var productlist = JsonConvert.DeserializeObject<List<RoomProductDto>>(result["data"]["productlist"].ToString());//条目
                 // The result carries two payloads in this order: clock projects first, then
                 // product lines. Callers that read them by position depend on this order.
-                return new BusunessResult(status, "", projectlist, productlist);
+                return new BusinessResult(status, "", projectlist, productlist);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="billid"></param>
         /// <param name="jobeditflag">1为轻点钟,不刷新当前房间</param>
         /// <returns></returns>
-        public BusunessResult GiveProductOrProject(string roomid, string onlyid, string billid, int jobeditflag = 0)
+        public BusinessResult GiveProductOrProject(string roomid, string onlyid, string billid, int jobeditflag = 0)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -197,22 +197,22 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (jobeditflag == 0)
                 {
                     var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                    return new BusunessResult(status, "", data);
+                    return new BusinessResult(status, "", data);
                 }
                 else
                 {//计时的话返回的是加钟信息
                     // Here data is read as a single object, not a list. The copy into
                     // RoomDetailsDto is done by DtoMapper.
                     RoomDetailsDto returnmodel = DtoMapper.Convert<RoomProjectDto, RoomDetailsDto>(JsonConvert.DeserializeObject<RoomProjectDto>(result["data"].ToString()));
-                    return new BusunessResult(status, "", returnmodel);
+                    return new BusinessResult(status, "", returnmodel);
                 }
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 删除项目
@@ -221,7 +221,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="onlyid"></param>
         /// <param name="remark"></param>
         /// <returns></returns>
-        public BusunessResult DelProduct(string roomid, string onlyid, string remark)
+        public BusinessResult DelProduct(string roomid, string onlyid, string remark)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -237,14 +237,14 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 status = true;
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
@@ -253,7 +253,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="roomid"></param>
         /// <param name="onlyids"></param>
         /// <returns></returns>
-        public BusunessResult ToProduct(string roomid, List<object> onlyids)
+        public BusinessResult ToProduct(string roomid, List<object> onlyids)
         {
             var status = false;
             // The ids go as JSON text under "onlyids", so ["a","b"] is sent as the array text with
@@ -269,14 +269,14 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 status = true;
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="setProjectListDto"></param>
         /// <returns></returns>
-        public BusunessResult SetProjectList(SetProjectListDto setProjectListDto)
+        public BusinessResult SetProjectList(SetProjectListDto setProjectListDto)
         {
             var status = false;
             // projectlist is nested as JSON text in a single field, like productlist in
@@ -300,14 +300,14 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 status = true;
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 更新加钟项目的技师号
@@ -315,7 +315,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="billid"></param>
         /// <param name="refid"></param>
         /// <returns></returns>
-        public BusunessResult UpdateProjectRefid(string billid, string refid, int jobeditflag = 0)
+        public BusinessResult UpdateProjectRefid(string billid, string refid, int jobeditflag = 0)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -333,20 +333,20 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (jobeditflag == 0)
                 {
                     var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                    return new BusunessResult(status, "", data);
+                    return new BusinessResult(status, "", data);
                 }
                 else
                 {//计时
                     RoomDetailsDto returnmodel = DtoMapper.Convert<RoomProjectDto, RoomDetailsDto>(JsonConvert.DeserializeObject<RoomProjectDto>(result["data"].ToString()));
-                    return new BusunessResult(status, "", returnmodel);
+                    return new BusinessResult(status, "", returnmodel);
                 }
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="qty"></param>
         /// <param name="jobeditflag">1为轻点钟,不刷新当前房间</param>
         /// <returns></returns>
-        public BusunessResult AddClock(string billid, string projectid, decimal qty, int jobeditflag = 0)
+        public BusinessResult AddClock(string billid, string projectid, decimal qty, int jobeditflag = 0)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -375,14 +375,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 // GetRoomListDto whatever its value, unlike GiveProductOrProject and
                 // UpdateProjectRefid.
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 获取房间列表
@@ -393,7 +393,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="roomstatus"></param>
         /// <param name="isorttype">0经理界面  1餐厅收银界面</param>
         /// <returns></returns>
-        public BusunessResult GetRoomList(string cond, string floorid, string roomtypeid, string roomstatus, string isorttype)
+        public BusinessResult GetRoomList(string cond, string floorid, string roomtypeid, string roomstatus, string isorttype)
         {
             var status = false;
             // A floorid or roomtypeid of "0" is sent as an empty string; any other value, null
@@ -412,14 +412,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 status = true;
                 // The rooms sit under data.list, not directly under data.
                 var list = JsonConvert.DeserializeObject<List<GetRoomListDto>>(result["data"]["list"].ToString());
-                return new BusunessResult(status, "", list);
+                return new BusinessResult(status, "", list);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 拼房接口
@@ -427,7 +427,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="roomid"></param>
         /// <param name="roomlist"></param>
         /// <returns></returns>
-        public BusunessResult NitedRoom(string roomid, List<object> roomlist)
+        public BusinessResult NitedRoom(string roomid, List<object> roomlist)
         {
             var status = false;
             // roomlist is sent as JSON array text alongside the target roomid.
@@ -441,14 +441,14 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 status = true;
                 // On success no data is attached, only the status.
-                return new BusunessResult(status, "");
+                return new BusinessResult(status, "");
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
@@ -456,7 +456,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="roomid"></param>
         /// <returns></returns>
-        public BusunessResult GetRoomBed(string roomid)
+        public BusinessResult GetRoomBed(string roomid)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -470,14 +470,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 // Here data itself is the array of beds, unlike GetRoomList, where the array sits
                 // under data.list.
                 var list = JsonConvert.DeserializeObject<List<t_room_bedDto>>(result["data"].ToString());
-                return new BusunessResult(status, "", list);
+                return new BusinessResult(status, "", list);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
@@ -485,7 +485,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="roomid"></param>
         /// <returns></returns>
-        public BusunessResult GetRoomNavigationCount(string roomid)
+        public BusinessResult GetRoomNavigationCount(string roomid)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -498,14 +498,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 status = true;
                 // The navigation counts are read straight from data into RoomNavigationDto.
                 var data = JsonConvert.DeserializeObject<RoomNavigationDto>(result["data"].ToString().ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 预约
@@ -513,7 +513,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="bedid"></param>
         /// <param name="bedstatus"></param>
         /// <returns></returns>
-        public BusunessResult UpdateBedStatus(string bedid, string bedstatus)
+        public BusinessResult UpdateBedStatus(string bedid, string bedstatus)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -526,14 +526,14 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 status = true;
                 // As in NitedRoom, success returns only the status and no data.
-                return new BusunessResult(status, "");
+                return new BusinessResult(status, "");
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 过夜或退夜
@@ -541,7 +541,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="roomid"></param>
         /// <param name="nightflag"></param>
         /// <returns></returns>
-        public BusunessResult UpdateRoomNightflag(string roomid, int nightflag)
+        public BusinessResult UpdateRoomNightflag(string roomid, int nightflag)
         {
             var status = false;
             // nightflag is sent as its decimal string, e.g. 1 becomes "1".
@@ -555,21 +555,21 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 status = true;
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 开始计时
         /// </summary>
         /// <param name="roomid"></param>
         /// <returns></returns>
-        public BusunessResult StartPricing(string roomid)
+        public BusinessResult StartPricing(string roomid)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -582,21 +582,21 @@ namespace ComBusinessLayer.WebApiBusiness
                 status = true;
                 // Both starting and ending the timer return the room as a GetRoomListDto.
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 结束计时
         /// </summary>
         /// <param name="roomid"></param>
         /// <returns></returns>
-        public BusunessResult EndPricing(string roomid)
+        public BusinessResult EndPricing(string roomid)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -608,21 +608,21 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 status = true;
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 获取消费
         /// </summary>
         /// <param name="roomid"></param>
         /// <returns></returns>
-        public BusunessResult GetPricing(string roomid)
+        public BusinessResult GetPricing(string roomid)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -636,21 +636,21 @@ namespace ComBusinessLayer.WebApiBusiness
                 // This route returns a GetPricingDto, not the room snapshot that the start and end
                 // routes return.
                 var data = JsonConvert.DeserializeObject<GetPricingDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
         /// <summary>
         /// 获取房间重单信息
         /// </summary>
         /// <param name="roomid"></param>
         /// <returns></returns>
-        public BusunessResult GetRoomInfo(string roomid)
+        public BusinessResult GetRoomInfo(string roomid)
         {
             var status = false;
             Dictionary<string, string> dic = new Dictionary<string, string>
@@ -664,21 +664,21 @@ namespace ComBusinessLayer.WebApiBusiness
                 // Although the route is getRoomBill, the reply is parsed into the same
                 // GetRoomListDto as the other room calls.
                 var data = JsonConvert.DeserializeObject<GetRoomListDto>(result["data"].ToString());
-                return new BusunessResult(status, "", data);
+                return new BusinessResult(status, "", data);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         /// <summary>
         /// Sends the whole project list as one JSON field and returns the matching give-away items
         /// as a list of ProjectSendItemDto.
         /// </summary>
-        public BusunessResult GetProjectSendInfo(List<ApiGetSendItemDto> ProjectList)
+        public BusinessResult GetProjectSendInfo(List<ApiGetSendItemDto> ProjectList)
         {
             var status = false;
             List<ProjectSendItemDto> conts = new List<ProjectSendItemDto>();
@@ -694,14 +694,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 // data is read as an array, so an empty array from the server gives an empty list
                 // with status true.
                 conts = JsonConvert.DeserializeObject<List<ProjectSendItemDto>>(result["data"].ToString());
-                return new BusunessResult(status, "", conts);
+                return new BusinessResult(status, "", conts);
             }
             else if (result != null && result["retmsg"] != null)
             {
                 var retmsg = result["retmsg"].ToString();
-                return new BusunessResult(status, retmsg);
+                return new BusinessResult(status, retmsg);
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
     }
 }

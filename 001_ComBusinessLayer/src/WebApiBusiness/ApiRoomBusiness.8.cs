@@ -18,7 +18,7 @@ namespace ComBusinessLayer.WebApiBusiness
     /// returns retmsg as the failure message. A reply that parses to null, or fails without retmsg,
     /// yields the default BusinessResult.
     /// </summary>
-    public class ApiRoomBusiness : IApiRoomBusiness
+    public partial class ApiRoomBusiness : IApiRoomBusiness
     {
         /// <summary>
         /// Counts consecutive failed GetRoomList attempts on this instance. It is reset only when

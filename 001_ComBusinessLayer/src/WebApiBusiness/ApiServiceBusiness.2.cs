@@ -22,7 +22,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="servicestatus">服务状态，为-1时上载全部</param>
         /// <param name="startdate">开始日期，为空时按照7天前</param>
         /// <param name="enddate">结束时间，为空时间表昨天</param>
-        public BusunessResult GetServiceList(string startdate, string enddate, int servicestatus)
+        public BusinessResult GetServiceList(string startdate, string enddate, int servicestatus)
         {
             bool flag = false;
             Dictionary<string, string> parms = new Dictionary<string, string>();
@@ -47,11 +47,11 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (joResult["data"] != null)
                 {
                     ObservableCollection<t_room_order_serviceDto> lstSever = JsonConvert.DeserializeObject<ObservableCollection<t_room_order_serviceDto>>(joResult["data"]["list"].ToString());
-                    return new BusunessResult(flag, "", lstSever);
+                    return new BusinessResult(flag, "", lstSever);
                 }
                 else
                 {
-                    return new BusunessResult(flag, "");
+                    return new BusinessResult(flag, "");
                 }
             }
             else
@@ -60,13 +60,13 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (joResult != null && joResult["retmsg"] != null)
                 {
                     string resultmsg = joResult["retmsg"].ToString();
-                    return new BusunessResult(flag, resultmsg);
+                    return new BusinessResult(flag, resultmsg);
                 }
                 else
                 {
                     // Neither a parsed response nor a retmsg is available, so this returns
-                    // BusunessResult's parameterless default.
-                    return new BusunessResult();
+                    // BusinessResult's parameterless default.
+                    return new BusinessResult();
                 }
             }
         }
@@ -79,7 +79,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="startdate">开始日期，为空时按照7天前</param>
         /// <param name="enddate">结束时间，为空时间表昨天</param>
         /// <returns></returns>
-        public BusunessResult GetMsgList(string startdate, string enddate, int msgtype, int readflag)
+        public BusinessResult GetMsgList(string startdate, string enddate, int msgtype, int readflag)
         {
             bool flag = false;
             Dictionary<string, string> parms = new Dictionary<string, string>();
@@ -105,11 +105,11 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     // Same rule as in GetServiceList: "data" without "list" throws here.
                     ObservableCollection<t_msginfoDto> lstSever = JsonConvert.DeserializeObject<ObservableCollection<t_msginfoDto>>(joResult["data"]["list"].ToString());
-                    return new BusunessResult(flag, "", lstSever);
+                    return new BusinessResult(flag, "", lstSever);
                 }
                 else
                 {
-                    return new BusunessResult(flag, "");
+                    return new BusinessResult(flag, "");
                 }
             }
             else
@@ -118,11 +118,11 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (joResult != null && joResult["retmsg"] != null)
                 {
                     string resultmsg = joResult["retmsg"].ToString();
-                    return new BusunessResult(flag, resultmsg);
+                    return new BusinessResult(flag, resultmsg);
                 }
                 else 
                 {
-                    return new BusunessResult();
+                    return new BusinessResult();
                 }
                 
             }
@@ -134,7 +134,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="messageid">消息ID</param>
         /// <returns></returns>
-        public BusunessResult SetMsgToread(string messageid)
+        public BusinessResult SetMsgToread(string messageid)
         {
             bool flag = false;
             Dictionary<string, string> parms = new Dictionary<string, string>();
@@ -145,7 +145,7 @@ namespace ComBusinessLayer.WebApiBusiness
             if (joResult != null && joResult["retcode"].ToString() == "0")
             {
                 flag = true;
-                return new BusunessResult(flag, "");
+                return new BusinessResult(flag, "");
             }
             else
             {
@@ -153,11 +153,11 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (joResult != null && joResult["retmsg"] != null)
                 {
                     string resultmsg = joResult["retmsg"].ToString();
-                    return new BusunessResult(flag, resultmsg);
+                    return new BusinessResult(flag, resultmsg);
                 }
                 else
                 {
-                    return new BusunessResult();
+                    return new BusinessResult();
                 }
                
             }
@@ -166,7 +166,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <summary>
         /// 获取未读消息计数
         /// </summary>
-        public BusunessResult GetMsgCount()
+        public BusinessResult GetMsgCount()
         {
             bool flag = false;
             Dictionary<string, string> parms = new Dictionary<string, string>();
@@ -181,7 +181,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     // The count stays the raw JSON text of "data" and is not parsed as a number.
                     string count = joResult["data"].ToString();
-                    return new BusunessResult(flag, "", count);
+                    return new BusinessResult(flag, "", count);
                 }
             }
             else
@@ -190,14 +190,14 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (joResult != null && joResult["retmsg"] != null)
                 {
                     string resultmsg = joResult["retmsg"].ToString();
-                    return new BusunessResult(flag, resultmsg);
+                    return new BusinessResult(flag, resultmsg);
                 }
                 else
                 {
-                    return new BusunessResult();
+                    return new BusinessResult();
                 }
             }
-            return new BusunessResult();
+            return new BusinessResult();
         }
 
         #endregion

@@ -11,13 +11,13 @@ using System.Collections.Generic;
 namespace ComBusinessLayer.WebApiBusiness
 {
     /// <summary>
-    /// Every call returns a BusunessResult and never throws. Any exception, including one raised
+    /// Every call returns a BusinessResult and never throws. Any exception, including one raised
     /// after isSucceed was set true, resets isSucceed to false and puts ex.Message in the result.
     /// An empty or whitespace response leaves isSucceed false with an empty message.
     /// </summary>
     public class ApiStockBusiness : IApiStockBusiness
     {
-        public BusunessResult GetContainerList()
+        public BusinessResult GetContainerList()
         {
             bool isSucceed = false;
             string result = "";
@@ -59,9 +59,9 @@ namespace ComBusinessLayer.WebApiBusiness
                 isSucceed = false;
                 result = ex.Message;
             }
-            return new BusunessResult(isSucceed, result, list);
+            return new BusinessResult(isSucceed, result, list);
         }
-        public BusunessResult GetStockList(queryConditionDto queryModel, int page, int pagesize)
+        public BusinessResult GetStockList(queryConditionDto queryModel, int page, int pagesize)
         {
             bool isSucceed = false;
             string result = "";
@@ -123,7 +123,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 isSucceed = false;
                 result = ex.Message;
             }
-            return new BusunessResult(isSucceed, result, total, sum, list);
+            return new BusinessResult(isSucceed, result, total, sum, list);
         }
         /// <summary>
         /// These ids are the billtype values sent by GetStockInDetailList. Id 1 also appears in the
@@ -168,7 +168,7 @@ namespace ComBusinessLayer.WebApiBusiness
             }
             return list;
         }
-        public BusunessResult GetStockInDetailList(queryConditionDto queryModel, string productid, int page, int pagesize)
+        public BusinessResult GetStockInDetailList(queryConditionDto queryModel, string productid, int page, int pagesize)
         {
             bool isSucceed = false;
             string result = "";
@@ -230,9 +230,9 @@ namespace ComBusinessLayer.WebApiBusiness
                 isSucceed = false;
                 result = ex.Message;
             }
-            return new BusunessResult(isSucceed, result, total, sum, list);
+            return new BusinessResult(isSucceed, result, total, sum, list);
         }
-        public BusunessResult GetStockOutDetailList(queryConditionDto queryModel, string productid, int page, int pagesize)
+        public BusinessResult GetStockOutDetailList(queryConditionDto queryModel, string productid, int page, int pagesize)
         {
             bool isSucceed = false;
             string result = "";
@@ -286,9 +286,9 @@ namespace ComBusinessLayer.WebApiBusiness
                 isSucceed = false;
                 result = ex.Message;
             }
-            return new BusunessResult(isSucceed, result, total, sum, list);
+            return new BusinessResult(isSucceed, result, total, sum, list);
         }
-        public BusunessResult GetStockAdjustList(queryConditionDto queryModel, int page, int pagesize)
+        public BusinessResult GetStockAdjustList(queryConditionDto queryModel, int page, int pagesize)
         {
             bool isSucceed = false;
             string result = "";
@@ -341,9 +341,9 @@ namespace ComBusinessLayer.WebApiBusiness
                 isSucceed = false;
                 result = ex.Message;
             }
-            return new BusunessResult(isSucceed, result, total, sum, list);
+            return new BusinessResult(isSucceed, result, total, sum, list);
         }
-        public BusunessResult GetStockAdjustDetail(t_kc_modify_masterDto master)
+        public BusinessResult GetStockAdjustDetail(t_kc_modify_masterDto master)
         {
             bool isSucceed = false;
             string result = "";
@@ -385,10 +385,10 @@ namespace ComBusinessLayer.WebApiBusiness
             }
 
 
-            return new BusunessResult(isSucceed, result, list);
+            return new BusinessResult(isSucceed, result, list);
         }
 
-        public BusunessResult StockAdjustNew(t_kc_modify_masterDto master, List<t_kc_modify_detailDto> detailList)
+        public BusinessResult StockAdjustNew(t_kc_modify_masterDto master, List<t_kc_modify_detailDto> detailList)
         {
             bool isSucceed = false;
             string result = "";
@@ -436,9 +436,9 @@ namespace ComBusinessLayer.WebApiBusiness
                 isSucceed = false;
                 result = ex.Message;
             }
-            return new BusunessResult(isSucceed, result);
+            return new BusinessResult(isSucceed, result);
         }
-        public BusunessResult GetCounterTotalByProduct(t_kc_modify_masterDto master, List<t_bi_productDto> prodlist)
+        public BusinessResult GetCounterTotalByProduct(t_kc_modify_masterDto master, List<t_bi_productDto> prodlist)
         {
             bool isSucceed = false;
             string result = "";
@@ -493,10 +493,10 @@ namespace ComBusinessLayer.WebApiBusiness
             }
 
 
-            return new BusunessResult(isSucceed, result, list);
+            return new BusinessResult(isSucceed, result, list);
         }
 
-        public BusunessResult GetProductStockList(string productid)
+        public BusinessResult GetProductStockList(string productid)
         {
             bool isSucceed = false;
             string result = "";
@@ -534,7 +534,7 @@ namespace ComBusinessLayer.WebApiBusiness
             }
 
 
-            return new BusunessResult(isSucceed, result, list);
+            return new BusinessResult(isSucceed, result, list);
         }
     }
 }

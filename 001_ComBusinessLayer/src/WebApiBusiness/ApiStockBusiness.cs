@@ -1,8 +1,5 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.IBusiness;
 using ComBusinessLayer.IWebApiBusiness;
-using ComBusinessLayer.SqlServer;
-using ComBusinessLayer.UserManage;
 using Models.ClientModels;
 using Models.DtoModels;
 using Newtonsoft.Json;

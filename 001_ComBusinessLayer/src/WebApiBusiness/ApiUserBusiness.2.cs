@@ -16,7 +16,7 @@ namespace ComBusinessLayer.WebApiBusiness
 {
     /// <summary>
     /// Each method sends one request through ClientSynBusiness to Constants.SERVER_URL and wraps
-    /// the outcome in a BusunessResult. Every method catches Exception and returns a false flag
+    /// the outcome in a BusinessResult. Every method catches Exception and returns a false flag
     /// with the exception message instead of rethrowing.
     /// </summary>
     public class ApiUserBusiness: IApiUserBusiness
@@ -34,7 +34,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="newpwd"></param>
         /// <param name="newpwd2"></param>
         /// <returns></returns>
-        public BusunessResult UpdatePwd(string userid, string pwd, string newpwd, string newpwd2)
+        public BusinessResult UpdatePwd(string userid, string pwd, string newpwd, string newpwd2)
         {
             bool rn = false;
             string rnmsg = "";
@@ -71,7 +71,7 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
         /// <summary>
         /// 启用/停用用户
@@ -79,7 +79,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="userid"></param>
         /// <param name="status">1启用</param>
         /// <returns></returns>
-        public BusunessResult UpdateUserStatus(string userid,string status)
+        public BusinessResult UpdateUserStatus(string userid,string status)
         {
             bool rn = false;
             string rnmsg = "";
@@ -108,14 +108,14 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
         /// <summary>
         /// 查询请假数据
         /// </summary>
         /// <param name="cond"></param>
         /// <returns></returns>
-        public BusunessResult LeaveUsergetList(string cond, DateTime starttime, DateTime endtime, string leavetype, string status)
+        public BusinessResult LeaveUsergetList(string cond, DateTime starttime, DateTime endtime, string leavetype, string status)
         {
             bool rn = false;
             string rnmsg = "";
@@ -173,7 +173,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 rn = false;
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn,rnmsg, tlist);
+            return new BusinessResult(rn,rnmsg, tlist);
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="tmpLeaveDto"></param>
         /// <returns></returns>
-        public BusunessResult userLeaveInsert(UserAskLeaveDto tmpLeaveDto)
+        public BusinessResult userLeaveInsert(UserAskLeaveDto tmpLeaveDto)
         {
             bool rn = false;
             string rnmsg = "";
@@ -227,7 +227,7 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
 
@@ -236,7 +236,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="tmpLeaveDto"></param>
         /// <returns></returns>
-        public BusunessResult CanceluserLeaveInsert(UserAskLeaveDto tmpLeaveDto)
+        public BusinessResult CanceluserLeaveInsert(UserAskLeaveDto tmpLeaveDto)
         {
             bool rn = false;
             string rnmsg = "";
@@ -269,7 +269,7 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
         /// <summary>
@@ -277,7 +277,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="userid"></param>
         /// <returns></returns>
-        public BusunessResult Userpunchin(string userid, string clockname = "")
+        public BusinessResult Userpunchin(string userid, string clockname = "")
         {
             bool rn = false;
             string rnmsg = "";
@@ -312,14 +312,14 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
         /// <summary>
         /// 清除技师异常状态
         /// </summary>
         /// <returns></returns>
-        public BusunessResult ClearStateTechnician(string userid)
+        public BusinessResult ClearStateTechnician(string userid)
         {
             bool rn = false;
             string rnmsg = "";
@@ -347,13 +347,13 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
         /// <summary>
         /// 单品修改技师
         /// </summary>
         /// <returns></returns>
-        public BusunessResult UpdateTid(string billid, string tid, string tname, decimal price, decimal amt,decimal qty, string ctype, string tcode,int jobeditflag=0)
+        public BusinessResult UpdateTid(string billid, string tid, string tname, decimal price, decimal amt,decimal qty, string ctype, string tcode,int jobeditflag=0)
         {
             bool rn = false;
             string rnmsg = "";
@@ -386,13 +386,13 @@ namespace ComBusinessLayer.WebApiBusiness
                         // inside the result therefore depends on the flag, and callers must cast
                         // to match.
                         GetRoomListDto roomDetailsDto = JsonConvert.DeserializeObject<GetRoomListDto>(jsonObj["data"].ToString());
-                        return new BusunessResult(rn, "",roomDetailsDto);
+                        return new BusinessResult(rn, "",roomDetailsDto);
                     }
                     else
                     {
                         RoomProjectDto roomDetailsDto = JsonConvert.DeserializeObject<RoomProjectDto>(jsonObj["data"].ToString());
                         RoomDetailsDto room= DtoMapper.Convert<RoomProjectDto, RoomDetailsDto>(roomDetailsDto);
-                        return new BusunessResult(rn, "", room);
+                        return new BusinessResult(rn, "", room);
                     }
                       
                   
@@ -400,13 +400,13 @@ namespace ComBusinessLayer.WebApiBusiness
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
                 else
                 {
                     // When the reply has neither a success code nor a retmsg, the parameterless
                     // result is returned.
-                    return new BusunessResult();
+                    return new BusinessResult();
                 }
 
             }
@@ -414,7 +414,7 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
 
@@ -422,7 +422,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// 获取技师信息
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetArtificerList(string code, string jobid, string statuid, string shiftid, string tstatus)
+        public BusinessResult GetArtificerList(string code, string jobid, string statuid, string shiftid, string tstatus)
         {
             bool rn = false;
             string rnmsg = "";
@@ -445,16 +445,16 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     rn = true;
                     List<UserJobDto> roomDetailsDto = JsonConvert.DeserializeObject<List<UserJobDto>>(jsonObj["data"].ToString());
-                    return new BusunessResult(rn, "", roomDetailsDto);
+                    return new BusinessResult(rn, "", roomDetailsDto);
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
                 else
                 {
-                    return new BusunessResult();
+                    return new BusinessResult();
                 }
 
             }
@@ -462,14 +462,14 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
         /// <summary>
         /// 获取单个技师详情
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetArtificerInfo(UserInfoDto userInfoDto,int page,int pagesize)
+        public BusinessResult GetArtificerInfo(UserInfoDto userInfoDto,int page,int pagesize)
         {
             bool rn = false;
             string rnmsg = "";
@@ -504,30 +504,30 @@ namespace ComBusinessLayer.WebApiBusiness
                             List<RoomProjectDto> roomDetailsDto = JsonConvert.DeserializeObject<List<RoomProjectDto>>(jsonObj["data"]["detail"]["list"].ToString());
                             userInfo.list = DtoMapper.Convert<List<RoomProjectDto>, ObservableCollection<RoomDetailsDto>>(roomDetailsDto);
                         }
-                        return new BusunessResult(rn, "", userInfo);
+                        return new BusinessResult(rn, "", userInfo);
                     }
                    
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
-                return new BusunessResult();
+                return new BusinessResult();
 
             }
             catch (Exception ex)
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
         /// <summary>
         /// 获取调班技师列表
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetArtificerChangeList(string jobid, string shiftid,string code)
+        public BusinessResult GetArtificerChangeList(string jobid, string shiftid,string code)
         {
             bool rn = false;
             string rnmsg = "";
@@ -548,23 +548,23 @@ namespace ComBusinessLayer.WebApiBusiness
                         // data must be a JSON array of ArtificerChangeDto, and it is returned as
                         // an ObservableCollection ready for binding.
                         ObservableCollection<ArtificerChangeDto> taskLines = JsonConvert.DeserializeObject<ObservableCollection<ArtificerChangeDto>>(jsonObj["data"].ToString());
-                        return new BusunessResult(rn, "", taskLines);
+                        return new BusinessResult(rn, "", taskLines);
                     }
                     
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
-                return new BusunessResult();
+                return new BusinessResult();
 
             }
             catch (Exception ex)
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
 
@@ -574,7 +574,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// 获取批量调班技师列表
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetArtificerListBat(string jobid, string shiftid, string code)
+        public BusinessResult GetArtificerListBat(string jobid, string shiftid, string code)
         {
             bool rn = false;
             string rnmsg = "";
@@ -593,23 +593,23 @@ namespace ComBusinessLayer.WebApiBusiness
                     if (jsonObj["data"] != null)
                     {
                         ObservableCollection<ArtificerChangeDto> taskLines = JsonConvert.DeserializeObject<ObservableCollection<ArtificerChangeDto>>(jsonObj["data"].ToString());
-                        return new BusunessResult(rn, "", taskLines);
+                        return new BusinessResult(rn, "", taskLines);
                     }
 
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
-                return new BusunessResult();
+                return new BusinessResult();
 
             }
             catch (Exception ex)
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
         /// <summary>
@@ -617,7 +617,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="list"></param>
         /// <returns></returns>
-        public BusunessResult ChangeSort(List<object> list)
+        public BusinessResult ChangeSort(List<object> list)
         {
             bool rn = false;
             string rnmsg = "";
@@ -637,23 +637,23 @@ namespace ComBusinessLayer.WebApiBusiness
                     {
                         // data is handed back as plain text, not parsed.
                         string msg = jsonObj["data"].ToString();
-                        return new BusunessResult(rn, "", msg);
+                        return new BusinessResult(rn, "", msg);
                     }
 
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
-                return new BusunessResult();
+                return new BusinessResult();
 
             }
             catch (Exception ex)
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
         /// <summary>
@@ -661,7 +661,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="userid"></param>
         /// <returns></returns>
-        public BusunessResult GetArtificerSaleDetailList(string userid,int pageindex, int pagesize, string bedid)
+        public BusinessResult GetArtificerSaleDetailList(string userid,int pageindex, int pagesize, string bedid)
         {
             bool rn = false;
             string rnmsg = "";
@@ -694,30 +694,30 @@ namespace ComBusinessLayer.WebApiBusiness
                             List<RoomProjectDto> roomDetailsDto = JsonConvert.DeserializeObject<List<RoomProjectDto>>(jsonObj["data"]["list"].ToString());
                             userInfo.list = DtoMapper.Convert<List<RoomProjectDto>, ObservableCollection<RoomDetailsDto>>(roomDetailsDto);
                         }
-                        return new BusunessResult(rn, "", userInfo);
+                        return new BusinessResult(rn, "", userInfo);
                     }
 
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
-                return new BusunessResult();
+                return new BusinessResult();
 
             }
             catch (Exception ex)
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
         /// <summary>
         /// 获取技师列表
         /// </summary>
         /// <param name="projectid"></param>
         /// <returns></returns>
-        public BusunessResult GetUserList( string projectid,int qjflag=1)
+        public BusinessResult GetUserList( string projectid,int qjflag=1)
         {
             bool rn = false;
             string rnmsg = "";
@@ -738,23 +738,23 @@ namespace ComBusinessLayer.WebApiBusiness
                     if (jsonObj["data"] != null)
                     {
                         List<t_technician_infoDto> tmpRoomlist = JsonConvert.DeserializeObject<List<t_technician_infoDto>>(jsonObj["data"]["list"].ToString());
-                        return new BusunessResult(rn, "", tmpRoomlist);
+                        return new BusinessResult(rn, "", tmpRoomlist);
                     }
                     
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
-                return new BusunessResult();
+                return new BusinessResult();
 
             }
             catch (Exception ex)
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
         /// <summary>
@@ -762,7 +762,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="userid"></param>
         /// <returns></returns>
-        public BusunessResult GetLeaveInfo(string userid)
+        public BusinessResult GetLeaveInfo(string userid)
         {
             bool rn = false;
             string rnmsg = "";
@@ -784,23 +784,23 @@ namespace ComBusinessLayer.WebApiBusiness
                         // When data exists, data.list must exist too. A missing list throws, and
                         // the exception message is returned.
                         List<t_technician_infoDto> tmpRoomlist = JsonConvert.DeserializeObject<List<t_technician_infoDto>>(jsonObj["data"]["list"].ToString());
-                        return new BusunessResult(rn, "", tmpRoomlist);
+                        return new BusinessResult(rn, "", tmpRoomlist);
                     }
 
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
-                return new BusunessResult();
+                return new BusinessResult();
 
             }
             catch (Exception ex)
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
 
@@ -811,7 +811,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// <param name="pwd"></param>
         /// <param name="menuid"></param>
         /// <returns></returns>
-        public BusunessResult CheckAuth(string code,string pwd,string menuid)
+        public BusinessResult CheckAuth(string code,string pwd,string menuid)
         {
             bool rn = false;
             string rnmsg = "";
@@ -828,16 +828,16 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     rn = true;
                     // Success carries no data here; only the flag matters to the caller.
-                    return new BusunessResult(rn, "");
+                    return new BusinessResult(rn, "");
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
                 else
                 {
-                    return new BusunessResult();
+                    return new BusinessResult();
                 }
 
             }
@@ -845,7 +845,7 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
         /// <summary>
@@ -853,7 +853,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         /// <param name="userid"></param>
         /// <returns></returns>
-        public BusunessResult GetUserInfo(string userid)
+        public BusinessResult GetUserInfo(string userid)
         {
             bool rn = false;
             string rnmsg = "";
@@ -871,30 +871,30 @@ namespace ComBusinessLayer.WebApiBusiness
                     {
                         // data is read as a single t_technician_infoDto, not a list.
                         t_technician_infoDto tmproomDto = JsonConvert.DeserializeObject<t_technician_infoDto> (jsonObj["data"].ToString());
-                        return new BusunessResult(rn, "", tmproomDto);
+                        return new BusinessResult(rn, "", tmproomDto);
                     }
 
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
-                return new BusunessResult();
+                return new BusinessResult();
 
             }
             catch (Exception ex)
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
         /// <summary>
         /// 批量打卡
         /// </summary>
         /// <returns></returns>
-        public BusunessResult UserBatchPunchIn(List<string> userids, string clockflag)
+        public BusinessResult UserBatchPunchIn(List<string> userids, string clockflag)
         {
             bool rn = false;
             string rnmsg = "";
@@ -912,16 +912,16 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     rn = true;
                     // Success carries no data; a failure carries the server's retmsg.
-                    return new BusunessResult(rn, "");
+                    return new BusinessResult(rn, "");
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
                 else
                 {
-                    return new BusunessResult();
+                    return new BusinessResult();
                 }
 
             }
@@ -929,13 +929,13 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
         /// <summary>
         /// 批量启用/停用
         /// </summary>
         /// <returns></returns>
-        public BusunessResult UserBatchstatus(List<string> userids,string status)
+        public BusinessResult UserBatchstatus(List<string> userids,string status)
         {
             bool rn = false;
             string rnmsg = "";
@@ -952,16 +952,16 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (jsonObj != null && jsonObj["retcode"].ToString() == "0")
                 {
                     rn = true;
-                    return new BusunessResult(rn, "");
+                    return new BusinessResult(rn, "");
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
                 else
                 {
-                    return new BusunessResult();
+                    return new BusinessResult();
                 }
 
             }
@@ -969,13 +969,13 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
         /// <summary>
         /// 查询交接班权限
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetRoleUserList()
+        public BusinessResult GetRoleUserList()
         {
             bool rn = false;
             string rnmsg = "";
@@ -1000,23 +1000,23 @@ namespace ComBusinessLayer.WebApiBusiness
                         // Only the userid of each handover entry is returned. For example, entries
                         // with userids "a" and "b" give the list ["a", "b"]. A null list from
                         // deserialization yields null data.
-                        return new BusunessResult(rn, "", handoveruserlist?.Select(i => i.userid).ToList());
+                        return new BusinessResult(rn, "", handoveruserlist?.Select(i => i.userid).ToList());
                     }
                     
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
-                return new BusunessResult();
+                return new BusinessResult();
 
             }
             catch (Exception ex)
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
 
@@ -1024,7 +1024,7 @@ namespace ComBusinessLayer.WebApiBusiness
         /// 获取技师列表
         /// </summary>
         /// <returns></returns>
-        public BusunessResult GetUserList()
+        public BusinessResult GetUserList()
         {
             bool rn = false;
             string rnmsg = "";
@@ -1043,23 +1043,23 @@ namespace ComBusinessLayer.WebApiBusiness
                         // Rows from getTidList come back as an ObservableCollection, with is_page
                         // sent as "0".
                         ObservableCollection<t_technician_infoDto> tmpRoomlist = JsonConvert.DeserializeObject<ObservableCollection<t_technician_infoDto>>(jsonObj["data"]["list"].ToString());
-                        return new BusunessResult(rn, "", tmpRoomlist);
+                        return new BusinessResult(rn, "", tmpRoomlist);
                     }
 
                 }
                 else if (jsonObj != null && jsonObj["retmsg"] != null)
                 {
                     string msg = jsonObj["retmsg"].ToString();
-                    return new BusunessResult(rn, msg);
+                    return new BusinessResult(rn, msg);
                 }
-                return new BusunessResult();
+                return new BusinessResult();
 
             }
             catch (Exception ex)
             {
                 rnmsg = ex.Message;
             }
-            return new BusunessResult(rn, rnmsg);
+            return new BusinessResult(rn, rnmsg);
         }
 
 

@@ -10,7 +10,6 @@ using System.Web;
 using System;
 using System.Windows;
 using Models.DtoModels;
-using Models.ApiModels;
 using Models.ClientModels;
 
 namespace ComBusinessLayer.WebApiBusiness

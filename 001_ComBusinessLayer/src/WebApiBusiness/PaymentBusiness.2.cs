@@ -1,5 +1,4 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.DataAccessObject;
 using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.Model;
 using Models;
@@ -327,6 +326,22 @@ namespace ComBusinessLayer.WebApiBusiness
             // PayCode is used as the payway, so it goes through the same ConvertPayWay mapping as
             // Precreate.
             return Precreate(client_sn, total_amount, subject, PayCode);
+        }
+
+        /// <summary>
+        /// 微慧康（云闪付）查询：按当前支付平台查询交易，CheckType 不区分
+        /// </summary>
+        public PaymentResult VHKQuery(int CheckType, string sn, string client_sn)
+        {
+            return Query(sn, client_sn);
+        }
+
+        /// <summary>
+        /// 微慧康（云闪付）撤单：按当前支付平台关闭订单，CheckType 不区分
+        /// </summary>
+        public PaymentResult VHKCancel(int CheckType, string sn, string client_sn)
+        {
+            return Cancel(sn, client_sn);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.Model;
+using Models.Extensions;
 using SeviceLayer;
 using System;
 using System.Runtime.InteropServices;
