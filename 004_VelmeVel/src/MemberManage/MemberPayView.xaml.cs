@@ -3,7 +3,6 @@ using VelmeVel.CommControls.CMessageBox;
 using Models.DtoModels;
 using VelmeVel.ViewModel.MemberManageFolder;
 using VelmeVel.ViewModelHelper;
-using StyleCommon;
 using System.Windows;
 using System.Windows.Controls;
 

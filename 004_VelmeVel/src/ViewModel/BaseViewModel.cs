@@ -1,5 +1,4 @@
 using VelmeVel.View;
-using VelmeVel.View.DeskManageFolder;
 using VelmeVel.View.PayFolder;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.WebApiBusiness;

@@ -11,7 +11,6 @@ namespace VelmeVel.ViewModel
     using GalaSoft.MvvmLight.Messaging;
     using Models.DBModels;
     using SeviceLayer;
-    using SeviceLayer.DbHelper;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -558,9 +557,9 @@ namespace VelmeVel.ViewModel
                         if (tablename == "t_project_technician" || tablename == "t_discount_detail_project"
                             || tablename == "t_discount_detail_product" || tablename == "t_project_product")
                         {
-                            DbContext.Execute(string.Format("delete from {0} where spid={1}", tablename, CommBusiness.SPID));
+                            DbHelper.DbContext.Execute(string.Format("delete from {0} where spid={1}", tablename, CommBusiness.SPID));
                         }
-                        DbContext.From<T>().ReplaceData<T>(tablename, "", downModel);
+                        DbHelper.DbContext.From<T>().ReplaceData<T>(tablename, "", downModel);
                     }
                 }
 
@@ -573,7 +572,7 @@ namespace VelmeVel.ViewModel
             {
                 Stopwatch sw0 = new Stopwatch();
                 sw0.Start();
-                DbContext.From<T>().BatchUpdateList(ds_user, CommBusiness.SID, CommBusiness.SPID);
+                DbHelper.DbContext.From<T>().BatchUpdateList(ds_user, CommBusiness.SID, CommBusiness.SPID);
                 sw0.Stop();
                 SeviceLayer.Log4NetService.NotesToFile("批量更新" + sw0.Elapsed.TotalSeconds.ToString());
 

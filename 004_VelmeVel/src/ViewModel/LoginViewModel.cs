@@ -1,8 +1,6 @@
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.View;
-using VelmeVel.ViewModel.Menu;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.CommInterface;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;

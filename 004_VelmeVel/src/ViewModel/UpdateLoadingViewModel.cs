@@ -1,7 +1,5 @@
 using AutoMapper;
-using VelmeVel.Common;
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.DomainHelper;
 using VelmeVel.Update;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.ServiceHelper;

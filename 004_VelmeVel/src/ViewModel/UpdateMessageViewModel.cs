@@ -1,8 +1,6 @@
-using VelmeVel.Common;
 using VelmeVel.CommControls;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.ViewModelHelper;
-using VelmeVel.Views;
 using ComBusinessLayer.BaseBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models.DtoModels;

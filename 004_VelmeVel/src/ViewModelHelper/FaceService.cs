@@ -1,5 +1,4 @@
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.Unility;
 using VelmeVel.View.MemberManageFolder;
 using ComBusinessLayer.BaseBusiness;
 using Models.DtoModels;
@@ -17,9 +16,19 @@ namespace VelmeVel.ViewModelHelper
     public static class FaceService
     {
         /// <summary>  
-        /// 刷脸助手
+        /// 刷脸助手（Init 创建的实例）
         /// </summary>  
-        public static FaceHelper FaceHelper;
+        public static DralaLio.FaceHelper faceHelper;
+        /// <summary>
+        /// 刷脸助手：按会员刷脸的调用方式转给 Init 创建的实例
+        /// </summary>
+        public static class FaceHelper
+        {
+            public static object Detect(byte[] imageData) { return faceHelper.Detect(imageData); }
+            public static object Search(byte[] imageData, string groupIdList) { return faceHelper.Search(imageData, groupIdList, null, 1); }
+            public static object UserAdd(byte[] imageData, string groupId, string userId) { return faceHelper.UserAdd(imageData, groupId, userId, ""); }
+            public static object UserDelete(string groupId, string userId) { return faceHelper.UserDelete(groupId, userId); }
+        }
         /// <summary>  
         /// 会员刷脸ID
         /// </summary>  
@@ -40,8 +49,8 @@ namespace VelmeVel.ViewModelHelper
                 string secretKey = CommBusiness.systemParam.facesecretkey;
                 if (!string.IsNullOrWhiteSpace(appId) && !string.IsNullOrWhiteSpace(apiKey) && !string.IsNullOrWhiteSpace(secretKey))
                 {
-                    FaceHelper = new FaceHelper(appId, apiKey, secretKey);
-                    FaceHelper.Init(CommBusiness.systemParam.MemberFaceLiveness, CommBusiness.systemParam.MemberFaceQuality);
+                    faceHelper = new DralaLio.FaceHelper(appId, apiKey, secretKey);
+                    faceHelper.Init(CommBusiness.systemParam.MemberFaceLiveness, CommBusiness.systemParam.MemberFaceQuality);
 
                     Log4NetService.NotesToFile("初始化会员刷脸");
                 }
@@ -75,7 +84,7 @@ namespace VelmeVel.ViewModelHelper
 
             // Init creates the helper only when the feature was on and all three keys were set at
             // that time, so later changes need a restart.
-            if (FaceHelper == null)
+            if (faceHelper == null)
             {
                 CMessageBox.Show("会员刷脸模块未启动，请检查相关参数并重启前台", CMessageBoxIcon.Information);
                 return -1;
@@ -166,7 +175,7 @@ namespace VelmeVel.ViewModelHelper
                 imageStrs[i] = Convert.ToBase64String(CommBusiness.Bitmap2Bytes(images[i]));
             }
             // Requires Init to have created FaceHelper.
-            object objResult = FaceHelper.Faceverify(imageStrs);
+            object objResult = faceHelper.Faceverify(imageStrs);
             if (objResult != null)
             {
                 JObject jResult = (JObject)objResult;
@@ -217,7 +226,7 @@ namespace VelmeVel.ViewModelHelper
         /// </summary>
         public static bool IsMemberFaceRegisted(string groupId, string userId)
         {
-            object result = FaceHelper.UserGet(groupId, userId);//查询用户
+            object result = faceHelper.UserGet(groupId, userId);//查询用户
             JObject jResult = (JObject)result;
             if (jResult != null)
             {

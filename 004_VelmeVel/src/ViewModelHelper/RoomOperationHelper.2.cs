@@ -125,7 +125,7 @@ namespace VelmeVel.ViewModelHelper
                 }
 
             }
-            BusunessResult setresult = apiRoomBusiness.SetProductList(setProductListDto);
+            BusinessResult setresult = apiRoomBusiness.SetProductList(setProductListDto);
             if (setresult.Success)
             {
                 if (setresult.Data != null)
@@ -439,7 +439,7 @@ namespace VelmeVel.ViewModelHelper
             }
 
 
-            BusunessResult setresult = apiRoomBusiness.SetProjectList(setProjectListDto);
+            BusinessResult setresult = apiRoomBusiness.SetProjectList(setProjectListDto);
             if (setresult.Success)
             {
                 GetRoomListDto roomInfo = setresult.Data as GetRoomListDto;
@@ -550,7 +550,7 @@ namespace VelmeVel.ViewModelHelper
         /// Rebuilds a room's lines, services, pricing and guest count from a server reply.
         /// setresult.Data must be a GetRoomListDto.
         /// </summary>
-        public static void SetDataSource(t_room_infoDto room ,string selectBedid,BusunessResult setresult, ObservableCollection<t_handcard_infoDto> handCardList=null, bool IsCheckHandCard = false)
+        public static void SetDataSource(t_room_infoDto room ,string selectBedid,BusinessResult setresult, ObservableCollection<t_handcard_infoDto> handCardList=null, bool IsCheckHandCard = false)
         {
             GetRoomListDto roomInfo = setresult.Data as GetRoomListDto;
             t_room_infoDto newRoom = ComBusinessLayer.BaseBusiness.DtoMapper.Convert<GetRoomListDto, t_room_infoDto>(roomInfo);
@@ -683,7 +683,7 @@ namespace VelmeVel.ViewModelHelper
                     bedname = item.Selectbed == null ? null : item.Selectbed.GetType().GetProperty("name").GetValue(item.Selectbed)?.ToString(),
                 };
                 setProjectListDto.projectlist.Add(projectInfo);
-                BusunessResult setresult = apiRoomBusiness.SetProjectList(setProjectListDto);
+                BusinessResult setresult = apiRoomBusiness.SetProjectList(setProjectListDto);
                 if (!setresult.Success)
                 {
                     CommControls.CMessageBox.CMessageBox.Show(setresult.Message);

@@ -113,7 +113,7 @@ namespace VelmeVel.Update
                         {
                             var routkey = ea.RoutingKey;
                             var body = ea.Body;
-                            var message = Encoding.UTF8.GetString(body);
+                            var message = Encoding.UTF8.GetString(body.ToArray());
 
                             if (writeLog == 1 || (!string.IsNullOrWhiteSpace(routkey) && routkey.StartsWith(Queue2Key)))
                             {

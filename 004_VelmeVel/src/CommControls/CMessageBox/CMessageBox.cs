@@ -19,7 +19,9 @@ namespace VelmeVel.CommControls.CMessageBox
         /// </summary>
         /// <param name="cmessageBoxText"></param>
         /// <returns></returns>
-        public static CMessageBoxResult Show(string cmessageBoxText, int seconds = 0, string warningText = "")
+        /// <param name="iconKeys">图标键，空为默认图标</param>
+        /// <param name="iconType">图片样式（CMessageBoxImage 的值），0 为默认</param>
+        public static CMessageBoxResult Show(string cmessageBoxText, int seconds = 0, string warningText = "", string iconKeys = "", int iconType = 0)
         {
             //如果提示信息为空的说
             if (string.IsNullOrWhiteSpace(cmessageBoxText))
@@ -60,7 +62,7 @@ namespace VelmeVel.CommControls.CMessageBox
             cMessageBoxWindow.NoButtonVisibility = Visibility.Collapsed;
             cMessageBoxWindow.OrdinaryMsgVisibility = Visibility.Visible;
             cMessageBoxWindow.InquiryVisibility = Visibility.Collapsed;
-            cMessageBoxWindow.ImgeStyle = "1";
+            cMessageBoxWindow.ImgeStyle = iconType > 0 ? iconType.ToString() : "1";
 
             // ShowDialog blocks until the window closes, and Invoke waits for its delegate, so a
             // caller on a background thread is held here until the dialog is closed. When called
@@ -124,9 +126,9 @@ namespace VelmeVel.CommControls.CMessageBox
         /// 自定义文字的消息提示框
         /// </summary>
         /// <param name="cmessageBoxText">要显示的文本</param>
-        /// <param name="caption">标题</param>
+        /// <param name="title">标题</param>
         /// <returns></returns>
-        public static CMessageBoxResult Show(string cmessageBoxText, string caption)
+        public static CMessageBoxResult Show(string cmessageBoxText, string title)
         {
             // This overload has no blank-text check, so null or empty text still opens a dialog.
             CMessageBoxWindow cMessageBoxWindow = null;
@@ -136,7 +138,7 @@ namespace VelmeVel.CommControls.CMessageBox
             }));
            
             cMessageBoxWindow.MessageBoxText = cmessageBoxText;
-            cMessageBoxWindow.MessageBoxTitle = caption;
+            cMessageBoxWindow.MessageBoxTitle = title;
             cMessageBoxWindow.ImgeStyle = "1";
             cMessageBoxWindow.OKButtonVisibility = Visibility.Visible;
             cMessageBoxWindow.CancelButtonVisibility = Visibility.Collapsed;
@@ -235,14 +237,14 @@ namespace VelmeVel.CommControls.CMessageBox
                 // Success and failure write to different properties, IsPayMessageOKBoxText and
                 // IsPayMessageBoxText, so whichever one is not set keeps its default.
                 cMessageBoxWindow.IsPayMessageOKBoxText = "订单支付成功";
-                // The pack URI loads from the resources of the TelriVo assembly. The file must be
+                // The pack URI loads from the resources of the StyleCommon assembly. The file must be
                 // compiled as a Resource at exactly this path, or no image appears.
-                img.Source = new BitmapImage(new System.Uri("/TelriVo;component/resource/Img/CommImg/paySuccess.png", System.UriKind.Relative));
+                img.Source = new BitmapImage(new System.Uri("/StyleCommon;component/Resource/Img/CommImg/paySuccess.png", System.UriKind.Relative));
             }
             else
             {
                 cMessageBoxWindow.IsPayMessageBoxText = "订单支付失败";
-                img.Source = new BitmapImage(new System.Uri("/TelriVo;component/resource/Img/CommImg/payfail.png", System.UriKind.Relative));
+                img.Source = new BitmapImage(new System.Uri("/StyleCommon;component/Resource/Img/CommImg/payfail.png", System.UriKind.Relative));
             }
 
             img.Stretch = Stretch.None;
@@ -271,9 +273,9 @@ namespace VelmeVel.CommControls.CMessageBox
         /// 自定义选项框
         /// </summary>
         /// <param name="cmessageBoxText">要显示的文本</param>
-        /// <param name="CMessageBoxButton">选项按钮</param>
+        /// <param name="Button">选项按钮</param>
         /// <returns></returns>
-        public static CMessageBoxResult Show(string cmessageBoxText, CMessageBoxButton CMessageBoxButton)
+        public static CMessageBoxResult Show(string cmessageBoxText, CMessageBoxButton Button)
         {
             // This overload takes no caption, so MessageBoxTitle keeps the window's default.
             CMessageBoxWindow cMessageBoxWindow = null;
@@ -291,7 +293,7 @@ namespace VelmeVel.CommControls.CMessageBox
             // OK and any value outside the four named ones get style "3" with a single OK button,
             // while the other layouts get "2". The default branch catches values cast from
             // integers that match no named member.
-            switch (CMessageBoxButton)
+            switch (Button)
             {
                 case CMessageBoxButton.OK:
                     cMessageBoxWindow.ImgeStyle = "3";
@@ -669,7 +671,7 @@ namespace VelmeVel.CommControls.CMessageBox
         /// <param name="CMessageBoxButton"></param>
         /// <param name="seconds"></param>
         /// <returns></returns>
-        public static CMessageBoxResult ShowAnswer(string cmessageBoxText, string caption, CMessageBoxButton CMessageBoxButton, int seconds)
+        public static CMessageBoxResult ShowAnswer(string cmessageBoxText, string caption, CMessageBoxButton CMessageBoxButton = CMessageBoxButton.YesNO, int seconds = 0)
         {
             CMessageBoxWindow cMessageBoxWindow = null;
 
@@ -732,12 +734,148 @@ namespace VelmeVel.CommControls.CMessageBox
         }
         #endregion
 
+        #region 图标、类型、按钮的重载
+
+        /// <summary>
+        /// 带图标的消息提示框
+        /// </summary>
+        public static CMessageBoxResult Show(string cmessageBoxText, CMessageBoxIcon icon, string caption = "")
+        {
+            return Show(cmessageBoxText, caption, CMessageBoxButton.OK, ToImage(icon));
+        }
+
+        /// <summary>
+        /// 带图片样式的消息提示框
+        /// </summary>
+        public static CMessageBoxResult Show(string cmessageBoxText, CMessageBoxImage image, string caption = "")
+        {
+            return Show(cmessageBoxText, caption, CMessageBoxButton.OK, image);
+        }
+
+        /// <summary>
+        /// 按消息类型的提示框
+        /// </summary>
+        public static CMessageBoxResult Show(string cmessageBoxText, CMessageBoxType type, string caption = "")
+        {
+            return Show(cmessageBoxText, caption, CMessageBoxButton.OK, CMessageBoxImage.None);
+        }
+
+        /// <summary>
+        /// 按消息类型的提示框
+        /// </summary>
+        public static CMessageBoxResult Show(string cmessageBoxText, MessageType type, string caption = "")
+        {
+            return Show(cmessageBoxText, caption, CMessageBoxButton.OK, CMessageBoxImage.Warning);
+        }
+
+        /// <summary>
+        /// 使用系统按钮枚举的选项框
+        /// </summary>
+        public static CMessageBoxResult Show(string cmessageBoxText, MessageBoxButton button)
+        {
+            switch (button)
+            {
+                case MessageBoxButton.OKCancel:
+                    return Show(cmessageBoxText, CMessageBoxButton.OKCancel);
+                case MessageBoxButton.YesNo:
+                    return Show(cmessageBoxText, CMessageBoxButton.YesNO);
+                case MessageBoxButton.YesNoCancel:
+                    return Show(cmessageBoxText, CMessageBoxButton.YesNoCancel);
+                default:
+                    return Show(cmessageBoxText, CMessageBoxButton.OK);
+            }
+        }
+
+        /// <summary>
+        /// 带标题、警示文字的选项框
+        /// </summary>
+        public static CMessageBoxResult Show(string cmessageBoxText, string caption, string warningText, CMessageBoxButton CMessageBoxButton)
+        {
+            CMessageBoxWindow cMessageBoxWindow = null;
+            Application.Current.Dispatcher.Invoke(new System.Action(delegate
+            {
+                cMessageBoxWindow = new CMessageBoxWindow();
+            }));
+            cMessageBoxWindow.MessageBoxText = cmessageBoxText;
+            cMessageBoxWindow.MessageBoxTitle = caption;
+            cMessageBoxWindow.MessageBoxWarningText = warningText;
+            cMessageBoxWindow.ImgeStyle = "2";
+            cMessageBoxWindow.OrdinaryMsgVisibility = Visibility.Collapsed;
+            cMessageBoxWindow.InquiryVisibility = Visibility.Visible;
+            SetButtons(cMessageBoxWindow, CMessageBoxButton);
+            Application.Current.Dispatcher.Invoke(new System.Action(delegate
+            {
+                BaseHelper.WindowTopmoust(cMessageBoxWindow);
+                cMessageBoxWindow.ShowDialog();
+            }));
+            return cMessageBoxWindow.Result;
+        }
+
+        /// <summary>
+        /// 带图标的选项框
+        /// </summary>
+        public static CMessageBoxResult ShowAnswer(string cmessageBoxText, string caption, CMessageBoxButton CMessageBoxButton, CMessageBoxIcon icon)
+        {
+            return Show(cmessageBoxText, caption, CMessageBoxButton, ToImage(icon));
+        }
+
+        /// <summary>
+        /// 带图标的确认提示
+        /// </summary>
+        public static CMessageBoxResult ShowOK(string cmessageBoxText, string caption, CMessageBoxIcon icon)
+        {
+            CMessageBoxWindow cMessageBoxWindow = null;
+            Application.Current.Dispatcher.Invoke(new System.Action(delegate
+            {
+                cMessageBoxWindow = new CMessageBoxWindow();
+            }));
+            cMessageBoxWindow.MessageBoxText = cmessageBoxText;
+            if (!string.IsNullOrWhiteSpace(caption))
+                cMessageBoxWindow.MessageBoxTitle = caption;
+            cMessageBoxWindow.ImgeStyle = icon == CMessageBoxIcon.None ? "4" : ((int)ToImage(icon)).ToString();
+            cMessageBoxWindow.OrdinaryMsgVisibility = Visibility.Visible;
+            cMessageBoxWindow.InquiryVisibility = Visibility.Collapsed;
+            SetButtons(cMessageBoxWindow, CMessageBoxButton.OK);
+            cMessageBoxWindow.Topmost = true;
+            Application.Current.Dispatcher.Invoke(new System.Action(delegate
+            {
+                BaseHelper.WindowTopmoust(cMessageBoxWindow);
+                cMessageBoxWindow.ShowDialog();
+            }));
+            return cMessageBoxWindow.Result;
+        }
+
+        private static CMessageBoxImage ToImage(CMessageBoxIcon icon)
+        {
+            switch (icon)
+            {
+                case CMessageBoxIcon.Warning:
+                    return CMessageBoxImage.Warning;
+                case CMessageBoxIcon.Information:
+                    return CMessageBoxImage.Information;
+                case CMessageBoxIcon.Question:
+                    return CMessageBoxImage.Question;
+                default:
+                    return CMessageBoxImage.None;
+            }
+        }
+
+        private static void SetButtons(CMessageBoxWindow cMessageBoxWindow, CMessageBoxButton button)
+        {
+            cMessageBoxWindow.OKButtonVisibility = button == CMessageBoxButton.OK || button == CMessageBoxButton.OKCancel ? Visibility.Visible : Visibility.Collapsed;
+            cMessageBoxWindow.CancelButtonVisibility = button == CMessageBoxButton.OKCancel || button == CMessageBoxButton.YesNoCancel ? Visibility.Visible : Visibility.Collapsed;
+            cMessageBoxWindow.YesButtonVisibility = button == CMessageBoxButton.YesNO || button == CMessageBoxButton.YesNoCancel ? Visibility.Visible : Visibility.Collapsed;
+            cMessageBoxWindow.NoButtonVisibility = cMessageBoxWindow.YesButtonVisibility;
+        }
+
+        #endregion
+
         /// <summary>
         /// 弹窗提示并自动关闭(参数为 消息内容 显示秒数)
         /// </summary>
         /// <param name="tsMsg"></param>
         /// <param name="seconds"></param>
-        public static void ShowSuccess(string tsMsg, int seconds)
+        public static void ShowSuccess(string tsMsg, int seconds = 1)
         {
             // No Dispatcher.Invoke wraps this call, so it must run on an STA thread with a
             // dispatcher, normally the UI thread. It returns only after the window closes.

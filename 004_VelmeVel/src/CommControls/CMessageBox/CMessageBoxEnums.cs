@@ -19,6 +19,11 @@ namespace VelmeVel.CommControls.CMessageBox {
         YesNO,
 
         /// <summary>
+        /// 是、否（同 YesNO）
+        /// </summary>
+        YesNo = YesNO,
+
+        /// <summary>
         /// 是、否、取消
         /// </summary>
         YesNoCancel
@@ -112,6 +117,66 @@ namespace VelmeVel.CommControls.CMessageBox {
         /// <summary>
         /// 成功
         /// </summary>
-        Success
+        Success,
+
+        /// <summary>
+        /// 信息
+        /// </summary>
+        Information
+    }
+
+    /// <summary>
+    /// 提示框图标
+    /// </summary>
+    public enum CMessageBoxIcon {
+        /// <summary>
+        /// 无
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// 警告
+        /// </summary>
+        Warning,
+
+        /// <summary>
+        /// 信息
+        /// </summary>
+        Information,
+
+        /// <summary>
+        /// 询问
+        /// </summary>
+        Question
+    }
+
+    /// <summary>
+    /// 提示框类型
+    /// </summary>
+    public enum CMessageBoxType {
+        /// <summary>
+        /// 确认
+        /// </summary>
+        Confirm,
+
+        /// <summary>
+        /// 提示
+        /// </summary>
+        MsgPromp,
+
+        /// <summary>
+        /// 消息
+        /// </summary>
+        Message
+    }
+
+    /// <summary>
+    /// 消息类型
+    /// </summary>
+    public enum MessageType {
+        /// <summary>
+        /// 警示
+        /// </summary>
+        Exclamation
     }
 }

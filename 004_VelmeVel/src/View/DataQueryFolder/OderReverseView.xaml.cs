@@ -1,13 +1,9 @@
 using GalaSoft.MvvmLight.Command;
 using Models.DtoModels;
-using Models.ParamModel;
 using Newtonsoft.Json;
 using System.Windows;
 using System.Windows.Controls;
-using StyleCommon.Log;
-using log4net;
 using GalaSoft.MvvmLight.CommandWpf;
-using Message;
 using VelmeVel.ViewModel.DataQueryFolder;
 using StyleCommon.BaseControls;
 

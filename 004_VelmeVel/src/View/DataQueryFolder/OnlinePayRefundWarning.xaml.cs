@@ -1,11 +1,7 @@
 using VelmeVel.ViewModel.DataQueryFolder;
 using GalaSoft.MvvmLight.Command;
-using Message;
 using Newtonsoft.Json;
-using StyleCommon;
 using StyleCommon.BaseControls;
-using StyleCommon.UserPopWindow;
-using StyleCommon.UserPopWindow.Loading;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,19 +1,11 @@
-using VelmeVel.UserPopWindow;
 using VelmeVel.View.DataQueryFolder;
 using VelmeVel.View.MainManageFolder;
 using VelmeVel.ViewModel.DataQueryFolder;
 using VelmeVel.ViewModel.MainManageFolder;
 using GalaSoft.MvvmLight.CommandWpf;
-using Message;
 using Models.DtoModels;
-using Models.ParamModel;
 using Newtonsoft.Json;
-using StyleCommon;
 using StyleCommon.BaseControls;
-using StyleCommon.BlackWhite;
-using StyleCommon.CommControls;
-using StyleCommon.Log;
-using StyleCommon.UserPopWindow;
 using System.Windows;
 using System.Windows.Controls;
 

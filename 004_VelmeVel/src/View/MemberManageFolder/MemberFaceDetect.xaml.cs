@@ -20,9 +20,8 @@ using System.Windows.Media.Imaging;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using Models.ClientModels;
-using SeviceLayer.InterfaceService;
 using StyleCommon.BaseControls;
-using VelmeVel.ViewModelHelper.FaceService;
+using FaceHelper = VelmeVel.ViewModelHelper.FaceService.FaceHelper;
 using AForge.Video;
 using VelmeVel.CommControls.CMessageBox;
 using SeviceLayer;
@@ -131,7 +130,7 @@ namespace VelmeVel.View.MemberManageFolder
         /// <summary>
         /// A negative return means the payment did not go through.
         /// </summary>
-        DelegateMemberReadFastPayHander MemberPay;
+        VelmeVel.ViewModelHelper.FaceService.DelegateMemberReadFastPayHander MemberPay;
         #endregion
         /// <summary>
         /// 是否过桥.
@@ -153,7 +152,7 @@ namespace VelmeVel.View.MemberManageFolder
         /// </summary>
         /// <param name="groupID">人脸分组</param>
         /// <param name="_memberPay">过桥回调，为空时不显示过桥按钮</param>
-        public MemberFaceDetect(string groupID, DelegateMemberReadFastPayHander _memberPay = null)
+        public MemberFaceDetect(string groupID, VelmeVel.ViewModelHelper.FaceService.DelegateMemberReadFastPayHander _memberPay = null)
         {
             InitializeComponent();
             this.IFWinFull = false;

@@ -7,7 +7,6 @@ using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
-using log4net;
 using Models.DtoModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

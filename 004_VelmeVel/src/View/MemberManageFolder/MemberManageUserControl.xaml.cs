@@ -1,5 +1,4 @@
 using VelmeVel.ViewModel.MemberManageFolder;
-using DralaLio.Help;
 using Models.DtoModels;
 using StyleCommon.BaseControls;
 using System;

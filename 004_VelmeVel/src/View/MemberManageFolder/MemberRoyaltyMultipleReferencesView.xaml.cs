@@ -1,4 +1,3 @@
-using VelmeVel.Help;
 using VelmeVel.ViewModel.MemberManageFolder;
 using Models.DtoModels;
 using StyleCommon.BaseControls;

@@ -48,7 +48,7 @@ namespace VelmeVel.View.MemberManageFolder
         /// </summary>
         private void ActionFocus()
         {
-            if (vm.enumMemberSelectType == EnumMemberSelectType.Check)
+            if (vm.enumMemberSelectType == EnumMemberSelectType.Search)
             {
                 this.txtInput.Focus();
             }
@@ -115,7 +115,7 @@ namespace VelmeVel.View.MemberManageFolder
         {
             if (e.Key == Key.Return)
             {
-                if (vm != null && vm.enumMemberSelectType == EnumMemberSelectType.Check)
+                if (vm != null && vm.enumMemberSelectType == EnumMemberSelectType.Search)
                 {
                     vm.ActionSearchQueryCommand();
                     e.Handled = true;

@@ -1,5 +1,4 @@
 using StyleCommon.BaseControls;
-using StyleCommon.ImageControl;
 using System.Windows;
 using System.Windows.Input;
 

@@ -4,7 +4,6 @@ namespace VelmeVel.View.PayFolder
     using System.Windows.Controls;
     using VelmeVel.ViewModel.PayFolder;
     using VelmeVel.ViewModelHelper;
-    using log4net;
     using Models.DtoModels;
     using StyleCommon.BaseControls;
 

@@ -1,10 +1,8 @@
 using System.Windows;
-using Models.DomainModels;
 
 namespace VelmeVel.View.PayFolder
 {
     using VelmeVel.CommControls.CMessageBox;
-    using VelmeVel.CommControls.Warning;
     using VelmeVel.ViewModel.PayFolder;
     using StyleCommon.BaseControls;
     using ViewModelHelper;

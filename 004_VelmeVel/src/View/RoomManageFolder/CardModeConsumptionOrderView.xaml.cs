@@ -1,5 +1,4 @@
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.MessageTip;
 using VelmeVel.ViewModel.RoomManageFolder;
 using ComBusinessLayer.BaseBusiness;
 using Models.DtoModels;

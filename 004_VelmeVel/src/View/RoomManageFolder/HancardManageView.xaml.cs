@@ -1,4 +1,3 @@
-using VelmeVel.ViewModel.Blacklist;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using VelmeVel.ViewModel.RoomManageFolder;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.HandCard;
 using SeviceLayer;
 using StyleCommon.BaseControls;
 using System.Windows;

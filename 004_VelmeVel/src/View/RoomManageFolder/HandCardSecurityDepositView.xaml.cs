@@ -1,7 +1,5 @@
-using BaseControls.Helper;
 using Models.DtoModels;
 using VelmeVel.ViewModel.RoomManageFolder;
-using VelmeVel.ViewModel.UserCenter;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using StyleCommon.BaseControls;

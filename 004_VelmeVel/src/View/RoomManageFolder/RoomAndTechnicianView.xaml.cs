@@ -2,9 +2,7 @@ using VelmeVel.ViewModel.RoomManageFolder;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.ServiceHelper;
-using log4net;
 using Models;
-using StyleCommon.CommClass;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -17,7 +15,6 @@ using System.Windows.Media;
 using Models.DtoModels;
 using StyleCommon.BaseControls;
 using VelmeVel.ViewModelHelper;
-using TelriVo.ViewModelHelper;
 
 namespace VelmeVel.View.RoomManageFolder
 {

@@ -1,4 +1,3 @@
-using VelmeVel.ViewModel.MealPackageFolder;
 using VelmeVel.ViewModel.RoomManageFolder;
 using ComBusinessLayer.ServiceHelper;
 using Models.DtoModels;

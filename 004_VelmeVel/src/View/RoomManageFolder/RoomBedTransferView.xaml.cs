@@ -1,4 +1,3 @@
-using VelmeVel.ViewModel.CommViewModels;
 using VelmeVel.ViewModel.RoomManageFolder;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.ServiceHelper;

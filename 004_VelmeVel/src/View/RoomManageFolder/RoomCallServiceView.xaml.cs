@@ -2,11 +2,9 @@ using VelmeVel.ViewModel.RoomManageFolder;
 using VelmeVel.ViewModelHelper;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.ServiceHelper;
-using log4net;
 using Models;
 using Models.DtoModels;
 using StyleCommon.BaseControls;
-using StyleCommon.CommClass;
 using System.Windows;
 using System.Windows.Controls;
 

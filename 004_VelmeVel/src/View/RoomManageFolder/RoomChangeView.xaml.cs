@@ -1,11 +1,9 @@
 using VelmeVel.ViewModel.RoomManageFolder;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.ServiceHelper;
-using log4net;
 using Models;
 using Models.DtoModels;
 using StyleCommon.BaseControls;
-using StyleCommon.CommClass;
 using System.Windows;
 using System.Windows.Controls;
 

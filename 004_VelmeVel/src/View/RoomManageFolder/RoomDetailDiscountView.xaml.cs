@@ -1,6 +1,4 @@
-using VelmeVel.TipMsgWindow;
 using VelmeVel.ViewModel.RoomManageFolder;
-using TelriVo.ViewModelHelper;
 using ComBusinessLayer.BaseBusiness;
 using Models.DtoModels;
 using StyleCommon.BaseControls;

@@ -1,5 +1,4 @@
 using VelmeVel.ViewModel.RoomManageFolder;
-using TelriVo.ViewModelHelper;
 using Models.DtoModels;
 using StyleCommon.BaseControls;
 using System;

@@ -1,5 +1,4 @@
 using VelmeVel.ViewModel.RoomManageFolder;
-using TelriVo.ViewModelHelper;
 using ComBusinessLayer.BaseBusiness;
 using Models.DtoModels;
 using StyleCommon.BaseControls;

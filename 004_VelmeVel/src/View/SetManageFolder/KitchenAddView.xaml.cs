@@ -1,5 +1,7 @@
 using StyleCommon.BaseControls;
 using System;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -28,6 +30,22 @@ namespace VelmeVel.View.SetManageFolder
             vm._OkcloseAction = new Action(base.OkClose);
             //传入owner
             vm.OwnerWindow = this;
+            //编辑时勾上已关联的商品类别
+            if (vm.SelectedItems != null)
+            {
+                foreach (var item in vm.SelectedItems)
+                {
+                    productTypeList.SelectedItems.Add(item);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 商品类别多选，选中项写回 SelectedItems
+        /// </summary>
+        private void productTypeList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            vm.SelectedItems = new ObservableCollection<Models.DtoModels.t_bi_typeDto>(productTypeList.SelectedItems.Cast<Models.DtoModels.t_bi_typeDto>());
         }
     }
 }

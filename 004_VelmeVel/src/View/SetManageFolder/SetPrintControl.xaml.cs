@@ -1,5 +1,4 @@
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.PrnMsgPrint;
 using VelmeVel.ViewModel.SetManageFolder;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;

@@ -1,6 +1,5 @@
 using VelmeVel.ViewModel.ShiftHandoverFolder;
 using Models.DtoModels;
-using StyleCommon.BaseControls.Dialog;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using VelmeVel.ViewModel.ShiftHandoverFolder;
 using Models.DtoModels;
-using Models.Global;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -1,8 +1,4 @@
-using ComBusinessLayer.Common;
-using Models.CommModels;
 using Models.DtoModels;
-using StyleCommon.BaseControls.Dialog;
-using StyleCommon.BaseControls.PopupNotification;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,5 +1,4 @@
 using VelmeVel.ViewModel.TechnicianManageFolder;
-using NorsaNorZM.ViewModelHelper;
 using Models.WebApiDto;
 using StyleCommon.BaseControls;
 using System;

@@ -1,5 +1,4 @@
 using VelmeVel.ViewModel.TuanGou;
-using NorsaNorYCY.ViewModel.PosManage;
 using Models.DtoModels;
 using StyleCommon.BaseControls;
 using System.Windows;

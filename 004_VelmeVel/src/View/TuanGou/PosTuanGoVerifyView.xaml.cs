@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using VelmeVel.ViewModel.TuanGou;
-using NorsaNorYCY.ViewModel.PosManage;
 using StyleCommon.CommControls;
 
 namespace VelmeVel.View.TuanGou

@@ -1,6 +1,5 @@
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.View;
-using VelmeVel.View.LoginFolder;
 using VelmeVel.View.MemberManageFolder;
 using VelmeVel.View.PayFolder;
 using VelmeVel.ViewModel.MemberManageFolder;

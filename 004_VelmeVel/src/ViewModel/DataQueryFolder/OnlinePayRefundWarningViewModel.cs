@@ -1,5 +1,4 @@
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.CommControls.CommWindows;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Models.DtoModels;

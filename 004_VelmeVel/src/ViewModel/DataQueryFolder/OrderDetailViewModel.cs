@@ -4,7 +4,6 @@ using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
-using log4net;
 using Models;
 using Models.ClientModels;
 using Models.DtoModels;

@@ -271,7 +271,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
 
             // On failure the previous DataOverView is kept and no message is shown.
-            Models.ClientModels.BusunessResult response = ClientSynBusiness.getReport1();
+            Models.ClientModels.BusinessResult response = ClientSynBusiness.getReport1();
 
             if (response.Success == false)
 
@@ -696,7 +696,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
         {
 
-            Models.ClientModels.BusunessResult result = apiOrderBusiness.GetOderList(OrderStartTime, OrderEndTime, OrderBedNo, OrderVipNo, OrderBillNo, CurrentPage, PageSize, OrderFlag);
+            Models.ClientModels.BusinessResult result = apiOrderBusiness.GetOderList(OrderStartTime, OrderEndTime, OrderBedNo, OrderVipNo, OrderBillNo, CurrentPage, PageSize, OrderFlag);
 
             if (result.Success && result.Data != null)
 
@@ -944,7 +944,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
             {
 
-                Models.ClientModels.BusunessResult res = apiOrderBusiness.GetOderDetails(SelectSaleMaster.saleid);
+                Models.ClientModels.BusinessResult res = apiOrderBusiness.GetOderDetails(SelectSaleMaster.saleid);
 
                 if (!res.Success)
 
@@ -958,7 +958,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
 
 
-                Models.ClientModels.BusunessResult result = returnBusiness.GetOrderDetail(MasterDto);
+                Models.ClientModels.BusinessResult result = returnBusiness.GetOrderDetail(MasterDto);
 
 
 
@@ -1007,7 +1007,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
                     string billno = memberBusiness.GetMemberBillNo();
 
-                    Models.ClientModels.BusunessResult response = apiMemberBusiness.CardNumSales(new t_vip_infoDto()
+                    Models.ClientModels.BusinessResult response = apiMemberBusiness.CardNumSales(new t_vip_infoDto()
 
                     {
 
@@ -1045,7 +1045,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
             // Runs last, after card counts and payments were restored. On failure isSuccess
             // becomes true, so a retry does not send CardNumSales or ReturnMoney again.
-            Models.ClientModels.BusunessResult result2 = apiOrderBusiness.OrderRetPay(SelectSaleMaster.saleid);
+            Models.ClientModels.BusinessResult result2 = apiOrderBusiness.OrderRetPay(SelectSaleMaster.saleid);
 
             if (!result2.Success)
 
@@ -2133,7 +2133,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
                 {
 
-                    BusunessResult result = apiStockBusiness.GetContainerList();
+                    BusinessResult result = apiStockBusiness.GetContainerList();
 
                     if (result.Success)
 
@@ -2266,7 +2266,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
         {
 
-            BusunessResult result = apiStockBusiness.GetStockList(queryCondStock, CurrentPage, PageSize);
+            BusinessResult result = apiStockBusiness.GetStockList(queryCondStock, CurrentPage, PageSize);
 
             if (result.Success == false)
 
@@ -2436,7 +2436,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
         {
 
-            BusunessResult result = apiStockBusiness.GetStockAdjustList(queryCondStockAdjust, CurrentPage, PageSize);
+            BusinessResult result = apiStockBusiness.GetStockAdjustList(queryCondStockAdjust, CurrentPage, PageSize);
 
             if (result.Success == false)
 

@@ -20,7 +20,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using ViewModelHelper;
 
 namespace VelmeVel.ViewModel.DataQueryFolder
 {

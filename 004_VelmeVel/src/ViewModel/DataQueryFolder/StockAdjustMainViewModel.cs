@@ -3,7 +3,6 @@ using VelmeVel.View;
 using VelmeVel.View.RoomManageFolder;
 using VelmeVel.ViewModel.RoomManageFolder;
 using VelmeVel.ViewModelHelper;
-using ZalroDex.Service;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;

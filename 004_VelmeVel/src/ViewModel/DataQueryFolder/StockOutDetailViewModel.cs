@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using VelmeVel.CommControls.CMessageBox;
 using ComBusinessLayer.IWebApiBusiness;
-using log4net;
 using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
 using VelmeVel.ViewModelHelper;

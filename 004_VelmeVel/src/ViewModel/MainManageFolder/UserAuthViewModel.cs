@@ -42,7 +42,7 @@ namespace VelmeVel.ViewModel.MainManageFolder
         {
             // The title names the permission being requested, so the supervisor can see what they
             // are approving.
-            this.WinTitle = "用户授权 - " + enumPermission.GetEnumDesc();
+            this.WinTitle = "用户授权 - " + EnumHelper.GetEnumDesc(enumPermission);
             _enumPermission = enumPermission;
         }
 

@@ -183,7 +183,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             else
             {
                 Task.Factory.StartNew(()=> {
-                    BusunessResult result = apiMemberBusiness.GenerateVipCode();
+                    BusinessResult result = apiMemberBusiness.GenerateVipCode();
                     if (result.Success)
                     {
                         this.Member.vipno = result.Data.ToString();

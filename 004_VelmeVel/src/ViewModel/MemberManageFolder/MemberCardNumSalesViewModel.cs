@@ -8,6 +8,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
 using Models.DtoModels;
+using SeviceLayer;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,5 @@
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.ViewModelHelper;
-using VelmeVel.VisificationMethod;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;

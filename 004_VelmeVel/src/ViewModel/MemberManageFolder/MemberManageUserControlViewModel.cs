@@ -5,8 +5,6 @@ using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using log4net;
-using log4net.Repository.Hierarchy;
 using Models;
 using Models.ClientModels;
 using Models.DBModels;
@@ -20,13 +18,11 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
-using VelmeVel.ViewModel.BaseFolder;
 using VelmeVel.ViewModelHelper;
 using DralaLio;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.UI;
 using VelmeVel.View.MemberManageFolder;
-using Models.DtoModels.Statistics;
 using System.Windows.Controls;
 using SeviceLayer;
 
@@ -2391,6 +2387,14 @@ namespace VelmeVel.ViewModel.MemberManageFolder
         public ICommand ReprintTheReceiptCommand
         {
             get { return new RelayCommand<Object>(ActionReprintTheReceiptCommand); }
+        }
+
+        /// <summary>
+        /// 会员类型变更命令
+        /// </summary>
+        public ICommand MemberTypeSelectionChangedCommand
+        {
+            get { return new RelayCommand<Object>(memberTypeSelectionChangedCommand); }
         }
 
         #region

@@ -5,7 +5,6 @@ using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
-using VelmeVel.MemberManage;
 using VelmeVel.ViewModelHelper;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using AutoMapper;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.View;
-using VelmeVel.View.Components;
 using VelmeVel.View.MemberManageFolder;
 using VelmeVel.ViewModelHelper;
 using ComBusinessLayer.BaseBusiness;

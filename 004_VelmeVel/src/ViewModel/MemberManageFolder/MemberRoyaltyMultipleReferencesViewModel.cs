@@ -7,7 +7,6 @@ using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
 using Models.DBModels;
 using Models.DtoModels;
-using Models.XModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -13,7 +13,6 @@ using Models.ClientModels;
 using VelmeVel.View.MemberManageFolder;
 using Models.DBModels;
 using System.Windows;
-using VelmeVel.DialogService;
 using ComBusinessLayer.IBaseBusiness;
 
 namespace VelmeVel.ViewModel.MemberManageFolder

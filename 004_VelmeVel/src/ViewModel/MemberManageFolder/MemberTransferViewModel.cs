@@ -9,6 +9,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
 using Models.DtoModels;
+using SeviceLayer;
 using System;
 using System.Windows.Input;
 using System.Windows;

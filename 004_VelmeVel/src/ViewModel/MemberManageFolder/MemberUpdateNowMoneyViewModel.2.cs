@@ -296,7 +296,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             //最后付款方式
             t_bi_paywayDto dbPayway = dbPaywayList.FirstOrDefault(c => c.payid == this.PayID);
 
-            BusunessResult result = apiMemberBusiness.UpdateNowMoney(this.Member, dbPayway, priceMoney,BillNo, this.remark,giveMoney);
+            BusinessResult result = apiMemberBusiness.UpdateNowMoney(this.Member, dbPayway, priceMoney,BillNo, this.remark,giveMoney);
             if (!result.Success)
             {
                 CMessageBox.Show(result.Message);

@@ -6,15 +6,12 @@ using Models.DtoModels;
 using Models.ClientModels;
 using VelmeVel.CommControls.CMessageBox;
 using ComBusinessLayer.IBaseBusiness;
-using ComBusinessLayer.IModelsBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.ModelsBusiness;
 using VelmeVel.ViewModelHelper;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Models.DtoModels.MemberReserve;
 
 namespace VelmeVel.ViewModel.MemberManageFolder
 {

@@ -154,7 +154,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
 
-            BusunessResult result = apiMemberBusiness.ChangePwd(this.Member, this.NewPassword);
+            BusinessResult result = apiMemberBusiness.ChangePwd(this.Member, this.NewPassword);
             if (!result.Success)
             {
                 CMessageBox.Show(result.Message);
@@ -173,7 +173,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
 
-            BusunessResult result = apiMemberBusiness.InitPwd(this.Member);
+            BusinessResult result = apiMemberBusiness.InitPwd(this.Member);
             if (!result.Success)
             {
                 CMessageBox.Show(result.Message);

@@ -204,7 +204,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
 
         public void GetWrittenList()
         {
-            BusunessResult result=apiMemberBusiness.GetWrittenList(Member);
+            BusinessResult result=apiMemberBusiness.GetWrittenList(Member);
             if(!result.Success)
             {
                 return;
@@ -263,7 +263,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
 
-            BusunessResult result= apiMemberBusiness.WrittenRePayment(this.Member, this.SelectedWritten, this.Payway, this.PayAmt, this.BillNo, this.Remark);
+            BusinessResult result= apiMemberBusiness.WrittenRePayment(this.Member, this.SelectedWritten, this.Payway, this.PayAmt, this.BillNo, this.Remark);
             if(!result.Success)
             {
                 CMessageBox.Show(result.Message);

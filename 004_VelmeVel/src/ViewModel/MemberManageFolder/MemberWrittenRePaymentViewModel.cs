@@ -12,11 +12,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using SeviceLayer;
 using Models.DBModels;
 using AutoMapper;
-using ComBusinessLayer.BaseBusiness.PrintBusiness.SaleBill;
-using ComBusinessLayer.BaseBusiness.PrintBusiness.MemberBillPrint;
 
 namespace VelmeVel.ViewModel.MemberManageFolder
 {

@@ -8,7 +8,6 @@ using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
 using Models.DtoModels;
-using SeviceLayer;
 using System;
 using System.Collections.Generic;
 using System.Windows;

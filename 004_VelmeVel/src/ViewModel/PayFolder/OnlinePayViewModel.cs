@@ -1,4 +1,3 @@
-using VelmeVel.BaseFolder;
 using VelmeVel.CommControls;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.ViewModelHelper;

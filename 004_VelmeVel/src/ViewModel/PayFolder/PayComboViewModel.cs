@@ -1,4 +1,3 @@
-using VelmeVel.BaseFolder;
 using VelmeVel.ViewModelHelper;
 using GalaSoft.MvvmLight.Command;
 using Models;

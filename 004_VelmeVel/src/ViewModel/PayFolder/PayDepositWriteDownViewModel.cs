@@ -1,4 +1,3 @@
-using VelmeVel.BaseFolder;
 using VelmeVel.CommControls.CMessageBox;
 using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;

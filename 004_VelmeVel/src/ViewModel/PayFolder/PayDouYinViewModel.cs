@@ -1,6 +1,3 @@
-using AForge.Controls;
-using AForge.Video;
-using AForge.Video.DirectShow;
 using AutoMapper;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;

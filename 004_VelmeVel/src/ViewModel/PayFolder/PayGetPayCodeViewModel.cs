@@ -2,8 +2,6 @@ using VelmeVel.ViewModelHelper;
 using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
 using Models.DtoModels;
-using SeviceLayer.ApiRequestFolder;
-using SeviceLayer.WXPayManage;
 using System.Windows.Input;
 
 namespace VelmeVel.ViewModel.PayFolder

@@ -4,7 +4,6 @@ using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models;
-using Models.BaseModels;
 using Models.ClientModels;
 using Models.DtoModels;
 using SeviceLayer.WXPayManage;

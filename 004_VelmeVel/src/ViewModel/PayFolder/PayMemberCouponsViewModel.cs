@@ -4,7 +4,6 @@ using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
 using Models.DtoModels;
-using SeviceLayer.WXPayManage;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

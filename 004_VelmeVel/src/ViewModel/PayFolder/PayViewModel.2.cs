@@ -12,10 +12,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using VelmeVel.ViewModelHelper;
-using StyleCommon.ComControls;
-using AForge.Video;
 using VelmeVel.CommControls.CMessageBox;
-using ComBusinessLayer.NetHelper;
 using System.Windows.Controls;
 
 namespace VelmeVel.ViewModel.PayFolder

@@ -9,7 +9,6 @@ using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.Model;
 using GalaSoft.MvvmLight.Command;
-using log4net;
 using Models;
 using Models.ClientModels;
 using Models.DtoModels;

@@ -9,18 +9,13 @@ using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.ServiceHelper;
 using GalaSoft.MvvmLight.Command;
-using log4net;
 using Models;
 using Models.ClientModels;
-using Models.CommModels;
 using Models.DtoModels;
-using Models.ServiceModels;
 using Models.WebApiDto;
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.Properties;
-using VelmeVel.View.OtherFolder;
 using VelmeVel.ViewModelHelper;
-using VelmeVel.View.BusinessCenterFolder;
+using SeviceLayer;
 
 namespace VelmeVel.ViewModel.PayFolder
 {

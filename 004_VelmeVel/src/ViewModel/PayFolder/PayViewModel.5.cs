@@ -1,6 +1,4 @@
 using AutoMapper;
-using VelmeVel.AutoMapper;
-using VelmeVel.CommControls.CDebounceButton;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.ViewModelHelper;
 using ComBusinessLayer.BaseBusiness;

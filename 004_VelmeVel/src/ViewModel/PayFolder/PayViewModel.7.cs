@@ -1,28 +1,17 @@
 using AutoMapper;
-using NorsaNor.CommModel;
 using VelmeVel.CommControls;
-using VelmeVel.Converter;
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.Service.ScanCombination;
 using VelmeVel.View;
 using VelmeVel.View.PayFolder;
 using VelmeVel.ViewModelHelper;
 using ComBusinessLayer;
-using ComBusinessLayer.AllBusiness;
-using ComBusinessLayer.ApiBusiness.BaseBusiness;
-using ComBusinessLayer.ApiBusiness.IBaseBusiness;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
-using log4net;
 using Models.ClientModels;
 using Models.DBModels;
 using Models.DtoModels;
-using Models.EnumType;
 using Newtonsoft.Json;
 using SeviceLayer;
-using StyleCommon.MessageBox;
-using StyleCommon.StyleBusiness;
-using StyleCommon.StyleView;
 using VelmeVel.ViewModel.Promotion;
 using System;
 using System.Collections.Generic;
@@ -34,15 +23,10 @@ using System.Web;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using NorsaNorXMBP;
 using VelmeVel.ViewModel.MemberManageFolder;
 using VelmeVel.View.MemberManageFolder;
-using WPFElectron.Model;
-using ZLDMBPService;
 using Newtonsoft.Json.Linq;
 using GalaSoft.MvvmLight.Command;
-using StyleCommon.StyleEvent;
-using Models.ApiModels;
 
 namespace VelmeVel.ViewModel.PayFolder
 {

@@ -1,17 +1,12 @@
 using AutoMapper;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.View;
-using VelmeVel.View.CodeCheckFolder;
-using VelmeVel.View.MemberFolder;
 using VelmeVel.View.PayFolder;
 using VelmeVel.ViewModelHelper;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
-using ComBusinessLayer.ReturnComModelsBusiness;
-using log4net.Repository.Hierarchy;
 using Models;
-using Models.ComModels;
 using Models.DtoModels;
 using SeviceLayer;
 using System;
@@ -178,7 +173,7 @@ namespace VelmeVel.ViewModel.PayFolder
                     Log4NetService.NotesToFile(saleMaster.billno + "取消结算自动回退，币种：" + item.payname + "，金额：" + item.payamt);
                     // The refund is the negative of rramt, posted under the sale id and bill
                     // number with an "R" prefix.
-                    apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, item.rramt * -1, "R" + saleMaster.saleid, "R" + saleMaster.billno);
+                    apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, item.rramt * -1, "R" + saleMaster.saleid, "R" + saleMaster.billno, "", "");
                     item.onlinepayokflag = 0;
                     isReturn = true;
                 }

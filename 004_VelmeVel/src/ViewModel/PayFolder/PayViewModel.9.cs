@@ -1,15 +1,8 @@
 using ComBusinessLayer.BaseBusiness;
 using Models;
-using Models.AppModels;
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.ExternalSupport;
-using Models.PetSpaModels;
-using Models.SupportModels;
 using SeviceLayer;
-using StyleCommon.Message.TopMsgFlyin;
-using StyleCommon.Window.Style04;
-using StyleCommon.Window.Style16;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -429,7 +422,7 @@ namespace VelmeVel.ViewModel.PayFolder
         /// checked and SalePaywayDtos must exist, because paymentWay is dereferenced below without
         /// a null check.
         /// </summary>
-        private void CreateSalePayWay(decimal paymentAmount, string voucher = "", object obj = null, decimal pccapitalmoney = 0, decimal pcgivemoney = 0)
+        private void CreateSalePayWay(decimal paymentAmount, string voucher = "", object obj = null, decimal pccapitalmoney = 0, decimal pcgivemoney = 0, string payOrderNumber = "")
         {
             var paymentWay = PaymentList.FirstOrDefault(i => i.IsChecked);
 
@@ -456,6 +449,11 @@ namespace VelmeVel.ViewModel.PayFolder
             saleway.pccapitalmoney = pccapitalmoney;
             saleway.pcgivemoney = pcgivemoney;
             saleway.voucher = voucher;
+            // 团购平台的核销订单号
+            if (!string.IsNullOrWhiteSpace(payOrderNumber))
+            {
+                saleway.wxtrade = payOrderNumber;
+            }
 
             // The member's balance is recorded only when a member is present. A JKONECARD payment
             // below replaces it.

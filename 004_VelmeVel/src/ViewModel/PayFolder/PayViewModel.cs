@@ -870,7 +870,7 @@ namespace VelmeVel.ViewModel.PayFolder
 				// lines as they were. Assigning through the property also fills Count and both
 				// totals.
 				this.RoomDetailsList = VelmeVel.ViewModelHelper.BaseHelper.ToObservableCollection<Models.DtoModels.RoomDetailsDto>(from i in roomInfo.RoomDetailsList.Where((Models.DtoModels.RoomDetailsDto i) => i.IsSelected && i.PayStatus == 0)
-				select ObjectCopierExtensions.DeepClone<Models.DtoModels.RoomDetailsDto>(i));
+				select SeviceLayer.ObjectCopierExtensions.DeepClone<Models.DtoModels.RoomDetailsDto>(i));
 				SeviceLayer.Log4NetService.NotesToFile("订单金额:" + this.RoomDetailsList.Sum((Models.DtoModels.RoomDetailsDto i) => i.ActualPrice).ToString());
 				// This keeps the caller's full list by reference, including paid and unselected
 				// lines, unlike the filtered copies in RoomDetailsList.

@@ -5,7 +5,6 @@ using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.CommandWpf;
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.IWebApiModels;
 using SeviceLayer;
 using System;
 using System.Linq;

@@ -5,9 +5,9 @@ using System.Linq;
 using AutoMapper;
 using ComBusinessLayer.BaseBusiness;
 using GalaSoft.MvvmLight.Messaging;
-using VelmeVel.ViewModel.CashierDesk;
 using System.Reflection;
 using VelmeVel.CommControls.CMessageBox;
+using SeviceLayer;
 
 namespace VelmeVel.ViewModel.Promotion
 {

@@ -16,8 +16,6 @@ using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Messaging;
 using SeviceLayer;
-using Models.ClientModels.WebApi.YL;
-using SeviceLayer.RestSharp;
 using System.Windows;
 using VelmeVel.View.PayFolder;
 using VelmeVel.ViewModel.PayFolder;
@@ -41,7 +39,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
         public RoomMemoViewModel()
         {
-            this.WinTitle = BaseBusiness.LangHelper.GetXmlLocalizedString(Constants.Room_Memo, "");
+            this.WinTitle = LangHelper.GetXmlLocalizedString(Constants.Room_Memo, "");
 
             this.OkCommand = new RelayCommand(ActionOkCommand);
         }
@@ -51,7 +49,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             // Whitespace-only text counts as empty. The warning reuses the localized title string.
             if (string.IsNullOrWhiteSpace(RoomMemo))
             {
-                CMessageBox.Show(BaseBusiness.LangHelper.GetXmlLocalizedString(Constants.Room_Memo, ""), UIMessageBoxLang.Warning);
+                CMessageBox.Show(LangHelper.GetXmlLocalizedString(Constants.Room_Memo, ""), CMessageBoxIcon.Warning);
                 return;
             }
 
@@ -88,7 +86,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         {
             if (string.IsNullOrWhiteSpace(HandcardMemo))
             {
-                CMessageBox.Show("请输入手牌备注", UIMessageBoxLang.Warning);
+                CMessageBox.Show("请输入手牌备注", CMessageBoxIcon.Warning);
                 return;
             }
 
@@ -209,14 +207,14 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 var ret = apiRoomBusiness.ReturnDeposit(model.rettype, select.billid, model.payamt);
                 if (ret.Success)
                 {
-                    CMessageBox.Show("退押金成功", UIMessageBoxLang.Warning);
+                    CMessageBox.Show("退押金成功", CMessageBoxIcon.Warning);
                     // Reloads the list from the server after a refund, so the refunded row shows
                     // its new state.
                     SelectDeposit(_handcarid);
                 }
                 else
                 {
-                    CMessageBox.Show(ret.Message, UIMessageBoxLang.Warning);
+                    CMessageBox.Show(ret.Message, CMessageBoxIcon.Warning);
                 }
             }
         }
@@ -225,14 +223,14 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         {
             if (SelectPayway == null)
             {
-                CMessageBox.Show("请选择支付方式", UIMessageBoxLang.Warning);
+                CMessageBox.Show("请选择支付方式", CMessageBoxIcon.Warning);
                 return;
             }
 
             decimal pay;
             if (!decimal.TryParse(payamt, out pay))
             {
-                CMessageBox.Show("请输入正确金额", UIMessageBoxLang.Warning);
+                CMessageBox.Show("请输入正确金额", CMessageBoxIcon.Warning);
                 return;
             }
 
@@ -240,7 +238,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             // rejected.
             if (pay == 0)
             {
-                CMessageBox.Show("金额为0，请输入押金", UIMessageBoxLang.Warning);
+                CMessageBox.Show("金额为0，请输入押金", CMessageBoxIcon.Warning);
                 return;
             }
 
@@ -284,7 +282,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
             else
             {
-                CMessageBox.Show(ret.Message, UIMessageBoxLang.Warning);
+                CMessageBox.Show(ret.Message, CMessageBoxIcon.Warning);
             }
         }
     }
@@ -459,7 +457,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         {
             if (SelectReplacementCharge == null)
             {
-                CMessageBox.Show("请选择计费方式", UIMessageBoxLang.Warning);
+                CMessageBox.Show("请选择计费方式", CMessageBoxIcon.Warning);
                 return;
             }
 
@@ -475,7 +473,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             // Only success closes the dialog. On failure it stays open for another try.
             if (ret.Success)
             {
-                CMessageBox.Show("更换计费方式成功", UIMessageBoxLang.Warning);
+                CMessageBox.Show("更换计费方式成功", CMessageBoxIcon.Warning);
                 this._OkcloseAction.Invoke();
             }
         }
@@ -601,7 +599,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             decimal ret;
             if (!decimal.TryParse(payamt, out ret))
             {
-                CMessageBox.Show("请输入正确金额", UIMessageBoxLang.Warning);
+                CMessageBox.Show("请输入正确金额", CMessageBoxIcon.Warning);
                 return;
             }
 

@@ -3,7 +3,6 @@
 using VelmeVel.CommControls;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.View;
-using VelmeVel.View.PayManageFolder;
 using VelmeVel.View.RoomManageFolder;
 using VelmeVel.ViewModelHelper;
 using ComBusinessLayer.BaseBusiness;
@@ -12,7 +11,6 @@ using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.UiModels;
 using Newtonsoft.Json;
 using SeviceLayer;
 using System;
@@ -24,7 +22,6 @@ using System.Windows.Threading;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Models.DtoModels.Other;
 
 #endregion using
 

@@ -17,6 +17,7 @@ using Models.DtoModels;
 using Models.WebApiDto;
 using VelmeVel.ViewModelHelper;
 using ComBusinessLayer.IBaseBusiness;
+using SeviceLayer;
 
 //------------------------------------------------------------------------------
 //*

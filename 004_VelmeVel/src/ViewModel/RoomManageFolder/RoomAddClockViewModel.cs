@@ -5,7 +5,6 @@ using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.ServiceHelper;
 using GalaSoft.MvvmLight.Command;
-using LogLayer;
 using Models.ClientModels;
 using Models.DtoModels;
 using Models.PrintModels;

@@ -8,12 +8,10 @@ using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
 using Models.DtoModels;
-using SeviceLayer.Helper;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using LogLayer;
 
 
 
@@ -192,7 +190,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             WinTitle = "床位转账";
 
             //初始化下拉列表
-            RoomTypeList = roomTypeBusiness.GetRoomTypeList().ToObservableCollection();
+            RoomTypeList = roomTypeBusiness.GetRoomTypeList().ToObservableCollection<object>();
 
             // If this call fails, BedList stays null, and OK then reports that no bed was chosen.
             var bedInfoDto = apiRoomBusiness.GetRoomBedInfo(roomid);//获取原房间床位信息

@@ -163,7 +163,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 // dialog.
                 SelectRoom = currentRoom;
             }
-            RoomTypeList = roomTypeBusiness.GetRoomTypeList().ToObservableCollection();
+            RoomTypeList = roomTypeBusiness.GetRoomTypeList().ToObservableCollection<object>();
         }
         private void ActionSearchQueryCommand()
         {

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using ComBusinessLayer.IBaseBusiness;
 using VelmeVel.View.RoomManageFolder;
-using Models.SystemModels;
 using Models.DBModels;
 using System.Windows.Controls;
 using VelmeVel.CommControls.CMessageBox;

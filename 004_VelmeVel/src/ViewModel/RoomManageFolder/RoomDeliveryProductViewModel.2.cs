@@ -74,7 +74,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         {
             foreach(var item in  _roomDetailsDtos)
             {
-                BusunessResult busunessResult = apiStockBusiness.GetProductStockList(item.productId);
+                BusinessResult busunessResult = apiStockBusiness.GetProductStockList(item.productId);
                 if(busunessResult.Success)
                 {
                   var listcounterstock =  (busunessResult.Data as List<counterDto>).ToObservableCollection();

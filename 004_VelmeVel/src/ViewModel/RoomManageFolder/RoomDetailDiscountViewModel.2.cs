@@ -184,7 +184,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             if(_operation==1)
             {
                 // A product is identified by its onlyid.
-                BusunessResult busunessResult =   apiRoomBusiness.UpdateProductAmt(SelectroomDetailsDto.roomid, SelectroomDetailsDto.onlyid, Discount, ActualPrice);
+                BusinessResult busunessResult =   apiRoomBusiness.UpdateProductAmt(SelectroomDetailsDto.roomid, SelectroomDetailsDto.onlyid, Discount, ActualPrice);
                 if(busunessResult.Success)
                 {
                     _OkcloseAction();
@@ -197,7 +197,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             else
             {
                 // Other items send a blank onlyid and identify the line by bill id.
-                BusunessResult busunessResult = apiRoomBusiness.UpdateProductAmt(SelectroomDetailsDto.roomid, "", Discount, ActualPrice,SelectroomDetailsDto.billid);
+                BusinessResult busunessResult = apiRoomBusiness.UpdateProductAmt(SelectroomDetailsDto.roomid, "", Discount, ActualPrice,SelectroomDetailsDto.billid);
                 if (busunessResult.Success)
                 {
                     _OkcloseAction();

@@ -339,7 +339,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
             IApiHandCardBusiness apiHandCardBusiness = new ApiHandCardBusiness();
             // On failure the dialog stays open and shows the message.
-            BusunessResult busunessResult = apiHandCardBusiness.NitedHandcard(_handcardInfo.handcardid, listHandcardInfo);
+            BusinessResult busunessResult = apiHandCardBusiness.NitedHandcard(_handcardInfo.handcardid, listHandcardInfo);
             if (busunessResult.Success)
             {
                 _OkcloseAction();

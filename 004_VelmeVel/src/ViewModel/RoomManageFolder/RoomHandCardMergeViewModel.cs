@@ -7,7 +7,6 @@ using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
 using Models.DtoModels;
-using log4net;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,6 +15,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
+using SeviceLayer;
 
 namespace VelmeVel.ViewModel.RoomManageFolder
 {

@@ -5,7 +5,6 @@ using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models.DtoModels;
-using log4net;
 using System.Windows;
 using System.Windows.Input;
 

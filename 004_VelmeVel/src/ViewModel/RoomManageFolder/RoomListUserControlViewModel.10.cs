@@ -1,6 +1,5 @@
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.UI;
-using VelmeVel.ViewModel.AlertWindowFolder;
 using VelmeVel.ViewModel.Promotion;
 using VelmeVel.View.MemberManageFolder;
 using VelmeVel.ViewModelHelper;
@@ -12,7 +11,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Models;
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.ModelsEx;
 using Models.WebApiDto;
 using SeviceLayer;
 using System;
@@ -26,66 +24,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 {
     public partial class RoomListUserControlViewModel : BaseViewModel
     {
-        IRoomBusines roomBusines;
-        IOrderBusiness orderBusiness;
-        IApiRoomBusiness apiRoomBusiness;
-        IApiHandCardBusiness apiHandCardBusiness;
-        IApiPromotionBusiness apiPromotionBusiness;
-        public System.Collections.ObjectModel.ObservableCollection<t_room_infoDto> RoomList { get; set; }
-
-        /// <summary>
-        /// 选择的房间
-        /// </summary>
-        public t_room_infoDto SelectRoom { get; set; }
-        public string RoomName { get; set; }
-        /// <summary>
-        /// OpenVisibility decides whether IsOpen or HandCardIsOpen is set, depending on
-        /// OperationMode and RoomIsChecked.
-        /// </summary>
-        public bool IsOpen { get; set; }
-        public bool HandCardIsOpen { get; set; }
-        public string SelectbedId { get; set; }
-        public System.Windows.Visibility UserControlVisibility { get; set; }
-
-        /// <summary>
-        /// 选择的会员信息
-        /// </summary>
-        public t_vip_infoDto Member { get; set; }
-
-        /// <summary>
-        /// 选中技师列表
-        /// </summary>
-        public System.Collections.ObjectModel.ObservableCollection<t_handcard_infoDto> HandCardList { get; set; }
-
-        /// <summary>
-        /// 选择的技师卡
-        /// </summary>
-        public t_handcard_infoDto SelectHandCard { get; set; }
-
-        /// <summary>
-        /// 房间WebApi with 技师IPAD
-        /// </summary>
-        public bool RoomIsChecked { get; set; }
-        public bool HandCardIsChecked { get; set; }
-
-        /// <summary>
-        /// 房间详情使用
-        /// </summary>
-        public RoomDetailsDto SelectRoomDetails { get; set; }
-        public System.Collections.ObjectModel.ObservableCollection<RoomDetailsDto> SelectDetailsList { get; set; }
-
-        /// <summary>
-        /// This holds services from all rooms of a grouped technician card, checked per card in
-        /// CheckOrder.
-        /// </summary>
-        public List<t_sale_serviceDto> SourceRoomServiceList { get; set; }
-        /// <summary>
-        /// 显示消费多个房间服务使用
-        /// </summary>
-        public System.Collections.ObjectModel.ObservableCollection<t_sale_serviceDto> ServiceList { get; set; }
-
-        public string TotalAmount { get; set; }
-
         /// <summary>
         /// 先下钟项目，在结账
         /// 项目先统一下钟，在执行结账

@@ -1,7 +1,6 @@
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.UI;
 using VelmeVel.ViewModelHelper;
-using VelmeVel.ViewModelHelper.WindowsHook;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;

@@ -1,7 +1,6 @@
 using AutoMapper;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.Update;
-using VelmeVel.View.HandCardFolder;
 using VelmeVel.View.RoomManageFolder;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;

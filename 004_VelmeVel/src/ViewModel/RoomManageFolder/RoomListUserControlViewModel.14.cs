@@ -1,25 +1,15 @@
 using AutoMapper;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.View;
-using VelmeVel.View.MainWindow;
 using VelmeVel.View.RoomManageFolder;
-using VelmeVel.ViewLogin;
-using VelmeVel.ViewModel.ApplicationFolder;
 using VelmeVel.ViewModelHelper;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.FasHelper;
 using ComBusinessLayer.IBaseBusiness;
-using ComBusinessLayer.LuckinBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.CommandWpf;
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.DtoModels.Common;
-using Models.DtoModels.Luckin;
-using Models.DtoModels.POS;
-using Models.HardWareDtoModels;
 using Models.WebApiDto;
-using Models.WebApiRequestDto;
 using Newtonsoft.Json.Linq;
 using SeviceLayer;
 using System;
@@ -27,17 +17,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using VelmeVel.CommControls.CShowOption;
-using VelmeVel.CommControls.CDisableWindow;
-using VelmeVel.Commands.CommonCommands;
-using ComBusinessLayer.WXThirdPartyBusiness;
 using VelmeVel.View.TuanGou;
-using Models.ToClientModels.RoomManageFolder;
-using Models.FasDtoModels;
 using GalaSoft.MvvmLight;
 using System.Linq.Expressions;
-using AForge.Video;
-using Models.WxOpenPayApiRequestDto;
 
 namespace VelmeVel.ViewModel.RoomManageFolder
 {

@@ -1,38 +1,13 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Models.ConfigModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using Models.DtoModels;
-using ComBusinessLayer.LocalBusiness.RoomManageBusiness.RoomListBusiness;
 using ComBusinessLayer.BaseBusiness;
-using StyleCommon.Common;
 using System.Windows;
-using ComBusinessLayer.ProviderBusiness;
-using VelmeVel.CustomView.Item;
 using System.Windows.Input;
-using ComBusinessLayer.LocalBusiness.RoomServicer;
-using VelmeVel.Windows.HandCard;
-using VelmeVel.Windows.Room;
-using VelmeVel.Windows.ProService;
-using VelmeVel.Windows.Service;
-using VelmeVel.Windows.Card;
-using VelmeVel.Windows.WX;
-using VelmeVel.Helper.Windows;
-using VelmeVel.Windows.MsgTip;
-using VelmeVel.Windows.Exchange;
-using VelmeVel.Windows.Open;
-using VelmeVel.Windows.Pay;
-using ComBusinessLayer.LocalBusiness.HandCardServicer;
-using static Models.Constant.Constant;
-using static Models.ConfigModels.ExchangeProduct;
-using VelmeVel.Windows.FoodAndDrinks;
-using VelmeVel.Windows.ECard;
-using VelmeVel.Matte;
-using VelmeVel.CustomView.LoadEventCommands;
-using log4net;
 using DtoModels = Models.DtoModels;
 
 namespace VelmeVel.ViewModel.RoomManageFolder
@@ -44,7 +19,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 微信未采集手卡界面Visibility
         /// </summary>
-        private System.Windows.Visibility m_WXWCHandCardVisibility;
         public System.Windows.Visibility WXWCHandCardVisibility
         {
             get { return m_WXWCHandCardVisibility; }
@@ -56,7 +30,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 清洗待消手卡界面Visibility
         /// </summary>
-        private System.Windows.Visibility m_QXDSHandCardVisibility;
 
         public System.Windows.Visibility QXDSHandCardVisibility
         {
@@ -67,7 +40,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 结算手卡界面Visibility
         /// </summary>
-        private System.Windows.Visibility m_JSHandCardVisibility;
 
         public System.Windows.Visibility JSHandCardVisibility
         {
@@ -78,7 +50,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 待售手卡界面Visibility
         /// </summary>
-        private System.Windows.Visibility m_DSHandCardVisibility;
         public System.Windows.Visibility DSHandCardVisibility
         {
             get { return m_DSHandCardVisibility; }
@@ -88,7 +59,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 售吊手卡界面Visibility
         /// </summary>
-        private System.Windows.Visibility m_SDHandCardVisibility;
 
         public System.Windows.Visibility SDHandCardVisibility
         {
@@ -99,7 +69,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 商品混放手卡界面Visibility
         /// </summary>
-        private System.Windows.Visibility m_SPHFHandCardVisibility;
 
         public System.Windows.Visibility SPHFHandCardVisibility
         {
@@ -110,7 +79,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 商品混放加钟手卡界面Visibility
         /// </summary>
-        private System.Windows.Visibility m_SPHFJBHandCardVisibility;
 
         public System.Windows.Visibility SPHFJBHandCardVisibility
         {
@@ -121,7 +89,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 商品混放手卡内容
         /// </summary>
-        private string m_SPHFHandCardTest;
 
         public string SPHFHandCardTest
         {
@@ -135,7 +102,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 床界面
         /// </summary>
-        private System.Windows.Visibility m_BedVisibility;
         public System.Windows.Visibility BedVisibility
         {
             get { return m_BedVisibility; }
@@ -145,7 +111,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 手卡界面
         /// </summary>
-        private System.Windows.Visibility m_HandCardVisibility;
         public System.Windows.Visibility HandCardVisibility
         {
             get { return m_HandCardVisibility; }
@@ -155,18 +120,12 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 混合模式界面
         /// </summary>
-        private System.Windows.Visibility m_MixedModeVisibility;
         public System.Windows.Visibility MixedModeVisibility
         {
             get { return m_MixedModeVisibility; }
             set { m_MixedModeVisibility = value; this.RaisePropertyChanged("MixedModeVisibility"); }
         }
 
-        /// <summary>
-        /// This field is public, so writing it directly skips the id sync and the change
-        /// notification.
-        /// </summary>
-        public DtoModels.t_handcard_infoDto m_SelectHandCard;
         /// <summary>
         /// 当前选中的手卡数据
         /// </summary>
@@ -187,10 +146,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         public string SelectHandCardId { get; set; }
 
         /// <summary>
-        /// These fields are public, so writing them directly skips the change notification.
-        /// </summary>
-        public bool m_RoomIsChecked = true;
-        /// <summary>
         /// 房间选择开关
         /// </summary>
         public bool RoomIsChecked
@@ -198,7 +153,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_RoomIsChecked; }
             set { m_RoomIsChecked = value; this.RaisePropertyChanged(() => RoomIsChecked); }
         }
-        public bool m_HandCardIsChecked = false;
         /// <summary>
         /// 手卡选择开关
         /// </summary>
@@ -210,7 +164,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             set { m_HandCardIsChecked = value; currentPage = 1; this.RaisePropertyChanged(() => HandCardIsChecked); }
         }
 
-        private DtoModels.RoomDetailsDto m_SelectRoomDetails;
         /// <summary>
         /// 选中的房间明细
         /// </summary>
@@ -228,7 +181,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
         }
 
-        private DtoModels.t_sale_serviceDto m_SelectRoomService;
         /// <summary>
         /// 选中的技师服务
         /// </summary>
@@ -476,7 +428,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
         #region 各种煨按钮Visibility
 
-        private string m_JSXSContent;
         /// <summary>
         /// 选择/更换服务按钮内容
         /// </summary>
@@ -488,7 +439,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 项目退钟
         /// </summary>
-        private string m_ReturnProjectText;
         public string ReturnProjectText
         {
             get { return m_ReturnProjectText; }
@@ -500,7 +450,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// This flag gates the whole operation panel. The product and project flags below only
         /// choose which group is shown inside it.
         /// </summary>
-        private System.Windows.Visibility m_OptionsVisibility;
         /// <summary>
         /// 操作显示整 体隐藏状态
         /// </summary>
@@ -525,7 +474,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
         }
 
-        private System.Windows.Visibility m_ProductOptionsVisibility;
         /// <summary>
         /// 操作显示商品状态
         /// </summary>
@@ -535,7 +483,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             set { m_ProductOptionsVisibility = value; this.RaisePropertyChanged("ProductOptionsVisibility"); }
         }
 
-        private System.Windows.Visibility m_ProjectOptionsVisibility;
         /// <summary>
         /// 操作显示项目状态
         /// </summary>
@@ -545,7 +492,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             set { m_ProjectOptionsVisibility = value; this.RaisePropertyChanged("ProjectOptionsVisibility"); }
         }
 
-        private System.Windows.Visibility m_SZVisibility;
         /// <summary>
         /// 开钟项目显示状态
         /// </summary>
@@ -555,7 +501,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             set { m_SZVisibility = value; this.RaisePropertyChanged("SZVisibility"); }
         }
 
-        private System.Windows.Visibility m_XZVisibility;
         /// <summary>
         /// 续钟项目显示状态
         /// </summary>
@@ -564,7 +509,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_XZVisibility; }
             set { m_XZVisibility = value; this.RaisePropertyChanged("XZVisibility"); }
         }
-        private System.Windows.Visibility m_JZVisibility;
         /// <summary>
         /// 减钟项目显示状态
         /// </summary>
@@ -573,7 +517,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_JZVisibility; }
             set { m_JZVisibility = value; this.RaisePropertyChanged("JZVisibility"); }
         }
-        private System.Windows.Visibility m_TZVisibility;
         /// <summary>
         /// 退钟项目显示状态
         /// </summary>
@@ -582,7 +525,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_TZVisibility; }
             set { m_TZVisibility = value; this.RaisePropertyChanged("TZVisibility"); }
         }
-        private System.Windows.Visibility m_GSJVisibility;
         /// <summary>
         /// 钟数减项目显示状态
         /// </summary>
@@ -591,7 +533,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_GSJVisibility; }
             set { m_GSJVisibility = value; this.RaisePropertyChanged("GSJVisibility"); }
         }
-        private System.Windows.Visibility m_HXMVisibility;
         /// <summary>
         /// 换项目项目显示状态
         /// </summary>
@@ -600,7 +541,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_HXMVisibility; }
             set { m_HXMVisibility = value; this.RaisePropertyChanged("HXMVisibility"); }
         }
-        private System.Windows.Visibility m_HSZFSVisibility;
         /// <summary>
         /// 换手牌方式项目显示状态
         /// </summary>
@@ -613,7 +553,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 this.RaisePropertyChanged("HSZFSVisibility");
             }
         }
-        private System.Windows.Visibility m_HJSVisibility;
         /// <summary>
         /// 换技师项目显示状态
         /// </summary>
@@ -622,7 +561,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_HJSVisibility; }
             set { m_HJSVisibility = value; this.RaisePropertyChanged("HJSVisibility"); }
         }
-        private System.Windows.Visibility m_PSVisibility;
         /// <summary>
         /// 赠商品项目显示状态
         /// </summary>
@@ -631,7 +569,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_PSVisibility; }
             set { m_PSVisibility = value; this.RaisePropertyChanged("PSVisibility"); }
         }
-        private System.Windows.Visibility m_TSPVisibility;
         /// <summary>
         /// 退商品项目显示状态
         /// </summary>
@@ -640,7 +577,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_TSPVisibility; }
             set { m_TSPVisibility = value; this.RaisePropertyChanged("TSPVisibility"); }
         }
-        private System.Windows.Visibility m_TXMVisibility;
         /// <summary>
         /// 退项目项目显示状态
         /// </summary>
@@ -649,7 +585,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_TXMVisibility; }
             set { m_TXMVisibility = value; this.RaisePropertyChanged("TXMVisibility"); }
         }
-        private System.Windows.Visibility m_HTJRVisibility;
         /// <summary>
         /// 换技师项目显示状态
         /// </summary>
@@ -658,7 +593,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_HTJRVisibility; }
             set { m_HTJRVisibility = value; this.RaisePropertyChanged("HTJRVisibility"); }
         }
-        private System.Windows.Visibility m_ProHTJRVisibility;
         /// <summary>
         /// 商品换技师项目显示状态
         /// </summary>
@@ -667,7 +601,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_ProHTJRVisibility; }
             set { m_ProHTJRVisibility = value; this.RaisePropertyChanged("ProHTJRVisibility"); }
         }
-        private System.Windows.Visibility m_DZVisibility;
         /// <summary>
         /// 点钟项目显示状态
         /// </summary>
@@ -676,7 +609,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_DZVisibility; }
             set { m_DZVisibility = value; this.RaisePropertyChanged("DZVisibility"); }
         }
-        private System.Windows.Visibility m_ZDVisibility;
         /// <summary>
         /// 指点项目显示状态
         /// </summary>
@@ -685,7 +617,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_ZDVisibility; }
             set { m_ZDVisibility = value; this.RaisePropertyChanged("ZDVisibility"); }
         }
-        private System.Windows.Visibility m_YCVisibility;
         /// <summary>
         /// 异常项目显示状态
         /// </summary>
@@ -695,7 +626,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             set { m_YCVisibility = value; this.RaisePropertyChanged("YCVisibility"); }
         }
 
-        private System.Windows.Visibility m_AboutVisibility;
         /// <summary>
         /// 关于界面隐藏状态
         /// </summary>
@@ -704,7 +634,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_AboutVisibility; }
             set { m_AboutVisibility = value; this.RaisePropertyChanged("AboutVisibility"); }
         }
-        private System.Windows.Visibility m_ServiceButtomVisibility;
         /// <summary>
         /// 服务底部界面隐藏状态
         /// </summary>
@@ -713,7 +642,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_ServiceButtomVisibility; }
             set { m_ServiceButtomVisibility = value; this.RaisePropertyChanged("ServiceButtomVisibility"); }
         }
-        private System.Windows.Visibility m_BDSPVisibility;
         /// <summary>
         /// 变单赠品显示状态
         /// </summary>
@@ -722,7 +650,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_BDSPVisibility; }
             set { m_BDSPVisibility = value; this.RaisePropertyChanged("BDSPVisibility"); }
         }
-        private System.Windows.Visibility m_GHSPVisibility;
         /// <summary>
         /// 更换赠品显示状态
         /// </summary>
@@ -731,7 +658,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_GHSPVisibility; }
             set { m_GHSPVisibility = value; this.RaisePropertyChanged("GHSPVisibility"); }
         }
-        private System.Windows.Visibility m_BDCWVisibility;
         /// <summary>
         /// 变单赠送项目显示状态
         /// </summary>
@@ -740,7 +666,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             get { return m_BDCWVisibility; }
             set { m_BDCWVisibility = value; this.RaisePropertyChanged("BDCWVisibility"); }
         }
-        private System.Windows.Visibility m_GHCWVisibility;
         /// <summary>
         /// 更换赠送项目显示状态
         /// </summary>
@@ -751,7 +676,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         }
         #endregion
 
-        private ObservableCollection<DtoModels.RoomDetailsDto> m_SelectDetailsList;
         /// <summary>
         /// 选中的房间明细列表
         /// </summary>
@@ -766,7 +690,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// collection the view shows, so a filter can be undone by rebuilding ServiceList from this
         /// list.
         /// </summary>
-        private List<DtoModels.t_sale_serviceDto> m_SourceRoomServiceList;
         /// <summary>
         /// 当前选中房间原始技师列表
         /// </summary>
@@ -776,7 +699,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             set { m_SourceRoomServiceList = value; this.RaisePropertyChanged("SourceRoomServiceList"); }
         }
 
-        private ObservableCollection<DtoModels.t_sale_serviceDto> m_ServiceList;
         /// <summary>
         /// 当前选中房间显示技师列表
         /// </summary>
@@ -789,7 +711,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// These widths are decimal, unlike the int heights below.
         /// </summary>
-        private decimal m_RoomNameWidth;
         /// <summary>
         /// 房间名称的宽度
         /// </summary>
@@ -799,7 +720,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             set { m_RoomNameWidth = value; this.RaisePropertyChanged("RoomNameWidth"); }
         }
 
-        private decimal m_HandNameWidth;
         /// <summary>
         /// 手牌名称的宽度
         /// </summary>
@@ -810,7 +730,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         }
 
 
-        private int m_TechnicianHeight;
         /// <summary>
         /// 技师列表的高度
         /// </summary>
@@ -841,7 +760,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// </summary>
         public bool isinit { get; set; }
 
-        private int m_HancardHeight;
         /// <summary>
         /// 右边手卡列表的高度
         /// </summary>
@@ -851,7 +769,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             set { m_HancardHeight = value; this.RaisePropertyChanged("HancardHeight"); }
         }
 
-        private int m_RoomHeight;
         /// <summary>
         /// 右边房间列表的高度
         /// </summary>
@@ -870,7 +787,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
         }
 
-        private int m_WindowHeight;
         /// <summary>
         /// 窗口的高度
         /// </summary>
@@ -881,7 +797,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         }
 
 
-        private int m_WindowWidth;
         /// <summary>
         /// 窗口宽度
         /// </summary>
@@ -891,7 +806,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             set { m_WindowWidth = value; this.RaisePropertyChanged("WindowWidth"); }
         }
 
-        private int m_RoomAndTechnicianRightWidth;
         /// <summary>
         /// 房间和技师右边的宽度
         /// </summary>
@@ -904,7 +818,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// Binding this to a popup's IsOpen lets the view model open or close the width popup.
         /// </summary>
-        private bool m_RoomAndTechnicianRightOpen;
         /// <summary>
         /// 宽度弹框是否应打开
         /// </summary>
@@ -914,7 +827,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             set { m_RoomAndTechnicianRightOpen = value; this.RaisePropertyChanged("RoomAndTechnicianRightOpen"); }
         }
 
-        private string m_TotalAmount;
         /// <summary>
         /// 总金额
         /// </summary>
@@ -948,7 +860,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         public Action HandcardTextAtion { get; set; }
 
 
-        private string m_Servicestatus;
         public string Servicestatus
         {
             get
@@ -981,7 +892,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// The waiting, ZD and LD counts each raise their own notification, so they can be
         /// refreshed one at a time.
         /// </summary>
-        private int m_ddnum;
         /// <summary>
         /// 待点数量
         /// </summary>
@@ -997,7 +907,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 this.RaisePropertyChanged("ddnum");
             }
         }
-        private int m_zdnum;
         /// <summary>
         /// 折吊数量
         /// </summary>
@@ -1014,7 +923,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
         }
 
-        private int m_ldnum;
         /// <summary>
         /// 联吊数量
         /// </summary>
@@ -1036,7 +944,6 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// Replacing the summary object refreshes every binding on it at once. Changing members
         /// inside it does not raise a notification here.
         /// </summary>
-        private DtoModels.RoomListSumdata m_RoomSumdata;
         /// <summary>
         /// 统计实体
         /// </summary>

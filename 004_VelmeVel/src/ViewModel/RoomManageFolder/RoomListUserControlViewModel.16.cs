@@ -1,6 +1,3 @@
-using VelmeVel.Tools;
-using VelmeVel.View.PublicFolder;
-using VelmeVel.View.PublicFolder.DialogView;
 using VelmeVel.View.RoomManageFolder;
 using GalaSoft.MvvmLight.Command;
 using Models;
@@ -11,7 +8,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using static VelmeVel.Datastructure.DataDictionaryDefine;
 
 namespace VelmeVel.ViewModel.RoomManageFolder
 {

@@ -1,12 +1,7 @@
   using VelmeVel.CommControls.CMessageBox;
   using VelmeVel.UI;
   using VelmeVel.View;
-  using VelmeVel.View.ReportViewFolder;
   using VelmeVel.View.RoomManageFolder;
-  using VelmeVel.View.SetFormView;
-  using VelmeVel.ViewModel.BeautySet;
-  using VelmeVel.WebAPI;
-  using VelmeVel.WebSocket;
   using ComBusinessLayer.BaseBusiness;
   using ComBusinessLayer.IBaseBusiness;
   using ComBusinessLayer.IWebApiBusiness;
@@ -16,7 +11,6 @@
   using Models.WebApiDto;
   using Newtonsoft.Json;
   using SeviceLayer;
-  using ServerLayer.ServicesRest;
   using VelmeVel.ViewModelHelper;
   using System;
   using System.Collections.Generic;
@@ -477,7 +471,7 @@
                   // The technician is set idle and the dispatch is cancelled only when no room
                   // still holds a line for this tid in a state other than 已结齐钟. Where never yields
                   // null, so the Count check is what decides.
-                  var sum = RoomList.Where(i => i.SourceRoomDetailsList.Any(j => j.tid == roomdetailsDto.tid && j.State != (int)RoomStatus.已结齐钟));
+                  var sum = RoomList.Where(i => i.SourceRoomDetailsList.Any(j => j.tid == roomdetailsDto.tid && j.State != (int)RoomState.已结齐钟));
                   if (sum == null || sum.Count() == 0)
                   {
                       technicianBusiness.TechnicianChangeState(roomdetailsDto.tid, (int)TechnicianWorkStatus.空闲);

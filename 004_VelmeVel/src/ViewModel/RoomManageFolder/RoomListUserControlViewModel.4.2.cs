@@ -701,7 +701,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
             // The server is updated first. The local status and the local room store change only
             // after it succeeds, and then the buttons are rebuilt for the new status.
-            BusunessResult result = apiRoomBusiness.UpdateRooomStatus(SelectRoom.roomid, 1);
+            BusinessResult result = apiRoomBusiness.UpdateRooomStatus(SelectRoom.roomid, 1);
             if (result.Success)
             {
                 SelectRoom.roomstatus = 1;
@@ -739,7 +739,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
             // Same order as for a dirty room: server first, then the local status, the local store
             // and the buttons.
-            BusunessResult result = apiRoomBusiness.UpdateRooomStatus(SelectRoom.roomid, 2);
+            BusinessResult result = apiRoomBusiness.UpdateRooomStatus(SelectRoom.roomid, 2);
             if (result.Success)
             {
                 SelectRoom.roomstatus = 2;
@@ -763,7 +763,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 return;
             }
             // Sets the room back to vacant (status 0), in the same server-then-local order.
-            BusunessResult result = apiRoomBusiness.UpdateRooomStatus(SelectRoom.roomid, 0);
+            BusinessResult result = apiRoomBusiness.UpdateRooomStatus(SelectRoom.roomid, 0);
             if (result.Success)
             {
                 SelectRoom.roomstatus = 0;
@@ -810,7 +810,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             else
             {
                 decimal qty = 1;
-                BusunessResult result = apiRoomBusiness.OpenBill(1, SelectRoom.roomid, qty,"");
+                BusinessResult result = apiRoomBusiness.OpenBill(1, SelectRoom.roomid, qty,"");
                 if (result.Success)
                 {
                     SelectRoom.SetDataSource(SelectbedId, result, HandCardList, HandCardIsChecked);

@@ -13,8 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.Model;
-using VelmeVel.Properties;
 using VelmeVel.View.RoomManageFolder;
 using VelmeVel.UI;
 using VelmeVel.ViewModelHelper;
@@ -96,7 +94,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
             // The success notice and the log entry come before OpenCloseLight is called, so they
             // appear no matter what that call does.
-            CMessageBox.ShowSuccess("打开灯光", EnumCMessageBoxImageType.Successful);
+            CMessageBox.ShowSuccess("打开灯光");
             string message = "房间：" + SelectRoom.name + ",端口号：" + SelectRoom.lampport + ",灯控编号：" + SelectRoom.lampnum + ",手动执行开灯流程";
             Log4NetService.NotesToFile(message);
             CommBusiness.OpenCloseLight(SelectRoom.lampport, SelectRoom.lampnum, OpenClose.open, SelectRoom.roomid);
@@ -122,7 +120,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
             // The success notice and the log entry come before OpenCloseLight is called, so they
             // appear no matter what that call does.
-            CMessageBox.ShowSuccess("关闭灯光", EnumCMessageBoxImageType.Successful);
+            CMessageBox.ShowSuccess("关闭灯光");
             string message = "房间：" + SelectRoom.name + ",端口号：" + SelectRoom.lampport + ",灯控编号：" + SelectRoom.lampnum + ",手动执行关灯流程";
             Log4NetService.NotesToFile(message);
             CommBusiness.OpenCloseLight(SelectRoom.lampport, SelectRoom.lampnum, OpenClose.close, SelectRoom.roomid);
@@ -438,7 +436,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         price = project.cprice;
                         type = "4";
                         break;
-                    case ClockWayEnum.钟:
+                    case ClockWayEnum.选钟:
                         price = project.xprice;
                         type = "2";
                         break;
@@ -693,7 +691,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 }
                 // The success notice shows only after the refresh; a failed call returns before
                 // it.
-                CMessageBox.ShowSuccess("取消配送成功", EnumCMessageBoxImageType.Successful);
+                CMessageBox.ShowSuccess("取消配送成功");
             }
             //没有配送打开窗口
             else
@@ -738,7 +736,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     CMessageBox.Show(result.Message);
                     return;
                 }
-                CMessageBox.ShowSuccess("配送成功", EnumCMessageBoxImageType.Successful);
+                CMessageBox.ShowSuccess("配送成功");
             }
         }
     }

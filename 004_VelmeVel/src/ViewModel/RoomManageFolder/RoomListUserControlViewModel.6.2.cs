@@ -250,7 +250,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// </summary>
         private void ActionCheckOutCommand()
         {
-            BusunessResult data = null;
+            BusinessResult data = null;
             //权限验证
             if (!BaseHelper.OnlyCheckPermission(EnumPermission.退房开关))
             {
@@ -491,7 +491,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             {
                 nightflag = 0;
             }
-            BusunessResult data = apiRoomBusiness.UpdateRoomNightflag(SelectRoom.roomid, nightflag);
+            BusinessResult data = apiRoomBusiness.UpdateRoomNightflag(SelectRoom.roomid, nightflag);
             if (data.Success)
             {
                 RoomOperationHelper.SetDataSource(SelectRoom, SelectbedId, data,
@@ -563,7 +563,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     }
                 }
             }
-            BusunessResult data = apiRoomBusiness.OpenBill(2, "", 1, SelectHandCard.handcardid);
+            BusinessResult data = apiRoomBusiness.OpenBill(2, "", 1, SelectHandCard.handcardid);
             if (!data.Success)
             {
                 CommControls.CMessageBox.CMessageBox.Show(data.Message, 0);

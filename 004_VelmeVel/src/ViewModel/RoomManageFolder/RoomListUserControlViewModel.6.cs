@@ -257,18 +257,18 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             // also reselect the room.
             if (isopen == "true" && RoomIsChecked)
             {
-                OpenVisibility(isRefresh: true, isload: false);
+                OpenVisibility(true, false);
                 ActionSelectedRoomCommand(SelectRoom);
             }
             else
             {
                 if (HandCardIsChecked && HandCardIsOpen)
                 {
-                    OpenVisibility(isRefresh: true, isload: true);
+                    OpenVisibility(true, true);
                 }
                 else
                 {
-                    OpenVisibility(isRefresh: true, isload: false);
+                    OpenVisibility(true, false);
                 }
             }
         }
@@ -346,7 +346,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     }
                     else
                     {
-                        OpenVisibility(isRefresh: true, isload: false);
+                        OpenVisibility(true, false);
                     }
                 }
                 ActionSelectedHandCardCommand(SelectHandCard);
@@ -560,7 +560,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <param name="selectRoom"></param>
         private void ActionSelectedRoomCommand(t_room_infoDto selectRoom)
         {
-            OpenVisibility(isRefresh: true, isload: true);
+            OpenVisibility(true, true);
             // The panel is shown first, then the reload is queued from a worker onto the
             // dispatcher at Background priority, so the UI thread runs it after pending input and
             // rendering. isRequestPending stays true around SelectRoomCommand, which suppresses

@@ -648,7 +648,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             if (ComBusinessLayer.BaseBusiness.CommBusiness.systemParam.IsOnline)
             {
                 //获取最新的预约消息
-                BusunessResult model = apiAboutBusiness.GetAboutByBillId(SelectAboutMaster.billid);
+                BusinessResult model = apiAboutBusiness.GetAboutByBillId(SelectAboutMaster.billid);
                 // Check-in needs an online connection. The reservation is fetched again by billid
                 // instead of using the copy in the list.
                 if (model.Success && model.Data != null)

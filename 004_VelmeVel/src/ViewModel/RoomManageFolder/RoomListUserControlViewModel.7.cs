@@ -258,10 +258,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
             if (SelectRoom == null)
             {
-                CMessageBox.Show(LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg, MsgPath));
+                CMessageBox.Show(LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg, ""));
                 return;
             }
-            if (CMessageBox.Show($"确定把【{SelectRoom.name}】{LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg3, MsgPath)}", "设置确认", CMessageBoxButton.YesNO) != CMessageBoxResult.Yes)
+            if (CMessageBox.Show($"确定把【{SelectRoom.name}】{LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg3, "")}", "设置确认", CMessageBoxButton.YesNO) != CMessageBoxResult.Yes)
                 return;
 
             // The server is updated first. The local copy, the counts and the selection view
@@ -293,10 +293,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
             if (SelectRoom == null)
             {
-                CMessageBox.Show(LangHelper.GetXmlLocalizedString(Constants.Appointment_AddAppointmentMsg2, MsgPath));
+                CMessageBox.Show(LangHelper.GetXmlLocalizedString(Constants.Appointment_AddAppointmentMsg2, ""));
                 return;
             }
-            if (CMessageBox.Show($"确定把【{SelectRoom.name}】{LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg4, MsgPath)}", "设置确认", CMessageBoxButton.YesNO) != CMessageBoxResult.Yes)
+            if (CMessageBox.Show($"确定把【{SelectRoom.name}】{LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg4, "")}", "设置确认", CMessageBoxButton.YesNO) != CMessageBoxResult.Yes)
                 return;
 
             BusinessResult result = apiRoomBusiness.UpdateRooomStatus(SelectRoom.roomid, 2);
@@ -317,7 +317,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         {
             if (SelectRoom == null)
             {
-                CMessageBox.Show(LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg, MsgPath));
+                CMessageBox.Show(LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg, ""));
                 return;
             }
             BusinessResult result = apiRoomBusiness.UpdateRooomStatus(SelectRoom.roomid, 0);
@@ -344,7 +344,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         {
             if (SelectRoom == null)
             {
-                CMessageBox.Show(LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg, MsgPath));
+                CMessageBox.Show(LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg, ""));
                 return;
             }
 

@@ -1,4 +1,3 @@
-using AForge.Video.DirectShow;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.ViewModelHelper;
 using ComBusinessLayer.BaseBusiness;

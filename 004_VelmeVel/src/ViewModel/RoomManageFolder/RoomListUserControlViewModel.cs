@@ -95,6 +95,23 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 MsgBusiness.ClearData += ClearData;
             }
 
+            if (MsgBusiness.UpdateProJectStatusAction == null)
+            {
+                MsgBusiness.UpdateProJectStatusAction += UpdateProjectStatusMethods;
+            }
+            if (MsgBusiness.AddClockAction == null)
+            {
+                MsgBusiness.AddClockAction += AddClockMethods;
+            }
+            if (MsgBusiness.ReturnClockAction == null)
+            {
+                MsgBusiness.ReturnClockAction += ReturnClockMethods;
+            }
+            if (MsgBusiness.UpdateProjectAction == null)
+            {
+                MsgBusiness.UpdateProjectAction += UpdateProjectMethods;
+            }
+
             // Every minute each room gets the current system time and is redrawn with the voice
             // flag set.
             DateTimedispatcherTimer.Tick += new EventHandler(DateTimedispatcherTimer_Tick);

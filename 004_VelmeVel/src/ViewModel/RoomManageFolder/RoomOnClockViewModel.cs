@@ -63,7 +63,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 int voicecount;
                 //读取上钟提醒次数
                 voicecount = int.TryParse(CommBusiness.systemParam.PlayVoiceCount, out voicecount) ? voicecount : 1;
-                PlayVoice.PlayReminderVoice(PlayVoice.VoiceWavFileEnum.AddClock, "", "", this.SelectroomDetailsDto.tcode,count: voicecount);
+                PlayVoice.PlayReminderVoice(PlayVoice.VoiceWavFileEnum.AddClock, "", "", this.SelectroomDetailsDto.tcode, "", voicecount);
             }
             // The dialog closes whether or not the voice was played.
             base.BaseOKClose();

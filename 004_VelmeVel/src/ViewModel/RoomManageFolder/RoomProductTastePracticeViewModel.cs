@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
+using SeviceLayer;
 
 namespace VelmeVel.ViewModel.RoomManageFolder
 {

@@ -326,7 +326,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             // exception.
             TechnicianLeveList = technicianBusiness.GetTechnicianLevelList()?.ToObservableCollection<object>();
 
-            BusunessResult userBusunessResult = apiUserBusiness.GetUserList(selectroomDetailsDto.projectId, 1);
+            BusinessResult userBusunessResult = apiUserBusiness.GetUserList(selectroomDetailsDto.projectId, 1);
 
             if (userBusunessResult.Success)
             {

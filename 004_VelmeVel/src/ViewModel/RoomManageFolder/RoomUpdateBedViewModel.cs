@@ -13,7 +13,6 @@ using SeviceLayer;
 using VelmeVel.CommControls;
 using ComBusinessLayer.IBaseBusiness;
 using AutoMapper;
-using VelmeVel.Views.StartPage;
 
 namespace VelmeVel.ViewModel.RoomManageFolder
 {

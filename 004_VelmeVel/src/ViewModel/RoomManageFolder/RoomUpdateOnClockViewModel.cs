@@ -9,9 +9,7 @@ using System;
 
 using System.Windows.Input;
 using System.Windows.Controls;
-using VelmeVel.Update.Services;
 using VelmeVel.Update;
-using VelmeVel.Views.UC.UCOpenDoor;
 
 namespace VelmeVel.ViewModel.RoomManageFolder
 {

@@ -1,12 +1,9 @@
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
-using ComBusinessLayer.IExecuteBusiness;
-using ComBusinessLayer.ExecuteBusiness;
 using GalaSoft.MvvmLight.Command;
 using VelmeVel.ViewModelHelper;
 using Models.ClientModels;
 using Models.DtoModels;
-using Models.ModelsDB;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -14,7 +11,6 @@ using System.Linq;
 using System.Windows;
 using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
-using Models.ApiDtos;
 using System.Windows.Input;
 
 namespace VelmeVel.ViewModel.RoomManageFolder

@@ -1,12 +1,9 @@
 using AutoMapper;
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.Login;
-using VelmeVel.ViewManager;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models.DtoModels;
-using Models.EntityModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

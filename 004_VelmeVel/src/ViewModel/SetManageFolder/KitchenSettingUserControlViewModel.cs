@@ -1,6 +1,5 @@
 using AutoMapper;
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.Login;
 using VelmeVel.View.SetManageFolder;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;

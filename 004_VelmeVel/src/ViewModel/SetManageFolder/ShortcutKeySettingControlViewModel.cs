@@ -13,8 +13,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.ViewModelHelper;
-using Models.DtoModels.Request.VIP;
-using SeviceLayer.Code;
 
 namespace VelmeVel.ViewModel.SetManageFolder
 {

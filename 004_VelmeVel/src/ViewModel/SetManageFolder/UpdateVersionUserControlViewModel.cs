@@ -6,7 +6,6 @@ using ComBusinessLayer.BaseBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models.DtoModels;
 using VelmeVel.ViewModelHelper;
-using ComBusinessLayer.RetailBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,5 @@
-using VelmeVel.Common;
-using VelmeVel.Common.Common;
 using VelmeVel.CommControls;
 using VelmeVel.CommControls.CMessageBox;
-using VelmeVel.DomainHelper;
 using VelmeVel.ViewModelHelper;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;

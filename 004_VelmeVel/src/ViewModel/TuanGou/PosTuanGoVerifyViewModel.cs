@@ -1,4 +1,3 @@
-using VelmeVel.Common.Common;
 using VelmeVel.CommControls;
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.ViewModelHelper;
