@@ -41,9 +41,10 @@ public sealed class WebApiStubFixture : IDisposable
         return dir.FullName;
     }
 
-    /// <summary>Sets the whole reply of one path.</summary>
-    public void Reply(string path, string replyJson) =>
-        Post("/stub/data", "{\"path\":\"" + path + "\",\"reply\":" + replyJson + "}");
+    /// <summary>Sets the whole reply of one path; with whenJson (e.g. {"tablename":"t_room_info","page":"1"})
+    /// only for requests whose fields have those values.</summary>
+    public void Reply(string path, string replyJson, string whenJson = null) =>
+        Post("/stub/data", "{\"path\":\"" + path + "\",\"reply\":" + replyJson + (whenJson == null ? "" : ",\"when\":" + whenJson) + "}");
 
     /// <summary>The requests the stand-in got, as JSON.</summary>
     public string Requests() => http.GetStringAsync(BaseUrl + "/stub/requests").Result;

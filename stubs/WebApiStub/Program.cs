@@ -7,7 +7,9 @@
 // Control paths:
 //   POST /stub/data       {"path":"/yxxlogin","reply":{...}}  the whole reply for that path (a JSON
 //                         string is sent as it is, e.g. an XML gateway reply), or
-//                         {"path":"/x","data":...}  the same as reply {"retcode":0,"retmsg":"","data":...}
+//                         {"path":"/x","data":...}  the same as reply {"retcode":0,"retmsg":"","data":...};
+//                         with "when":{"tablename":"t_room_info","page":"1"} the reply holds only for requests
+//                         whose query, form or JSON fields have those values (one path serves many tables)
 //   GET  /stub/requests   the requests got so far: method, path, query, form, json (or body)
 //   POST|DELETE /stub/reset  clears replies and requests
 // Any other path is recorded and answers its set reply, else:
@@ -33,7 +35,8 @@ if (args.Length < 1 || !int.TryParse(args[0], out int port))
     return 2;
 }
 
-var replies = new Dictionary<string, JsonNode?>(StringComparer.OrdinalIgnoreCase);
+// per path: (when, reply); the entry with the most matching "when" fields answers
+var replies = new Dictionary<string, List<(JsonObject? When, JsonNode? Reply)>>(StringComparer.OrdinalIgnoreCase);
 var requests = new JsonArray();
 var gate = new object();
 var jsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -67,7 +70,13 @@ void Handle(HttpListenerContext ctx)
             JsonNode? reply = set.ContainsKey("reply")
                 ? set["reply"]?.DeepClone()
                 : new JsonObject { ["retcode"] = 0, ["retmsg"] = "", ["data"] = set["data"]?.DeepClone() };
-            lock (gate) replies[setPath] = reply;
+            var when = set["when"]?.DeepClone() as JsonObject;
+            lock (gate)
+            {
+                if (!replies.TryGetValue(setPath, out var list)) replies[setPath] = list = new();
+                list.RemoveAll(e => e.When?.ToJsonString() == when?.ToJsonString());
+                list.Add((when, reply));
+            }
             text = "{\"ok\":true}";
         }
         else if (path.Equals("/stub/requests", StringComparison.OrdinalIgnoreCase))
@@ -104,8 +113,11 @@ void Handle(HttpListenerContext ctx)
             lock (gate)
             {
                 requests.Add(record);
-                isSet = replies.TryGetValue(path, out reply);
-                reply = reply?.DeepClone();
+                var found = replies.TryGetValue(path, out var list)
+                    ? list.Where(e => Matches(e.When, record)).OrderByDescending(e => e.When?.Count ?? 0).Select(e => new { e.Reply }).FirstOrDefault()
+                    : null;
+                isSet = found != null;
+                reply = found?.Reply?.DeepClone();
             }
             if (isSet)
                 text = reply is JsonValue v && v.TryGetValue(out string? raw) ? raw : reply?.ToJsonString(jsonOptions) ?? "null";
@@ -131,6 +143,14 @@ void Handle(HttpListenerContext ctx)
     ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
     ctx.Response.Close();
 }
+
+// Every "when" field equals the request's query, form or JSON field of that name.
+bool Matches(JsonObject? when, JsonObject record) => when == null || when.All(w =>
+{
+    string want = w.Value?.ToString() ?? "";
+    return new[] { "query", "form", "json" }.Any(part =>
+        record[part] is JsonObject o && o.TryGetPropertyValue(w.Key, out var got) && (got?.ToString() ?? "") == want);
+});
 
 JsonObject ToJson(NameValueCollection values)
 {

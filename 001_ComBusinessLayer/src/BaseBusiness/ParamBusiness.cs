@@ -244,7 +244,7 @@ namespace ComBusinessLayer.BaseBusiness
         {
             // Only SYS_PARAMETER rows for the current SID are read. Each code must equal a
             // property name on SystemParam, and GetProperty matches case-sensitively.
-            var sql = string.Format("Select * from t_bi_parameter where sid = {0} and type = '{1}'", CommBusiness.SID, Constants.SYS_PARAMETER);
+            var sql = string.Format("Select * from t_bi_parameter where sid = {0} and type = '{1}'", CommBusiness.GetSID(), Constants.SYS_PARAMETER);
             try
             {
                 var paramList = DbHelper.DbContext.Query<t_bi_parameter>(sql).ToList();
@@ -294,7 +294,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// <summary> 获取系统参数 </summary>
         public void LoadPrnParameter(PrinterParamDto Param)
         {
-            var sql = string.Format("Select * from t_bi_parameter where sid = {0} and type = '{1}'", CommBusiness.SID, Constants.SYS_PRNPARAM);
+            var sql = string.Format("Select * from t_bi_parameter where sid = {0} and type = '{1}'", CommBusiness.GetSID(), Constants.SYS_PRNPARAM);
             try
             {
                 var paramList = DbHelper.DbContext.Query<t_bi_parameter>(sql).ToList();

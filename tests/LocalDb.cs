@@ -1,0 +1,60 @@
+using ComBusinessLayer.BaseBusiness;
+using Models.ClientModels;
+using Models.DBModels;
+using SeviceLayer;
+
+namespace Tests;
+
+/// <summary>The tests that touch the static DbHelper and CommBusiness run one at a time.</summary>
+[CollectionDefinition(LocalDb.Name, DisableParallelization = true)]
+public class LocalDbCollection { }
+
+/// <summary>
+/// A fresh temp SQLite file with the program's schema (DBModelHelper.CheckModelUpdate), and the session of
+/// store 1 (spid 1), user U1, as after a login.
+/// </summary>
+public abstract class LocalDb : IDisposable
+{
+    public const string Name = "LocalDb";
+    private readonly List<string> files = new();
+
+    protected LocalDb()
+    {
+        UseNewFile();
+        new DBModelHelper().CheckModelUpdate();
+        CommBusiness.SID = 1;
+        CommBusiness.SPID = 1;
+        CommBusiness.MachNo = null;
+        CommBusiness.stoken = "";
+        CommBusiness.LastLoginStoreId = null;
+        CommBusiness.LastLoginParentStoreId = null;
+        CommBusiness.LastRequestTime = null;
+        CommBusiness.systemParam = new SystemParam
+        {
+            IsOnline = false,
+            StoreInfo = new sys_store { id = 1, spid = 1, code = "S01", account = "acct01", validtime = DateTime.Now.AddDays(30) },
+            SysUserModel = new sys_user { sid = 1, spid = 1, userid = "U1", code = "0001", name = "张三", pwd = "123456", status = 1 },
+        };
+    }
+
+    /// <summary>Points the program at a new empty database file.</summary>
+    protected string UseNewFile()
+    {
+        string file = Path.Combine(Path.GetTempPath(), "pos_test_" + Guid.NewGuid().ToString("N") + ".db");
+        files.Add(file);
+        DbHelper.connectionString = "Data Source=" + file;
+        DbHelper.SetDbContextNull();
+        return file;
+    }
+
+    protected static DbContext Db => DbHelper.DbContext;
+
+    protected static void Insert<T>(params T[] rows) => Db.From<T>().Insert(rows.ToList());
+
+    public void Dispose()
+    {
+        DbHelper.SetDbContextNull();
+        foreach (var file in files)
+            File.Delete(file);
+    }
+}

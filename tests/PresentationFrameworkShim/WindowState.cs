@@ -1,0 +1,9 @@
+namespace System.Windows
+{
+    public enum WindowState
+    {
+        Normal = 0,
+        Minimized = 1,
+        Maximized = 2,
+    }
+}
