@@ -162,7 +162,7 @@ namespace VelmeVel.Update
         /// <returns></returns>
         private string GetHostName()
         {
-            t_bi_parameter param = paramBusiness.GetParameter(0, Constants.RabbitMQServerIP, "");
+            t_bi_parameter param = paramBusiness.GetParameter(0, ComBusinessLayer.BaseBusiness.Constants.RabbitMQServerIP, "");
             // A missing or blank parameter falls back to the fixed host.
             if (param != null && !string.IsNullOrWhiteSpace(param.value))
             {

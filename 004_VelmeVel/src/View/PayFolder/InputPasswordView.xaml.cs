@@ -37,5 +37,10 @@ namespace VelmeVel.View.PayFolder
         {
             txtInput.Focus();
         }
+
+        private void txtInput_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            vm.InputPWD = txtInput.Password;
+        }
     }
 }

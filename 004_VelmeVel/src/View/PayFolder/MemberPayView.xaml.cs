@@ -26,5 +26,10 @@ namespace VelmeVel.View.PayFolder
         {
             passwordbox.Focus();
         }
+
+        private void passwordbox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            vm.MemberPwd = passwordbox.Password;
+        }
     }
 }
