@@ -29,6 +29,11 @@ namespace VelmeVel.UI
             code.Focus();
         }
 
+        private void pwd_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            vm.Password = pwd.Password;
+        }
+
         private void okClose()
         {
             DialogResult = true;

@@ -22,6 +22,19 @@ namespace VelmeVel.View
             InitializeComponent();
             this.DataContext = vm = new ViewModel.LoginViewModel(() => { this.Close();});
             vm.OwnerWindow = this;
+            // 记住的密码显示在密码框中
+            pwd.Password = vm.Password ?? "";
+            mobilePwd.Password = vm.MobilePassword ?? "";
+        }
+
+        private void pwd_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            vm.Password = pwd.Password;
+        }
+
+        private void mobilePwd_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            vm.MobilePassword = mobilePwd.Password;
         }
 
         private void Button_Click(object sender, System.Windows.RoutedEventArgs e)

@@ -33,6 +33,10 @@ namespace VelmeVel.View.MainManageFolder
         {
             this.pass.Focus();
         }
+        private void pass_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            vm.password = pass.Password;
+        }
         //点击最小化按钮
         private void Button_Click_Min(object sender, RoutedEventArgs e)
         {

@@ -37,6 +37,21 @@ namespace VelmeVel.View.MainManageFolder
             this.Loaded += LoginUserChangePwdView_Loaded;
         }
 
+        private void oldPass_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            vm.OldPassword = oldPass.Password;
+        }
+
+        private void newPass_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            vm.NewPassword = newPass.Password;
+        }
+
+        private void confirmPass_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            vm.ConfirmPassword = confirmPass.Password;
+        }
+
         /// <summary>
         /// 打开就对焦
         /// </summary>

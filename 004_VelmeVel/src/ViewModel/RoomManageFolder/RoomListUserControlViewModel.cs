@@ -111,6 +111,14 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             {
                 MsgBusiness.UpdateProjectAction += UpdateProjectMethods;
             }
+            if (MsgBusiness.KitchenPrintTickInfoAction == null)
+            {
+                MsgBusiness.KitchenPrintTickInfoAction += RoomOperationHelper.KitchenPrintTickInfo;
+            }
+            if (MsgBusiness.KitchenPrintProjectTickInfoAction == null)
+            {
+                MsgBusiness.KitchenPrintProjectTickInfoAction += RoomOperationHelper.KitchenProjectPrintTickInfo;
+            }
 
             // Every minute each room gets the current system time and is redrawn with the voice
             // flag set.
