@@ -1,6 +1,7 @@
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.View;
 using ComBusinessLayer.BaseBusiness;
+using ComBusinessLayer.BaseBusiness.CommInterface;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.IWebApiBusiness;
 using ComBusinessLayer.WebApiBusiness;
