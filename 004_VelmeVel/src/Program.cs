@@ -1,4 +1,5 @@
 using ComBusinessLayer.BaseBusiness;
+using ComBusinessLayer.WebApiBusiness;
 using SeviceLayer;
 using System;
 using System.Configuration;
@@ -43,6 +44,11 @@ namespace VelmeVel
                 Constants.SERVER_DOMAIN_NAME = server_url;
                 Constants.SERVER_DOMAIN_PayNAME = server_url.TrimEnd('/') + "/";
                 Constants.DownImgURI = server_url;
+                //支付通道也指向测试服务器
+                Constants.ShouQianBa_URI = server_url;
+                Constants.LANVOVEXPay_URI = server_url;
+                LeshuaBusiness.LeshaURI = LeshuaBusiness.LeshaURI_CT = LeshuaBusiness.LeshaURI_MOB = LeshuaBusiness.LeshaURI_CNC = server_url.TrimEnd('/') + "/cgi-bin/lepos_pay_gateway.cgi";
+                ComBusinessLayer.WebApiBusiness.PayBusiness.BYPayBusiness.BYPayURI = server_url.TrimEnd('/') + "/pay-gateway";
                 CommBusiness.IsTestVersion = true;
             }
 
@@ -57,6 +63,9 @@ namespace VelmeVel
 
             //检查表结构
             new DBModelHelper().CheckModelUpdate();
+
+            //对象映射
+            ViewModelHelper.MapperProfile.InitMapperConfig();
 
             app.ShutdownMode = ShutdownMode.OnLastWindowClose;
             LoginView = new LoginView();
