@@ -52,6 +52,13 @@ namespace VelmeVel
                 CommBusiness.IsTestVersion = true;
             }
 
+            //日志上传的 FTP 服务器（host:port）
+            string ftp_uri = ConfigurationManager.AppSettings["TEST_FTP_URI"];
+            if (!string.IsNullOrWhiteSpace(ftp_uri))
+            {
+                Constants.UpLoadFtpServerURI = ftp_uri;
+            }
+
             //配置了数据库服务器时先测试连接，连不上则打开数据库设置
             string ip = ConfigurationManager.AppSettings["LocalDBIpAddr"];
             string port = ConfigurationManager.AppSettings["LocalDBPort"];
