@@ -75,6 +75,8 @@ public class PushServiceTests : LocalDb, IDisposable
     public void J113_PushService_ReceivesOnTheMachineAndBroadcastKeys_UntilExit()
     {
         new ParamBusiness().UpdateParameter(new t_bi_parameter(0, 0, Constants.RabbitMQServerIP, "127.0.0.1", ""));
+        // a machine number of this run's own, so that a run beside it on the broker has another queue
+        new ParamBusiness().UpdateParameter(new t_bi_parameter(1, 1, Constants.MACH_NO, "T" + Environment.ProcessId, ""));
         var factory = new ConnectionFactory { HostName = "127.0.0.1", Port = 5672, UserName = "YOUR_RABBITMQ_USER", Password = "YOUR_RABBITMQ_PASSWORD" };
         using var backOffice = factory.CreateConnection();
         using var channel = backOffice.CreateModel();

@@ -75,7 +75,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 if (Rabbit != null)
                 {
                     //断开接收服务
-                    //Rabbit.Stop();
+                    Rabbit.Stop();
                 }
 
                 if (thread != null)

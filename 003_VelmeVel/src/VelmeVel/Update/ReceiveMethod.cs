@@ -607,7 +607,7 @@ namespace VelmeVel.Update
                 // All statements go out in one Execute call. t_bi_type, t_bi_product and
                 // t_vip_info have no sid filter, so they are emptied for every store.
                 string sql = string.Format("delete from t_bi_project_type where sid={0};", CommBusiness.SID) +
-string.Format("delete from t_bi_project_type where sid={0};", CommBusiness.SID) +
+string.Format("delete from t_project_info where sid={0};", CommBusiness.SID) +
 string.Format("delete from t_service_info where sid={0};", CommBusiness.SID) +
 "delete from t_bi_type ;" +
 "delete from t_bi_product;" +
@@ -654,7 +654,7 @@ string.Format("delete from t_sale_login where sid={0};", CommBusiness.SID);
                 // group is cleared only when its value is exactly "1".
                 JObject groupObj = (JObject)JsonConvert.DeserializeObject(dataObj["group"].ToString());
 
-                if (groupObj["202"].ToString() == "1" && MsgBusiness.UpdateRoomInfoAction != null)
+                if (groupObj["202"].ToString() == "1" && MsgBusiness.UpdateRoomInfo != null)
                 {
                     MsgBusiness.UpdateRoomInfo.Invoke();
                 }
