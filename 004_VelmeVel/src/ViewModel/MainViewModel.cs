@@ -2,6 +2,7 @@ using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
+using Models.ClientModels;
 using GalaSoft.MvvmLight.Messaging;
 using SeviceLayer;
 using System;
@@ -58,6 +59,16 @@ namespace VelmeVel.ViewModel
         {
             get { return m_VersionText; }
             set { m_VersionText = value; RaisePropertyChanged(() => VersionText); }
+        }
+
+        private string m_MsgCount;
+        /// <summary>
+        /// 未读消息数（消息按钮上显示）
+        /// </summary>
+        public string MsgCount
+        {
+            get { return m_MsgCount; }
+            set { m_MsgCount = value; RaisePropertyChanged(() => MsgCount); }
         }
 
         private WindowState m_WindowState = WindowState.Maximized;
@@ -132,8 +143,22 @@ namespace VelmeVel.ViewModel
             autoLockTimer.Tick += AutoLockTimer_Tick;
             autoLockTimer.Start();
 
-            //登录后开启消息服务
+            //登录后开启消息服务，推送消息时刷新通知按钮值
+            MsgBusiness.UpdateMsgCount = RefreshMsgCount;
+            RefreshMsgCount();
             CommViewModel.RabbitUpdate(true);
+        }
+
+        /// <summary>
+        /// 刷新未读消息数
+        /// </summary>
+        private void RefreshMsgCount()
+        {
+            BusinessResult result = new ApiServiceBusiness().GetMsgCount();
+            if (result.Success)
+            {
+                Application.Current.Dispatcher.Invoke(() => MsgCount = result.Data as string);
+            }
         }
         #endregion
 
