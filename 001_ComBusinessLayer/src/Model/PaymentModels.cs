@@ -61,6 +61,8 @@ namespace ComBusinessLayer.Model
         UnknowPayment = Nothing,
         notChoice = Nothing,
         LESHUA = LeShua,
+        // 乐刷聚合支付即乐刷（LeshuaBusiness 返回的订单状态 2 已支付、8 失败）
+        乐刷聚合支付 = LeShua,
         // 当前不会设置的支付平台（CommBusiness.SetPaymentPlat 只设上面五种），比较时总为假
         AliPay = 6,
         ALIPay = AliPay,
@@ -70,7 +72,6 @@ namespace ComBusinessLayer.Model
         DingdongPay = 10,
         ChaoAlPay = 11,
         CommonPay = 12,
-        乐刷聚合支付 = 13,
         乐刷截屏支付 = 14,
         乐刷虚拟卡支付 = 15,
         好特卖支付 = 16,

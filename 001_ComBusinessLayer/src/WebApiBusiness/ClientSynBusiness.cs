@@ -86,10 +86,6 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         public static string ZMHttpRequestLoading(string url, Dictionary<string, string> data, string loadingText, int timeoutSec)
         {
-            if (Application.Current == null)
-            {
-                return ZMHttpRequest(url, data, timeoutSec);
-            }
             if (!Application.Current.Dispatcher.CheckAccess())
             {
                 return Application.Current.Dispatcher.Invoke(() => ZMHttpRequestLoading(url, data, loadingText, timeoutSec));

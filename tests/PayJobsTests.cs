@@ -1,0 +1,334 @@
+using System.Security.Cryptography;
+using System.Text;
+using ComBusinessLayer.BaseBusiness;
+using ComBusinessLayer.Model;
+using ComBusinessLayer.WebApiBusiness;
+using ComBusinessLayer.WebApiBusiness.PayBusiness;
+using Models.DBModels;
+using Models.DtoModels;
+using Newtonsoft.Json.Linq;
+using PayBusiness = ComBusinessLayer.BaseBusiness.PayBusiness;
+
+namespace Tests;
+
+/// <summary>The maps of MapperProfile.InitMapperConfig that the sale jobs convert with (AutoMapper 8 can't build all of
+/// the program's maps on .NET 10, and takes one configuration a process: it is reset after the class).</summary>
+public sealed class SaleMaps : IDisposable
+{
+    public SaleMaps()
+    {
+        AutoMapper.Mapper.Reset();
+        AutoMapper.Mapper.Initialize(cfg =>
+        {
+            cfg.CreateMap<t_bi_payway, t_bi_paywayDto>();
+            cfg.CreateMap<t_sale_masterDto, t_sale_master>();
+            cfg.CreateMap<t_sale_paywayDto, t_sale_payway>();
+            cfg.CreateMap<t_sale_productDto, t_sale_product>();
+            cfg.CreateMap<t_sale_projectDto, t_sale_project>();
+            cfg.CreateMap<t_sale_roomDto, t_sale_room>();
+        });
+    }
+
+    public void Dispose() => AutoMapper.Mapper.Reset();
+}
+
+/// <summary>Issue 10: payment and checkout (J80-J91), through the business calls PayViewModel and its dialogs make.</summary>
+[Collection(LocalDb.Name)]
+public class PayJobsTests : LocalDb, IClassFixture<WebApiStubFixture>, IClassFixture<SaleMaps>
+{
+    private readonly WebApiStubFixture stub;
+
+    public PayJobsTests(WebApiStubFixture stub)
+    {
+        this.stub = stub;
+        PointAt(stub);
+        CommBusiness.PaymentPlat = EnumPaymentPlatForm.Nothing;
+    }
+
+    /// <summary>The back office and the payment gateways at the stand-in, as Program.Main points them at TEST_SERVER_URL;
+    /// a store whose pay terminal is T100 with key K100.</summary>
+    internal static void PointAt(WebApiStubFixture stub)
+    {
+        stub.Reset();
+        Constants.SERVER_URL = stub.BaseUrl;
+        Constants.ShouQianBa_URI = stub.BaseUrl;
+        Constants.LANVOVEXPay_URI = stub.BaseUrl;
+        LeshuaBusiness.LeshaURI = LeshuaBusiness.LeshaURI_CT = LeshuaBusiness.LeshaURI_MOB = LeshuaBusiness.LeshaURI_CNC = stub.BaseUrl + "/cgi-bin/lepos_pay_gateway.cgi";
+        BYPayBusiness.BYPayURI = stub.BaseUrl + "/pay-gateway";
+        CommBusiness.systemParam.IsOnline = true;
+        CommBusiness.systemParam.StoreInfo.terminalsn = "T100";
+        CommBusiness.systemParam.StoreInfo.terminalkey = "K100";
+    }
+
+    private JArray Requests(string path) => new(JArray.Parse(stub.Requests()).Where(r => (string)r["path"] == path));
+
+    private static string Ok(string data = "null") => @"{""retcode"":0,""retmsg"":"""",""data"":" + data + "}";
+
+    private static t_bi_payway Payway(string payid, string name, int actualflag = 1, int isort = 0, int stopflag = 0) =>
+        new() { sid = 1, spid = 1, payid = payid, code = payid, name = name, rate = 1, status = 1, actualflag = actualflag, isort = isort, stopflag = stopflag };
+
+    // J80: the room page locks the room's bill before the pay window opens; the window lists the store's active
+    // payways, cash..05 first, then in the order of the store's payway hot keys.
+    [Fact]
+    public void J80_Checkout_LocksTheBill_AndListsThePaywaysInKeyOrder()
+    {
+        Insert(Payway("07", "礼券", isort: 1), Payway("12", "积分抵现", isort: 2), Payway("03", "微信"), Payway("01", "现金", isort: 9),
+               Payway("99", "停用", stopflag: 1), new t_bi_payway { spid = 2, payid = "08", code = "08", name = "别店", status = 1 });
+        Insert(new t_shortcutkey { sid = 1, KeyType = 1, paywaycode = "12", paywayisort = 1 }, new t_shortcutkey { sid = 1, KeyType = 1, paywaycode = "07", paywayisort = 2 });
+        stub.Reply("/salebill/lockBill", Ok());
+
+        Assert.True(new ApiRoomBusiness().LockBill("R1", "").Success);
+        var payways = new PayBusiness().GetPaywayList();
+
+        var form = Requests("/salebill/lockBill").Single()["form"];
+        Assert.Equal(("R1", ""), ((string)form["roomids"], (string)form["handcardids"]));
+        Assert.Equal(new[] { "01", "03", "12", "07" }, payways.Select(p => p.payid));
+    }
+
+    // A bill locked elsewhere: the server's refusal reaches the room page, which opens no pay window.
+    [Fact]
+    public void J80_LockRefused_PassesTheServersMessageOn()
+    {
+        stub.Reply("/salebill/lockBill", @"{""retcode"":1,""retmsg"":""账单已被锁定""}");
+
+        var result = new ApiRoomBusiness().LockBill("", "H1");
+
+        Assert.False(result.Success);
+        Assert.Equal("账单已被锁定", result.Message);
+    }
+
+    private static t_sale_masterDto Sale(string saleid, string billno, params t_sale_paywayDto[] payways) => new()
+    {
+        saleid = saleid, billno = billno, sid = 1, spid = 1, status = 1, paystatus = 1, billdate = DateTime.Now, createtime = DateTime.Now,
+        cashid = "U1", amt = 100, retailamt = 100, payment = 100, machno = "003",
+        SalePaywayDtos = payways.ToList(),
+        SaleProductDtos = new() { new t_sale_productDto { sid = 1, spid = 1, saleid = saleid, productid = "P1", productname = "茶", qty = 2, price = 30, amt = 60 } },
+        SaleRoomDtos = new() { new t_sale_roomDto { sid = 1, spid = 1, saleid = saleid, roomid = "R1", roomname = "101" } },
+    };
+
+    private static t_sale_paywayDto Pay(string saleid, string payid, decimal amt) => new() { sid = 1, spid = 1, saleid = saleid, payid = payid, payamt = amt, rramt = amt, rate = 1 };
+
+    // J81: PayEnd saves the sale in the t_sale_* tables (a payway's amount counts as actual or virtual income by its
+    // actualflag), uploads it, marks it uploaded, and frees the room.
+    [Fact]
+    public void J81_Settle_StoresTheSale_UploadsIt_AndUnlocksTheRoom()
+    {
+        Insert(Payway("01", "现金", actualflag: 1), Payway("07", "礼券", actualflag: 0));
+        var sale = Sale("S1", "B0001", Pay("S1", "01", 60), Pay("S1", "07", 40));
+
+        Assert.True(new PayBusiness().CreateOrder(sale));
+        long id = Db.ExecuteScalar<long>("select id from t_sale_master where saleid = 'S1'");
+        stub.Reply("/sale/saleflow.do", Ok("[{\"retcode\":0,\"data\":" + id + "}]"));
+        stub.Reply("/salebill/nolockBill", Ok());
+        // PayViewModel asks for the upload with the wait window (isloading), which needs WPF; the request is the same
+        Assert.True(new ApiOrderBusiness().UpLoadSaleInfo(true, "0"));
+        Assert.True(new ApiRoomBusiness().NolockBill("R1", "").Success);
+
+        Assert.Equal(new[] { "01 60 0", "07 0 40" }, Db.Query<string>("select payid || ' ' || cast(actualamt as int) || ' ' || cast(virtualamt as int) from t_sale_payway where saleid = 'S1' order by payid"));
+        Assert.Equal((1, 1), (Db.ExecuteScalar<int>("select count(*) from t_sale_product where saleid = 'S1'"), Db.ExecuteScalar<int>("select count(*) from t_sale_room where saleid = 'S1'")));
+        var upload = Requests("/sale/saleflow.do").Single()["form"];
+        var bill = JArray.Parse((string)upload["data"]).Single();
+        Assert.Equal(("B0001", "0", 2), ((string)bill["t_sale_master"][0]["billno"], (string)upload["salebtnflag"], ((JArray)bill["t_sale_payway"]).Count));
+        Assert.Equal(1, Db.ExecuteScalar<int>("select upflag from t_sale_master where saleid = 'S1'"));
+        Assert.Equal("R1", (string)Requests("/salebill/nolockBill").Single()["form"]["roomids"]);
+    }
+
+    // J90: an upload the server refuses keeps the sale pending (and counts the try); the re-upload sends it again.
+    [Fact]
+    public void J90_RefusedUpload_StaysPending_AndTheReuploadSendsItAgain()
+    {
+        Insert(Payway("01", "现金"));
+        Assert.True(new PayBusiness().CreateOrder(Sale("S2", "B0002", Pay("S2", "01", 100))));
+        long id = Db.ExecuteScalar<long>("select id from t_sale_master where saleid = 'S2'");
+        stub.Reply("/sale/saleflow.do", Ok("[{\"retcode\":1,\"data\":" + id + "}]"));
+
+        Assert.False(new ApiOrderBusiness().UpLoadSaleInfo(true, "0"));
+        Assert.Equal((0, 1), (Db.ExecuteScalar<int>("select upflag from t_sale_master where id = " + id), Db.ExecuteScalar<int>("select UpLoadNums from t_sale_master where id = " + id)));
+
+        stub.Reply("/sale/saleflow.do", Ok("[{\"retcode\":0,\"data\":" + id + "}]"));
+        Assert.True(new ApiOrderBusiness().UpLoadSaleInfo(true, ""));
+        Assert.Equal(1, Db.ExecuteScalar<int>("select upflag from t_sale_master where id = " + id));
+        Assert.Equal(2, Requests("/sale/saleflow.do").Count(r => ((string)r["form"]["data"]).Contains("B0002")));
+    }
+
+    // J82 (SMS mode of MemberPayViewModel): a code is sent to the member's phone and the typed code is checked before
+    // the card is charged (the charge itself, AM.Pay/WrittenPay, goes behind a WPF wait window and can't run here).
+    [Fact]
+    public void J82_MemberPaySms_SendsACode_AndPassesOnlyTheRightOne()
+    {
+        stub.Reply("/getcode", Ok());
+        stub.Reply("/accountInfo/authMsmCode", Ok(), @"{""code"":""123456""}");
+        var members = new ApiMemberBusiness();
+
+        Assert.True(members.GetCode("13800000000", 7).Success);
+        Assert.False(members.AuthMsmCode("13800000000", "654321", 7).Success);
+        Assert.True(members.AuthMsmCode("13800000000", "123456", 7).Success);
+
+        var sent = Requests("/getcode").Single()["form"];
+        Assert.Equal(("13800000000", "7"), ((string)sent["phone"], (string)sent["smstype"]));
+        Assert.Equal("13800000000", (string)Requests("/accountInfo/authMsmCode").Last()["form"]["mobile"]);
+    }
+
+    private const string WeChatCode = "134567890123456789";
+
+    // J83 (ShouQianBa): OnlinePayViewModel sends the scanned code with the amount in cents; while the customer hasn't
+    // paid, neither the pay nor the query ([支付查询], by the same trade number) reads as paid, so nothing completes.
+    // Once the gateway reports the code paid, the pay succeeds and the query reads PAID, which completes the sale.
+    [Fact]
+    public void J83_ShouQianBaCode_CompletesOnlyOncePaid()
+    {
+        CommBusiness.PaymentPlat = EnumPaymentPlatForm.ShouQianBa;
+        var sale = new t_sale_masterDto { saleid = "S3", billno = "B0003" };
+        var payment = new PaymentBusiness();
+
+        Assert.False(new PayBusiness().OnlinePay(WeChatCode, 12.34m, sale).Success);
+        Assert.NotEqual("PAID", payment.Query(null, payment.GetClientSNNew()).OrderStatus);
+
+        stub.Reply("/upay/v2/pay", @"{""result_code"":""200"",""biz_response"":{""result_code"":""PAY_SUCCESS"",""data"":{""trade_no"":""W9"",""sn"":""SN9"",""client_sn"":""B0003_1""}}}");
+        stub.Reply("/upay/v2/query", @"{""result_code"":""200"",""biz_response"":{""result_code"":""SUCCESS"",""data"":{""sn"":""SN9"",""status"":""SUCCESS"",""order_status"":""PAID"",""client_sn"":""B0003_1""}}}");
+        var paid = new PayBusiness().OnlinePay(WeChatCode, 12.34m, sale);
+        var query = payment.Query(null, payment.GetClientSNNew());
+
+        Assert.True(paid.Success);
+        Assert.Equal(("SN9", "PAID"), (paid.OrderNo, query.OrderStatus));
+        var pay = Requests("/upay/v2/pay").Last()["json"];
+        Assert.Equal(("T100", "1234", WeChatCode, "3"), ((string)pay["terminal_sn"], (string)pay["total_amount"], (string)pay["dynamic_id"], (string)pay["payway"]));
+        Assert.StartsWith("B0003_", (string)pay["client_sn"]);
+        Assert.Equal((string)pay["client_sn"], (string)Requests("/upay/v2/query").Last()["json"]["client_sn"]);
+    }
+
+    // J83 (LANVOVEX): the code and amount go out with the terminal key in the body; USERPAYING is no payment.
+    [Fact]
+    public void J83_LanvovexCode_SucceedsOnlyOncePaid()
+    {
+        CommBusiness.PaymentPlat = EnumPaymentPlatForm.LANVOVEXPay;
+        var sale = new t_sale_masterDto { saleid = "S4", billno = "B0004" };
+
+        Assert.False(new PayBusiness().OnlinePay(WeChatCode, 50m, sale).Success);
+        stub.Reply("/cpay/pay", @"{""result_code"":""200"",""biz_response"":{""data"":{""trade_no"":""W8"",""sn"":""SN8""}}}");
+        var paid = new PayBusiness().OnlinePay(WeChatCode, 50m, sale);
+
+        Assert.True(paid.Success);
+        Assert.Equal("SN8", paid.OrderNo);
+        var pay = Requests("/cpay/pay").Last()["json"];
+        Assert.Equal(("T100", "K100", "5000", WeChatCode), ((string)pay["terminal_sn"], (string)pay["terminal_key"], (string)pay["total_amount"], (string)pay["dynamic_id"]));
+    }
+
+    private static string LeShuaSign(IEnumerable<(string Key, string Value)> fields) =>
+        Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(string.Concat(fields.OrderBy(f => f.Key, StringComparer.Ordinal).Select(f => f.Key + "=" + f.Value + "&")) + "key=K100")));
+
+    private static string LeShuaReply(string status, string sign = null)
+    {
+        var fields = new[] { ("result_code", "0"), ("status", status), ("leshua_order_id", "L1"), ("third_order_id", "B0005A1"), ("amount", "880"), ("pay_way", "WXZF") };
+        return "<leshua><resp_code>0</resp_code>" + string.Concat(fields.Select(f => $"<{f.Item1}>{f.Item2}</{f.Item1}>")) + $"<sign>{sign ?? LeShuaSign(fields)}</sign></leshua>";
+    }
+
+    // J83 (LeShua): the code itself goes out behind a WPF wait window (HttpRequestLoading), which can't run here; the
+    // query that completes it can. Requests are signed (MD5 of the sorted fields and the key); a paid status counts only
+    // with a valid reply signature, else it reads as failed (8).
+    [Theory]
+    [InlineData("0", true, 0, null)]
+    [InlineData("2", true, 2, "PAID")]
+    [InlineData("2", false, 8, null)]
+    public void J83_LeShuaQuery_PaidOnlyWithAValidSignature(string status, bool signed, int readStatus, string orderStatus)
+    {
+        CommBusiness.PaymentPlat = EnumPaymentPlatForm.LeShua;
+        stub.Reply("/cgi-bin/lepos_pay_gateway.cgi", "\"" + LeShuaReply(status, signed ? null : "BAD") + "\"");
+
+        var query = new PaymentBusiness().Query(null, "B0005A1");
+
+        Assert.Equal((true, readStatus, orderStatus), (query.Success, query.LeShuaOrderStatus, query.OrderStatus));
+        var form = (JObject)Requests("/cgi-bin/lepos_pay_gateway.cgi").Single()["form"];
+        Assert.Equal(("query_status", "T100", "B0005A1"), ((string)form["service"], (string)form["merchant_id"], (string)form["third_order_id"]));
+        Assert.Equal(LeShuaSign(form.Properties().Where(p => p.Name != "sign").Select(p => (p.Name, (string)p.Value))), (string)form["sign"]);
+    }
+
+    // The payment code's first two digits pick the channel (WeChat 10-15, Alipay 25-30 and 18, UnionPay 62), which
+    // OnlinePay turns into the gateway's own code; with no gateway set up nothing is sent.
+    [Theory]
+    [InlineData(EnumPaymentPlatForm.ShouQianBa, "134567890123456789", "3")]
+    [InlineData(EnumPaymentPlatForm.ShouQianBa, "287654321098765432", "1")]
+    [InlineData(EnumPaymentPlatForm.ShouQianBa, "187654321098765432", "1")]
+    [InlineData(EnumPaymentPlatForm.LeShua, "287654321098765432", "ZFBZF")]
+    [InlineData(EnumPaymentPlatForm.BYPay, "6212345678901234567", "UPSMZF")]
+    [InlineData(EnumPaymentPlatForm.ShouQianBa, "991234567890", "")]
+    public void J83_PayCodePrefix_PicksTheChannel(EnumPaymentPlatForm platform, string code, string gatewayCode)
+    {
+        CommBusiness.PaymentPlat = platform;
+        var payment = new PaymentBusiness();
+
+        Assert.Equal(gatewayCode, payment.ConvertPayWay(payment.CheckPayWay(code)));
+    }
+
+    [Fact]
+    public void J83_NoGatewaySetUp_FailsWithoutARequest()
+    {
+        var result = new PayBusiness().OnlinePay(WeChatCode, 10m, new t_sale_masterDto { billno = "B0006" });
+
+        Assert.False(result.Success);
+        Assert.Equal(Constants.PayFlatError, result.Message);
+        Assert.Empty(JArray.Parse(stub.Requests()));
+    }
+
+    // J86: the coupon dialog lists the member's coupons for this sale; at PayEnd points-as-cash takes the points off.
+    [Fact]
+    public void J86_Coupons_AreListedForTheSale_AndPointsAreTakenOff()
+    {
+        stub.Reply("/vipInfo/searchVipFavList", Ok(@"{""list"":[{""id"":7,""name"":""满100减10""}]}"));
+        stub.Reply("/vipInfo/vipReducePoint", Ok());
+        var sale = new t_sale_masterDto { saleid = "S7", billno = "B0007", amt = 120 };
+        var members = new ApiMemberBusiness();
+
+        var coupons = members.GetMemeberAvailableCouponsList("V1", sale, new List<t_sale_projectDto>());
+        Assert.True(members.VipReducePoint("V1", "C001", 200m).Success);
+
+        Assert.Equal("满100减10", ((IEnumerable<VipMemberCouponsDto>)coupons.Data).Single().name);
+        var asked = Requests("/vipInfo/searchVipFavList").Single()["form"];
+        Assert.Equal(("V1", "B0007"), ((string)asked["vipid"], (string)JObject.Parse((string)asked["master"])["billno"]));
+        var reduce = Requests("/vipInfo/vipReducePoint").Single()["form"];
+        Assert.Equal(("V1", "C001", "200"), ((string)reduce["vipid"], (string)reduce["vipno"], (string)reduce["voucherPoint"]));
+    }
+
+    // J88: the deposits of the hand cards offset the amount due; what the server wrote off comes back as received.
+    [Fact]
+    public void J88_DepositOffset_WritesOffTheHandCardsDeposits()
+    {
+        stub.Reply("/saledeposit/writeoffDeposit", Ok(@"[{""billid"":""D1"",""payid"":""01"",""payname"":""现金"",""payamt"":100},{""billid"":""D2"",""payid"":""03"",""payname"":""微信"",""payamt"":50}]"));
+
+        var result = new ApiRoomBusiness().WriteoffDeposit("H1,H2", 150m.ToString());
+
+        Assert.True(result.Success);
+        Assert.Equal(150m, ((IEnumerable<DepositInfo>)result.Data).Sum(d => d.payamt));
+        var form = Requests("/saledeposit/writeoffDeposit").Single()["form"];
+        Assert.Equal(("H1,H2", "150"), ((string)form["roomhandcardid"], (string)form["writeamt"]));
+    }
+
+    // J89: the print / shoe-print switches of the pay window are kept for the next checkout.
+    [Fact]
+    public void J89_PrintSwitches_AreKept()
+    {
+        var parameters = new ParamBusiness();
+
+        parameters.UpdateMemoryParameter("1");
+        parameters.UpdateShoeParameter("1");
+        parameters.UpdateMemoryParameter("0");
+
+        Assert.Equal(("0", "1"), (parameters.GetMemoryParameter(), parameters.GetShoeParameter()));
+    }
+
+    // J91: cancelling gives back the deposits written off and unlocks the hand cards' bill.
+    [Fact]
+    public void J91_CancelCheckout_ReturnsTheDeposits_AndUnlocksTheBill()
+    {
+        stub.Reply("/saledeposit/cancelledWriteoffDeposit", Ok());
+        stub.Reply("/salebill/nolockBill", Ok());
+        string deposits = Newtonsoft.Json.JsonConvert.SerializeObject(new[] { new DepositInfo { billid = "D1", payamt = 100 } });
+
+        Assert.True(new ApiRoomBusiness().CancelledWriteoffDeposit("H1,H2", deposits).Success);
+        Assert.True(new ApiRoomBusiness().NolockBill("", "H1,H2").Success);
+
+        var cancel = Requests("/saledeposit/cancelledWriteoffDeposit").Single()["form"];
+        Assert.Equal(("H1,H2", "D1"), ((string)cancel["roomhandcardid"], (string)JArray.Parse((string)cancel["retpaylist"])[0]["billid"]));
+        Assert.Equal("H1,H2", (string)Requests("/salebill/nolockBill").Single()["form"]["handcardids"]);
+    }
+}
