@@ -1504,7 +1504,7 @@ namespace ComBusinessLayer.BaseBusiness
         public static void OpenCloseLight(string portno,string lightno, int status,string roomid = "")
         {
             //3505 如果订制了阿里灯控或海邻灯控，则需要调用云控制灯光接口
-            if (!string.IsNullOrWhiteSpace(iot_productkey) || (!string.IsNullOrWhiteSpace(G4DING) && (G4DING == "1" || G4DING == "2")))
+            if (!string.IsNullOrWhiteSpace(iot_productkeyvalue) || (!string.IsNullOrWhiteSpace(G4DING) && (G4DING == "1" || G4DING == "2")))
             {
                 if (!string.IsNullOrWhiteSpace(roomid))
                 {

@@ -797,23 +797,23 @@ namespace ComBusinessLayer.BaseBusiness
                     sSql = $"update t_sort_technician set iTodayLzNums = ifnull(iTodayLzNums, 0) - 1 where tid = @tid and sid = {CommBusiness.SID};";
                     // The second statement clamps every row of the table that went below zero, not
                     // only this staff member's row.
-                    sSql += "update t_sort_technician set iTodayLzNums = 0 where isnull(iTodayLzNums,0) < 0;";
+                    sSql += "update t_sort_technician set iTodayLzNums = 0 where ifnull(iTodayLzNums,0) < 0;";
                     break;
                 case 2:
                     sSql = $"update t_sort_technician set iTodayXzNums = ifnull(iTodayXzNums, 0) - 1 where tid = @tid and sid = {CommBusiness.SID};";
-                    sSql += "update t_sort_technician set iTodayXzNums = 0 where isnull(iTodayXzNums,0) < 0;";
+                    sSql += "update t_sort_technician set iTodayXzNums = 0 where ifnull(iTodayXzNums,0) < 0;";
                     break;
                 case 3:
                     sSql = $"update t_sort_technician set iTodayDzNums = ifnull(iTodayDzNums, 0) - 1 where tid = @tid and sid = {CommBusiness.SID};";
-                    sSql += "update t_sort_technician set iTodayDzNums = 0 where isnull(iTodayDzNums,0) < 0;";
+                    sSql += "update t_sort_technician set iTodayDzNums = 0 where ifnull(iTodayDzNums,0) < 0;";
                     break;
                 case 4:
                     sSql = $"update t_sort_technician set iTodayCzNums = ifnull(iTodayCzNums, 0) - 1 where tid = @tid and sid = {CommBusiness.SID};";
-                    sSql += "update t_sort_technician set iTodayCzNums = 0 where isnull(iTodayCzNums,0) < 0;";
+                    sSql += "update t_sort_technician set iTodayCzNums = 0 where ifnull(iTodayCzNums,0) < 0;";
                     break;
                 case 5:
                     sSql = $"update t_sort_technician set iTodayAddNums = ifnull(iTodayAddNums, 0) - 1 where tid = @tid and sid = {CommBusiness.SID};";
-                    sSql += "update t_sort_technician set iTodayAddNums = 0 where isnull(iTodayAddNums,0) < 0;";
+                    sSql += "update t_sort_technician set iTodayAddNums = 0 where ifnull(iTodayAddNums,0) < 0;";
                     break;
             }
 

@@ -32,8 +32,8 @@ namespace ComBusinessLayer.WebApiBusiness
                 Dictionary<string, string> dict = new Dictionary<string, string>();
                 dict.Add("data", liststr);
                 string res = ClientSynBusiness.ZMHttpRequest(BaseBusiness.Constants.SERVER_URL + "/handcardinfo/updateHandcardStatus", dict);
-                // jsonobj is dynamic here, so the retcode comparison and the retmsg argument below
-                // are bound at run time rather than checked by the compiler.
+                // jsonobj is dynamic here, so the retcode comparison below is bound at run time
+                // rather than checked by the compiler; retmsg is cast to its text for the result.
                 dynamic jsonobj = JsonConvert.DeserializeObject(res);
                 if (jsonobj != null && jsonobj["retcode"] == "0")
                 {
@@ -47,7 +47,7 @@ namespace ComBusinessLayer.WebApiBusiness
                     Log4NetService.NotesToFile("请求接口UpdateHandcardStatus返回:" + jsonobj);
                     if (jsonobj != null && jsonobj["retmsg"] != null)
                     {
-                        return new BusinessResult(resFlag, jsonobj["retmsg"]);
+                        return new BusinessResult(resFlag, (string)jsonobj["retmsg"]);
                     }
                 }
             }
@@ -81,7 +81,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 else
                 {
                     if (jsonobj != null && jsonobj["retmsg"] != null)
-                        return new BusinessResult(resFlag, jsonobj["retmsg"]);
+                        return new BusinessResult(resFlag, (string)jsonobj["retmsg"]);
                 }
             }
             catch (Exception e)

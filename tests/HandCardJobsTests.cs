@@ -1,0 +1,204 @@
+using System.Collections.ObjectModel;
+using ComBusinessLayer.BaseBusiness;
+using ComBusinessLayer.WebApiBusiness;
+using Models.ClientModels;
+using Models.DBModels;
+using Models.DtoModels;
+using Models.WebApiDto;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Tests;
+
+/// <summary>Issue 7: the hand-card tab of the room page (J45-J52), called as RoomListUserControlViewModel and its dialogs call it.</summary>
+[Collection(LocalDb.Name)]
+public class HandCardJobsTests : RoomApiTests
+{
+    public HandCardJobsTests(WebApiStubFixture stub) : base(stub) { }
+
+    private readonly ApiHandCardBusiness cards = new();
+    private readonly ApiRoomBusiness rooms = new();
+
+    private void AddCard(string handcardid = "H1", string handcardno = "A008", int handcardstatus = 0) =>
+        Insert(new t_handcard_info { sid = 1, spid = 1, handcardid = handcardid, handcardno = handcardno, handcardtypeid = "T1", status = 1, stopflag = 0, handcardstatus = handcardstatus });
+
+    private static readonly object Deposits = new[]
+    {
+        new { billid = "D1", payid = "01", payname = "现金", payamt = 100, ktamt = 50, roomhandcardid = "H1" },
+        new { billid = "D2", payid = "03", payname = "微信", payamt = 50, ktamt = 0, roomhandcardid = "H1" },
+    };
+
+    // J45: the tab pages the cards ("0" = all types goes as empty; handcardno ascending, newest first) and reads
+    // the paging and status counts by position; the type filter offers "all" first, then this store's types.
+    [Fact]
+    public void J45_Board_PagesTheCards_WithTheCountsAndTheStoresTypes()
+    {
+        Insert(new t_bi_handcard_type { sid = 1, spid = 1, handcardtypeid = "T1", name = "男宾" }, new t_bi_handcard_type { sid = 2, spid = 1, handcardtypeid = "T9", name = "他店" });
+        Ok("/salebill/getHandcardList", new
+        {
+            list = new[] { new { handcardid = "H1", handcardno = "A008", handcardstatus = 1, depositAmt = 50 } },
+            pages = 3, total = 25, sumdata = new { ddnum = 4, zdnum = 9, ldnum = 2 },
+        });
+
+        var result = cards.GetHandcardList("A0", "0", "1", 2, 10, "");
+        var types = new HandBusiness().GetHandTypeList();
+
+        Assert.True(result.Success, result.Message);
+        Assert.Equal(("H1", 1, 50m), ((List<GetHandCardListDto>)result.Data).Select(c => (c.handcardid, c.handcardstatus, c.depositAmt)).Single());
+        Assert.Equal(new[] { 3, 25, 4, 9, 2 }, ((object[])result.Data2).Select(Convert.ToInt32));
+        Assert.Equal("A0||1|handcardno,createtime|asc,desc|1|2|10", Fields(Form("/salebill/getHandcardList"), "cond", "handcardtypeid", "handcardstatus", "field", "type", "is_page", "page", "pagesize"));
+        Assert.Equal(new[] { ("0", "全部类型"), ("T1", "男宾") }, types.Select(t => (t.handcardtypeid, t.name)));
+    }
+
+    // J46: opening a card sends it with opentype 2 and no room; the card's room bill and open time come back.
+    [Fact]
+    public void J46_OpenCard_SendsTheCardWithOpenType2()
+    {
+        Ok("/salebill/openBill", new { roomid = "R1", opentime = "2025-03-01 10:00:00", roomhandcardid = "H1" });
+
+        var result = rooms.OpenBill(2, "", 1, "H1", "", "");
+
+        Assert.True(result.Success, result.Message);
+        Assert.Equal(("R1", new DateTime(2025, 3, 1, 10, 0, 0)), (((GetRoomListDto)result.Data).roomid, Convert.ToDateTime(result.Data2)));
+        Assert.Equal("2||1|H1||", Fields(Form("/salebill/openBill"), "opentype", "roomid", "qty", "handcardid", "roomhandcardid", "handcardroomid"));
+    }
+
+    // J47: opening several cards sends the picked cards as one JSON list, with group flag 1 for a team and 0 for
+    // single cards.
+    [Fact]
+    public void J47_OpenSeveralCards_SendsTheListAndTheGroupFlag()
+    {
+        Ok("/salebill/groupopenhandcard");
+        var picked = new ObservableCollection<t_handcard_infoDto> { new() { handcardid = "H1", handcardno = "A008" }, new() { handcardid = "H2", handcardno = "A009" } };
+
+        Assert.True(cards.GroupOpenHandcard(picked, 1).Success);
+
+        var form = Form("/salebill/groupopenhandcard");
+        Assert.Equal("1", (string)form["groupflag"]);
+        Assert.Equal(new[] { "H1", "H2" }, JArray.Parse((string)form["handcardlist"]).Select(c => (string)c["handcardid"]));
+    }
+
+    // J48: returning a card first reads its deposits (a kept amount, ktamt, still held blocks the return), then
+    // closes its bill by card (opentype 2).
+    [Fact]
+    public void J48_ReturnCard_ReadsTheDepositsStillHeld_ThenClosesTheCardsBill()
+    {
+        Ok("/saledeposit/getDepositList", Deposits);
+        Ok("/salebill/clockBill");
+
+        var deposits = (ObservableCollection<DepositInfo>)rooms.GetDepositList("H1").Data;
+        var closed = rooms.ClockBill(2, "", "H1");
+
+        Assert.Equal(50m, deposits.Sum(d => d.ktamt));
+        Assert.Equal("H1", (string)Form("/saledeposit/getDepositList")["roomhandcardid"]);
+        Assert.True(closed.Success, closed.Message);
+        Assert.Equal("2||H1", Fields(Form("/salebill/clockBill"), "opentype", "roomid", "handcardid"));
+    }
+
+    // J49: replacing a card sends the old card with the new card's id and number; binding a line to a card sends
+    // the line and the card, and the room comes back.
+    [Fact]
+    public void J49_ReplaceCard_AndBindALineToACard()
+    {
+        Ok("/salebill/updateHandCardNo");
+        Ok("/salebill/setProHandcardid", new { roomid = "R1", productlist = new[] { new { onlyid = "O1", handcardid = "H2" } } });
+
+        Assert.True(cards.UpdateHandCard("H1", "H2", "A009").Success);
+        var bound = cards.SetProHandcardid("R1", "O1", "B1", "H2", "A009");
+
+        Assert.Equal("H1|H2|A009", Fields(Form("/salebill/updateHandCardNo"), "oldhandcardid", "handcardid", "handcardno"));
+        Assert.True(bound.Success, bound.Message);
+        Assert.Equal("H2", ((GetRoomListDto)bound.Data).productlist.Single().handcardid);
+        Assert.Equal("R1|O1|B1|H2|A009", Fields(Form("/salebill/setProHandcardid"), "roomid", "onlyid", "billid", "handcardid", "handcardno"));
+    }
+
+    // J50: merging cards sends the picked cards (id and number) under the card the dialog was opened for.
+    [Fact]
+    public void J50_MergeCards_SendsTheGroup()
+    {
+        Ok("/salebill/nitedhandcard");
+
+        var result = cards.NitedHandcard("H1", new List<object> { new { handcardid = "H1", handcardno = "A008" }, new { handcardid = "H2", handcardno = "A009" } });
+
+        Assert.True(result.Success, result.Message);
+        var form = Form("/salebill/nitedhandcard");
+        Assert.Equal("H1", (string)form["handcardid"]);
+        Assert.Equal(new[] { "A008", "A009" }, JArray.Parse((string)form["handcardlist"]).Select(c => (string)c["handcardno"]));
+    }
+
+    // J51: disabling a card sends stopflag 1 and stores it, so the local card lists leave it out; enabling sends
+    // 0 and frees it (status 0); a card's status is set by the status text given.
+    [Fact]
+    public void J51_DisableEnableAndSetStatus()
+    {
+        AddCard(handcardstatus: 1);
+        Ok("/salebill/stopHandcard");
+        Ok("/handcardinfo/updateHandcardStatusOne");
+        var local = new HandBusiness();
+        var card = local.GetLDHandCardCountById("H1");
+
+        Assert.True(cards.StopHandcard("H1", 1).Success);
+        card.stopflag = 1;
+        local.UpdateHandCardStatus(card);
+        Assert.Empty(local.GetHandList());
+        Assert.True(cards.StopHandcard("H1", 0).Success);
+        card.stopflag = 0;
+        card.handcardstatus = 0;
+        local.UpdateHandCardStatus(card);
+        Assert.True(cards.UpdateHandcardStatusOne("H1", "3").Success);
+
+        Assert.Equal(new[] { "H1|1", "H1|0" }, JArray.Parse(stub.Requests()).Where(r => (string)r["path"] == "/salebill/stopHandcard").Select(r => Fields(r["form"], "handcardid", "stopflag")));
+        Assert.Equal((0, 0), (local.GetHandList().Single().handcardstatus, local.GetHandList().Single().stopflag));
+        Assert.Equal("H1|3", Fields(Form("/handcardinfo/updateHandcardStatusOne"), "handcardid", "handcardstatus"));
+    }
+
+    // J52: the deposit dialog offers this store's enabled payways except coupons, member card and the like; it
+    // lists the card's deposits, and a refund sends the way ("0" = original payment), the deposit and the amount
+    // as typed.
+    [Fact]
+    public void J52_Deposit_PaywaysListAndRefund()
+    {
+        Insert(new t_bi_payway { spid = 1, sid = 1, payid = "01", name = "现金", status = 1, isort = 2 },
+               new t_bi_payway { spid = 1, sid = 1, payid = "03", name = "微信", status = 1, isort = 1 },
+               new t_bi_payway { spid = 1, sid = 1, payid = "02", name = "会员卡", status = 1, isort = 0 },
+               new t_bi_payway { spid = 1, sid = 1, payid = "07", name = "券", status = 1, isort = 3 },
+               new t_bi_payway { spid = 1, sid = 1, payid = "05", name = "银行卡", status = 0, isort = 4 });
+        Ok("/saledeposit/getDepositList", Deposits);
+        Ok("/saledeposit/retpayDeposit");
+
+        var payways = new PayBusiness().GetMemberPaywayList();
+        var deposits = (ObservableCollection<DepositInfo>)rooms.GetDepositList("H1").Data;
+        var refund = rooms.ReturnDeposit("0", deposits[0].billid, deposits[0].ktamt.ToString("#0.00"));
+
+        Assert.Equal(new[] { "微信", "现金" }, payways.Select(p => p.name));
+        Assert.True(refund.Success, refund.Message);
+        Assert.Equal("0|D1|50.00", Fields(Form("/saledeposit/retpayDeposit"), "rettype", "billid", "retamt"));
+    }
+
+    // Hand-card calls: a refusal brings the server's message; no answer at all is a plain failure, not an exception.
+    [Theory]
+    [InlineData("/salebill/getHandcardList")]
+    [InlineData("/salebill/stopHandcard")]
+    [InlineData("/salebill/groupopenhandcard")]
+    [InlineData("/salebill/updateHandCardNo")]
+    [InlineData("/saledeposit/getDepositList")]
+    public void HandCardCalls_RefusedOrUnanswered_FailWithTheMessage(string path)
+    {
+        Func<BusinessResult> call = path switch
+        {
+            "/salebill/getHandcardList" => () => cards.GetHandcardList("", "0", "", 1, 10, ""),
+            "/salebill/stopHandcard" => () => cards.StopHandcard("H1", 1),
+            "/salebill/groupopenhandcard" => () => cards.GroupOpenHandcard(new ObservableCollection<t_handcard_infoDto>(), 0),
+            "/salebill/updateHandCardNo" => () => cards.UpdateHandCard("H1", "H2", "A009"),
+            _ => () => rooms.GetDepositList("H1"),
+        };
+        Refuse(path, "手牌已停用");
+
+        var refused = call();
+        Constants.SERVER_URL = "http://127.0.0.1:1";
+        var unanswered = call();
+
+        Assert.Equal((false, "手牌已停用"), (refused.Success, refused.Message));
+        Assert.Equal((false, ""), (unanswered.Success, unanswered.Message));
+    }
+}

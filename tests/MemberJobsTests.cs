@@ -1,0 +1,225 @@
+using System.Collections.ObjectModel;
+using ComBusinessLayer.BaseBusiness;
+using ComBusinessLayer.WebApiBusiness;
+using Models.DBModels;
+using Models.DtoModels;
+using Newtonsoft.Json.Linq;
+
+namespace Tests;
+
+/// <summary>Issue 9: the member page (J62-J79), called as MemberManageUserControlViewModel and its dialogs call it.</summary>
+[Collection(LocalDb.Name)]
+public class MemberJobsTests : ApiJobTests
+{
+    public MemberJobsTests(WebApiStubFixture stub) : base(stub) { }
+
+    private static readonly t_bi_paywayDto Cash = new t_bi_paywayDto { payid = "01", name = "现金" };
+
+    private static t_vip_info Card(string vipid = "V1", string vipno = "8001", int sid = 1, int cardstatus = 1) => new t_vip_info
+    {
+        sid = sid, spid = 1, vipid = vipid, vipno = vipno, name = "陈一", typeid = "T1", mobile = "13800001234", rfcode = "RF01",
+        password = "123", cardstatus = cardstatus, status = 1, nowmoney = 100, capitalmoney = 100,
+    };
+
+    /// <summary>The member as the page holds it after a search.</summary>
+    private static t_vip_infoDto Member() => new t_vip_infoDto
+    {
+        sid = 1, spid = 1, vipid = "V1", vipno = "8001", name = "陈一", typeid = "T1", mobile = "13800001234", password = "123", cardstatus = 1, status = 1, nowmoney = 100,
+    };
+
+    /// <summary>The server's member after an operation: the card with the changed fields.</summary>
+    private static JObject Reply(object changes)
+    {
+        var member = JObject.FromObject(Member());
+        member.Merge(JObject.FromObject(changes));
+        return member;
+    }
+
+    private static t_vip_info Stored(string vipid = "V1") =>
+        Db.Query<t_vip_info>("select * from t_vip_info where vipid = @vipid", new { vipid }).SingleOrDefault();
+
+    private static string MoneyRows() =>
+        string.Join(" ", Db.Query<t_vip_money_detail_pc>("select * from t_vip_money_detail_pc order by id").Select(m => $"{m.itype}:{m.rramt:0.##}:{m.giveamt:0.##}"));
+
+    // J62: the page searches the local cards (offline that is the answer: the exact keys, else a partial match);
+    // online a single local hit is asked of the server by its vipid (searchtype 2, the page's opertype 1), and the
+    // server's record is shown and kept. (The page sends it behind the wait window, which needs WPF; the request
+    // is the same.)
+    [Fact]
+    public void J62_Search_LocalCards_ThenTheServersRecordKept()
+    {
+        Insert(Card(), Card("V2", "8002"));
+        Ok("/vipInfo/getVipInfoList.do", new[] { Reply(new { nowmoney = 80 }) });
+        var members = new MemberBusiness();
+
+        CommBusiness.systemParam.IsOnline = false;
+        var offline = (List<t_vip_infoDto>)members.GetMemberList("800", "1", "50", false, false, "", "1").Data;
+        var hit = members.QueryVIPByCodeAccurately<t_vip_infoDto>("8001").Single();
+        var online = new ApiMemberBusiness().GetMemberInfoAccurately("", 2, hit.vipid, "1", showLoading: false);
+
+        Assert.Equal(new[] { "V1", "V2" }, offline.Select(m => m.vipid).OrderBy(v => v));
+        Assert.Equal("2|V1|1", Fields(Form("/vipInfo/getVipInfoList.do"), "searchtype", "vipid", "opertype"));
+        Assert.Equal(80m, ((List<t_vip_infoDto>)online.Data).Single().nowmoney);
+        Assert.Equal(80m, Stored().nowmoney);
+    }
+
+    // J62/J67: the local card search, in this store (2) or, with shared cards (vipflag 1), the head office's:
+    // card number, IC serial (only with a reader set), last four of the mobile, mobile, name; never a voided card.
+    [Theory]
+    [InlineData("8001", "NONE", 0, "V1")]
+    [InlineData("RF01", "NONE", 0, "")]
+    [InlineData("RF01", "COM3", 0, "V1")]
+    [InlineData("1234", "NONE", 0, "V1")]
+    [InlineData("13800001234", "NONE", 0, "V1")]
+    [InlineData("陈一", "NONE", 0, "V1")]
+    [InlineData("8002", "NONE", 0, "")]
+    [InlineData("8003", "NONE", 0, "")]
+    [InlineData("8003", "NONE", 1, "V3")]
+    public void J62_LocalCardSearch_Keys_Store_AndVoidedCards(string code, string readerPort, int vipflag, string found)
+    {
+        CommBusiness.SID = CommBusiness.systemParam.StoreInfo.id = 2;
+        CommBusiness.systemParam.StoreInfo.vipflag = vipflag;
+        CommBusiness.systemParam.ICReaderPort = readerPort;
+        t_vip_info Other(string vipid, string vipno, int sid, int cardstatus)
+        {
+            var card = Card(vipid, vipno, sid, cardstatus);
+            card.mobile = card.rfcode = card.name = null;
+            return card;
+        }
+        Insert(Card("V1", "8001", sid: 2), Other("V2", "8002", 2, 3), Other("V3", "8003", 1, 1));
+
+        var cards = new MemberBusiness().QueryVIPByCodeAccurately<t_vip_infoDto>(code);
+
+        Assert.Equal(found, string.Join(",", cards.Select(c => c.vipid)));
+    }
+
+    // J62/J67: the IC reader is a device whose DLL is absent here: with no reader set, or one that can't be
+    // opened, a read gives an empty serial (the pages then say "读卡失败"), and nothing throws.
+    [Theory]
+    [InlineData("NONE")]
+    [InlineData("COM3")]
+    public void ICCard_NoReaderOrNoDevice_ReadsAnEmptySerial(string port)
+    {
+        CommBusiness.systemParam.ICReaderPort = port;
+
+        Assert.Equal("", new ICCardBusiness().ReadCard());
+    }
+
+    // J63: the issue dialog lists the store's active card types, takes a new card number from the server, and
+    // refuses a card number or mobile another card of the store holds. (The issue itself goes behind the wait window.)
+    [Fact]
+    public void J63_IssueCard_TypesNumberAndDuplicates()
+    {
+        Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1 }, new t_vip_type { sid = 1, spid = 1, typeid = "T0", name = "停用", status = 0 });
+        Insert(Card(), Card("V2", "8002", sid: 2));
+        Ok("/vipInfo/generateVipCode", "8009");
+        var members = new MemberBusiness();
+
+        var number = new ApiMemberBusiness().GenerateVipCode();
+
+        Assert.Equal((true, "8009"), (number.Success, (string)number.Data));
+        Assert.Equal("T1", members.QueryMemberTypeList().Single().typeid);
+        Assert.Null(members.QueryVipType("T0"));
+        Assert.Equal("V1", members.CheckDupMemberByVipNo("8001").Single().vipid);
+        Assert.Empty(members.CheckDupMemberByVipNo("8002"));
+        Assert.Equal("V1", members.CheckDupMemberByMobile("13800001234").Single().vipid);
+    }
+
+    // J65: this store may recharge a card type when the type's VIPARGE row is for this store or for all (sid 0).
+    // (The recharge itself goes behind the wait window.)
+    [Theory]
+    [InlineData(1, "VIPARGE", "T1", true)]
+    [InlineData(0, "VIPARGE", "T1", true)]
+    [InlineData(2, "VIPARGE", "T1", false)]
+    [InlineData(1, "OTHER", "T1", false)]
+    [InlineData(1, "VIPARGE", "T2", false)]
+    public void J65_RechargeAllowed_ForTheStoresCardTypes(int sid, string billflag, string typeid, bool allowed)
+    {
+        Insert(new t_mp_store { sid = sid, spid = 1, sbillid = typeid, billflag = billflag });
+
+        Assert.Equal(allowed, new MemberBusiness().ExistsMemberTypeStore("T1"));
+    }
+
+    // J73: refunding a membership sends the amount and payway, keeps the closed card and records the refund; a
+    // refusal brings the server's message and changes nothing.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void J73_Refund_ClosesTheCard_RecordsTheRefund(bool accepted)
+    {
+        Insert(Card());
+        if (accepted)
+            Ok("/vipInfo/refund", Reply(new { nowmoney = 0, cardstatus = 3 }));
+        else
+            Refuse("/vipInfo/refund", "会员有未结账单");
+
+        var result = new ApiMemberBusiness().MmberReturn("V1", "8001", "U2", "李四", Cash, 100, "退卡");
+
+        Assert.Equal((accepted, accepted ? "" : "会员有未结账单"), (result.Success, result.Message));
+        Assert.Equal("V1|U2|01|100|退卡", Fields(Form("/vipInfo/refund"), "vipid", "saleid", "payid", "amt", "remark"));
+        Assert.Equal(accepted ? (3, 0m) : (1, 100m), (Stored().cardstatus, Stored().nowmoney));
+        Assert.Equal(accepted ? "3:-100:0" : "", MoneyRows());
+    }
+
+    // J78: the coupons and the gifts pages come back with their row count (the balance and points history goes
+    // behind the wait window).
+    [Fact]
+    public void J78_History_CouponsAndGifts()
+    {
+        Ok("/vipInfo/getVipFavList", new { total = 15, list = new[] { new { }, new { } } });
+        Ok("/vipInfo/getVipGiftList", new { total = 3, list = new[] { new { } } });
+        var api = new ApiMemberBusiness();
+
+        var coupons = api.GetMemberCouponsList("V1", "0", "1", 2, 10);
+        var gifts = api.GetMemberGiftList("V1", "1", "0", 1, 10);
+
+        Assert.Equal("V1|0|1|2|10", Fields(Form("/vipInfo/getVipFavList"), "vipid", "useflag", "usageflag", "page", "pagesize"));
+        Assert.Equal("V1|1|0|1|10", Fields(Form("/vipInfo/getVipGiftList"), "vipid", "opertype", "sendflag", "page", "pagesize"));
+        Assert.Equal((2, 15), (((ObservableCollection<VipMemberCouponsDto>)coupons.Data).Count, (int)coupons.Data2));
+        Assert.Equal((1, 3), (((ObservableCollection<VipMemberGiftDto>)gifts.Data).Count, (int)gifts.Data2));
+    }
+
+    // J79: the photo goes to the cloud bucket under FOLDER + store + time stamp + "VIP" + time + ".jpg" with its MD5
+    // (which the bucket checks), then its key is sent as the member's url and kept on the local card.
+    [Fact]
+    public void J79_UploadPhoto_StoredUnderItsKey_UrlSentAndKept()
+    {
+        Insert(Card());
+        Ok("/vipInfo/updateurl.do", null);
+        string file = Path.GetTempFileName();
+        File.WriteAllBytes(file, new byte[] { 0xFF, 0xD8, 1, 2, 3 });
+        string key = AliyunOSSService.FOLDER + CommBusiness.GetSID() + CommBusiness.GetTimeStamp() + "VIP" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
+        string stored = Path.Combine(Path.GetTempPath(), "Aliyun.OSS", "your-bucket-name", key); // the stand-in's bucket folder
+        try
+        {
+            Assert.True(AliyunOSSService.UpLoadFileWithMD5(file, key));
+            Assert.True(new ApiMemberBusiness().UpdateImageURl("V1", "8001", key).Success);
+
+            Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(stored));
+            Assert.Equal("V1|8001|" + key, Fields(Form("/vipInfo/updateurl.do"), "vipid", "vipno", "url"));
+            Assert.Equal(key, Stored().imageurl);
+            Assert.False(AliyunOSSService.UpLoadFileWithMD5(file + ".gone", key + ".gone"));
+        }
+        finally
+        {
+            File.Delete(file);
+            File.Delete(stored);
+        }
+    }
+
+    // The local money rows that the member payments write: refunds (3, 5) are stored negative; a zero amount is
+    // skipped except for a balance adjustment (8); without a payway nothing is stored.
+    [Theory]
+    [InlineData(1, 500, 50, true, "1:500:50")]
+    [InlineData(3, 150, 0, true, "3:-150:0")]
+    [InlineData(5, 80, 0, true, "5:-80:0")]
+    [InlineData(7, 0, 0, true, "")]
+    [InlineData(8, 0, 0, true, "8:0:0")]
+    [InlineData(1, 500, 0, false, "")]
+    public void MoneyRows_SignAndSkipRules(int type, int rramt, int giveamt, bool payway, string rows)
+    {
+        new MemberBusiness().InsertVipMoney(Member(), payway ? Cash : null, type, rramt, giveamt);
+
+        Assert.Equal(rows, MoneyRows());
+    }
+}
