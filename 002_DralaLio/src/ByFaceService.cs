@@ -10,7 +10,7 @@ namespace DralaLio
 
         public static string FaceRegister(string jsonData)
         {  
-            Dictionary<string, object> parameters = JsonConvert.DeserializeObject<Dictionary<string, object>>(jsonData);
+            JObject parameters = JsonConvert.DeserializeObject<JObject>(jsonData);
             if (parameters == null) 
             {
                 return ReturnMessage("-1", "参数转换失败");
@@ -40,7 +40,7 @@ namespace DralaLio
 
         public static string FaceSearch(string jsonData)
         {
-            Dictionary<string, object> parameters = JsonConvert.DeserializeObject<Dictionary<string, object>>(jsonData);
+            JObject parameters = JsonConvert.DeserializeObject<JObject>(jsonData);
             if (parameters == null)
             {
                 return ReturnMessage("-1", "参数转换失败");
@@ -71,7 +71,7 @@ namespace DralaLio
         /// <returns></returns>
         public static string CheckData(string jsonData)
         {
-            Dictionary<string, object> parameters = JsonConvert.DeserializeObject<Dictionary<string, object>>(jsonData);
+            JObject parameters = JsonConvert.DeserializeObject<JObject>(jsonData);
             if (parameters["AppID"] == null || string.IsNullOrWhiteSpace(parameters["AppID"].ToString()))
             {
                 return ReturnMessage("-1", "未指定参数AppID");
