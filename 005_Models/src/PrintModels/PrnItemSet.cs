@@ -9,9 +9,9 @@ namespace Models.PrintModels
     public class PrnItemSet
     {
         /// <summary>
-        /// 项目名
+        /// 项目名（模板不设时为空串）
         /// </summary>
-        public string sItemName { get; set; }
+        public string sItemName { get; set; } = "";
 
         /// <summary>
         /// 项目值
@@ -29,9 +29,9 @@ namespace Models.PrintModels
         public string sMemo { get; set; }
 
         /// <summary>
-        /// 字号
+        /// 字号（模板不设时为正文的 8 号）
         /// </summary>
-        public int? iPrnFontNo { get; set; }
+        public int? iPrnFontNo { get; set; } = 8;
 
         /// <summary>
         /// 项目宽度
@@ -44,9 +44,9 @@ namespace Models.PrintModels
         public int? iAutoWordrap { get; set; }
 
         /// <summary>
-        /// 粗体（1是 0否）
+        /// 粗体（1是 0否；模板不设时为 0）
         /// </summary>
-        public int? iSolid { get; set; }
+        public int? iSolid { get; set; } = 0;
 
         /// <summary>
         /// 是否打印项目名（1是 0否）
@@ -74,19 +74,19 @@ namespace Models.PrintModels
         public int? iAreaSort { get; set; }
 
         /// <summary>
-        /// 对齐方式
+        /// 对齐方式（模板不设时为 0，居左）
         /// </summary>
-        public int? iPrnAlign { get; set; }
+        public int? iPrnAlign { get; set; } = 0;
 
         /// <summary>
-        /// 小数位数
+        /// 小数位数（模板不设时为 2 位）
         /// </summary>
-        public int? iItemDigits { get; set; }
+        public int? iItemDigits { get; set; } = 2;
 
         /// <summary>
-        /// 倍高
+        /// 倍高（模板不设时为 0，不倍高）
         /// </summary>
-        public int? iHeigtTimes { get; set; }
+        public int? iHeigtTimes { get; set; } = 0;
 
         /// <summary>
         /// 当前打印项
