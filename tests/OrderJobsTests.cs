@@ -7,6 +7,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PayBusiness = ComBusinessLayer.BaseBusiness.PayBusiness;
 
+using static Tests.WebApiStubFixture;
+
 namespace Tests;
 
 /// <summary>Issue 11: orders, returns, stock and online orders (J92-J103), through the business calls of the order
@@ -25,7 +27,6 @@ public class OrderJobsTests : LocalDb, IClassFixture<WebApiStubFixture>, IClassF
 
     private JArray Requests(string path) => new(JArray.Parse(stub.Requests()).Where(r => (string)r["path"] == path));
 
-    private static string Ok(object data) => JsonConvert.SerializeObject(new { retcode = 0, retmsg = "", data });
 
     private static t_sale_paywayDto Line(string payid, string payname, decimal amt, string wxtrade = null) =>
         new() { sid = 1, spid = 1, saleid = "S1", payid = payid, payname = payname, payamt = amt, rramt = amt, rate = 1, wxtrade = wxtrade, wxclientid = wxtrade == null ? null : "B0001_1" };

@@ -73,7 +73,7 @@ public abstract class RoomApiTests : LocalDb, IClassFixture<WebApiStubFixture>, 
         stub.Reply(path, JsonConvert.SerializeObject(new { retcode = 1, retmsg, data = (object)null }));
 
     /// <summary>The form of the one request sent to path.</summary>
-    protected JToken Form(string path) => JArray.Parse(stub.Requests()).Single(r => (string)r["path"] == path)["form"];
+    protected JToken Form(string path) => stub.Form(path);
 
     protected int Sent(string path) => JArray.Parse(stub.Requests()).Count(r => (string)r["path"] == path);
 

@@ -13,6 +13,8 @@ using Models.DtoModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
+using static Tests.WebApiStubFixture;
+
 namespace Tests;
 
 /// <summary>The maps of MapperProfile.InitMapperConfig that the handover and settings jobs convert with
@@ -113,9 +115,7 @@ public class ShiftSettingsJobsTests : LocalDb, IClassFixture<WebApiStubFixture>,
         CommBusiness.sysPrnParam = printer;
     }
 
-    private static string Ok(object data = null) => JsonConvert.SerializeObject(new { retcode = 0, retmsg = "", data });
 
-    private static JToken Form(WebApiStubFixture stub, string path) => JArray.Parse(stub.Requests()).Single(r => (string)r["path"] == path)["form"];
 
     private static void Sale(string saleid, decimal amt, int billflag = 0) =>
         Insert(new t_sale_master { sid = 1, spid = 1, saleid = saleid, cashid = "U1", status = 1, amt = amt, billflag = billflag, billdate = DateTime.Now });
@@ -172,7 +172,7 @@ public class ShiftSettingsJobsTests : LocalDb, IClassFixture<WebApiStubFixture>,
 
         ClientSynBusiness.UploadHandOver();
 
-        var form = Form(stub, "/cashrecon/uploadHandOver");
+        var form = stub.Form("/cashrecon/uploadHandOver");
         Assert.Equal(info.flowno, (string)JArray.Parse((string)form["data"]).Single()["flowno"]);
         Assert.Equal(info.flowid, (string)JArray.Parse((string)form["detaildata"]).Single()["flowid"]);
         Assert.Equal(upflag, Db.ExecuteScalar<int>("select upflag from t_sale_obvinor"));
@@ -509,7 +509,7 @@ public class ShiftSettingsJobsTests : LocalDb, IClassFixture<WebApiStubFixture>,
         Assert.True(result.Success);
         Assert.Equal(new[] { "1030", "1020" }, ((List<sys_version_Model>)result.ArrayData[0]).Select(v => v.vcode));
         Assert.Equal("试用", ((List<sys_version_Model>)result.ArrayData[1]).Single().jdupdateinfo);
-        var form = Form(stub, "/version/getAllVersion");
+        var form = stub.Form("/version/getAllVersion");
         Assert.Equal(("1020", "10000"), ((string)form["vcode"], (string)form["appid"]));
     }
 

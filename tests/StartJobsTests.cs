@@ -5,6 +5,8 @@ using Models.DtoModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
+using static Tests.WebApiStubFixture;
+
 namespace Tests;
 
 /// <summary>
@@ -25,9 +27,6 @@ public class StartJobsTests : LocalDb, IClassFixture<WebApiStubFixture>
         Constants.SERVER_URL = stub.BaseUrl; // as Program.Main does with TEST_SERVER_URL
     }
 
-    private JToken Form(string path) => JArray.Parse(stub.Requests()).Single(r => (string)r["path"] == path)["form"];
-
-    private static string Ok(object data = null) => JsonConvert.SerializeObject(new { retcode = 0, retmsg = "", data });
 
     // J03: LoginView's update thread sends the running version without dots; an offered version comes back whole,
     // with its forceupdate flag, which decides whether the prompt may be postponed.
@@ -39,7 +38,7 @@ public class StartJobsTests : LocalDb, IClassFixture<WebApiStubFixture>
         versioninfo offered = CommBusiness.CheckUpdate("1.0.2.0".Replace(".", ""), "1");
 
         Assert.Equal(("V1.0.3.0", 1, "up/1030.zip", "修复;新增"), (offered.vname, offered.forceupdate, offered.updateaddress, offered.updateinfo));
-        var form = Form("/version/checkVersion");
+        var form = stub.Form("/version/checkVersion");
         Assert.Equal(("1020", "10000", "1"), ((string)form["vcode"], (string)form["appid"], (string)form["clienttype"]));
     }
 
@@ -103,7 +102,7 @@ public class StartJobsTests : LocalDb, IClassFixture<WebApiStubFixture>
 
         Assert.True(new ApiOrderBusiness().UpLoadSaleInfo(true, "", false));
 
-        var form = Form("/sale/saleflow.do");
+        var form = stub.Form("/sale/saleflow.do");
         Assert.Null(form["salebtnflag"]);
         Assert.Equal(new[] { "NEW", "PART" }, JArray.Parse((string)form["data"]).Select(b => (string)b["t_sale_master"][0]["saleid"]).OrderBy(s => s));
         Assert.Equal(new[] { "NEW", "PART", "SENT" }, Db.Query<string>("select saleid from t_sale_master where upflag = 1 order by saleid"));
@@ -116,6 +115,6 @@ public class StartJobsTests : LocalDb, IClassFixture<WebApiStubFixture>
         stub.Reply("/roominfo/bzqYXXErrErr", Ok());
 
         Assert.True(new ApiRoomBusiness().bzqYXXErrErr("8201房 灯不亮").Success);
-        Assert.Equal("8201房 灯不亮", (string)Form("/roominfo/bzqYXXErrErr")["type"]);
+        Assert.Equal("8201房 灯不亮", (string)stub.Form("/roominfo/bzqYXXErrErr")["type"]);
     }
 }

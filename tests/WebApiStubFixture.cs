@@ -3,6 +3,8 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Tests;
 
@@ -45,6 +47,12 @@ public sealed class WebApiStubFixture : IDisposable
     /// only for requests whose fields have those values.</summary>
     public void Reply(string path, string replyJson, string whenJson = null) =>
         Post("/stub/data", "{\"path\":\"" + path + "\",\"reply\":" + replyJson + (whenJson == null ? "" : ",\"when\":" + whenJson) + "}");
+
+    /// <summary>A success envelope holding this data, as the back office answers.</summary>
+    public static string Ok(object data = null) => JsonConvert.SerializeObject(new { retcode = 0, retmsg = "", data });
+
+    /// <summary>The form fields of the one request the stand-in got on this path.</summary>
+    public JToken Form(string path) => JArray.Parse(Requests()).Single(r => (string)r["path"] == path)["form"];
 
     /// <summary>The requests the stand-in got, as JSON.</summary>
     public string Requests() => http.GetStringAsync(BaseUrl + "/stub/requests").Result;
