@@ -1,7 +1,66 @@
-// Test-only stand-in for a WPF type (WPF is not on this machine): it lets the net48 types that name it load under .NET 10; nothing runs it.
+// Test-only stand-in for WPF types (WPF is not on this machine): it lets the net48 types that name them load under .NET 10,
+// and the dispatcher runs what it is handed on the calling thread (the tests have no UI thread).
+using System.Collections.Generic;
+
 namespace System.Windows
 {
-    public class DependencyObject
+    public class DependencyObject : Threading.DispatcherObject
     {
+        private readonly Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
+
+        public void SetValue(DependencyProperty dp, object value) => values[dp] = value;
+    }
+
+    public sealed class DependencyProperty
+    {
+    }
+}
+
+namespace System.Windows.Threading
+{
+    public abstract class DispatcherObject
+    {
+        public Dispatcher Dispatcher { get; } = Dispatcher.CurrentDispatcher;
+    }
+
+    public sealed class Dispatcher
+    {
+        public static Dispatcher CurrentDispatcher { get; } = new Dispatcher();
+
+        public bool CheckAccess() => true;
+
+        public void Invoke(Action callback) => callback();
+
+        public TResult Invoke<TResult>(Func<TResult> callback) => callback();
+    }
+
+    public enum DispatcherPriority
+    {
+        ContextIdle = 3,
+        Normal = 9,
+    }
+
+    /// <summary>Never ticks here: the windows that start one are not shown.</summary>
+    public class DispatcherTimer
+    {
+        public DispatcherTimer()
+        {
+        }
+
+        public DispatcherTimer(DispatcherPriority priority, Dispatcher dispatcher)
+        {
+        }
+
+        public TimeSpan Interval { get; set; }
+
+        public event EventHandler Tick { add { } remove { } }
+
+        public void Start()
+        {
+        }
+
+        public void Stop()
+        {
+        }
     }
 }

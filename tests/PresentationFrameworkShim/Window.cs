@@ -1,0 +1,127 @@
+// Test-only stand-in for WPF types (WPF is not on this machine). No window is drawn: ShowDialog notes the window in Shown
+// (the tests read what a message box was to say) and returns at once, as if it were closed straight away; a window that
+// runs work of its own (a busy BackgroundWorker, the wait window) is held open until that work closes it.
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+
+namespace System.Windows
+{
+    public class Application : Threading.DispatcherObject
+    {
+        /// <summary>The running program: the tests run as inside it.</summary>
+        public static Application Current { get; } = new Application();
+
+        public WindowCollection Windows { get; } = new WindowCollection();
+
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+        }
+    }
+
+    public sealed class WindowCollection : System.Collections.ICollection
+    {
+        private readonly List<Window> windows = new List<Window>();
+
+        public int Count => windows.Count;
+
+        public bool IsSynchronized => false;
+
+        public object SyncRoot => windows;
+
+        public void CopyTo(Array array, int index) => ((System.Collections.ICollection)windows).CopyTo(array, index);
+
+        public System.Collections.IEnumerator GetEnumerator() => windows.GetEnumerator();
+    }
+
+    public class FrameworkElement : UIElement
+    {
+        public object DataContext { get; set; }
+
+        public bool IsLoaded => false;
+    }
+
+    public class Control : FrameworkElement
+    {
+    }
+
+    public class ContentControl : Control
+    {
+    }
+
+    public class Window : ContentControl
+    {
+        private readonly ManualResetEventSlim closed = new ManualResetEventSlim();
+
+        /// <summary>Every window shown since the tests started, latest last.</summary>
+        public static List<Window> Shown { get; } = new List<Window>();
+
+        public Window Owner { get; set; }
+
+        public bool IsActive => false;
+
+        public bool Topmost { get; set; }
+
+        public bool? DialogResult { get; set; }
+
+        public bool? ShowDialog()
+        {
+            lock (Shown)
+                Shown.Add(this);
+            bool busy = GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Where(IsWorker).Select(f => f.GetValue(this)).OfType<BackgroundWorker>().Any(w => w.IsBusy);
+            if (busy)
+                closed.Wait(TimeSpan.FromSeconds(60));
+            return DialogResult;
+        }
+
+        public void Close() => closed.Set();
+
+        private static bool IsWorker(FieldInfo field)
+        {
+            try
+            {
+                return field.FieldType == typeof(BackgroundWorker);
+            }
+            catch (TypeLoadException)
+            {
+                return false;   // a control of the window's XAML, which these shims don't have
+            }
+        }
+    }
+}
+
+namespace System.Windows
+{
+    public enum HorizontalAlignment
+    {
+        Left = 0,
+        Center = 1,
+        Right = 2,
+        Stretch = 3,
+    }
+}
+
+namespace System.Windows
+{
+    public enum MessageBoxResult
+    {
+        None = 0,
+        OK = 1,
+    }
+
+    /// <summary>Nothing is shown: the text is kept in Texts, latest last, and the box answers OK.</summary>
+    public static class MessageBox
+    {
+        public static List<string> Texts { get; } = new List<string>();
+
+        public static MessageBoxResult Show(string messageBoxText)
+        {
+            lock (Texts)
+                Texts.Add(messageBoxText);
+            return MessageBoxResult.OK;
+        }
+    }
+}

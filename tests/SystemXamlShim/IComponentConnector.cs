@@ -1,0 +1,10 @@
+// Test-only stand-in for a WPF type (WPF is not on this machine): it lets the net48 types that name it load under .NET 10; nothing runs it.
+namespace System.Windows.Markup
+{
+    public interface IComponentConnector
+    {
+        void Connect(int connectionId, object target);
+
+        void InitializeComponent();
+    }
+}
