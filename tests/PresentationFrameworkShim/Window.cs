@@ -1,6 +1,6 @@
 // Test-only stand-in for WPF types (WPF is not on this machine). No window is drawn: ShowDialog notes the window in Shown
-// (the tests read what a message box was to say) and returns at once, as if it were closed straight away; a window that
-// runs work of its own (a busy BackgroundWorker, the wait window) is held open until that work closes it.
+// (the tests read what a message box was to say) and returns the answer of User, the test playing the user (unset: closed
+// straight away); a window that runs work of its own (a BackgroundWorker: the wait window) stays open until it closes itself.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -66,14 +66,20 @@ namespace System.Windows
 
         public bool? DialogResult { get; set; }
 
+        /// <summary>The user, as a test plays them: answers each dialog shown (it may set the window's fields first).
+        /// Unset, a dialog is closed straight away, and ShowDialog gives false as WPF does.</summary>
+        public static Func<Window, bool> User { get; set; }
+
         public bool? ShowDialog()
         {
             lock (Shown)
                 Shown.Add(this);
-            bool busy = GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Where(IsWorker).Select(f => f.GetValue(this)).OfType<BackgroundWorker>().Any(w => w.IsBusy);
-            if (busy)
-                closed.Wait(TimeSpan.FromSeconds(60));
+            if (GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(IsWorker))
+            {
+                closed.Wait(TimeSpan.FromSeconds(60));   // the wait window: it closes itself when its work is done
+                return DialogResult;
+            }
+            DialogResult = User != null && User(this);
             return DialogResult;
         }
 
