@@ -101,6 +101,26 @@ namespace System.Windows
 
 namespace System.Windows
 {
+    /// <summary>The tests run with no screen: they see one of 1080 pixels high.</summary>
+    public static class SystemParameters
+    {
+        public static double PrimaryScreenHeight => 1080;
+    }
+}
+
+namespace System.Windows.Controls
+{
+    public abstract class Panel : FrameworkElement
+    {
+    }
+
+    public class WrapPanel : Panel
+    {
+    }
+}
+
+namespace System.Windows
+{
     public enum HorizontalAlignment
     {
         Left = 0,

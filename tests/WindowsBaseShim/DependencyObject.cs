@@ -32,6 +32,17 @@ namespace System.Windows.Threading
         public void Invoke(Action callback) => callback();
 
         public TResult Invoke<TResult>(Func<TResult> callback) => callback();
+
+        public DispatcherOperation BeginInvoke(Delegate method, params object[] args)
+        {
+            method.DynamicInvoke(args);
+            return new DispatcherOperation();
+        }
+    }
+
+    /// <summary>The work handed to BeginInvoke, already run.</summary>
+    public class DispatcherOperation
+    {
     }
 
     public enum DispatcherPriority

@@ -9,23 +9,34 @@ namespace System.Windows.Forms
         Cancel = 2,
     }
 
-    public class OpenFileDialog
+    /// <summary>ShowDialog lives here, as in Windows Forms; the dialog itself answers through RunDialog.</summary>
+    public abstract class CommonDialog
     {
-        public static string NextFileName { get; set; }
+        public DialogResult ShowDialog() => RunDialog(IntPtr.Zero) ? DialogResult.OK : DialogResult.Cancel;
 
-        public bool Multiselect { get; set; }
+        protected abstract bool RunDialog(IntPtr hwndOwner);
+    }
 
+    public abstract class FileDialog : CommonDialog
+    {
         public string Title { get; set; }
 
         public string Filter { get; set; }
 
         public string FileName { get; set; }
+    }
 
-        public DialogResult ShowDialog()
+    public sealed class OpenFileDialog : FileDialog
+    {
+        public static string NextFileName { get; set; }
+
+        public bool Multiselect { get; set; }
+
+        protected override bool RunDialog(IntPtr hwndOwner)
         {
             FileName = NextFileName;
             NextFileName = null;
-            return FileName == null ? DialogResult.Cancel : DialogResult.OK;
+            return FileName != null;
         }
     }
 }

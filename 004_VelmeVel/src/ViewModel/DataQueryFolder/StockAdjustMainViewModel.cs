@@ -543,7 +543,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                     }
                     // A row whose column 1 holds a blank string is skipped without being counted
                     // as processed.
-                    if (row.GetCell(1) != null && string.IsNullOrWhiteSpace(row.GetCell(1).StringCellValue) == true)
+                    if (row.GetCell(1) != null && string.IsNullOrWhiteSpace(row.GetCell(1).ToString()) == true)
                     {
                         continue;
                     }
