@@ -108,17 +108,6 @@ namespace System.Windows
     }
 }
 
-namespace System.Windows.Controls
-{
-    public abstract class Panel : FrameworkElement
-    {
-    }
-
-    public class WrapPanel : Panel
-    {
-    }
-}
-
 namespace System.Windows
 {
     public enum HorizontalAlignment
