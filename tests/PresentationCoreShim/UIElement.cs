@@ -11,4 +11,10 @@ namespace System.Windows
     public class UIElement : Media.Visual
     {
     }
+
+    public class RoutedEventArgs : EventArgs
+    {
+    }
+
+    public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 }

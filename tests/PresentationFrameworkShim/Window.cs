@@ -41,6 +41,9 @@ namespace System.Windows
         public object DataContext { get; set; }
 
         public bool IsLoaded => false;
+
+        /// <summary>Never raised: no window is loaded here.</summary>
+        public event RoutedEventHandler Loaded { add { } remove { } }
     }
 
     public class Control : FrameworkElement
@@ -121,6 +124,14 @@ namespace System.Windows
 
 namespace System.Windows
 {
+    public enum MessageBoxButton
+    {
+        OK = 0,
+        OKCancel = 1,
+        YesNoCancel = 3,
+        YesNo = 4,
+    }
+
     public enum MessageBoxResult
     {
         None = 0,
