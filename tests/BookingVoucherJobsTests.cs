@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Globalization;
-using System.Reflection;
 using AutoMapper;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.WebApiBusiness;
@@ -39,12 +38,8 @@ public class BookingVoucherJobsTests : LocalDb, IClassFixture<WebApiStubFixture>
         CommBusiness.OperationMode = "0";           // rooms
         CommBusiness.sCurrPreGetTechID = "";
         CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
-        Mapper.Reset();
-        Mapper.Initialize(cfg =>
+        Maps.Use(cfg =>
         {
-            // AutoMapper 8 on .NET 10 trips over the generic-math Enumerable methods net48 lacks: left out, as on net48.
-            var methods = (List<MethodInfo>)typeof(Profile).GetField("_sourceExtensionMethods", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cfg);
-            methods.RemoveAll(m => m.GetGenericArguments().Any(a => a.GetGenericParameterConstraints().Length > 0));
             // The maps these jobs convert with, as VelmeVel's MapperProfile.InitMapperConfig makes them.
             cfg.CreateMap<sys_user, t_technician_infoDto>();
             cfg.CreateMap<t_sale_masterDto, t_sale_master>();

@@ -58,3 +58,22 @@ public abstract class LocalDb : IDisposable
             File.Delete(file);
     }
 }
+
+/// <summary>AutoMapper 8 takes one configuration a process: a test sets the maps its job converts with, as VelmeVel's
+/// MapperProfile.InitMapperConfig makes them.</summary>
+public static class Maps
+{
+    public static void Use(Action<AutoMapper.IMapperConfigurationExpression> maps)
+    {
+        AutoMapper.Mapper.Reset();
+        AutoMapper.Mapper.Initialize(cfg =>
+        {
+            // AutoMapper 8 on .NET 10 trips over the generic-math Enumerable methods net48 lacks (MaxInteger<T>...)
+            // when a map reads a list: they are left out of its source extension methods, as on net48.
+            var methods = (List<System.Reflection.MethodInfo>)typeof(AutoMapper.Profile)
+                .GetField("_sourceExtensionMethods", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cfg);
+            methods.RemoveAll(m => m.GetGenericArguments().Any(a => a.GetGenericParameterConstraints().Length > 0));
+            maps(cfg);
+        });
+    }
+}

@@ -1,12 +1,13 @@
 using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
-using AutoMapper;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Models.DtoModels;
 using Newtonsoft.Json.Linq;
 using VelmeVel.ViewModel.MemberManageFolder;
+
+using static Tests.MemberJobsTests;
 
 namespace Tests;
 
@@ -22,11 +23,8 @@ public class MemberCardJobsTests : ApiJobTests, IDisposable
     {
         // The maps these pages convert with (MapperProfile.InitMapperConfig); AutoMapper takes one configuration at a
         // time, so it is set for each test (StaffMaps resets it after the class).
-        Mapper.Reset();
-        Mapper.Initialize(cfg =>
+        Maps.Use(cfg =>
         {
-            var methods = (List<MethodInfo>)typeof(Profile).GetField("_sourceExtensionMethods", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cfg);
-            methods.RemoveAll(m => m.GetGenericArguments().Any(a => a.GetGenericParameterConstraints().Length > 0));
             cfg.CreateMap<t_vip_infoDto, t_vip_info>();
             cfg.CreateMap<t_vip_type, t_vip_typeDto>();
             cfg.CreateMap<t_bi_payway, t_bi_paywayDto>();
@@ -68,12 +66,6 @@ public class MemberCardJobsTests : ApiJobTests, IDisposable
         member.Merge(JObject.FromObject(changes));
         return member;
     }
-
-    private static t_vip_info Stored(string vipid = "V1") =>
-        Db.Query<t_vip_info>("select * from t_vip_info where vipid = @vipid", new { vipid }).SingleOrDefault();
-
-    private static string MoneyRows() =>
-        string.Join(" ", Db.Query<t_vip_money_detail_pc>("select * from t_vip_money_detail_pc order by id").Select(m => $"{m.itype}:{m.rramt:0.##}:{m.giveamt:0.##}"));
 
     /// <summary>Whether a message box of this test said text.</summary>
     private bool Said(string text)

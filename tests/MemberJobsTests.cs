@@ -35,10 +35,10 @@ public class MemberJobsTests : ApiJobTests
         return member;
     }
 
-    private static t_vip_info Stored(string vipid = "V1") =>
+    internal static t_vip_info Stored(string vipid = "V1") =>
         Db.Query<t_vip_info>("select * from t_vip_info where vipid = @vipid", new { vipid }).SingleOrDefault();
 
-    private static string MoneyRows() =>
+    internal static string MoneyRows() =>
         string.Join(" ", Db.Query<t_vip_money_detail_pc>("select * from t_vip_money_detail_pc order by id").Select(m => $"{m.itype}:{m.rramt:0.##}:{m.giveamt:0.##}"));
 
     // J62: the page searches the local cards (offline that is the answer: the exact keys, else a partial match);

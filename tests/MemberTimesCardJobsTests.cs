@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Diagnostics;
-using System.Reflection;
 using System.Windows;
 using AutoMapper;
 using ComBusinessLayer.BaseBusiness;
@@ -11,6 +10,8 @@ using Newtonsoft.Json.Linq;
 using VelmeVel.ViewModel.MemberManageFolder;
 using VelmeVel.ViewModel.PayFolder;
 
+using static Tests.MemberJobsTests;
+
 namespace Tests;
 
 /// <summary>The maps of MapperProfile.InitMapperConfig that the member dialogs and the pay window load with (reset after the class).</summary>
@@ -18,12 +19,8 @@ public sealed class TimesCardMaps : IDisposable
 {
     public TimesCardMaps()
     {
-        Mapper.Reset();
-        Mapper.Initialize(cfg =>
+        Maps.Use(cfg =>
         {
-            // as StaffMaps: the generic-math Enumerable methods net48 lacks are left out of the source extension methods
-            var methods = (List<MethodInfo>)typeof(Profile).GetField("_sourceExtensionMethods", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cfg);
-            methods.RemoveAll(m => m.GetGenericArguments().Any(a => a.GetGenericParameterConstraints().Length > 0));
             cfg.CreateMap<t_bi_payway, t_bi_paywayDto>();
             cfg.CreateMap<sys_user, t_technician_infoDto>();
             cfg.CreateMap<t_vip_infoDto, t_vip_info>();
@@ -111,9 +108,6 @@ public class MemberTimesCardJobsTests : LocalDb, IClassFixture<WebApiStubFixture
         while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
             Thread.Sleep(20);
     }
-
-    private static string MoneyRows() =>
-        string.Join(" ", Db.Query<t_vip_money_detail_pc>("select * from t_vip_money_detail_pc order by id").Select(m => $"{m.itype}:{m.rramt:0.##}:{m.giveamt:0.##}"));
 
     // J74: the exchange dialog lists the gifts of the member's card type for this store (head office: sids 0) and
     // preselects the first project coupon; two steps up cost 2 × 100 points; confirmed, the gift, count and points go

@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using AutoMapper;
 using ComBusinessLayer.BaseBusiness;
@@ -32,12 +31,8 @@ public abstract class RoomApiTests : LocalDb, IClassFixture<WebApiStubFixture>, 
         CommBusiness.systemParam.IsOnline = true;
         CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance); // the printers' GBK, built into .NET Framework
-        Mapper.Reset(); // AutoMapper 8 takes one configuration a process: these maps hold for this test only
-        Mapper.Initialize(cfg =>
+        Maps.Use(cfg =>
         {
-            // AutoMapper 8 on .NET 10 trips over the generic-math Enumerable methods net48 lacks: left out, as on net48.
-            var methods = (List<MethodInfo>)typeof(Profile).GetField("_sourceExtensionMethods", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cfg);
-            methods.RemoveAll(m => m.GetGenericArguments().Any(a => a.GetGenericParameterConstraints().Length > 0));
             // The maps these jobs convert with, as VelmeVel's MapperProfile.InitMapperConfig makes them.
             cfg.CreateMap<t_room_infoDto, t_room_info>();
             cfg.CreateMap<t_room_timingreminder, t_room_timingreminderDto>();

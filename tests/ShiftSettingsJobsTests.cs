@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.ServiceHelper;
 using ComBusinessLayer.WebApiBusiness;
@@ -23,12 +22,8 @@ public sealed class ShiftMaps : IDisposable
 {
     public ShiftMaps()
     {
-        AutoMapper.Mapper.Reset();
-        AutoMapper.Mapper.Initialize(cfg =>
+        Maps.Use(cfg =>
         {
-            // AutoMapper 8 on .NET 10 trips over the generic-math Enumerable methods net48 lacks: left out, as on net48.
-            var methods = (List<MethodInfo>)typeof(AutoMapper.Profile).GetField("_sourceExtensionMethods", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cfg);
-            methods.RemoveAll(m => m.GetGenericArguments().Any(a => a.GetGenericParameterConstraints().Length > 0));
             cfg.CreateMap<t_sale_login, t_sale_loginDto>();
             cfg.CreateMap<t_sale_obvinorDto, t_sale_obvinor>();
             cfg.CreateMap<t_appearancesetting, t_appearancesettingDto>();

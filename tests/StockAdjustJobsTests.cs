@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Windows;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
@@ -17,12 +16,8 @@ public sealed class StockMaps : IDisposable
 {
     public StockMaps()
     {
-        AutoMapper.Mapper.Reset();
-        AutoMapper.Mapper.Initialize(cfg =>
+        Maps.Use(cfg =>
         {
-            // AutoMapper 8 on .NET 10 trips over the generic-math Enumerable methods net48 lacks when a map reads a list.
-            var methods = (List<MethodInfo>)typeof(AutoMapper.Profile).GetField("_sourceExtensionMethods", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cfg);
-            methods.RemoveAll(m => m.GetGenericArguments().Any(a => a.GetGenericParameterConstraints().Length > 0));
             cfg.CreateMap<t_bi_product, t_bi_productDto>();
             cfg.CreateMap<sys_user, t_technician_infoDto>();
             cfg.CreateMap<t_bi_payway, t_bi_paywayDto>();

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using System.Reflection;
 using AutoMapper;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.WebApiBusiness;
@@ -17,13 +16,8 @@ public sealed class StaffMaps : IDisposable
 {
     public StaffMaps()
     {
-        Mapper.Reset();
-        Mapper.Initialize(cfg =>
+        Maps.Use(cfg =>
         {
-            // AutoMapper 8 on .NET 10 trips over the generic-math Enumerable methods net48 lacks (MaxInteger<T>...)
-            // when a map reads a list: they are left out of its source extension methods, as on net48.
-            var methods = (List<MethodInfo>)typeof(Profile).GetField("_sourceExtensionMethods", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cfg);
-            methods.RemoveAll(m => m.GetGenericArguments().Any(a => a.GetGenericParameterConstraints().Length > 0));
             cfg.CreateMap<sys_job, sys_jobDto>();
             cfg.CreateMap<t_shift, t_shiftDto>();
             cfg.CreateMap<t_bi_leavetype, t_bi_leavetypeDto>();
