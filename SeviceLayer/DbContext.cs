@@ -65,12 +65,7 @@ namespace SeviceLayer
         {
             lock (SyncRoot)
             {
-                if (_transaction != null)
-                {
-                    _transaction.Rollback();
-                    _transaction.Dispose();
-                    _transaction = null;
-                }
+                RollbackTransaction();
                 Connection?.Dispose();
             }
         }

@@ -12,13 +12,11 @@ namespace StyleCommon.BaseControls
     public class DataGridColumnHelper
     {
         private readonly DataGrid dataGrid;
-        private readonly string xmlPath;
         private static readonly DataGridLengthConverter lengthConverter = new DataGridLengthConverter();
 
         public DataGridColumnHelper(DataGrid dataGrid, string xmlPath)
         {
             this.dataGrid = dataGrid;
-            this.xmlPath = xmlPath;
         }
 
         /// <summary>

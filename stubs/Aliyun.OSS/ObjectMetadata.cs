@@ -1,5 +1,5 @@
 // Stand-in for Aliyun.OSS.ObjectMetadata (cloud storage SDK, which can't be had here), with only the
-// member AliyunOSSService sets: ContentMd5, the base64 MD5 of the object that PutObject checks.
+// member AliyunOSSService sets: ContentMd5, the base64 MD5 of the object.
 namespace Aliyun.OSS
 {
     public class ObjectMetadata

@@ -843,7 +843,6 @@ namespace ComBusinessLayer.BaseBusiness
             微信微信收款到账 = PayOK,
             支付失败 = PayFail,
             倒计时语音 = RoomKeepTime,
-            剩余10分钟提醒 = RoomKeepTime,
             计时提示 = RoomKeepTime
         }
 

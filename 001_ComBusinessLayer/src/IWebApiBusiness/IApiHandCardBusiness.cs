@@ -38,11 +38,6 @@ namespace ComBusinessLayer.IWebApiBusiness
         BusinessResult GetHandcardList(string cond, string handcardtypeid, string handcardstatus, int page, int pagesize,string snnum="");
 
         /// <summary>
-        /// 获取手牌记录（不分页，按 snnum 查询）
-        /// </summary>
-        BusinessResult GetHandcardList(string cond, string handcardtypeid, string handcardstatus, string snnum = "");
-
-        /// <summary>
         /// 绑定
         /// </summary>
         /// <param name="handcardid"></param>

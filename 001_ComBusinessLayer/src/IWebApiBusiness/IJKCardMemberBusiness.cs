@@ -21,10 +21,5 @@ namespace ComBusinessLayer.IWebApiBusiness
         /// 获取一卡通会员列表
         /// </summary>
         BusinessResult GetOneCardMemberList(string code);
-
-        /// <summary>
-        /// 获取一卡通会员信息
-        /// </summary>
-        BusinessResult GetOneCardMemberInfo(string vipid);
     }
 }

@@ -57,7 +57,6 @@ namespace ComBusinessLayer.Model
         ICBCJJXF=5,
         // 其它写法：未选择支付平台（同 Nothing）
         Null = Nothing,
-        Undefine = Nothing,
         UnknowPayment = Nothing,
         notChoice = Nothing,
         LESHUA = LeShua,

@@ -26,6 +26,5 @@ namespace ComBusinessLayer.ServiceHelper
         /// </summary>
         PayWayType = Pay,
         PAYMENT = Pay,
-        Global = Pay,
     }
 }

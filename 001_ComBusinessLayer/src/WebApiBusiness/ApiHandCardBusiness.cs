@@ -162,51 +162,6 @@ namespace ComBusinessLayer.WebApiBusiness
         }
 
         /// <summary>
-        /// 获取手牌记录
-        /// </summary>
-        public BusinessResult GetHandcardList(string cond, string handcardtypeid, string handcardstatus, string snnum = "")
-        {
-            try
-            {
-                bool issuccess = false;
-                Dictionary<string, string> dicParma = new Dictionary<string, string>();
-                dicParma.Add("cond", cond);
-                // A type id of "0" is sent as an empty string; any other value is sent unchanged.
-                dicParma.Add("handcardtypeid", handcardtypeid == "0" ? "" : handcardtypeid);
-                dicParma.Add("handcardstatus", handcardstatus);
-                dicParma.Add("snnum", snnum);
-                string resultList = ClientSynBusiness.ZMHttpRequest(Constants.SERVER_URL + "/salebill/getHandcardList", dicParma, 0);
-                Log4NetService.NotesToFile("请求接口GetHandcardList返回:" + resultList);
-                // The cast requires the reply to be a JSON object. An array reply, or one without
-                // retcode, throws here and ends in the catch below.
-                JObject receiveobj = (JObject)JsonConvert.DeserializeObject(resultList, ClientSynBusiness.JsonSeriSetting);
-                // Unlike the dynamic checks above, this uses JObject indexers, and the reply is
-                // parsed with the shared serializer settings.
-                if (receiveobj != null && receiveobj["retcode"].ToString() == "0")
-                {
-                    issuccess = true;
-                    // Success also needs data.list in the reply. If it is absent, ToString on null
-                    // throws, and the catch turns this into the default result even though retcode
-                    // was "0".
-                    List<GetHandCardListDto> r = JsonConvert.DeserializeObject<List<GetHandCardListDto>>(receiveobj["data"]["list"].ToString());
-                    return new BusinessResult(issuccess, "", r);
-                }
-                else if (receiveobj != null && receiveobj["retmsg"] != null)
-                {
-                    string retFlag = receiveobj["retmsg"].ToString();
-                    return new BusinessResult(issuccess, retFlag);
-                }
-                else
-                    return new BusinessResult();
-            }
-            catch (Exception ex)
-            {
-                Log4NetService.NotesToFile("请求接口UpdateHandcardStatus异常:" + ex.ToString());
-            }
-            return new BusinessResult();
-        }
-
-        /// <summary>
         /// Unlike the methods above, this one has no try block. Transport errors, a non-object
         /// reply, or a missing retcode propagate to the caller as exceptions.
         /// </summary>

@@ -29,18 +29,10 @@ namespace ComBusinessLayer.WebApiBusiness
 
         #region 请求
         /// <summary>
-        /// 发送请求，超时为 Constants.HttpTimeOut 秒
-        /// </summary>
-        public static string ZMHttpRequest(string url, Dictionary<string, string> data)
-        {
-            return ZMHttpRequest(url, data, Constants.HttpTimeOut);
-        }
-
-        /// <summary>
         /// 发送请求。每个请求都带上门店、机器和登录令牌（调用方已给出的字段不覆盖）。
         /// timeoutSec 为 0 时取 Constants.HttpTimeOut。请求失败或超时返回空串。
         /// </summary>
-        public static string ZMHttpRequest(string url, Dictionary<string, string> data, int timeoutSec)
+        public static string ZMHttpRequest(string url, Dictionary<string, string> data, int timeoutSec = 0)
         {
             if (timeoutSec <= 0)
             {
@@ -71,20 +63,10 @@ namespace ComBusinessLayer.WebApiBusiness
             }
         }
 
-        public static string ZMHttpRequestLoading(string url, Dictionary<string, string> data)
-        {
-            return ZMHttpRequestLoading(url, data, "", 0);
-        }
-
-        public static string ZMHttpRequestLoading(string url, Dictionary<string, string> data, string loadingText)
-        {
-            return ZMHttpRequestLoading(url, data, loadingText, 0);
-        }
-
         /// <summary>
         /// 显示等待窗口并发送请求。半秒内返回时不显示窗口；用户取消等待时返回空串。
         /// </summary>
-        public static string ZMHttpRequestLoading(string url, Dictionary<string, string> data, string loadingText, int timeoutSec)
+        public static string ZMHttpRequestLoading(string url, Dictionary<string, string> data, string loadingText = "", int timeoutSec = 0)
         {
             if (!Application.Current.Dispatcher.CheckAccess())
             {
@@ -193,24 +175,12 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         public static void UpLoadOperLog(string menu, string text)
         {
-            try
-            {
-                Dictionary<string, string> dic = new Dictionary<string, string>();
-                dic.Add("menu", menu);
-                dic.Add("content", text);
-                dic.Add("operid", CommBusiness.GetLoginUserId());
-                dic.Add("opertime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-                string result = ZMHttpRequest(Constants.SERVER_URL + "/sys/operlog/insert", dic);
-                JObject json = (JObject)JsonConvert.DeserializeObject(result, JsonSeriSetting);
-                if (!isSuccess(json))
-                {
-                    Log4NetService.NotesToFile("上传操作日志失败:" + result);
-                }
-            }
-            catch (Exception ex)
-            {
-                Log4NetService.NotesToFile("上传操作日志异常:" + ex.Message);
-            }
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            dic.Add("menu", menu);
+            dic.Add("content", text);
+            dic.Add("operid", CommBusiness.GetLoginUserId());
+            dic.Add("opertime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+            PostAndLog("/sys/operlog/insert", dic, "上传操作日志");
         }
 
         /// <summary>
@@ -222,21 +192,9 @@ namespace ComBusinessLayer.WebApiBusiness
             {
                 return;
             }
-            try
-            {
-                Dictionary<string, string> dic = new Dictionary<string, string>();
-                dic.Add("data", JsonConvert.SerializeObject(paramList.Select(i => new { i.code, i.value })));
-                string result = ZMHttpRequest(Constants.SERVER_URL + "/sys/parameter/update", dic);
-                JObject json = (JObject)JsonConvert.DeserializeObject(result, JsonSeriSetting);
-                if (!isSuccess(json))
-                {
-                    Log4NetService.NotesToFile("上传服务器参数失败:" + result);
-                }
-            }
-            catch (Exception ex)
-            {
-                Log4NetService.NotesToFile("上传服务器参数异常:" + ex.Message);
-            }
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            dic.Add("data", JsonConvert.SerializeObject(paramList.Select(i => new { i.code, i.value })));
+            PostAndLog("/sys/parameter/update", dic, "上传服务器参数");
         }
 
         /// <summary>
@@ -244,20 +202,28 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         public static void UpdateServerUpLoadFlag(string id)
         {
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            dic.Add("id", id);
+            PostAndLog("/sys/uploadlog/updateFlag", dic, "更新日志上传标志");
+        }
+
+        /// <summary>
+        /// 发送请求，不看返回数据；返回不成功或出错时记日志（what + "失败"/"异常"）
+        /// </summary>
+        private static void PostAndLog(string path, Dictionary<string, string> dic, string what)
+        {
             try
             {
-                Dictionary<string, string> dic = new Dictionary<string, string>();
-                dic.Add("id", id);
-                string result = ZMHttpRequest(Constants.SERVER_URL + "/sys/uploadlog/updateFlag", dic);
+                string result = ZMHttpRequest(Constants.SERVER_URL + path, dic);
                 JObject json = (JObject)JsonConvert.DeserializeObject(result, JsonSeriSetting);
                 if (!isSuccess(json))
                 {
-                    Log4NetService.NotesToFile("更新日志上传标志失败:" + result);
+                    Log4NetService.NotesToFile(what + "失败:" + result);
                 }
             }
             catch (Exception ex)
             {
-                Log4NetService.NotesToFile("更新日志上传标志异常:" + ex.Message);
+                Log4NetService.NotesToFile(what + "异常:" + ex.Message);
             }
         }
         #endregion
@@ -403,22 +369,10 @@ namespace ComBusinessLayer.WebApiBusiness
         /// </summary>
         public static void UpdateAccountVer(int vcode, string appid)
         {
-            try
-            {
-                Dictionary<string, string> dic = new Dictionary<string, string>();
-                dic.Add("vcode", vcode.ToString());
-                dic.Add("appid", appid);
-                string result = ZMHttpRequest(Constants.SERVER_URL + "/version/updateAccountVer", dic);
-                JObject json = (JObject)JsonConvert.DeserializeObject(result, JsonSeriSetting);
-                if (!isSuccess(json))
-                {
-                    Log4NetService.NotesToFile("UpdateAccountVer失败:" + result);
-                }
-            }
-            catch (Exception ex)
-            {
-                Log4NetService.NotesToFile("UpdateAccountVer异常:" + ex.Message);
-            }
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            dic.Add("vcode", vcode.ToString());
+            dic.Add("appid", appid);
+            PostAndLog("/version/updateAccountVer", dic, "UpdateAccountVer");
         }
         #endregion
     }

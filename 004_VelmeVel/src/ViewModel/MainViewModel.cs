@@ -96,10 +96,6 @@ namespace VelmeVel.ViewModel
         {
             get { return new RelayCommand<string>(ActionLockScreenCommand); }
         }
-        public ICommand OpenCashBoxCommand
-        {
-            get { return new RelayCommand<string>(ActionOpenCashBoxCommand); }
-        }
         public ICommand UserInfoCommand
         {
             get { return new RelayCommand(ActionUserInfoCommand); }

@@ -104,10 +104,8 @@ namespace Models.ClientModels
         /// <param name="sum">合计行</param>
         /// <param name="list">本页数据</param>
         public BusinessResult(bool success, string message, int total, object sum, object list)
+            : this(success, message, new object[] { total, sum, list })
         {
-            this.Success = success;
-            this.Message = message;
-            this.ArrayData = new object[] { total, sum, list };
         }
 
         public BusinessResult(bool success)

@@ -1,5 +1,3 @@
-using System.Text;
-
 namespace Models.Extensions
 {
     /// <summary>
@@ -97,45 +95,11 @@ namespace Models.Extensions
         }
 
         /// <summary>
-        /// 用 pad 重复拼成宽度 width 的串；pad 为空时用空格
+        /// 用 pad 的字符拼成宽度 width 的串（调用处的 pad 都是一个 ASCII 字符）；pad 为空时用空格
         /// </summary>
         private static string Fill(string pad, int width)
         {
-            if (width <= 0)
-            {
-                return string.Empty;
-            }
-            if (string.IsNullOrEmpty(pad))
-            {
-                pad = " ";
-            }
-            StringBuilder builder = new StringBuilder();
-            int used = 0;
-            while (true)
-            {
-                bool added = false;
-                foreach (char c in pad)
-                {
-                    int w = CharWidth(c);
-                    if (used + w > width)
-                    {
-                        break;
-                    }
-                    builder.Append(c);
-                    used += w;
-                    added = true;
-                }
-                if (!added || used >= width)
-                {
-                    break;
-                }
-            }
-            // 补齐字符是双宽而只剩 1 个宽度时，用空格补上
-            if (used < width)
-            {
-                builder.Append(' ', width - used);
-            }
-            return builder.ToString();
+            return width <= 0 ? string.Empty : new string(string.IsNullOrEmpty(pad) ? ' ' : pad[0], width);
         }
     }
 }

@@ -787,28 +787,11 @@ namespace VelmeVel.CommControls.CMessageBox
         }
 
         /// <summary>
-        /// 带标题、警示文字的选项框
+        /// 带标题、警示文字的是/否选项框（即 Show(text, caption, warningText)）
         /// </summary>
         public static CMessageBoxResult Show(string cmessageBoxText, string caption, string warningText, CMessageBoxButton CMessageBoxButton)
         {
-            CMessageBoxWindow cMessageBoxWindow = null;
-            Application.Current.Dispatcher.Invoke(new System.Action(delegate
-            {
-                cMessageBoxWindow = new CMessageBoxWindow();
-            }));
-            cMessageBoxWindow.MessageBoxText = cmessageBoxText;
-            cMessageBoxWindow.MessageBoxTitle = caption;
-            cMessageBoxWindow.MessageBoxWarningText = warningText;
-            cMessageBoxWindow.ImgeStyle = "2";
-            cMessageBoxWindow.OrdinaryMsgVisibility = Visibility.Collapsed;
-            cMessageBoxWindow.InquiryVisibility = Visibility.Visible;
-            SetButtons(cMessageBoxWindow, CMessageBoxButton);
-            Application.Current.Dispatcher.Invoke(new System.Action(delegate
-            {
-                BaseHelper.WindowTopmoust(cMessageBoxWindow);
-                cMessageBoxWindow.ShowDialog();
-            }));
-            return cMessageBoxWindow.Result;
+            return Show(cmessageBoxText, caption, warningText, 22);
         }
 
         /// <summary>
@@ -824,25 +807,7 @@ namespace VelmeVel.CommControls.CMessageBox
         /// </summary>
         public static CMessageBoxResult ShowOK(string cmessageBoxText, string caption, CMessageBoxIcon icon)
         {
-            CMessageBoxWindow cMessageBoxWindow = null;
-            Application.Current.Dispatcher.Invoke(new System.Action(delegate
-            {
-                cMessageBoxWindow = new CMessageBoxWindow();
-            }));
-            cMessageBoxWindow.MessageBoxText = cmessageBoxText;
-            if (!string.IsNullOrWhiteSpace(caption))
-                cMessageBoxWindow.MessageBoxTitle = caption;
-            cMessageBoxWindow.ImgeStyle = icon == CMessageBoxIcon.None ? "4" : ((int)ToImage(icon)).ToString();
-            cMessageBoxWindow.OrdinaryMsgVisibility = Visibility.Visible;
-            cMessageBoxWindow.InquiryVisibility = Visibility.Collapsed;
-            SetButtons(cMessageBoxWindow, CMessageBoxButton.OK);
-            cMessageBoxWindow.Topmost = true;
-            Application.Current.Dispatcher.Invoke(new System.Action(delegate
-            {
-                BaseHelper.WindowTopmoust(cMessageBoxWindow);
-                cMessageBoxWindow.ShowDialog();
-            }));
-            return cMessageBoxWindow.Result;
+            return icon == CMessageBoxIcon.None ? ShowOK(cmessageBoxText, caption) : Show(cmessageBoxText, caption, CMessageBoxButton.OK, ToImage(icon));
         }
 
         private static CMessageBoxImage ToImage(CMessageBoxIcon icon)
@@ -858,14 +823,6 @@ namespace VelmeVel.CommControls.CMessageBox
                 default:
                     return CMessageBoxImage.None;
             }
-        }
-
-        private static void SetButtons(CMessageBoxWindow cMessageBoxWindow, CMessageBoxButton button)
-        {
-            cMessageBoxWindow.OKButtonVisibility = button == CMessageBoxButton.OK || button == CMessageBoxButton.OKCancel ? Visibility.Visible : Visibility.Collapsed;
-            cMessageBoxWindow.CancelButtonVisibility = button == CMessageBoxButton.OKCancel || button == CMessageBoxButton.YesNoCancel ? Visibility.Visible : Visibility.Collapsed;
-            cMessageBoxWindow.YesButtonVisibility = button == CMessageBoxButton.YesNO || button == CMessageBoxButton.YesNoCancel ? Visibility.Visible : Visibility.Collapsed;
-            cMessageBoxWindow.NoButtonVisibility = cMessageBoxWindow.YesButtonVisibility;
         }
 
         #endregion
