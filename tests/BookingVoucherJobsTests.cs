@@ -7,7 +7,6 @@ using Models.ClientModels;
 using Models.DBModels;
 using Models.DtoModels;
 using Models.WebApiDto;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using VelmeVel.View.PayFolder;
 using VelmeVel.ViewModel.MemberManageFolder;
@@ -22,18 +21,10 @@ namespace Tests;
 /// <summary>Bookings (J40, J41) and vouchers (J42, J84, J85, J87), through the view models of their screens and the
 /// business calls those make, against the web API stand-in; the wait window and the message boxes run on the test shims.</summary>
 [Collection(LocalDb.Name)]
-public class BookingVoucherJobsTests : LocalDb, IClassFixture<WebApiStubFixture>, IDisposable
+public class BookingVoucherJobsTests : ApiJobTests, IDisposable
 {
-    private readonly WebApiStubFixture stub;
-    private readonly CultureInfo culture = CultureInfo.CurrentCulture;
-    private readonly int shownBefore;
-
-    public BookingVoucherJobsTests(WebApiStubFixture stub)
+    public BookingVoucherJobsTests(WebApiStubFixture stub) : base(stub)
     {
-        this.stub = stub;
-        stub.Reset();
-        Constants.SERVER_URL = stub.BaseUrl;
-        CommBusiness.systemParam.IsOnline = true;
         CommBusiness.systemParam.StoreInfo.name = "一号店";
         CommBusiness.OperationMode = "0";           // rooms
         CommBusiness.sCurrPreGetTechID = "";
@@ -45,37 +36,15 @@ public class BookingVoucherJobsTests : LocalDb, IClassFixture<WebApiStubFixture>
             cfg.CreateMap<t_sale_masterDto, t_sale_master>();
             cfg.CreateMap<t_sale_paywayDto, t_sale_payway>();
         });
-        lock (Window.Shown)
-            shownBefore = Window.Shown.Count;
     }
 
     public new void Dispose()
     {
-        Window.User = null;
-        CommBusiness.OperationMode = null;
         Mapper.Reset();
-        CultureInfo.CurrentCulture = culture;
         base.Dispose();
     }
 
-    private void Ok(string path, object data = null, object otherdata = null) =>
-        stub.Reply(path, JsonConvert.SerializeObject(new { retcode = 0, retmsg = "", data, otherdata }));
-
-    private void Refuse(string path, string retmsg) =>
-        stub.Reply(path, JsonConvert.SerializeObject(new { retcode = 1, retmsg, data = (object)null }));
-
-    private JArray Sent(string path) => new(JArray.Parse(stub.Requests()).Where(r => (string)r["path"] == path));
-
-    private static string Fields(JToken form, params string[] names) => string.Join("|", names.Select(n => (string)form[n]));
-
-    /// <summary>Whether this test showed a CMessageBox with this text.</summary>
-    private bool Said(string text)
-    {
-        List<Window> shown;
-        lock (Window.Shown)
-            shown = Window.Shown.Skip(shownBefore).ToList();
-        return shown.Select(w => (dynamic)w).Any(w => w.GetType().Name == "CMessageBoxWindow" && (string)w.MessageBoxText == text);
-    }
+    private JArray Sent(string path) => Requests(path);
 
     /// <summary>A technician of the store: the booking dialog's referee list.</summary>
     private static void AddTechnician() => Insert(new sys_user { sid = 1, spid = 1, userid = "U7", code = "007", name = "小王", status = 1 });

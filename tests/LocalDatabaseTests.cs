@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Globalization;
-using AutoMapper;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.ServiceHelper;
 using Models.ClientModels;
@@ -16,7 +15,7 @@ public class LocalDatabaseTests : LocalDb
     static LocalDatabaseTests()
     {
         // As VelmeVel's MapperProfile.InitMapperConfig sets up the object maps the business layer converts with.
-        Mapper.Initialize(cfg =>
+        Maps.Use(cfg =>
         {
             cfg.CreateMap<t_room_info, t_room_infoDto>();
             cfg.CreateMap<t_room_infoDto, t_room_info>();
@@ -144,18 +143,10 @@ public class LocalDatabaseTests : LocalDb
     // J36 timed billing. The business runs on Chinese Windows: its time strings are parsed in that culture.
     private static decimal Charge(ReplacementChargeDto pricing, string now, params string[] times)
     {
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
-        try
-        {
-            var room = new t_room_infoDto { SystemDateTime = DateTime.Parse(now), PricingInfo = pricing };
-            room.pricinglist = times.Select(DateTime.Parse).ToList();
-            return HourlyChargeHelper.HourlyCharge(room);
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = culture;
-        }
+        CultureInfo.CurrentCulture = new CultureInfo("zh-CN");   // put back after the test (LocalDb)
+        var room = new t_room_infoDto { SystemDateTime = DateTime.Parse(now), PricingInfo = pricing };
+        room.pricinglist = times.Select(DateTime.Parse).ToList();
+        return HourlyChargeHelper.HourlyCharge(room);
     }
 
     // Mode 1: every started minute counts, every started block of mmin minutes costs mprice, capped at maxamt;

@@ -1,6 +1,8 @@
+using System.Globalization;
 using ComBusinessLayer.BaseBusiness;
 using Models.ClientModels;
 using Models.DBModels;
+using Models.DtoModels;
 using SeviceLayer;
 
 namespace Tests;
@@ -11,12 +13,15 @@ public class LocalDbCollection { }
 
 /// <summary>
 /// A fresh temp SQLite file with the program's schema (DBModelHelper.CheckModelUpdate), and the session of
-/// store 1 (spid 1), user U1, as after a login.
+/// store 1 (spid 1), user U1 (no rights granted), as after a login; the culture, and the test's user of the dialogs
+/// (System.Windows.Window.User), are put back after the test.
 /// </summary>
 public abstract class LocalDb : IDisposable
 {
     public const string Name = "LocalDb";
     private readonly List<string> files = new();
+    private readonly CultureInfo culture = CultureInfo.CurrentCulture;
+    private readonly int windowsBefore = WindowsShown();
 
     protected LocalDb()
     {
@@ -29,6 +34,8 @@ public abstract class LocalDb : IDisposable
         CommBusiness.LastLoginStoreId = null;
         CommBusiness.LastLoginParentStoreId = null;
         CommBusiness.LastRequestTime = null;
+        CommBusiness.roleinfos = null;
+        CommBusiness.OperationMode = null;
         CommBusiness.systemParam = new SystemParam
         {
             IsOnline = false,
@@ -51,8 +58,37 @@ public abstract class LocalDb : IDisposable
 
     protected static void Insert<T>(params T[] rows) => Db.From<T>().Insert(rows.ToList());
 
+    /// <summary>The logged-in user holds these rights (the login's rolemap: menu code "0" + the permission's value).</summary>
+    protected static void Grant(params EnumPermission[] rights) => CommBusiness.roleinfos = rights.ToDictionary(p => "0" + (int)p, p => "");
+
+    /// <summary>The user answering a question box Yes.</summary>
+    protected static bool AnswerYes(System.Windows.Window w)
+    {
+        dynamic d = w;
+        d.Result = (dynamic)Enum.Parse(d.Result.GetType(), "Yes");
+        return true;
+    }
+
+    protected static int WindowsShown()
+    {
+        lock (System.Windows.Window.Shown)
+            return System.Windows.Window.Shown.Count;
+    }
+
+    /// <summary>The texts of the message boxes (CMessageBoxWindow) shown after the first `from` windows.</summary>
+    protected static List<string> MessageBoxTexts(int from)
+    {
+        lock (System.Windows.Window.Shown)
+            return System.Windows.Window.Shown.Skip(from).Where(w => w.GetType().Name == "CMessageBoxWindow").Select(w => (string)((dynamic)w).MessageBoxText).ToList();
+    }
+
+    /// <summary>Whether a message box of this test said text.</summary>
+    protected bool Said(string text) => MessageBoxTexts(windowsBefore).Contains(text);
+
     public void Dispose()
     {
+        System.Windows.Window.User = null;
+        CultureInfo.CurrentCulture = culture;
         DbHelper.SetDbContextNull();
         foreach (var file in files)
             File.Delete(file);

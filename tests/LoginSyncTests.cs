@@ -1,7 +1,4 @@
 using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.WebApiBusiness;
 using Models.ClientModels;
@@ -13,16 +10,9 @@ namespace Tests;
 
 /// <summary>Issue 4: login (J05) and the first sync (J06) against the web API stand-in.</summary>
 [Collection(LocalDb.Name)]
-public class LoginSyncTests : LocalDb, IClassFixture<WebApiStubFixture>
+public class LoginSyncTests : StubTests
 {
-    private readonly WebApiStubFixture stub;
-
-    public LoginSyncTests(WebApiStubFixture stub)
-    {
-        this.stub = stub;
-        stub.Reset();
-        PointProgramAt(stub.BaseUrl);
-    }
+    public LoginSyncTests(WebApiStubFixture stub) : base(stub) => PointProgramAt(stub.BaseUrl);
 
     // As Program.Main does with the App.config setting TEST_SERVER_URL.
     private static void PointProgramAt(string server_url)
@@ -33,8 +23,6 @@ public class LoginSyncTests : LocalDb, IClassFixture<WebApiStubFixture>
         Constants.DownImgURI = server_url;
         CommBusiness.IsTestVersion = true;
     }
-
-    private JArray Requests(string path) => new(JArray.Parse(stub.Requests()).Where(r => (string)r["path"] == path));
 
     private const string LoginReply = @"{""retcode"":0,""retmsg"":"""",""sid"":12,""spid"":10,
         ""data"":{""token"":""tk-1"",""rabbitaddress"":""mq.local"",
@@ -103,20 +91,13 @@ public class LoginSyncTests : LocalDb, IClassFixture<WebApiStubFixture>
     [Fact]
     public void J05_NoServer_FailsQuietlyWithinTheTimeout()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        PointProgramAt("http://127.0.0.1:" + closedPort);
+        PointProgramAt("http://127.0.0.1:" + WebApiStubFixture.FreePort());
         var watch = Stopwatch.StartNew();
 
         Assert.False(ClientSynBusiness.IsHttpOnline());
         Assert.Equal("", new LoginBusiness().LoginSystem("acct01", "0001", "123456"));
         Assert.True(watch.Elapsed < TimeSpan.FromSeconds(Constants.HttpTimeOut), watch.Elapsed.ToString());
     }
-
-    private static string Page(IEnumerable<object> rows) =>
-        JsonConvert.SerializeObject(new { retcode = 0, retmsg = "", data = rows });
 
     // As LoginLoadingViewModel.UpdateData does for a full exchange: pages of 5000 until a short page, then BatchUpdateList.
     private static List<T> Download<T>(string table)
@@ -141,9 +122,9 @@ public class LoginSyncTests : LocalDb, IClassFixture<WebApiStubFixture>
     {
         Insert(new t_room_info { sid = 1, spid = 1, roomid = "GONE", status = 1 }, new t_room_info { sid = 2, spid = 1, roomid = "OTHER", status = 1 });
         var rooms = Enumerable.Range(1, 5002).Select(i => new { sid = 1, spid = 1, roomid = "R" + i, name = i.ToString(), status = 1, roomstatus = 0 });
-        stub.Reply("/update/tabledown.do", Page(rooms.Take(5000)), @"{""tablename"":""t_room_info"",""page"":""1""}");
-        stub.Reply("/update/tabledown.do", Page(rooms.Skip(5000)), @"{""tablename"":""t_room_info"",""page"":""2""}");
-        stub.Reply("/update/tabledown.do", Page(new[] { new { sid = 1, spid = 1, userid = "U1", code = "0001", name = "张三", status = 1, pwd = "123456" },
+        stub.Reply("/update/tabledown.do", WebApiStubFixture.Ok(rooms.Take(5000)), @"{""tablename"":""t_room_info"",""page"":""1""}");
+        stub.Reply("/update/tabledown.do", WebApiStubFixture.Ok(rooms.Skip(5000)), @"{""tablename"":""t_room_info"",""page"":""2""}");
+        stub.Reply("/update/tabledown.do", WebApiStubFixture.Ok(new[] { new { sid = 1, spid = 1, userid = "U1", code = "0001", name = "张三", status = 1, pwd = "123456" },
                                                        new { sid = 1, spid = 1, userid = "U2", code = "0002", name = "王五", status = 1, pwd = "654321" } }),
                    @"{""tablename"":""sys_user""}");
 

@@ -15,35 +15,14 @@ namespace Tests;
 /// expired or stopped card, run through the member page and its dialogs as their views call them; the test plays a user
 /// who answers every question Yes.</summary>
 [Collection(LocalDb.Name)]
-public class MemberCardJobsTests : ApiJobTests, IDisposable
+public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 {
-    private readonly int shownBefore;
-
     public MemberCardJobsTests(WebApiStubFixture stub) : base(stub)
     {
-        // The maps these pages convert with (MapperProfile.InitMapperConfig); AutoMapper takes one configuration at a
-        // time, so it is set for each test (StaffMaps resets it after the class).
-        Maps.Use(cfg =>
-        {
-            cfg.CreateMap<t_vip_infoDto, t_vip_info>();
-            cfg.CreateMap<t_vip_type, t_vip_typeDto>();
-            cfg.CreateMap<t_bi_payway, t_bi_paywayDto>();
-            cfg.CreateMap<sys_user, t_technician_infoDto>();
-        });
         // The user holds the rights these jobs ask for (else UserAuth asks for a supervisor).
-        CommBusiness.roleinfos = new[] { EnumPermission.vipInfoEdit, EnumPermission.vipStopUse, EnumPermission.vipNull, EnumPermission.vipLose }
-            .ToDictionary(p => "0" + (int)p, p => "");
+        Grant(EnumPermission.vipInfoEdit, EnumPermission.vipStopUse, EnumPermission.vipNull, EnumPermission.vipLose);
         Insert(new t_bi_payway { spid = 1, sid = 1, payid = "01", code = "01", name = "现金", status = 1, rate = 1 });
-        lock (Window.Shown)
-            shownBefore = Window.Shown.Count;
-        Window.User = w => { dynamic d = w; d.Result = (dynamic)Enum.Parse(d.Result.GetType(), "Yes"); return true; };
-    }
-
-    public new void Dispose()
-    {
-        Window.User = null;
-        CommBusiness.roleinfos = null;
-        base.Dispose();
+        Window.User = AnswerYes;
     }
 
     private static t_vip_info Card(string vipid = "V1", string vipno = "8001", int cardstatus = 1) => new t_vip_info
@@ -65,14 +44,6 @@ public class MemberCardJobsTests : ApiJobTests, IDisposable
         var member = JObject.FromObject(Member());
         member.Merge(JObject.FromObject(changes));
         return member;
-    }
-
-    /// <summary>Whether a message box of this test said text.</summary>
-    private bool Said(string text)
-    {
-        lock (Window.Shown)
-            return Window.Shown.Skip(shownBefore).Select(w => (dynamic)w)
-                .Any(w => w.GetType().Name == "CMessageBoxWindow" && (string)w.MessageBoxText == text);
     }
 
     private bool Sent(string path) => Forms(path).Length > 0;

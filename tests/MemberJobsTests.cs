@@ -9,7 +9,7 @@ namespace Tests;
 
 /// <summary>Issue 9: the member page (J62-J79), called as MemberManageUserControlViewModel and its dialogs call it.</summary>
 [Collection(LocalDb.Name)]
-public class MemberJobsTests : ApiJobTests
+public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 {
     public MemberJobsTests(WebApiStubFixture stub) : base(stub) { }
 

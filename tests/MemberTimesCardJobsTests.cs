@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using System.Diagnostics;
 using System.Windows;
 using AutoMapper;
 using ComBusinessLayer.BaseBusiness;
@@ -36,18 +35,11 @@ public sealed class TimesCardMaps : IDisposable
 /// <summary>Issue 9: points exchange, the times-card jobs and the recharge rules (J74-J77, J65), run through the member
 /// dialogs' view models as their views call them, behind the wait window, against the stand-in.</summary>
 [Collection(LocalDb.Name)]
-public class MemberTimesCardJobsTests : LocalDb, IClassFixture<WebApiStubFixture>, IClassFixture<TimesCardMaps>
+public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps>
 {
-    private readonly WebApiStubFixture stub;
-
-    public MemberTimesCardJobsTests(WebApiStubFixture stub)
+    public MemberTimesCardJobsTests(WebApiStubFixture stub) : base(stub)
     {
-        this.stub = stub;
-        stub.Reset();
-        Constants.SERVER_URL = stub.BaseUrl;
-        CommBusiness.systemParam.IsOnline = true;
         CommBusiness.Refbillflag = 0;
-        CommBusiness.OperationMode = null;
         Insert(new t_bi_payway { spid = 1, sid = 1, payid = "01", code = "01", name = "现金", status = 1, rate = 1 });
         Insert(new t_vip_info { sid = 1, spid = 1, vipid = "V1", vipno = "8001", name = "陈一", typeid = "T1", cardstatus = 1, status = 1, nowmoney = 100, capitalmoney = 100 });
     }
@@ -65,12 +57,6 @@ public class MemberTimesCardJobsTests : LocalDb, IClassFixture<WebApiStubFixture
         validdate = DateTime.Today.AddDays(validDays), cardno = "K" + typeid, salemoney, lowerpriceflag, loweramt,
     };
 
-    private void Ok(string path, object data) => stub.Reply(path, WebApiStubFixture.Ok(data));
-
-    private JToken[] Forms(string path) => JArray.Parse(stub.Requests()).Where(r => (string)r["path"] == path).Select(r => r["form"]).ToArray();
-
-    private static string Fields(JToken form, params string[] names) => string.Join("|", names.Select(n => (string)form[n]));
-
     /// <summary>The lines of a detailList field, each as "name=value,..." of the asked keys.</summary>
     private static string[] Details(JToken form, params string[] keys) =>
         JArray.Parse((string)form["detailList"]).Select(d => string.Join(",", keys.Select(k => k + "=" + (string)d[k]))).ToArray();
@@ -79,9 +65,7 @@ public class MemberTimesCardJobsTests : LocalDb, IClassFixture<WebApiStubFixture
     /// message boxes it showed.</summary>
     private static List<string> Messages(Action act, bool yes = true)
     {
-        int before;
-        lock (Window.Shown)
-            before = Window.Shown.Count;
+        int before = WindowsShown();
         Window.User = w =>
         {
             if (w.GetType().Name != "CMessageBoxWindow")
@@ -98,15 +82,7 @@ public class MemberTimesCardJobsTests : LocalDb, IClassFixture<WebApiStubFixture
         {
             Window.User = null;
         }
-        lock (Window.Shown)
-            return Window.Shown.Skip(before).Where(w => w.GetType().Name == "CMessageBoxWindow").Select(w => (string)((dynamic)w).MessageBoxText).ToList();
-    }
-
-    private static void WaitFor(Func<bool> done)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
-            Thread.Sleep(20);
+        return MessageBoxTexts(before);
     }
 
     // J74: the exchange dialog lists the gifts of the member's card type for this store (head office: sids 0) and
@@ -394,25 +370,19 @@ public class MemberTimesCardJobsTests : LocalDb, IClassFixture<WebApiStubFixture
     public void J65_RechargeRule_BonusTotalAndEditable(string amount, int modpreamtflag, string bonus, double total, bool editable)
     {
         Ok("/vipInfo/getVipRechargeRule", new { amt = 50, modpreamtflag });
-        CommBusiness.roleinfos = modpreamtflag == 0 ? new Dictionary<string, string> { { "0" + (int)EnumPermission._141, "" } } : null;
-        try
-        {
-            var vm = new MemberRechargeViewModel(Member());
-            vm.PayAmtText = amount;
-            vm.PayAmtLostFocusCommand.Execute(null);
-            WaitFor(() => vm.SendAmt == bonus && vm.SendAmtIsEnabled == editable);
+        if (modpreamtflag == 0)
+            Grant(EnumPermission._141);
+        var vm = new MemberRechargeViewModel(Member());
+        vm.PayAmtText = amount;
+        vm.PayAmtLostFocusCommand.Execute(null);
+        SpinWait.SpinUntil(() => vm.SendAmt == bonus && vm.SendAmtIsEnabled == editable, TimeSpan.FromSeconds(20));
 
-            Assert.Equal((bonus, (decimal)total, editable), (vm.SendAmt, vm.TotalAmt, vm.SendAmtIsEnabled));
-            var asked = Forms("/vipInfo/getVipRechargeRule");
-            if (amount == "0")
-                Assert.Empty(asked);
-            else
-                Assert.Equal("T1|V1|8001|500", Fields(asked.Single(), "typeid", "vipid", "vipno", "amt"));
-        }
-        finally
-        {
-            CommBusiness.roleinfos = null;
-        }
+        Assert.Equal((bonus, (decimal)total, editable), (vm.SendAmt, vm.TotalAmt, vm.SendAmtIsEnabled));
+        var asked = Forms("/vipInfo/getVipRechargeRule");
+        if (amount == "0")
+            Assert.Empty(asked);
+        else
+            Assert.Equal("T1|V1|8001|500", Fields(asked.Single(), "typeid", "vipid", "vipno", "amt"));
     }
 
     // J65: OK recharges the amount and the bonus shown, cash, as opertype 1; the server's card is kept and the

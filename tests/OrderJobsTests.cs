@@ -14,19 +14,13 @@ namespace Tests;
 /// <summary>Issue 11: orders, returns, stock and online orders (J92-J103), through the business calls of the order
 /// list, return, reverse, online order and setting view models.</summary>
 [Collection(LocalDb.Name)]
-public class OrderJobsTests : LocalDb, IClassFixture<WebApiStubFixture>, IClassFixture<SaleMaps>
+public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
 {
-    private readonly WebApiStubFixture stub;
-
-    public OrderJobsTests(WebApiStubFixture stub)
+    public OrderJobsTests(WebApiStubFixture stub) : base(stub)
     {
-        this.stub = stub;
-        PayJobsTests.PointAt(stub);
+        UseStubGateways();
         CommBusiness.PaymentPlat = EnumPaymentPlatForm.Nothing;
     }
-
-    private JArray Requests(string path) => new(JArray.Parse(stub.Requests()).Where(r => (string)r["path"] == path));
-
 
     private static t_sale_paywayDto Line(string payid, string payname, decimal amt, string wxtrade = null) =>
         new() { sid = 1, spid = 1, saleid = "S1", payid = payid, payname = payname, payamt = amt, rramt = amt, rate = 1, wxtrade = wxtrade, wxclientid = wxtrade == null ? null : "B0001_1" };

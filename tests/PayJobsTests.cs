@@ -17,8 +17,7 @@ public sealed class SaleMaps : IDisposable
 {
     public SaleMaps()
     {
-        AutoMapper.Mapper.Reset();
-        AutoMapper.Mapper.Initialize(cfg =>
+        Maps.Use(cfg =>
         {
             cfg.CreateMap<t_bi_payway, t_bi_paywayDto>();
             cfg.CreateMap<t_sale_masterDto, t_sale_master>();
@@ -34,33 +33,13 @@ public sealed class SaleMaps : IDisposable
 
 /// <summary>Issue 10: payment and checkout (J80-J91), through the business calls PayViewModel and its dialogs make.</summary>
 [Collection(LocalDb.Name)]
-public class PayJobsTests : LocalDb, IClassFixture<WebApiStubFixture>, IClassFixture<SaleMaps>
+public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 {
-    private readonly WebApiStubFixture stub;
-
-    public PayJobsTests(WebApiStubFixture stub)
+    public PayJobsTests(WebApiStubFixture stub) : base(stub)
     {
-        this.stub = stub;
-        PointAt(stub);
+        UseStubGateways();
         CommBusiness.PaymentPlat = EnumPaymentPlatForm.Nothing;
     }
-
-    /// <summary>The back office and the payment gateways at the stand-in, as Program.Main points them at TEST_SERVER_URL;
-    /// a store whose pay terminal is T100 with key K100.</summary>
-    internal static void PointAt(WebApiStubFixture stub)
-    {
-        stub.Reset();
-        Constants.SERVER_URL = stub.BaseUrl;
-        Constants.ShouQianBa_URI = stub.BaseUrl;
-        Constants.LANVOVEXPay_URI = stub.BaseUrl;
-        LeshuaBusiness.LeshaURI = LeshuaBusiness.LeshaURI_CT = LeshuaBusiness.LeshaURI_MOB = LeshuaBusiness.LeshaURI_CNC = stub.BaseUrl + "/cgi-bin/lepos_pay_gateway.cgi";
-        BYPayBusiness.BYPayURI = stub.BaseUrl + "/pay-gateway";
-        CommBusiness.systemParam.IsOnline = true;
-        CommBusiness.systemParam.StoreInfo.terminalsn = "T100";
-        CommBusiness.systemParam.StoreInfo.terminalkey = "K100";
-    }
-
-    private JArray Requests(string path) => new(JArray.Parse(stub.Requests()).Where(r => (string)r["path"] == path));
 
     private static string Ok(string data = "null") => @"{""retcode"":0,""retmsg"":"""",""data"":" + data + "}";
 

@@ -18,17 +18,10 @@ namespace Tests;
 /// <summary>
 /// The room page online: the cloud API is the stand-in, the local DB a temp file, the culture zh-CN as on the shops' PCs.
 /// </summary>
-public abstract class RoomApiTests : LocalDb, IClassFixture<WebApiStubFixture>, IDisposable
+public abstract class RoomApiTests : ApiJobTests, IDisposable
 {
-    protected readonly WebApiStubFixture stub;
-    private readonly CultureInfo culture = CultureInfo.CurrentCulture;
-
-    protected RoomApiTests(WebApiStubFixture stub)
+    protected RoomApiTests(WebApiStubFixture stub) : base(stub)
     {
-        this.stub = stub;
-        stub.Reset();
-        Constants.SERVER_URL = stub.BaseUrl;
-        CommBusiness.systemParam.IsOnline = true;
         CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance); // the printers' GBK, built into .NET Framework
         Maps.Use(cfg =>
@@ -54,25 +47,12 @@ public abstract class RoomApiTests : LocalDb, IClassFixture<WebApiStubFixture>, 
     {
         base.Dispose();
         Mapper.Reset();
-        CultureInfo.CurrentCulture = culture;
         CommBusiness.iot_productkeyvalue = null;
         CommBusiness.G4DING = null;
         CommBusiness.CtrlLightList = new List<CtrlLightListDto>();
     }
 
-    /// <summary>The reply {"retcode":0,"retmsg":"","data":data} for a path.</summary>
-    protected void Ok(string path, object data = null, object otherdata = null) =>
-        stub.Reply(path, JsonConvert.SerializeObject(new { retcode = 0, retmsg = "", data, otherdata }));
-
-    protected void Refuse(string path, string retmsg) =>
-        stub.Reply(path, JsonConvert.SerializeObject(new { retcode = 1, retmsg, data = (object)null }));
-
-    /// <summary>The form of the one request sent to path.</summary>
-    protected JToken Form(string path) => stub.Form(path);
-
-    protected int Sent(string path) => JArray.Parse(stub.Requests()).Count(r => (string)r["path"] == path);
-
-    protected static string Fields(JToken form, params string[] names) => string.Join("|", names.Select(n => (string)form[n]));
+    protected int Sent(string path) => Requests(path).Count;
 
     /// <summary>A network kitchen printer on a local port: the text of each ticket it got, decoded as the printer does (GBK).</summary>
     protected sealed class KitchenPrinter : IDisposable

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO.Compression;
-using System.Net;
 using System.Net.Sockets;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.ServiceHelper;
@@ -48,10 +47,7 @@ public sealed class LocalFtpServer : IDisposable
 
     public LocalFtpServer(string user, string password)
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        int port = FreePort();
         Address = "127.0.0.1:" + port;
         var start = new ProcessStartInfo(File.Exists("/usr/bin/python3") ? "/usr/bin/python3" : "python3") { UseShellExecute = false, RedirectStandardError = true };
         foreach (var arg in new[] { "-m", "pyftpdlib", "-i", "127.0.0.1", "-p", port.ToString(), "-u", user, "-P", password, "-w", "-d", Root })
@@ -82,19 +78,14 @@ public sealed class LocalFtpServer : IDisposable
 /// the version check's download (J04) and the windows that ask for permission (BaseHelper, UserAuth).
 /// </summary>
 [Collection(LocalDb.Name)]
-public class ShiftSettingsJobsTests : LocalDb, IClassFixture<WebApiStubFixture>, IClassFixture<ShiftMaps>, IDisposable
+public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisposable
 {
-    private readonly WebApiStubFixture stub;
-    private readonly CultureInfo culture = CultureInfo.CurrentCulture;
     private readonly string ftpUri = Constants.UpLoadFtpServerURI;
     private readonly PrinterParamDto printer = CommBusiness.sysPrnParam;
     private readonly HandOverBusiness handOver = new();
 
-    public ShiftSettingsJobsTests(WebApiStubFixture stub)
+    public ShiftSettingsJobsTests(WebApiStubFixture stub) : base(stub)
     {
-        this.stub = stub;
-        stub.Reset();
-        Constants.SERVER_URL = stub.BaseUrl; // as Program.Main does with TEST_SERVER_URL
         CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
         CommBusiness.MachNo = "001";
         CommBusiness.sysPrnParam = new PrinterParamDto();
@@ -105,7 +96,6 @@ public class ShiftSettingsJobsTests : LocalDb, IClassFixture<WebApiStubFixture>,
     public new void Dispose()
     {
         base.Dispose();
-        CultureInfo.CurrentCulture = culture;
         Constants.UpLoadFtpServerURI = ftpUri;
         CommBusiness.sysPrnParam = printer;
     }

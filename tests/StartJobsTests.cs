@@ -16,17 +16,9 @@ namespace Tests;
 /// (its class names WPF types that don't load under .NET 10).
 /// </summary>
 [Collection(LocalDb.Name)]
-public class StartJobsTests : LocalDb, IClassFixture<WebApiStubFixture>
+public class StartJobsTests : StubTests
 {
-    private readonly WebApiStubFixture stub;
-
-    public StartJobsTests(WebApiStubFixture stub)
-    {
-        this.stub = stub;
-        stub.Reset();
-        Constants.SERVER_URL = stub.BaseUrl; // as Program.Main does with TEST_SERVER_URL
-    }
-
+    public StartJobsTests(WebApiStubFixture stub) : base(stub) { }
 
     // J03: LoginView's update thread sends the running version without dots; an offered version comes back whole,
     // with its forceupdate flag, which decides whether the prompt may be postponed.

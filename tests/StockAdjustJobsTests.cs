@@ -31,17 +31,14 @@ public sealed class StockMaps : IDisposable
 /// <summary>Issue 11: the stock adjustment slip (J99, J100: import from an .xls file) and the reverse checkout's refusal
 /// after handover, through StockAdjustMainViewModel and OrderListUserControlViewModel as their views call them.</summary>
 [Collection(LocalDb.Name)]
-public class StockAdjustJobsTests : LocalDb, IClassFixture<WebApiStubFixture>, IClassFixture<StockMaps>, IDisposable
+public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDisposable
 {
     private const string StockPath = "//stockproduct/getCounterTotalByProduct";   // as ApiStockBusiness sends it
-    private readonly WebApiStubFixture stub;
     private readonly List<string> sheets = new();
 
-    public StockAdjustJobsTests(WebApiStubFixture stub)
+    public StockAdjustJobsTests(WebApiStubFixture stub) : base(stub)
     {
-        this.stub = stub;
-        PayJobsTests.PointAt(stub);
-        CommBusiness.OperationMode = null;
+        UseStubGateways();
         stub.Reply("/container/findList", Ok(new { list = new[] { new { counterid = "C1", countername = "吧台" }, new { counterid = "C2", countername = "仓库" } } }));
         Insert(new t_bi_product { productid = "P1", spid = 1, barcode = "690001", name = "茶", inprice = 2, sellprice = 4.99m, stockflag = 1 },
                new t_bi_product { productid = "P2", spid = 1, barcode = "690002", name = "水", inprice = 1, sellprice = 3, stockflag = 1 },
@@ -50,14 +47,10 @@ public class StockAdjustJobsTests : LocalDb, IClassFixture<WebApiStubFixture>, I
 
     public new void Dispose()
     {
-        Window.User = null;
-        CommBusiness.roleinfos = null;
         base.Dispose();
         foreach (var file in sheets)
             File.Delete(file);
     }
-
-    private JToken[] Forms(string path) => JArray.Parse(stub.Requests()).Where(r => (string)r["path"] == path).Select(r => r["form"]).ToArray();
 
     /// <summary>An .xls laid out as the import template (ImportModel/stockAdjust.xls): 商品名称, 条码, 单价, 数量, 备注 under a
     /// header row; a null leaves the cell out, a number goes as a numeric cell (as Excel keeps a typed number).</summary>
@@ -190,24 +183,18 @@ public class StockAdjustJobsTests : LocalDb, IClassFixture<WebApiStubFixture>, I
         var login = DateTime.Today.AddHours(9);
         if (secondsAfterLogin != null)
             Insert(new t_sale_login { sid = 1, spid = 1, operid = "U1", logintime = login });
-        CommBusiness.roleinfos = new Dictionary<string, string>
-        {
-            ["0" + (int)EnumPermission.数据总览] = "数据总览",
-            ["0" + (int)EnumPermission.订单查询] = "订单查询",
-            ["0" + (int)EnumPermission.反结账] = "反结账",
-        };
+        Grant(EnumPermission.数据总览, EnumPermission.订单查询, EnumPermission.反结账);
         stub.Reply("/sale/newretPay", Ok(null));
         // OrderListUserControl hands it its history panel (WrapPanel: the tests can't name the shims' WPF types)
         var vm = (OrderListUserControlViewModel)Activator.CreateInstance(typeof(OrderListUserControlViewModel), new object[] { null });
         vm.TabSelectedIndex = 1;                 // the order search tab, where the order is picked
         vm.SelectSaleMaster = new t_sale_masterDto { saleid = "S1", billno = "BS1", billdate = login.AddSeconds(secondsAfterLogin ?? -3600) };
-        int shown = Window.Shown.Count;
-        Window.User = w => { dynamic d = w; d.Result = (dynamic)Enum.Parse(d.Result.GetType(), "Yes"); return true; };
+        int shown = WindowsShown();
+        Window.User = AnswerYes;
 
         vm.OrderReverseCommand.Execute(null);
 
-        Window.User = null;
-        var texts = Window.Shown.ToArray().Skip(shown).Select(w => (dynamic)w).Where(w => w.GetType().Name == "CMessageBoxWindow").Select(w => (string)w.MessageBoxText).ToArray();
+        var texts = MessageBoxTexts(shown);
         Assert.Contains(texts, t => t.StartsWith("确认反结账吗"));
         Assert.Equal(refused, texts.Contains("当前订单已经交班，不支持反结账"));
         Assert.Equal(refused ? new string[0] : new[] { "S1" }, Forms("/sale/newretPay").Select(f => (string)f["saleid"]));

@@ -5,7 +5,6 @@ using ComBusinessLayer.WebApiBusiness;
 using Models.DBModels;
 using Models.DtoModels;
 using Models.WebApiDto;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Tests;
@@ -23,6 +22,8 @@ public sealed class StaffMaps : IDisposable
             cfg.CreateMap<t_bi_leavetype, t_bi_leavetypeDto>();
             cfg.CreateMap<sys_user, t_technician_infoDto>();
             cfg.CreateMap<t_vip_infoDto, t_vip_info>();
+            cfg.CreateMap<t_vip_type, t_vip_typeDto>();
+            cfg.CreateMap<t_bi_payway, t_bi_paywayDto>();
             cfg.CreateMap<t_project_info, t_project_infoDto>()
                 .ForMember(dest => dest.Price, opt => opt.MapFrom(src => src.lprice))
                 .ForMember(dest => dest.Min, opt => opt.MapFrom(src => src.lmin));
@@ -38,40 +39,9 @@ public sealed class StaffMaps : IDisposable
     public void Dispose() => Mapper.Reset();
 }
 
-/// <summary>
-/// The technician and member pages online: the cloud API is the stand-in, the local DB a temp file. Calls that the
-/// business layer sends behind its WPF wait window (ClientSynBusiness.ZMHttpRequestLoading) can't run here.
-/// </summary>
-public abstract class ApiJobTests : LocalDb, IClassFixture<WebApiStubFixture>, IClassFixture<StaffMaps>
-{
-    protected readonly WebApiStubFixture stub;
-
-    protected ApiJobTests(WebApiStubFixture stub)
-    {
-        this.stub = stub;
-        stub.Reset();
-        Constants.SERVER_URL = stub.BaseUrl;
-        CommBusiness.systemParam.IsOnline = true;
-    }
-
-    /// <summary>The reply {"retcode":0,"retmsg":"","data":data} for a path.</summary>
-    protected void Ok(string path, object data) =>
-        stub.Reply(path, JsonConvert.SerializeObject(new { retcode = 0, retmsg = "", data }));
-
-    protected void Refuse(string path, string retmsg) =>
-        stub.Reply(path, JsonConvert.SerializeObject(new { retcode = 1, retmsg, data = (object)null }));
-
-    /// <summary>The forms of the requests sent to path, in order.</summary>
-    protected JToken[] Forms(string path) => JArray.Parse(stub.Requests()).Where(r => (string)r["path"] == path).Select(r => r["form"]).ToArray();
-
-    protected JToken Form(string path) => Forms(path).Single();
-
-    protected static string Fields(JToken form, params string[] names) => string.Join("|", names.Select(n => (string)form[n]));
-}
-
 /// <summary>Issue 8: the technician page (J53-J61), called as TechnicianManageUserControlViewModel and its dialogs call it.</summary>
 [Collection(LocalDb.Name)]
-public class TechnicianJobsTests : ApiJobTests
+public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 {
     public TechnicianJobsTests(WebApiStubFixture stub) : base(stub) { }
 

@@ -7,37 +7,12 @@ using VelmeVel.ViewModel.PayFolder;
 
 namespace Tests;
 
-/// <summary>The maps of MapperProfile.InitMapperConfig that the pay screen's loads convert with (reset after the class).</summary>
-public sealed class PayScreenMaps : IDisposable
-{
-    public PayScreenMaps()
-    {
-        AutoMapper.Mapper.Reset();
-        AutoMapper.Mapper.Initialize(cfg =>
-        {
-            cfg.CreateMap<t_bi_payway, t_bi_paywayDto>();
-            cfg.CreateMap<t_discount_master, t_discount_masterDto>();
-            cfg.CreateMap<t_discount_detail_product, t_discount_detail_productDto>();
-            cfg.CreateMap<t_discount_detail_project, t_discount_detail_projectDto>();
-        });
-    }
-
-    public void Dispose() => AutoMapper.Mapper.Reset();
-}
-
 /// <summary>Rules that live only in the program's view models, run through the view model as its view calls it
 /// (WPF types the view models name load from the test-only shims; no window is shown).</summary>
 [Collection(LocalDb.Name)]
-public class ViewModelRulesTests : LocalDb, IClassFixture<WebApiStubFixture>, IClassFixture<PayScreenMaps>
+public class ViewModelRulesTests : StubTests, IClassFixture<TimesCardMaps>
 {
-    private readonly WebApiStubFixture stub;
-
-    public ViewModelRulesTests(WebApiStubFixture stub)
-    {
-        this.stub = stub;
-        PayJobsTests.PointAt(stub);
-        CommBusiness.OperationMode = null;
-    }
+    public ViewModelRulesTests(WebApiStubFixture stub) : base(stub) => UseStubGateways();
 
     /// <summary>Issue 10 (J80/J88): the pay window of room R1 with a project line (3 × 38) and a product line (1 × 10).
     /// Picking a discount package in the combo box reprices the lines (D85: project 85 %, product 50 %; DSP: special

@@ -1,14 +1,13 @@
 // Test-only stand-in for WPF types (WPF is not on this machine): it lets the net48 types that name them load under .NET 10,
 // and the dispatcher runs what it is handed on the calling thread (the tests have no UI thread).
-using System.Collections.Generic;
-
 namespace System.Windows
 {
     public class DependencyObject : Threading.DispatcherObject
     {
-        private readonly Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
-
-        public void SetValue(DependencyProperty dp, object value) => values[dp] = value;
+        /// <summary>Nothing reads a value back here.</summary>
+        public void SetValue(DependencyProperty dp, object value)
+        {
+        }
     }
 
     public sealed class DependencyProperty
