@@ -341,15 +341,16 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(("V1", "C001", "200"), ((string)reduce["vipid"], (string)reduce["vipno"], (string)reduce["voucherPoint"]));
     }
 
-    // J86: a member's gift voucher for one of two teas splits the line, each half priced by its own count: the bill's
-    // retail stays 30 and only the given tea (15) is discounted.
+    // J86: a member's gift voucher for two of three fruit plates splits the line, each part priced by its own count; at
+    // checkout the voucher's payment row is the gifted part (45.00 for 2), which the write-off and a refund then read.
     [Fact]
-    public void J86_GiftVoucherOnPartOfALine_PricesEachHalfByItsCount()
+    public void J86_GiftVoucherOnPartOfALine_PricesEachPartByItsCount_AndPaysTheGiftedPart()
     {
-        Insert(Payway("01", "现金"));
-        stub.Reply("/vipInfo/searchVipGiftList", Ok(@"{""list"":[{""id"":5,""giftid"":""G1"",""giftcode"":""GC5"",""giftname"":""赠茶"",""qty"":1}]}"));
-        var tea = new RoomDetailsDto { type = 1, productId = "G1", projectId = "", Name = "茶", Count = 2, SellPrice = 15, Price = 15, OriginalPrice = 30, ActualPrice = 30, Discount = 100, IsSelected = true };
-        var vm = PayWindow(new t_vip_infoDto { vipid = "V1", vipno = "8001", typeid = "T1" }, tea);
+        Insert(Payway("01", "现金"), Payway("07", "礼券"));
+        stub.Reply("/vipInfo/searchVipGiftList", Ok(@"{""list"":[{""id"":5,""giftid"":""G1"",""giftcode"":""GC5"",""giftname"":""赠果盘"",""qty"":2}]}"));
+        stub.Reply("/vipInfo/giftWriteOff", Ok());
+        var plates = new RoomDetailsDto { type = 1, productId = "G1", projectId = "", Name = "果盘", Count = 3, SellPrice = 22.5m, Price = 22.5m, OriginalPrice = 67.5m, ActualPrice = 67.5m, Discount = 100, IsSelected = true };
+        var vm = PayWindow(new t_vip_infoDto { vipid = "V1", vipno = "8001", typeid = "T1" }, plates);
         Window.User = w =>
         {
             if (w.GetType().Name != "PayMemberCouponsView")
@@ -361,9 +362,15 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         };
 
         vm.MemberCouponsCommand.Execute(null);
+        Window.User = null;
+        Pick(vm, "01");
+        vm.CheckOutCommand.Execute(null);
 
-        Assert.Equal(new[] { (1m, 15m, 0m, 15m), (1m, 15m, 15m, 0m) }, vm.RoomDetailsList.Select(l => (l.Count, l.OriginalPrice, l.DiscountPrice, l.ActualPrice)));
-        Assert.Equal((30m, 15m), (vm.TotalAmount, vm.DiscountAmount));
+        Assert.Equal(new[] { (1m, 22.5m, 0m, 22.5m), (2m, 45m, 45m, 0m) }, vm.RoomDetailsList.Select(l => (l.Count, l.OriginalPrice, l.DiscountPrice, l.ActualPrice)));
+        Assert.Equal((67.5m, 45m), (vm.TotalAmount, vm.DiscountAmount));
+        Assert.Equal("2", (string)JArray.Parse((string)Form("/vipInfo/giftWriteOff")["giftlist"])[0]["qty"]);
+        var voucher = Db.Query<t_sale_payway>("select * from t_sale_payway where favtype = 1").Single();
+        Assert.Equal((45m, 2), (voucher.payamt, voucher.giftqty));
     }
 
     // J88: the deposits of the hand cards offset the amount due; what the server wrote off comes back as received.

@@ -474,6 +474,28 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal(new[] { "F9", "F8" }, keys.GetShortCutKeyList<t_shortcutkeyDto>(ShortCutKeyType.MainView, 0, true).Select(k => k.key));
     }
 
+    // J09/J111 (issue 25): a key given to a row in the settings page switches the row on, so after OK the main window
+    // uses it; Escape clears the key and switches the row off again.
+    [Fact]
+    public void J111_AKeyGivenInSettings_SwitchesItsRowOn_AndEscapeOff()
+    {
+        Insert(new t_shortcutkey { sid = 0, code = "KeyLockScreen", name = "锁屏", openflag = 0, KeyType = 0, seq = 1 });
+        var vm = new VelmeVel.ViewModel.SetManageFolder.ShortcutKeySettingControlViewModel();
+        var view = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(   // its XAML is not loaded here
+            vm.GetType().Assembly.GetType("VelmeVel.View.SetManageFolder.ShortcutKeySettingControl"));
+        view.GetType().GetField("vm", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(view, vm);
+        var keyBox = view.GetType().GetMethod("TextBox_PreviewKeyDown_1", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        vm.selectModel = vm.shortcutkeylist.Single();
+
+        keyBox.Invoke(view, new object[] { new System.Windows.Controls.TextBox(), new System.Windows.Input.KeyEventArgs(System.Windows.Input.Key.F9) });
+        vm.OKCommand.Execute(null);
+
+        var used = new ShortCutKeyBusiness().GetShortCutKeyList<t_shortcutkeyDto>(ShortCutKeyType.MainView, CommBusiness.SID, false);
+        Assert.Equal(("KeyLockScreen", "F9"), (used.Single().code, used.Single().key));
+        keyBox.Invoke(view, new object[] { new System.Windows.Controls.TextBox(), new System.Windows.Input.KeyEventArgs(System.Windows.Input.Key.Escape) });
+        Assert.Equal((string.Empty, 0), (vm.selectModel.key, vm.selectModel.openflag));
+    }
+
     // The pay keys' initialisation gives payways 01-05 F1-F5 and 06-11 F7-F12 (F6 is the handover key); others none.
     [Theory]
     [InlineData("01", "F1")]

@@ -14,7 +14,19 @@ namespace System.Windows
 
     public class RoutedEventArgs : EventArgs
     {
+        public bool Handled { get; set; }
     }
 
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
+}
+
+namespace System.Windows.Input
+{
+    /// <summary>A key pressed in a box: the tests hand it to a view's key handler.</summary>
+    public class KeyEventArgs : RoutedEventArgs
+    {
+        public KeyEventArgs(Key key) => Key = key;
+
+        public Key Key { get; }
+    }
 }

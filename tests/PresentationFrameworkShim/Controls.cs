@@ -6,6 +6,10 @@ namespace System.Windows.Controls
         public string Text { get; set; }
     }
 
+    public class UserControl : ContentControl
+    {
+    }
+
     public class ListBox : Control
     {
     }

@@ -87,6 +87,7 @@ namespace VelmeVel.View.SetManageFolder
             {
                 (sender as TextBox).Text = string.Empty;
                 vm.selectModel.key = string.Empty;
+                vm.selectModel.openflag = 0;
                 e.Handled = true;
                 return;
             }
@@ -159,6 +160,7 @@ namespace VelmeVel.View.SetManageFolder
             }
             // Marked handled so the box shows the stored key name, not the typed character.
             vm.selectModel.key = e.Key.ToString();
+            vm.selectModel.openflag = 1;
             e.Handled = true;
         }
     }

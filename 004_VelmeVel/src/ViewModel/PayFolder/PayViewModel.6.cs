@@ -563,7 +563,7 @@ namespace VelmeVel.ViewModel.PayFolder
                 {
 
                     IEnumerable<RoomDetailsDto> selectgift = RoomDetailsList.
-                        Where(i => i.projectId == item.giftid || i.productId == item.giftid);
+                        Where(i => i.giftpid == item.id && i.paytype == 2);
 
                     // qty is the voucher's remaining allowance. Rows are covered in order while
                     // their Count fits. With qty 3 and rows of Count 2, 2, 1, the first and third
