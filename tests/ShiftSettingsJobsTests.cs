@@ -483,16 +483,18 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         var vm = new VelmeVel.ViewModel.SetManageFolder.ShortcutKeySettingControlViewModel();
         var view = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(   // its XAML is not loaded here
             vm.GetType().Assembly.GetType("VelmeVel.View.SetManageFolder.ShortcutKeySettingControl"));
-        view.GetType().GetField("vm", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(view, vm);
-        var keyBox = view.GetType().GetMethod("TextBox_PreviewKeyDown_1", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        const System.Reflection.BindingFlags own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        view.GetType().GetField("vm", own).SetValue(view, vm);
+        void Press(System.Windows.Input.Key key) => view.GetType().GetMethod("TextBox_PreviewKeyDown_1", own)
+            .Invoke(view, new object[] { new System.Windows.Controls.TextBox(), new System.Windows.Input.KeyEventArgs(key) });   // the key box
         vm.selectModel = vm.shortcutkeylist.Single();
 
-        keyBox.Invoke(view, new object[] { new System.Windows.Controls.TextBox(), new System.Windows.Input.KeyEventArgs(System.Windows.Input.Key.F9) });
+        Press(System.Windows.Input.Key.F9);
         vm.OKCommand.Execute(null);
 
         var used = new ShortCutKeyBusiness().GetShortCutKeyList<t_shortcutkeyDto>(ShortCutKeyType.MainView, CommBusiness.SID, false);
         Assert.Equal(("KeyLockScreen", "F9"), (used.Single().code, used.Single().key));
-        keyBox.Invoke(view, new object[] { new System.Windows.Controls.TextBox(), new System.Windows.Input.KeyEventArgs(System.Windows.Input.Key.Escape) });
+        Press(System.Windows.Input.Key.Escape);
         Assert.Equal((string.Empty, 0), (vm.selectModel.key, vm.selectModel.openflag));
     }
 
