@@ -1268,7 +1268,7 @@ namespace ComBusinessLayer.BaseBusiness
             if (!string.IsNullOrWhiteSpace(sOutIPAddressFromHtml))
             {
                 ExternalIPAddress = sOutIPAddressFromHtml;
-                t_bi_parameter pm = new t_bi_parameter(SPID, SID, Constants.ExternalIPAddress, sOutIPAddressFromHtml);
+                t_bi_parameter pm = new t_bi_parameter(SID, SPID, Constants.ExternalIPAddress, sOutIPAddressFromHtml);
                 ParamBusiness paramBusiness = new ParamBusiness();
                 paramBusiness.UpdateParameter(pm);
             }
