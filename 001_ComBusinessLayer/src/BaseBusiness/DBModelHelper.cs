@@ -117,10 +117,10 @@ namespace ComBusinessLayer.BaseBusiness
                                                             var defaults = model.GetCustomAttributes(typeof(DefaultValueAttribute), true).FirstOrDefault() as DefaultValueAttribute;
                                                             if (defaults != null)
                                                             {
-                                                                // The value goes into the SQL unquoted, unlike
-                                                                // GetCreateTableSQL, which wraps it in quotes. For
-                                                                // example, DefaultValue(0) gives "default  0".
-                                                                defaultValue = "default  " + defaults.Value?.ToString();
+                                                                // The value is wrapped in quotes, as in
+                                                                // GetCreateTableSQL. For example, DefaultValue(0)
+                                                                // gives "default  '0'".
+                                                                defaultValue = "default  '" + defaults.Value?.ToString() + "'";
                                                             }
                                                             // Each successful AddColumn writes the new date to
                                                             // the state table. Once the first column is added,
@@ -452,6 +452,7 @@ namespace ComBusinessLayer.BaseBusiness
                     }
                 }
 
+                DbHelper.DbContext.RollbackTransaction();
                 return false;
             }
             catch (Exception ex)
@@ -660,8 +661,8 @@ namespace ComBusinessLayer.BaseBusiness
             try
             {
                 // The whole upgrade runs only when no t_bi_parameter_old table exists. The steps
-                // run without a transaction, so a failure after the rename leaves that table
-                // behind, and later calls then do nothing.
+                // run in a transaction, so a failure rolls back the rename as well.
+                DbHelper.DbContext.BeginTransaction();
                 if (!IsExistsTable("t_bi_parameter_old"))
                 {
                     string sql = string.Format("ALTER TABLE t_bi_parameter RENAME TO t_bi_parameter_old ");
@@ -669,10 +670,9 @@ namespace ComBusinessLayer.BaseBusiness
                     sql = GetCreateTableSQL(tableName, pArray);
                     DbHelper.DbContext.Execute(sql);//创建t_bi_parameter
 
-                    // Keeps only the row with the highest rowid for each code before the copy.
-                    // Every row copied into the new table then has a distinct code, so it cannot
-                    // collide on the composite key (sid,code,type).
-                    sql = "delete from t_bi_parameter_old where t_bi_parameter_old.rowid not in (select MAX(t_bi_parameter_old.rowid) from t_bi_parameter_old group by code)";
+                    // Keeps only the row with the highest rowid for each (sid,code,type) before the
+                    // copy, so no copied row can collide on the composite key.
+                    sql = "delete from t_bi_parameter_old where t_bi_parameter_old.rowid not in (select MAX(t_bi_parameter_old.rowid) from t_bi_parameter_old group by sid,code,type)";
                     DbHelper.DbContext.Execute(sql);//删除重复值
                     // The copy is positional through SELECT *, so the new column order must match
                     // the old table.
@@ -682,10 +682,12 @@ namespace ComBusinessLayer.BaseBusiness
                     DbHelper.DbContext.From<t_tableupdate_state>(null).Set(s => s.LastUpdateDateTime, dateTime, isnull: true).Where(i => i.TableName == tableName, true).Update(null);
 
                 }
+                DbHelper.DbContext.CommitTransaction();
 
             }
             catch (Exception ex)
             {
+                DbHelper.DbContext.RollbackTransaction();
                 Log4NetService.NotesToFile("更新系统表失败" + ex.Message);
 
             }
