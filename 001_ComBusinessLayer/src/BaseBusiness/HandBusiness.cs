@@ -103,7 +103,7 @@ namespace ComBusinessLayer.BaseBusiness
             {
                 return false;
             }
-            if (DbHelper.DbContext.From<t_handcard_local_info>().Exists(i => i.handcardid == handcard.handcardid && CommBusiness.SID == handcard.spid && CommBusiness.SPID == handcard.sid))
+            if (DbHelper.DbContext.From<t_handcard_local_info>().Exists(i => i.handcardid == handcard.handcardid && CommBusiness.SID == handcard.sid && CommBusiness.SPID == handcard.spid))
             {
                 return DbHelper.DbContext.From<t_handcard_local_info>().Update(handcard) > 0;
             }
@@ -120,7 +120,7 @@ namespace ComBusinessLayer.BaseBusiness
             using (var context = new DbContext(builder))
             {
                 context.Open();
-                return context.From<t_handcard_local_info>().Where(i => i.handcardid == handcardid && i.spid == CommBusiness.SPID && i.sid == i.spid).Single();
+                return context.From<t_handcard_local_info>().Where(i => i.handcardid == handcardid && i.spid == CommBusiness.SPID && i.sid == CommBusiness.SID).Single();
             }
 
         }
