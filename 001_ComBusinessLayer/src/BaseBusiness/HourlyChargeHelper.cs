@@ -53,7 +53,7 @@ namespace ComBusinessLayer.BaseBusiness
                         totalTime += GetDayToDaySS(t1.Value.ToString("yyyy-MM-dd HH:mm:ss"), t2.Value.ToString("yyyy-MM-dd HH:mm:ss"));
                        if (string.IsNullOrEmpty(room.PricingInfo.addpricestarttime)==false&&
                          string.IsNullOrEmpty(room.PricingInfo.addpriceendtime)==false)
-                        addpriceTotalTime += CalculateTotalCharge(t1.ToString(), t2.ToString(), room.PricingInfo.addpricestarttime, room.PricingInfo.addpriceendtime);
+                        addpriceTotalTime += CalculateTotalCharge(t1.Value.ToString("yyyy-MM-dd HH:mm:ss"), t2.Value.ToString("yyyy-MM-dd HH:mm:ss"), room.PricingInfo.addpricestarttime, room.PricingInfo.addpriceendtime);
                     }
                 }
             }
@@ -134,12 +134,13 @@ namespace ComBusinessLayer.BaseBusiness
             }
             else if (room.PricingInfo.modetype == 3) //3-分时段计费
             {
-                // A null list is only logged here. Mode 3 bills just the first pair, TimeData[0]
+                // A null list is logged and the charge is 0. Mode 3 bills just the first pair, TimeData[0]
                 // to TimeData[1]; any later pairs are ignored.
                 var timeList = roomBusines.GetRoomPricigmodeById(room.PricingInfo.pricingmodeid);
                 if (timeList == null)
                 {
                     Log4NetService.NotesToFile("当前房间计费规则未设置时间段，请前往后台检查该计费规则！" + room.PricingInfo.pricingmodeid);
+                    return result;
                 }
                 var starttime = TimeData[0];
                 var endtime = TimeData[1];
