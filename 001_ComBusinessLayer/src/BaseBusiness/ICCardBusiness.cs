@@ -33,7 +33,9 @@ namespace ComBusinessLayer.BaseBusiness
             try
             {
                 portname = CommBusiness.systemParam.ICReaderPort;
-                Int16.TryParse(portname.Substring(portname.Length - 1), out port);
+                int digitStart = portname.Length;
+                while (digitStart > 0 && char.IsDigit(portname[digitStart - 1])) digitStart--;
+                Int16.TryParse(portname.Substring(digitStart), out port);
                 baud = int.Parse(CommBusiness.systemParam.ICReaderBaud);
                 port--;
                 icdev = ServiceHelper.iccardcommon.rf_init(port, baud);
