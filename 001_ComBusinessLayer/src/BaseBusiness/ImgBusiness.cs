@@ -63,6 +63,7 @@ namespace ComBusinessLayer.BaseBusiness
 
         public void DownLoad(string sourcefile, string destfile)
         {
+            bool created = false;
             try
             {
                 string path = destfile.Substring(0, destfile.LastIndexOf('\\'));
@@ -72,6 +73,7 @@ namespace ComBusinessLayer.BaseBusiness
                 }
                 using (FileStream fs = new FileStream(destfile, FileMode.Create, FileAccess.Write))
                 {
+                    created = true;
                     HttpWebRequest httpRequest = (HttpWebRequest)HttpWebRequest.Create(sourcefile);
                     httpRequest.Referer = "http://cloud.example/pc/";
                     Stream stream = ((System.Net.HttpWebResponse)httpRequest.GetResponse()).GetResponseStream();
@@ -85,7 +87,13 @@ namespace ComBusinessLayer.BaseBusiness
                     fs.Close();
                 }
             }
-            catch { }
+            catch
+            {
+                if (created)
+                {
+                    try { File.Delete(destfile); } catch { }
+                }
+            }
         }
     }
 }
