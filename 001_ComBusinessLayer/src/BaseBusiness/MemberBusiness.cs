@@ -657,7 +657,7 @@ namespace ComBusinessLayer.BaseBusiness
                             }
                             else
                             {
-                                itemamt = item.usepointlimitset;
+                                itemamt = memberType.usepointlimitset;
                                 commitamt += itemamt;
                                 commitpoint += needpoint;
                                 __point -= needpoint;
@@ -708,7 +708,7 @@ namespace ComBusinessLayer.BaseBusiness
                             }
                             else
                             {
-                                itemamt = item.ActualPrice * item.usepointlimitset / 100;
+                                itemamt = item.ActualPrice * memberType.usepointlimitset / 100;
                                 commitamt += itemamt;
                                 commitpoint += needpoint;
                                 __point -= needpoint;
@@ -762,7 +762,7 @@ namespace ComBusinessLayer.BaseBusiness
                         //当前工时的积分抵现比例扣除金额为0，或者使用会员的积分比例
                         if (model.usepointlimittype == 0 || model.usepointlimitamt <= 0 || model.usepointlimitset <= 0)
                         {
-                            totalamt = item.ActualPrice;
+                            totalamt += item.ActualPrice;
                             continue;
                         }
                         else
@@ -792,14 +792,14 @@ namespace ComBusinessLayer.BaseBusiness
                             }
                             else
                             {
-                                totalamt = item.ActualPrice;
+                                totalamt += item.ActualPrice;
                                 continue;
                             }
                         }
                     }
                     else
                     {
-                        totalamt = item.ActualPrice;
+                        totalamt += item.ActualPrice;
                         continue;
                     }
                 }
@@ -811,7 +811,7 @@ namespace ComBusinessLayer.BaseBusiness
                         //当前工时的积分抵现比例扣除金额为0，或者使用会员的积分比例
                         if (model.usepointlimittype == 0 || model.usepointlimitamt <= 0 || model.usepointlimitset <= 0)
                         {
-                            totalamt = item.ActualPrice;
+                            totalamt += item.ActualPrice;
                             continue;
                         }
                         else
@@ -835,14 +835,14 @@ namespace ComBusinessLayer.BaseBusiness
                             }
                             else
                             {
-                                totalamt = item.ActualPrice;
+                                totalamt += item.ActualPrice;
                                 continue;
                             }
                         }
                     }
                     else
                     {
-                        totalamt = item.ActualPrice;
+                        totalamt += item.ActualPrice;
                         continue;
                     }
                 }
