@@ -45,6 +45,7 @@ namespace ComBusinessLayer.BaseBusiness
                 if (res <= 0)
                 {
                     Log4NetService.NotesToFile("插入订单主表失败");
+                    DbHelper.DbContext.RollbackTransaction();
                     return false;
                 }
                 // A null or empty list skips both the delete and the insert, so detail rows
@@ -61,6 +62,7 @@ namespace ComBusinessLayer.BaseBusiness
                     if (sdetails != sproducts.Count)
                     {
                         Log4NetService.NotesToFile("插入订单商品表失败");
+                        DbHelper.DbContext.RollbackTransaction();
                         return false;
                     }
                 }
@@ -73,6 +75,7 @@ namespace ComBusinessLayer.BaseBusiness
                     if (sprojectsqueryresult != sprojects.Count)
                     {
                         Log4NetService.NotesToFile("插入订单项目表失败");
+                        DbHelper.DbContext.RollbackTransaction();
                         return false;
                     }
                 }
@@ -100,6 +103,7 @@ namespace ComBusinessLayer.BaseBusiness
                     if (spaywaysqueryresult != spayways.Count)
                     {
                         Log4NetService.NotesToFile("插入订单支付表失败");
+                        DbHelper.DbContext.RollbackTransaction();
                         return false;
                     }
                 }
@@ -112,6 +116,7 @@ namespace ComBusinessLayer.BaseBusiness
                     if (sroomsqueryresult != srooms.Count)
                     {
                         Log4NetService.NotesToFile("插入订单房间表失败");
+                        DbHelper.DbContext.RollbackTransaction();
                         return false;
                     }
                 }
@@ -124,6 +129,7 @@ namespace ComBusinessLayer.BaseBusiness
                     if (sbedsqueryresult != sbeds.Count)
                     {
                         Log4NetService.NotesToFile("插入订单床位表");
+                        DbHelper.DbContext.RollbackTransaction();
                         return false;
                     }
                 }
@@ -137,6 +143,7 @@ namespace ComBusinessLayer.BaseBusiness
                     if (shandcardsqueryresult != shandcards.Count)
                     {
                         Log4NetService.NotesToFile("插入订单手牌");
+                        DbHelper.DbContext.RollbackTransaction();
                         return false;
                     }
                 }
@@ -149,6 +156,7 @@ namespace ComBusinessLayer.BaseBusiness
                     if (sservicesqueryresult != sservices.Count)
                     {
                         Log4NetService.NotesToFile("插入订单服务");
+                        DbHelper.DbContext.RollbackTransaction();
                         return false;
                     }
                 }
