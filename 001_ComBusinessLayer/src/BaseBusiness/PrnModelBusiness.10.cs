@@ -974,6 +974,10 @@ namespace ComBusinessLayer.BaseBusiness
                         {
                             TmpPrnMid.sItemValue = TmpSaleMaster.roomnames;
                         }
+                        else if (TmpPrnMid.sItemName == Constants.Main_PrnServiceCode.GetXmlLocalizedString(""))
+                        {
+                            TmpPrnMid.sItemValue = "";
+                        }
 
                         switch (TmpPrnMid.sItemName)
                         {
@@ -1508,7 +1512,7 @@ namespace ComBusinessLayer.BaseBusiness
                         case "总数量":
                             // Total quantity adds products and projects. TmpSaleProjectDtos is an
                             // empty list, not null, when the sale has no projects.
-                            TmpPrnEnd.sItemValue = (TmpSaleMaster.SaleProductDtos.Sum(c => c.qty) + TmpSaleProjectDtos.Sum(c => c.qty)).ToString("0.00");
+                            TmpPrnEnd.sItemValue = ((TmpSaleMaster.SaleProductDtos?.Sum(c => c.qty) ?? 0) + TmpSaleProjectDtos.Sum(c => c.qty)).ToString("0.00");
                             break;
                         case "总金额":
                             TmpPrnEnd.sItemValue = TmpSaleMaster.retailamt.ToString("0.00");
