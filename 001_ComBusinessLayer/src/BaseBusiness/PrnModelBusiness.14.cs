@@ -228,6 +228,7 @@ namespace ComBusinessLayer.BaseBusiness
                     else
                     {
                         var i = 0;
+                        EnumPrinterStatus LoopStatus = EnumPrinterStatus.OK;
                         foreach (var saleHand in SaleHandGroup)
                         {
                             i++;
@@ -275,14 +276,15 @@ namespace ComBusinessLayer.BaseBusiness
                                                 {
                                                     prnSendDrvInfoDto.PrnTicketInfoList.Add(item.DeepClone<PrnTicketInfo>());
                                                 }
-                                                // The print status is dropped. A failed card does
-                                                // not stop the others, and the method still ends
-                                                // with OK.
-                                                PrintByDriver(prnSendDrvInfoDto, PrnReceipt);
+                                                // A failed card does not stop the others, but its
+                                                // status is kept for the result.
+                                                EnumPrinterStatus CardStatus = PrintByDriver(prnSendDrvInfoDto, PrnReceipt);
+                                                if (CardStatus != EnumPrinterStatus.OK) LoopStatus = CardStatus;
                                             }
                                             else
                                             {
-                                                PrintByUSB(ShoeTicketInfo, PrnReceipt, SendOpenLockQrcodeURI);
+                                                EnumPrinterStatus CardStatus = PrintByUSB(ShoeTicketInfo, PrnReceipt, SendOpenLockQrcodeURI);
+                                                if (CardStatus != EnumPrinterStatus.OK) LoopStatus = CardStatus;
                                             }
                                         }
                                         else if (PrnReceipt.PrnPortType == "端口打印")
@@ -296,11 +298,13 @@ namespace ComBusinessLayer.BaseBusiness
                                             }
                                             else if (PrnReceipt.PrnPort.Contains("COM"))
                                             {
-                                                PrintByCOM(ShoeTicketInfo, PrnReceipt);
+                                                EnumPrinterStatus CardStatus = PrintByCOM(ShoeTicketInfo, PrnReceipt);
+                                                if (CardStatus != EnumPrinterStatus.OK) LoopStatus = CardStatus;
                                             }
                                             else if (PrnReceipt.PrnPort.Contains("LPT"))
                                             {
-                                                PrintByLPT(ShoeTicketInfo, PrnReceipt);
+                                                EnumPrinterStatus CardStatus = PrintByLPT(ShoeTicketInfo, PrnReceipt);
+                                                if (CardStatus != EnumPrinterStatus.OK) LoopStatus = CardStatus;
                                             }
                                             else
                                             {
@@ -316,12 +320,13 @@ namespace ComBusinessLayer.BaseBusiness
                             {
                                 // Any exception for one card, including a null port name, skips
                                 // only that card.
+                                LoopStatus = EnumPrinterStatus.Exception异常;
                                 continue;
                             }
                         }
-                        // OK is returned whatever happened to each card, unless a port check above
-                        // returned first.
-                        return EnumPrinterStatus.OK;
+                        // The last failed card's status is returned, or OK if every card printed,
+                        // unless a port check above returned first.
+                        return LoopStatus;
                     }
                 }
             }
