@@ -357,7 +357,7 @@ namespace ComBusinessLayer.BaseBusiness
             if (iTmpAreaSort == 3 )
             {
                 PrnItemSetTemp = new PrnItemSet();
-                PrnItemSetTemp.iAreaSort = 1;
+                PrnItemSetTemp.iAreaSort = 3;
                 PrnItemSetTemp.iPrnSortNo = 1;
                 PrnItemSetTemp.iAutoWordrap = 1;
                 PrnItemSetTemp.sItemName = "分隔线";
