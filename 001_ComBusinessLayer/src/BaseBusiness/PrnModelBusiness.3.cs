@@ -360,7 +360,7 @@ namespace ComBusinessLayer.BaseBusiness
                 // section.
                 int tmpNo = 1;
                 prnItemSet = new PrnItemSet();
-                prnItemSet.iAreaSort = tmpNo;
+                prnItemSet.iAreaSort = 3;
                 prnItemSet.iPrnSortNo = 1;
                 prnItemSet.iAutoWordrap = 1;
                 prnItemSet.sItemName = "分隔线";
@@ -405,7 +405,7 @@ namespace ComBusinessLayer.BaseBusiness
                                 continue;
                             }
                             prnItemSet = new PrnItemSet();
-                            prnItemSet.iAreaSort = 1;
+                            prnItemSet.iAreaSort = 3;
                             prnItemSet.iPrnSortNo = tmpNo;
                             prnItemSet.iAutoWordrap = 1;
                             prnItemSet.sItemName = "票尾1";
@@ -431,7 +431,7 @@ namespace ComBusinessLayer.BaseBusiness
                                 continue;
                             }
                             prnItemSet = new PrnItemSet();
-                            prnItemSet.iAreaSort = 1;
+                            prnItemSet.iAreaSort = 3;
                             prnItemSet.iPrnSortNo = tmpNo;
                             prnItemSet.iAutoWordrap = 1;
                             prnItemSet.sItemName = "票头2";
@@ -454,7 +454,7 @@ namespace ComBusinessLayer.BaseBusiness
                                 continue;
                             }
                             prnItemSet = new PrnItemSet();
-                            prnItemSet.iAreaSort = 1;
+                            prnItemSet.iAreaSort = 3;
                             prnItemSet.iPrnSortNo = tmpNo;
                             prnItemSet.iAutoWordrap = 1;
                             prnItemSet.sItemName = "票尾3";
