@@ -283,12 +283,19 @@ namespace ComBusinessLayer.BaseBusiness
                                 }
                                 break;
                             case "PMHOpenHandCard":
-                                // Only a Chinese receipt sets a label here. For Traditional and
-                                // English receipts, sItemName keeps whatever the new PrnItemSet
-                                // starts with. This entry shares iPrnSortNo 7 with the cashier.
+                                // The label follows TicketLanguage like the other labelled
+                                // fields. This entry shares iPrnSortNo 7 with the cashier.
                                 if (PrnReceipt.TicketLanguage == "中文小票")
                                 {
                                     prnItemSet.sItemName = "开单时间";
+                                }
+                                else if (PrnReceipt.TicketLanguage == "繁體小票")
+                                {
+                                    prnItemSet.sItemName = "開單時間";
+                                }
+                                else
+                                {
+                                    prnItemSet.sItemName = "OpenTime";
                                 }
                                 prnItemSet.sUserDefStr = prnItemSet.sItemName;
                                 prnItemSet.sMemo = sMemo;
@@ -1674,6 +1681,7 @@ namespace ComBusinessLayer.BaseBusiness
                         // width is 26. If it gives 5, the result is -1 and becomes 2. The starting
                         // value of 2 is always overwritten by the next line.
                         int iMaxItemWidth = 2;
+                        prnItemSet6.iPrnFontNo = Convert.ToInt32(PrnReceipt.AllTicketFontNo);
                         iMaxItemWidth = GetItemLen(int.Parse(PrnReceipt.PrnWordWidth), prnItemSet6.iPrnFontNo.Value, bPreviewFlag) - 6;
                         // Zero or a negative result is replaced by the floor of 2, so a very
                         // narrow paper or a large font still yields a usable width.
