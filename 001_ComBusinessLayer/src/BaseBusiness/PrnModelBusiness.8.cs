@@ -370,8 +370,8 @@ namespace ComBusinessLayer.BaseBusiness
                 // Items with iPrnCurrentItem == 0 are skipped and do not count as columns.
                 if (r.iPrnCurrentItem != 0)
                 {
-                    // m_TTX is not recomputed in the footer. This check sees the value left by the
-                    // last header or item field.
+                    // m_TTX is recomputed here from this footer item's own value before the check.
+                    m_TTX = string.IsNullOrWhiteSpace(r.sItemValue) ? 0 : 1;
                     if (i == 1 && m_TTX == 0 && r.iAutoWordrap == 1 && !AutoWordWrap) continue;
 
                     r.iOverWidth = 2;
