@@ -423,8 +423,8 @@ namespace ComBusinessLayer.BaseBusiness
                 // Footer items with iPrnCurrentItem 0 are never printed.
                 if (item.iPrnCurrentItem != 0)
                 {
-                    // nullcolcount is not recomputed for footer items. It keeps the value left by
-                    // the last header or data item processed.
+                    // nullcolcount is recomputed here from the footer item's own value.
+                    nullcolcount = string.IsNullOrWhiteSpace(item.sItemValue) ? 0 : 1;
                     if (columeslayout == 1 && nullcolcount == 0 && item.iAutoWordrap == 1 && !isOverWidth)
                     {
                         continue;//退出循环，进行下一个项目打印
