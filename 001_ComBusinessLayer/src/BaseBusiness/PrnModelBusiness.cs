@@ -142,8 +142,8 @@ namespace ComBusinessLayer.BaseBusiness
             if (rsLength > 0)
             {
                 rsString = Encoding.Unicode.GetString(bt, 0, rsLength);
-                // Replace removes the decoded prefix text from str wherever it occurs.
-                return str.Replace(rsString, "");
+                // The decoded prefix text is removed from the start of str only.
+                return str.Substring(rsString.Length);
             }
             else
             {
@@ -297,7 +297,8 @@ namespace ComBusinessLayer.BaseBusiness
                     // The piece is removed from sSource so the next pass continues with the rest.
                     // An empty piece leaves sSource unchanged, and later passes return the same
                     // text.
-                    sSource = sSource.Replace(sTmpInfo, "");
+                    int iPos = sSource.IndexOf(sTmpInfo, StringComparison.Ordinal);
+                    sSource = iPos >= 0 ? sSource.Remove(iPos, sTmpInfo.Length) : sSource;
                 }
             }
 
