@@ -216,7 +216,7 @@ namespace ComBusinessLayer.BaseBusiness
                 oneDetail = detailBusiness.DetailCalc(oneDetail);
                 returndetailList.Add(oneDetail);
             }
-            returnMaster.retailamt = detailList.Sum(c => c.amt);
+            returnMaster.retailamt = returndetailList.Sum(c => c.amt);
             returnMaster.payment = returnMaster.payment;
 
             // Pay lines are changed in place, so the caller's objects end up negated. Calling this
