@@ -325,8 +325,8 @@ namespace ComBusinessLayer.BaseBusiness
                 newProject = detailBusiness.DetailCalc(newProject); // 重新计算商品总额，商品支付状态，商品表付款状态代表实收部分
                 projList.Add(newProject);
             }
-            // Summed from the source rows' amt, not from the negated return rows.
-            returnMaster.retailamt = detailList.Sum(c => c.amt);
+            // Summed from the negated return rows' amt.
+            returnMaster.retailamt = projList.Sum(c => c.amt);
             returnMaster.payment = returnMaster.payment;
             foreach (var t in salePayList)
             {
