@@ -177,7 +177,7 @@ namespace ComBusinessLayer.BaseBusiness
             {
                 return false;
             }
-            if (DbHelper.DbContext.From<t_room_order>().Exists(i => i.roomid == roomOrder.roomid && CommBusiness.SID == roomOrder.spid && CommBusiness.SPID == roomOrder.sid))
+            if (DbHelper.DbContext.From<t_room_order>().Exists(i => i.roomid == roomOrder.roomid && i.sid == CommBusiness.SID && i.spid == CommBusiness.SPID))
             {
                 return DbHelper.DbContext.From<t_room_order>().Update(roomOrder) > 0;
             }
@@ -197,7 +197,7 @@ namespace ComBusinessLayer.BaseBusiness
             {
                 Context.Open();
                 return Context.From<t_room_order>().Where(i => i.roomid == roomid && i.spid == CommBusiness.SPID && i.sid
-                == i.spid).Single();
+                == CommBusiness.SID).Single();
             }
         }
 
