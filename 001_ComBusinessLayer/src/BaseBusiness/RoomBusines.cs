@@ -221,8 +221,8 @@ namespace ComBusinessLayer.BaseBusiness
             bool result = false;
 
             if (DbHelper.DbContext.From<t_room_order>().Exists(i => i.roomid == roomOrder.roomid
-            && CommBusiness.SID == roomOrder.spid
-            && CommBusiness.SPID == roomOrder.sid))
+            && i.sid == CommBusiness.SID
+            && i.spid == CommBusiness.SPID))
             {
                 result = DbHelper.DbContext.From<t_room_order>().Update(roomOrder) > 0;
             }
@@ -248,7 +248,7 @@ namespace ComBusinessLayer.BaseBusiness
             }))
             {
                 db.Open();
-                return db.From<t_room_order>().Where(i => i.roomid == roomid && i.spid == CommBusiness.SPID && i.sid == i.spid).Single();
+                return db.From<t_room_order>().Where(i => i.roomid == roomid && i.spid == CommBusiness.SPID && i.sid == CommBusiness.SID).Single();
 
             }
         }
