@@ -238,6 +238,7 @@ namespace ComBusinessLayer.BaseBusiness
                 // insertShortcutKeynothaveinPayway.
                 model.paywayisort = paway.isort;
                 model.paywaycode = paway.code;
+                model.payid = paway.payid;
                 model.KeyType = 1;
                 if (paway.code == "01")
                 {
@@ -389,7 +390,7 @@ namespace ComBusinessLayer.BaseBusiness
                         item.sid = CommBusiness.GetSID();
                     }
                 }
-                return ReplaceShortCutKey(new ObservableCollection<t_shortcutkeyDto>(list), (int)keyType);
+                return ReplaceShortCutKey(new ObservableCollection<t_shortcutkeyDto>(list ?? new List<t_shortcutkeyDto>()), (int)keyType);
             }
             return false;
         }
@@ -426,7 +427,7 @@ namespace ComBusinessLayer.BaseBusiness
                 var maxseq = shortcutKeyList.Max(c => c.seq);
                 foreach (var defKey in zmmainlist)
                 {
-                    var sc = shortcutKeyList.FirstOrDefault(c => c.code.Equals(defKey.code));
+                    var sc = shortcutKeyList.FirstOrDefault(c => string.Equals(c.code, defKey.code));
                     if (sc == null)
                     {
                         maxseq++;
