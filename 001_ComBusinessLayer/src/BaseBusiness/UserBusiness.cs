@@ -35,9 +35,9 @@ namespace ComBusinessLayer.BaseBusiness
         /// <returns></returns>
         public sys_user GetUserByUserId(string userid)
         {
-            // This matches the updateid column, while GetTechByUserId below matches the userid
-            // column with the same argument.
-            return DbHelper.DbContext.From<sys_user>().Where(i => i.updateid == userid).Single();
+            // This matches the userid column, as GetTechByUserId below does with the same
+            // argument.
+            return DbHelper.DbContext.From<sys_user>().Where(i => i.userid == userid).Single();
         }
 
         /// <summary>
