@@ -65,7 +65,7 @@ namespace ComBusinessLayer.WebApiBusiness
             else
             {
                 Log4NetService.NotesToFile("请求接口UpdateAbout返回:" + json);
-                if (json.retmsg != null)
+                if (json != null && json.retmsg != null)
                 {
                     return new BusinessResult(IsSuccess, (string)json.retmsg);
                 }
