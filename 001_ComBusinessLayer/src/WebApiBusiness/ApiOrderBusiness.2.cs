@@ -94,12 +94,13 @@ namespace ComBusinessLayer.WebApiBusiness
                             }
                         }
 
-                        // If any record was accepted, only the accepted list is stored and the
-                        // method returns true. The rejected list reaches
-                        // UpdateSaleMasterUpLoadNums only when nothing was accepted.
+                        // If any record was accepted, the accepted list is stored, any rejected
+                        // list is stored as well, and the method returns true.
                         if (upFlagList.Length > 0)
                         {
                             orderBusiness.UpdateSaleMasterUpFlag(upFlagList);
+                            if (upNumsList.Length > 0)
+                                orderBusiness.UpdateSaleMasterUpLoadNums(upNumsList);
                             return true;
                         }
 
