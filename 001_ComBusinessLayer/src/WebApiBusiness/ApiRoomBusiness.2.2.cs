@@ -16,7 +16,7 @@ using System.Collections.Generic;
 
 namespace ComBusinessLayer.WebApiBusiness
 {
-	public class ApiRoomBusiness : IApiRoomBusiness
+	public partial class ApiRoomBusiness : IApiRoomBusiness
 	{
 		/// <summary>
 		/// 房态同步服务器
