@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 namespace ComBusinessLayer.WebApiBusiness
 {
-    public class ApiRoomBusiness : IApiRoomBusiness
+    public partial class ApiRoomBusiness : IApiRoomBusiness
     {
         /// <summary>
         /// Moves open sale bills from oldroomid to roomid.
