@@ -29,7 +29,7 @@ namespace ComBusinessLayer.WebApiBusiness
             }
             // Only non-success responses reach this log.
             Log4NetService.NotesToFile("请求接口UpdateReferees返回:" + result);
-            if (result.retmsg != null)
+            if (result != null && result.retmsg != null)
             {
                 string errMsg = result.retmsg;
                 return new BusinessResult(isSuccess, errMsg);
