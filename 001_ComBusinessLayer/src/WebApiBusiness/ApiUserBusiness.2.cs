@@ -130,6 +130,10 @@ namespace ComBusinessLayer.WebApiBusiness
                     // empty.
                     Para.Add("leavetype", leavetype);
                  }
+                if (!string.IsNullOrWhiteSpace(status))
+                {
+                    Para.Add("status", status);
+                }
                 Para.Add("cond", cond);
                 // Both bounds go to the second in 24-hour form. For example, 1:05:09 PM is sent as
                 // 13:05:09 after the date.
