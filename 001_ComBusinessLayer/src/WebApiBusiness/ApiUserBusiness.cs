@@ -142,6 +142,10 @@ namespace ComBusinessLayer.WebApiBusiness
                 {
                     dicdata.Add("leavetype", leavetype);
                 }
+                if (!string.IsNullOrWhiteSpace(status))
+                {
+                    dicdata.Add("status", status);
+                }
                 dicdata.Add("cond", cond);
                 // Times go out as 24-hour text, so half past two in the afternoon becomes 14:30:00
                 // after the date.
