@@ -939,6 +939,10 @@ namespace ComBusinessLayer.WebApiBusiness
             if (recwebJsonStr == null)
             {
                 bool? ret = wait.ShowDialog();
+                if (exp != null)
+                {
+                    throw exp;
+                }
                 if (ret == false)
                 {
                     return "";
