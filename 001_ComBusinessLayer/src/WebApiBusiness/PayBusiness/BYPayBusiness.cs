@@ -757,26 +757,38 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
             if (string.IsNullOrWhiteSpace(loadingtext))
                 loadingtext = "操作中，请耐心等待......";
             BusLoadingWait window = new BusLoadingWait(loadingtext);
+            Exception error = null;
             window.BWAsyn.DoWork += (s, e) =>
             {
-                ret = HttpUtils.httpPost(url, dicParam, timeout);
+                try
+                {
+                    ret = HttpUtils.httpPost(url, dicParam, timeout);
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
             };
             window.RunBWAsyn();
             TimeOutService timeOut = new TimeOutService(500);
             while (!timeOut.isTimeOutByMilliseconds())
             {
-                if (ret != null)
+                if (ret != null || error != null)
                 {
                     break;
                 }
             }
-            if (ret == null)
+            if (ret == null && error == null)
             {
                 var result = window.ShowDialog();
                 if (result == false)
                 {
                     return "";
                 }
+            }
+            if (error != null)
+            {
+                throw error;
             }
             return ret;
         }
