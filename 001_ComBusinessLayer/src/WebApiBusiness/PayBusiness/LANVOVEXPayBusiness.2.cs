@@ -107,17 +107,26 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
 				{
 					JObject result = (JObject)JsonConvert.DeserializeObject(response);
 					paymentResult.ResultCode = result["result_code"].ToString();
-					// Success here depends only on the outer result_code; the result_code inside
-					// biz_response is not examined.
+					// Success here needs the outer result_code and readable trade_no and sn, and no
+					// failed or pending result_code inside biz_response.
 					if ("200".Equals(paymentResult.ResultCode))
 					{
 						JObject bizResponse = (JObject)JsonConvert.DeserializeObject(result["biz_response"].ToString());
-						paymentResult.Success = true;
-						JObject data = (JObject)JsonConvert.DeserializeObject(bizResponse["data"].ToString());
-						paymentResult.Message = Constants.PaySuccessfully;
-						paymentResult.PaymentNo = data["trade_no"].ToString();
-						paymentResult.OrderNo = data["sn"].ToString();
-						paymentResult.ClientSN = newClientSn;
+						string bizCode = (string)bizResponse["result_code"];
+						if (bizCode == null || "SUCCESS".Equals(bizCode) || "PAY_SUCCESS".Equals(bizCode))
+						{
+							JObject data = (JObject)JsonConvert.DeserializeObject(bizResponse["data"].ToString());
+							paymentResult.PaymentNo = data["trade_no"].ToString();
+							paymentResult.OrderNo = data["sn"].ToString();
+							paymentResult.Success = true;
+							paymentResult.Message = Constants.PaySuccessfully;
+							paymentResult.ClientSN = newClientSn;
+						}
+						else
+						{
+							paymentResult.ErrorCode = (string)bizResponse["error_code"];
+							paymentResult.Message = (string)bizResponse["error_message"] ?? "";
+						}
 					}
 					else
 					{
@@ -200,7 +209,6 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
 						// order_status and client_sn are copied only when present and non-blank.
 						if ("SUCCESS".Equals(paymentResult.ResultCode) || "PAY_SUCCESS".Equals(paymentResult.ResultCode))
 						{
-							paymentResult.Success = true;
 							JObject data = (JObject)JsonConvert.DeserializeObject(bizResponse["data"].ToString());
 							paymentResult.OrderNo = data["sn"].ToString();
 							if (data["status"] != null && !string.IsNullOrWhiteSpace(data["status"].ToString()))
@@ -216,6 +224,7 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
 								paymentResult.ClientSN = data["client_sn"].ToString();
 							}
 							paymentResult.PaymentNo = data["trade_no"].ToString();
+							paymentResult.Success = true;
 							if (bizResponse["error_code"] != null && !string.IsNullOrWhiteSpace(bizResponse["error_code"].ToString()))
 							{
 								paymentResult.ErrorCode = bizResponse["error_code"].ToString();
@@ -311,6 +320,12 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
 						paymentResult.Message = result["msg"].ToString();
 					}
 				}
+			}
+			catch (WebException webEx)
+			{
+				paymentResult.IsWebException = true;
+				paymentResult.Message = webEx.Message;
+				Log4NetService.NotesToFile("LANVOVEXPayBusiness.Refund WebException " + webEx.Status.ToString() + " " + webEx.ToString());
 			}
 			catch (Exception ex)
 			{
