@@ -141,19 +141,27 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
                     // NullReferenceException. That lands in the generic catch with IsException
                     // set.
                     result.ResultCode = jsonDataMain["result_code"].ToString();
-                    // Here the outer 200 alone marks the charge successful. The inner biz_response
-                    // code is not checked.
+                    // The outer 200 marks the charge successful unless the inner biz_response code
+                    // reports a failed or pending payment.
                     if ("200".Equals(result.ResultCode))
                     {
                         JObject biz_response = (JObject)JsonConvert.DeserializeObject(jsonDataMain["biz_response"].ToString());//下单
-                        // Success is set before data is parsed. If trade_no or sn is missing, the
-                        // catch leaves Success true with partial fields.
-                        result.Success = true;
-                        JObject jsonData = (JObject)JsonConvert.DeserializeObject(biz_response["data"].ToString());
-                        result.Message = Constants.PaySuccessfully;
-                        result.PaymentNo = jsonData["trade_no"].ToString();
-                        result.OrderNo = jsonData["sn"].ToString();
-                        result.ClientSN = clientSN;
+                        string bizCode = (string)biz_response["result_code"];
+                        if (bizCode == null || "SUCCESS".Equals(bizCode) || "PAY_SUCCESS".Equals(bizCode))
+                        {
+                            // Success is set only after trade_no and sn have been read.
+                            JObject jsonData = (JObject)JsonConvert.DeserializeObject(biz_response["data"].ToString());
+                            result.PaymentNo = jsonData["trade_no"].ToString();
+                            result.OrderNo = jsonData["sn"].ToString();
+                            result.ClientSN = clientSN;
+                            result.Message = Constants.PaySuccessfully;
+                            result.Success = true;
+                        }
+                        else
+                        {
+                            result.ErrorCode = (string)biz_response["error_code"];
+                            result.Message = (string)biz_response["error_message"] ?? "";
+                        }
                     }
                     else
                     {
@@ -260,13 +268,12 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
                          */
                         if ("SUCCESS".Equals(result.ResultCode) || "PAY_SUCCESS".Equals(result.ResultCode))
                         {
-                            result.Success = true;
                             JObject jsonData = (JObject)JsonConvert.DeserializeObject(biz_response["data"].ToString());
 
                             result.OrderNo = jsonData["sn"].ToString();
                             // Optional fields are null-checked, so a reply without them still
                             // succeeds. trade_no and sn are required, and their absence lands in
-                            // the catch with Success already true.
+                            // the catch with Success still false.
                             if (jsonData["status"] != null && !string.IsNullOrWhiteSpace(jsonData["status"].ToString()))
                             {
                                 result.Status = jsonData["status"].ToString();//支付成功的交易总状态
@@ -281,6 +288,7 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
                             }
 
                             result.PaymentNo = jsonData["trade_no"].ToString();//第三方返回的支付编号
+                            result.Success = true;
 
                             if (biz_response["error_code"] != null && !string.IsNullOrWhiteSpace(biz_response["error_code"].ToString()))
                             {
@@ -385,6 +393,12 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
                         result.Message = jsonDataMain["msg"].ToString();
                     }
                 }
+            }
+            catch (WebException ex)
+            {
+                result.IsWebException = true;
+                result.Message = ex.Message;
+                Log4NetService.NotesToFile("LANVOVEXPayBusiness.Refund WebException " + ex.Status.ToString() + " " + ex.ToString());
             }
             catch (Exception ex)
             {
