@@ -99,7 +99,7 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
 						JObject bizResponse = (JObject)JsonConvert.DeserializeObject(result["biz_response"].ToString());
 						paymentResult.ResultCode = bizResponse["result_code"].ToString();
 						// Only PAY_SUCCESS counts as paid. Any other business code goes to the
-						// else branch with its error_code and message.
+						// else branch; one without an error_code leaves the outcome unknown.
 						if ("PAY_SUCCESS".Equals(paymentResult.ResultCode))
 						{
 							paymentResult.Success = true;
@@ -108,6 +108,11 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
 							paymentResult.PaymentNo = data["trade_no"].ToString();
 							paymentResult.OrderNo = data["sn"].ToString();
 							paymentResult.ClientSN = data["client_sn"].ToString();
+						}
+						else if (bizResponse["error_code"] == null)
+						{
+							// Flagged like a network failure, so the caller queries the outcome.
+							paymentResult.IsWebException = true;
 						}
 						else
 						{
