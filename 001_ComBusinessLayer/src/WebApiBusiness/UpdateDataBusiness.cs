@@ -89,11 +89,10 @@ namespace ComBusinessLayer.WebApiBusiness
             }
             catch (Exception ex)
             {
-                // After an exception the method returns the list as it stands, not null; it stays
-                // empty unless deserialization had finished.
+                // After an exception the method returns null, the same as any other failure.
                 Log4NetService.NotesToFile("请求接口CheckTableDown异常:" + ex.ToString());
             }
-            return list;
+            return null;
         }
 
         public bool UpdateALL<T>(string table, List<T> updateList)
