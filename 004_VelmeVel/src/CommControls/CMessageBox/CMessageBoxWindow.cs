@@ -352,7 +352,8 @@ namespace VelmeVel.CommControls.CMessageBox {
             // Modifiers must equal Control alone, so Ctrl+Shift+C or Ctrl+Alt+C does not copy.
             if (Keyboard.IsKeyDown(Key.C) && Keyboard.Modifiers == ModifierKeys.Control) {
                 // Only the main message text is copied; the title and warning text are not.
-                System.Windows.Clipboard.SetDataObject(MessageBoxText);
+                if (MessageBoxText != null)
+                    System.Windows.Clipboard.SetDataObject(MessageBoxText);
             }
             #endregion 键盘事件
         }
