@@ -201,7 +201,7 @@ namespace VelmeVel.CommControls
         {
             // Runs on the thread that started the worker. Setting DialogResult throws when the
             // window was not opened with ShowDialog; the catch lets Close still run.
-            if (e.Cancelled == false)
+            if (e.Cancelled == false && e.Error == null)
             {
                 try
                 {
