@@ -127,12 +127,16 @@ namespace VelmeVel.CommControls
         /// </summary>
         private void SelectNodes()
         {
-            // Only ticks, never unticks, and matches by projecttypeid; ids not in the list are
+            // Clears all ticks, then ticks by projecttypeid; ids not in the list are
             // skipped. It needs _nodeList built from ItemsSource first, so a selection set before
-            // ItemsSource ticks nothing. The "全部" node is not updated here.
+            // ItemsSource ticks nothing. The "全部" node is only unticked here.
             if (SelectedItems == null)
             {
                 return;
+            }
+            foreach (var node in _nodeList)
+            {
+                node.IsSelected = false;
             }
             foreach (var keyValue in SelectedItems)
             {
@@ -149,21 +153,20 @@ namespace VelmeVel.CommControls
         /// </summary>
         private void SetSelectedItems()
         {
-            // Assigning a new collection raises OnSelectedItemsChanged. After that, the same
-            // instance is cleared and refilled, which raises only collection change events, not a
-            // property change.
-            if (SelectedItems == null)
-            {
-                SelectedItems = new ObservableCollection<t_bi_project_typeDto>();
-            }
-            SelectedItems.Clear();
+            // A new collection is filled before it is assigned, because assigning it raises
+            // OnSelectedItemsChanged, which reticks the nodes from it. An existing instance is
+            // cleared and refilled, which raises only collection change events, not a property
+            // change.
+            var selectedItems = SelectedItems ?? new ObservableCollection<t_bi_project_typeDto>();
+            selectedItems.Clear();
             foreach (var node in _nodeList)
             {
                 if (node.IsSelected && node.Title != "全部" && ItemsSource.Count > 0)
                 {
-                    SelectedItems.Add(ItemsSource.FirstOrDefault(I => I.projecttypeid == node.Id));
+                    selectedItems.Add(ItemsSource.FirstOrDefault(I => I.projecttypeid == node.Id));
                 }
             }
+            SelectedItems = selectedItems;
         }
 
         /// <summary>
@@ -171,20 +174,22 @@ namespace VelmeVel.CommControls
         /// </summary>
         private void DisplayInControl()
         {
-            // Rebuilding drops all ticks, and they are not restored from SelectedItems here. A
+            // Rebuilding drops all ticks, and they are then restored from SelectedItems. A
             // node counts as "全部" by its title alone.
             _nodeList.Clear();
-            if (ItemsSource.Count > 0)
+            if (ItemsSource != null && ItemsSource.Count > 0)
             {
                 _nodeList.Add(new Node("全部"));
             }
-            foreach (var item in ItemsSource)
+            foreach (var item in ItemsSource ?? Enumerable.Empty<t_bi_project_typeDto>())
             {
                 var node = new Node(item.name);
                 node.Id = item.projecttypeid;
                 _nodeList.Add(node);
             }
             MultiSelectCombo.ItemsSource = _nodeList;
+            SelectNodes();
+            SetText();
         }
 
         /// <summary>
