@@ -60,12 +60,12 @@ namespace VelmeVel.View.DataQueryFolder
 
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            var s = sender as CheckBox;
+            var s = e.OriginalSource as CheckBox;
             if (s != null && s.IsChecked == true)
             {
-                // Fills in the default for the grid's selected item. A nonzero quantity is kept,
+                // Fills in the default for the ticked row's item. A nonzero quantity is kept,
                 // and zero becomes what is still returnable, e.g. qty 5 with retqty 2 gives 3.
-                var t_sale_projectDto = (t_sale_projectDto)dataGridDetail.SelectedItem;
+                var t_sale_projectDto = s.DataContext as t_sale_projectDto;
                 if (t_sale_projectDto != null && t_sale_projectDto.currentrtnqty == 0)
                     t_sale_projectDto.currentrtnqty = t_sale_projectDto.qty - t_sale_projectDto.retqty;
             }
