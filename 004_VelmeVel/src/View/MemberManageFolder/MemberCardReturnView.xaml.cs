@@ -112,7 +112,9 @@ namespace VelmeVel.View.MemberManageFolder
         {
             // Setting Text raises TextChanged, which can show the list again, so the list is
             // collapsed after the text is set. SelectedItem is null when ItemsSource is replaced,
-            // and the text then becomes null.
+            // and the text is then left as it is.
+            if (((ListBox)sender).SelectedItem == null)
+                return;
             this.FuzzyTextBox.Text = ((t_technician_infoDto)((ListBox)sender).SelectedItem)?.displayname;
             ((ListBox)sender).Visibility = Visibility.Collapsed;
         }
