@@ -58,6 +58,7 @@ namespace VelmeVel.View.MemberManageFolder
         /// 是否开始捕获人脸支付
         /// </summary>
         bool IsStart = true;
+        volatile bool isClosed = false;
         string GroupID = "";
         FilterInfoCollection videoDevices;
         /// <summary>
@@ -217,10 +218,10 @@ namespace VelmeVel.View.MemberManageFolder
 
             // This loop re-arms detection every 500 ms only while no member has matched. Once
             // Detect sets boolFindUser, no further frames are analysed until reDetectCommand
-            // clears it. The loop never exits.
+            // clears it. The loop exits once the window is closing.
             ThreadPool.QueueUserWorkItem((p) =>
             {
-                while (true)
+                while (!isClosed)
                 {
                     if (!boolFindUser)
                     {
@@ -537,7 +538,9 @@ namespace VelmeVel.View.MemberManageFolder
                 try
                 {
                     Bitmap bitclip = (Bitmap)image;
+                    Bitmap previousImage = currentImage;
                     currentImage = bitclip;
+                    if (previousImage != null) previousImage.Dispose();
                     byte[] bs = Bitmap2Bytes(bitclip);
                     if (bs != null)
                     {
@@ -748,6 +751,7 @@ namespace VelmeVel.View.MemberManageFolder
         {
             // WaitForStop blocks until the capture thread ends. Nulling the player makes a second
             // stop a no-op.
+            isClosed = true;
             StopVideo();
         }
         /// <summary>
