@@ -45,6 +45,7 @@ namespace VelmeVel.View.MemberManageFolder
         private string GroupID = "";
         private string UserID = "";
         private List<Bitmap> VerifyIamges=new List<Bitmap>(); 
+        private volatile bool IsClosed = false;
 
 		#region WIN API
 
@@ -145,7 +146,7 @@ namespace VelmeVel.View.MemberManageFolder
             // A pool thread sets IsStart back to true every 500 ms, so the frame handler queues at
             // most about one Detect call per half second; frames in between are only drawn on.
             ThreadPool.QueueUserWorkItem((p)=> {
-                while (true)
+                while (!this.IsClosed)
                 {
                     this.IsStart = true;
                     Thread.Sleep(500);
@@ -441,6 +442,7 @@ namespace VelmeVel.View.MemberManageFolder
             }
             if (image is System.Drawing.Bitmap)
             {
+                var kept = false;
                 try
                 {
                     var bitmap = (Bitmap)image;
@@ -463,7 +465,9 @@ namespace VelmeVel.View.MemberManageFolder
                                     // later; FindUser's return value is ignored here and only the
                                     // tip changes.
                                     this.location = faceDetectInfo.face_list[0].location;
-                                    this.currentImage = bitmap;
+                                    var old = Interlocked.Exchange(ref this.currentImage, bitmap);
+                                    kept = true;
+                                    if (old != null) old.Dispose();
                                     FindUser(imageBytes);
                                 }
                             }
@@ -476,6 +480,10 @@ namespace VelmeVel.View.MemberManageFolder
                 }
                 catch
                 {
+                }
+                finally
+                {
+                    if (!kept) ((Bitmap)image).Dispose();
                 }
             }
         }
@@ -650,7 +658,7 @@ namespace VelmeVel.View.MemberManageFolder
 
         private void SaveImg(byte[] bytes)
         {
-            var img = this.currentImage;
+            var img = Interlocked.Exchange(ref this.currentImage, null);
             if (img != null)
             {     
                 int x = Convert.ToInt32(this.location.left);
@@ -838,6 +846,7 @@ namespace VelmeVel.View.MemberManageFolder
 
         private void BaseWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            this.IsClosed = true;
             StopVideo();
         }
 
