@@ -430,7 +430,10 @@ namespace VelmeVel.View.PayFolder
             // The default view is shared per source collection, so the grouping is cleared here or
             // the next window would add a second one.
             var view = System.Windows.Data.CollectionViewSource.GetDefaultView(orderList.ItemsSource);
-            view.GroupDescriptions.Clear();
+            if (view != null)
+            {
+                view.GroupDescriptions.Clear();
+            }
         }
     }
 }
