@@ -94,10 +94,11 @@ namespace VelmeVel.View.RoomManageFolder
         #region 续钟
         private void FuzzyTextBox_TextChanged1(object sender, TextChangedEventArgs e)
         {
-            var items = vm?.RefereesList?.Where(i => i != null && ((!string.IsNullOrWhiteSpace(i.name) && i.name.ToLower().Contains(FuzzyTextBox.Text.ToLower())) || (!string.IsNullOrWhiteSpace(i.code) && i.code.ToLower().Contains(FuzzyTextBox.Text.ToLower())) || (!string.IsNullOrWhiteSpace(i.usercard) && i.usercard.ToLower().Contains(FuzzyTextBox.Text.ToLower())))).ToList();
+            var items = vm?.RefereesList?.Where(i => i != null && ((!string.IsNullOrWhiteSpace(i.name) && i.name.ToLower().Contains(FuzzyTextBox1.Text.ToLower())) || (!string.IsNullOrWhiteSpace(i.code) && i.code.ToLower().Contains(FuzzyTextBox1.Text.ToLower())) || (!string.IsNullOrWhiteSpace(i.usercard) && i.usercard.ToLower().Contains(FuzzyTextBox1.Text.ToLower())))).ToList();
             if (items != null && items.Count > 0)
             {
                 listBox1.ItemsSource = items;
+                listBox1.Visibility = Visibility.Visible;
             }
             else
             {
@@ -111,7 +112,7 @@ namespace VelmeVel.View.RoomManageFolder
 
         private void FuzzyTextBox_GotFocus1(object sender, RoutedEventArgs e)
         {
-            FuzzyTextBox_TextChanged(null, null);
+            FuzzyTextBox_TextChanged1(null, null);
             if (sender is TextBox)
             {
                 (sender as TextBox).Dispatcher.BeginInvoke(new Action(() => {
