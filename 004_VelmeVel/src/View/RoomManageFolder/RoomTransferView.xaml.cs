@@ -75,7 +75,7 @@ namespace VelmeVel.View.RoomManageFolder
             }
             // If some lines are unselected (for example, 2 of 3), option 0 hides and clears the
             // return-room switch, and any other option hides and clears the return-hand switch. If
-            // every line is selected, option 1 shows and sets return-room, and any other option
+            // every line is selected, option 0 shows and sets return-room, and any other option
             // shows and sets return-hand. An empty list counts as all selected, because 0 equals
             // 0.
             int count = vm.SelectRoom.RoomDetailsList.Where(i=>i.IsSelected).Count();
@@ -94,7 +94,7 @@ namespace VelmeVel.View.RoomManageFolder
             }
             else
             {
-                if (vm._option == 1)
+                if (vm._option == 0)
                 {
                     vm.IsReturnRoomVisibility = Visibility.Visible;
                     vm.IsReturnRoom = true;
