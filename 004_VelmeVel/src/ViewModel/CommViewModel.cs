@@ -240,6 +240,10 @@ namespace VelmeVel.ViewModel
                     payamt, billno, "", 1, principalRebursementAmt, bonusRebursementAmt, 0, 0);
             }
 
+            if (ret == null)
+            {
+                return false;
+            }
             if (ret.Success == false)
             {
                 CMessageBox.CMessageBox.Show(ret.Message, 0, "");
