@@ -136,16 +136,20 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             set
             {
                 m_PaymentAmount = value;
-                // ChangeAmount is updated only when the tendered amount exceeds ReceivableAmount.
+                // ChangeAmount is the amount by which the tendered amount exceeds ReceivableAmount.
                 // For example, receivable 88 with 100 typed gives change 12. An exact or smaller
-                // amount, or non-numeric text, keeps the previous change; only a blank entry
-                // resets it to 0.
+                // amount, or a blank entry, resets it to 0; non-numeric text keeps the previous
+                // change.
                 if (decimal.TryParse(value, out decimal pamount))
                 {
                     decimal resultAmount = pamount - this.ReceivableAmount;
                     if (resultAmount > 0m)
                     {
                         this.ChangeAmount = resultAmount;
+                    }
+                    else
+                    {
+                        this.ChangeAmount = 0m;
                     }
                 }
                 else if (string.IsNullOrWhiteSpace(value))
@@ -361,6 +365,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                 CMessageBox.Show("会员余额不足");
                 return false;
             }
+            decimal originalReceivable = this.ReceivableAmount;
             if (payid == Constants.PAY_MEMBERCARD && Member.nowmoney - ReceivableAmount < 0)
             {
                 var buttonResult = CMessageBox.Show($"储卡余额：{Member.nowmoney},{Constants.NotCanPayByMemberCard}", "提示", CMessageBoxButton.YesNO);
@@ -390,6 +395,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             bool? dialogResult = memberPayView.ShowDialog();
             if (!(dialogResult == true))
             {
+                this.ReceivableAmount = originalReceivable;
                 return false;
             }
             var payment = PaymentList.FirstOrDefault(i => i.payid == payid);
@@ -398,6 +404,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             if (PaymentList.FirstOrDefault(i => i.IsChecked == true && payid == i.payid) == null)
             {
                 CMessageBox.Show("请选择支付方式");
+                this.ReceivableAmount = originalReceivable;
                 return false;
             }
 
@@ -420,7 +427,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                     // none.
                     var roomids = SaleMaster?.SaleRoomDtos?.Where(i => !string.IsNullOrEmpty(i.roomid))?.Select(i => i.roomname);
                     string roomnames = string.Join(",", roomids);
-                    businessResult = apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, SaleMaster.amt, SaleMaster.saleid, SaleMaster.billno, roomnames, "反结算结账");
+                    businessResult = apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, ReceivableAmount, SaleMaster.saleid, SaleMaster.billno, roomnames, "反结算结账");
                 }
                 else
                 {
@@ -429,12 +436,12 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                     {
                         var roomids = SaleMaster?.SaleRoomDtos?.Where(i => !string.IsNullOrEmpty(i.roomid))?.Select(i => i.roomname);
                         string roomnames = string.Join(",", roomids);
-                        businessResult = apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, SaleMaster.amt, SaleMaster.saleid, SaleMaster.billno, roomnames, "反结算结账");
+                        businessResult = apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, ReceivableAmount, SaleMaster.saleid, SaleMaster.billno, roomnames, "反结算结账");
                     }
                     else
                     {
                         string orderNos = string.Join(",", handids);
-                        businessResult = apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, SaleMaster.amt, SaleMaster.saleid, SaleMaster.billno, orderNos, "反结算结账");
+                        businessResult = apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, ReceivableAmount, SaleMaster.saleid, SaleMaster.billno, orderNos, "反结算结账");
                     }
                 }
 
@@ -457,6 +464,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             else
             {
                 CMessageBox.Show(businessResult.Message);
+                this.ReceivableAmount = originalReceivable;
                 return false;
             }
             return false;
@@ -843,10 +851,12 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             Log4NetService.NotesToFile($"{SaleMaster?.billno}取消结算");
             try
             {
-                // If a reversal throws, the exception is only logged and the window stays open,
+                // If a reversal throws or fails, it is only logged or shown and the window stays open,
                 // because the close action is skipped.
-                cancelMemberOnlinePay();
-                this._closeAction();
+                if (cancelMemberOnlinePay() == 1)
+                {
+                    this._closeAction();
+                }
             }
             catch (Exception ex)
             {
@@ -870,9 +880,14 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                 if (c.onlinepayokflag == 1)
                 {
                     Log4NetService.NotesToFile($"{SaleMaster.billno}取消结算自动回退，币种：{c.payname}，金额：{c.payamt}");
-                    apiMemberBusiness.WrittenPay(c.vipid, c.vipno, c.rramt * -1, $"R{SaleMaster.saleid}", $"R{SaleMaster.billno}", "", "");
+                    BusinessResult refundResult = apiMemberBusiness.WrittenPay(c.vipid, c.vipno, c.rramt * -1, $"R{SaleMaster.saleid}", $"R{SaleMaster.billno}", "", "");
+                    if (refundResult == null || !refundResult.Success)
+                    {
+                        CMessageBox.Show(refundResult?.Message);
+                        return 0;
+                    }
                     c.onlinepayokflag = 0;
-                    // isFaild is set whenever a refund call has been made, and it only decides
+                    // isFaild is set whenever a refund call has succeeded, and it only decides
                     // whether the refund message is shown.
                     isFaild = true;
                 }
@@ -886,7 +901,12 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                     Log4NetService.NotesToFile($"{SaleMaster.billno}取消结算自动回退，币种：{c.payname}，金额：{vipNowMoney}");
                     // Stored-value lines are reversed by the negated payamt, with the bill number
                     // prefixed "R".
-                    apiMemberBusiness.Pay(c.vipid, c.vipno, c.payid, c.payname, c.payamt * -1, $"R{SaleMaster.billno}", "", 0, 0, 0, 0, 0);
+                    BusinessResult refundResult = apiMemberBusiness.Pay(c.vipid, c.vipno, c.payid, c.payname, c.payamt * -1, $"R{SaleMaster.billno}", "", 0, 0, 0, 0, 0);
+                    if (refundResult == null || !refundResult.Success)
+                    {
+                        CMessageBox.Show(refundResult?.Message);
+                        return 0;
+                    }
                     c.onlinepayokflag = 0;
                     isFaild = true;
                 }
