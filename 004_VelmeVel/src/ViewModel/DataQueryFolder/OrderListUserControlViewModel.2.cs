@@ -631,10 +631,12 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
         /// <summary>
         /// Set when the remote OrderRetPay call fails after card counts and payments were already
-        /// given back. The next reverse attempt then skips straight to OrderRetPay instead of
-        /// restoring them a second time. It stays true until an OrderRetPay call succeeds.
+        /// given back. The next reverse attempt of that same bill then skips straight to OrderRetPay
+        /// instead of restoring them a second time. It stays true until an OrderRetPay call succeeds.
         /// </summary>
         private bool isSuccess;
+
+        private object retPaySaleId;
 
         private ObservableCollection<SumModel> m_SumModel = new ObservableCollection<SumModel>();
 
@@ -898,6 +900,16 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
         {
 
+            if (SelectSaleMaster == null)
+
+            {
+
+                return;
+
+            }
+
+
+
             // Reversing is refused for a bill whose billdate is at or before the logintime of the
             // current sale login. With no sale login record this check is skipped.
             t_sale_loginDto sale_logins = handOverBusiness.GetSaleLogin();
@@ -938,9 +950,9 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
 
 
-            // This whole restore block is skipped while isSuccess is true, i.e. when the previous
-            // attempt got past it but failed at OrderRetPay.
-            if (!isSuccess)
+            // This whole restore block is skipped while isSuccess is true for this bill, i.e. when
+            // the previous attempt on it got past it but failed at OrderRetPay.
+            if (!isSuccess || !object.Equals(retPaySaleId, SelectSaleMaster.saleid))
 
             {
 
@@ -1054,6 +1066,8 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                 CMessageBox.Show(result2.Message);
 
                 isSuccess = true;
+
+                retPaySaleId = SelectSaleMaster.saleid;
 
                 return;
 
@@ -2063,6 +2077,8 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             // Must be set before the search below, which sends PageSize to the server.
             PageSize = GetPageSize();
 
+            CurrentPage = 1;
+
 
 
             string ReturnFlag = paramBusiness.GetParameter(Constants.ReturnFlag);
@@ -2217,8 +2233,8 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
 
 
-            // ShowPageStockAdjust updates RowCount but never PageCount. This tab's PageCount is
-            // only computed here, from the total kept by the previous adjust search. Example: 95
+            // ShowPageStockAdjust recomputes RowCount and PageCount on page 1. Here PageCount is
+            // first computed from the total kept by the previous adjust search. Example: 95
             // rows at 15 per page gives 6 + 1 = 7.
             RowCount = rowsCountStockAdjust;
 
@@ -2474,6 +2490,8 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
 
                 RowCount = rowsCountStockAdjust;
+
+                PageCount = (RowCount / PageSize) + (RowCount % PageSize == 0 ? 0 : 1);
 
             }
 
