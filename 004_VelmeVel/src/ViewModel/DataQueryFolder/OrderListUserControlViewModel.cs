@@ -867,6 +867,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             // The flag selector is shown only when getallorder is "1".
             OrderFlagVisibility = (CommBusiness.getallorder == "1" ? Visibility.Visible : Visibility.Collapsed);
 
+            CurrentPage = 1;
             ActionSearchOrderListCommand();
         }
 
@@ -961,6 +962,10 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                 caption = LangHelper.GetXmlLocalizedString(Constants.Main_Name, "");
             }
 
+            if (SelectSaleMaster == null)
+            {
+                return;
+            }
             t_sale_masterDto sale_MasterDto = null;
             //获取订单详情
             var result = apiOrderBusiness.GetOderDetails(SelectSaleMaster.saleid);
@@ -1280,9 +1285,8 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             // from the last query on this tab.
             RowCount = rowsCountStockAdjust;
             PageSize = GetPageSize();
-            // For this tab PageCount is computed only here, from the count kept from the previous
-            // stock-adjust query. ShowPageStockAdjust updates RowCount but not PageCount, so on
-            // the first visit the stored count is 0 and so is PageCount.
+            // PageCount is computed here from the count kept from the previous stock-adjust
+            // query, and ShowPageStockAdjust recomputes it when page 1 is loaded.
             PageCount = RowCount / PageSize + (RowCount % PageSize == 0 ? 0 : 1);
             //查询列表
             ActionStockAdjustSearchCommand();
@@ -1318,6 +1322,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                     rowsCountStockAdjust = Convert.ToInt32(response.ArrayData[0]);
                 }
                 RowCount = rowsCountStockAdjust;
+                PageCount = RowCount / PageSize + (RowCount % PageSize == 0 ? 0 : 1);
             }
 
             StockAdjustList.Clear();
