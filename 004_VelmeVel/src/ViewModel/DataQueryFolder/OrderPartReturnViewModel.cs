@@ -221,7 +221,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             }
 
             var memberPay = PayWayList.FirstOrDefault(i => i.payid == Constants.PAY_MEMBERCARD);
-            var memberPays = salePaywayList.ToList().FindAll(c => c.rramt >= decimal.Zero && c.payid == memberPay.payid);
+            var memberPays = salePaywayList.ToList().FindAll(c => c.rramt >= decimal.Zero && memberPay != null && c.payid == memberPay.payid);
             if(memberPays.Count() > 0)
             {
                 foreach (var vm in memberPays)
