@@ -440,7 +440,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                 {
                     if (dto.rramt != 0)
                     {
-                        payways.AddRange(discountRetails);
+                        payways.Add(dto);
                     }
                 }
             }
