@@ -147,7 +147,7 @@ namespace VelmeVel.ViewModel
             }
             // Another part of the program can request a full reload of sys_user through this
             // action at any time.
-            MsgBusiness.UpdateUserListAction += UpdateUserList;
+            MsgBusiness.UpdateUserListAction = UpdateUserList;
         }
         private void BWLoading_RunWorkerCompleted(object sender,RunWorkerCompletedEventArgs e)
         {
@@ -159,7 +159,7 @@ namespace VelmeVel.ViewModel
                 return;
             }
             
-            if (updateFailDatas)
+            if (updateFailDatas || e.Error != null)
             {
                 CMessageBox.Show("部分数据下载异常\r\n建议稍后重试", 0, "");
             }
@@ -238,7 +238,7 @@ namespace VelmeVel.ViewModel
 
             CommBusiness.RequestSynDataTime = string.IsNullOrWhiteSpace(CommBusiness.RequestSynDataTime) ? "" : CommBusiness.RequestSynDataTime;
 
-            DateTime NowTime = Convert.ToDateTime(CommBusiness.RequestSynDataTime);
+            DateTime NowTime = string.IsNullOrWhiteSpace(CommBusiness.RequestSynDataTime) ? DateTime.Now : Convert.ToDateTime(CommBusiness.RequestSynDataTime);
             // The stamp saved at the end is 30 seconds before the request time, so the next
             // incremental sync overlaps the last one. For example, a request time of 10:00:30 is
             // stored as 10:00:00.
