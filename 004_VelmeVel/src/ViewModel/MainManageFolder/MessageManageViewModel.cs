@@ -326,6 +326,10 @@ namespace VelmeVel.ViewModel.MainManageFolder
                 //发送消息提示更新主页。
                 MsgBusiness.UpdateMsgCount?.Invoke();
             }
+            else
+            {
+                CMessageBox.Show(result.Message);
+            }
 
             // The list refresh and the main-window notice happen whether or not the request
             // succeeded.
@@ -357,6 +361,10 @@ namespace VelmeVel.ViewModel.MainManageFolder
             if (result.Success)
             {
                 CMessageBox.ShowSuccess("撤销配送成功");
+            }
+            else
+            {
+                CMessageBox.Show(result.Message);
             }
 
             this.ActionCallServiceSearchCommand();
