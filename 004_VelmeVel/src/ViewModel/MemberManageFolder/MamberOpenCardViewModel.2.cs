@@ -477,7 +477,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
         /// <summary>
         /// Applies the selected type. Validity comes from the type when validityflag is nonzero and
         /// is cleared otherwise. Example: nowmoney 120 and sellmoney 100 give givemoney 20 and pay
-        /// text "100.00". When nowmoney is not above sellmoney, givemoney keeps its earlier value.
+        /// text "100.00". When nowmoney is not above sellmoney, givemoney is set to 0.
         /// </summary>
         private void ActionSelectionChangedCommand()
         {
@@ -502,6 +502,10 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 if ((typeItem.nowmoney - typeItem.sellmoney) > 0)
                 {
                     this.Member.givemoney = typeItem.nowmoney - typeItem.sellmoney;
+                }
+                else
+                {
+                    this.Member.givemoney = 0;
                 }
 
                 this.PayAmtText = typeItem.sellmoney.ToString("#0.00");
