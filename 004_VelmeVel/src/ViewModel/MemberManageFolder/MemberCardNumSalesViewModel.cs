@@ -165,7 +165,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
 
-            ConsumptionsList = CardNumList.Select(i => new Consumption() { cardno = i.cardno, count = i.inputnum, projectid = i.projectid, typeid = i.typeid, validdate = i.validdate }).ToList();
+            ConsumptionsList = selectModel.Select(i => new Consumption() { cardno = i.cardno, count = i.inputnum, projectid = i.projectid, typeid = i.typeid, validdate = i.validdate }).ToList();
 
             this.BaseOKClose();
         }
