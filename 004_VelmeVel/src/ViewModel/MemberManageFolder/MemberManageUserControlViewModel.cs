@@ -1114,8 +1114,10 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             {
                 if (isRfCode)
                 {
-                    dtoVipInfoList.Any(v => !string.IsNullOrWhiteSpace(v.rfcode) && v.rfcode.Equals(code));
-                    return 1;
+                    if (dtoVipInfoList.Any(v => !string.IsNullOrWhiteSpace(v.rfcode) && v.rfcode.Equals(code)))
+                    {
+                        return 1;
+                    }
                 }
                 else
                 {
