@@ -201,7 +201,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
         public MemberExchangeGiftDto SelectedItem
         {
             get { return m_SelectedItem; }
-            set { m_SelectedItem = value; RaisePropertyChanged(() => SelectedItem); }
+            set { m_SelectedItem = value; CalcPoint(); RaisePropertyChanged(() => SelectedItem); }
         }
 
         private ObservableCollection<t_bi_project_typeDto> m_MemberGiftTypeList = new ObservableCollection<t_bi_project_typeDto>();
