@@ -87,10 +87,14 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             set
             {
                 m_SelectUser = value;
-                // Clearing the selection leaves UserID at the last user chosen.
+                // Clearing the selection resets UserID to empty.
                 if (value != null)
                 {
                     UserID = value.userid;
+                }
+                else
+                {
+                    UserID = "";
                 }
                 RaisePropertyChanged("m_SelectUser");
             }
