@@ -462,7 +462,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
 
             // A zero top-up passes only when the bonus is non-zero. Both being zero is rejected.
-            if (PayAmt == 0 && sendAmt == 0) //充值和赠送金额都是为0，条件为0允许收钱
+            if (PayAmt < 0 || (PayAmt == 0 && sendAmt == 0)) //充值和赠送金额都是为0，条件为0允许收钱
             {
                 CMessageBox.Show("请输入正确的充值金额");
                 return -1;
