@@ -182,7 +182,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             principalRebursementAmt = 0;
             if (!string.IsNullOrWhiteSpace(m_PrincipalRebursementAmtTxt))
             {
-                if (!decimal.TryParse(m_PrincipalRebursementAmtTxt, out principalRebursementAmt))
+                if (!decimal.TryParse(m_PrincipalRebursementAmtTxt, out principalRebursementAmt) || principalRebursementAmt < 0)
                 {
                     CMessageBox.Show("请输入正确的还款金额", 0, "");
                     return false;
@@ -197,7 +197,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             bonusRebursementAmt = 0;
             if (!string.IsNullOrWhiteSpace(m_BonusRebursementAmtTxt))
             {
-                if (!decimal.TryParse(m_BonusRebursementAmtTxt, out bonusRebursementAmt))
+                if (!decimal.TryParse(m_BonusRebursementAmtTxt, out bonusRebursementAmt) || bonusRebursementAmt < 0)
                 {
                     CMessageBox.Show("请输入正确的赠送金额", 0, "");
                     return false;
