@@ -167,7 +167,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 {
                     // At least one row is always kept, however large qty is.
                     if (MemberRoyalyModelList.Count > 1)
-                        MemberRoyalyModelList.Remove(MemberRoyalyModelList[(MemberRoyalyModelList.Count - 1) - i]);
+                        MemberRoyalyModelList.RemoveAt(MemberRoyalyModelList.Count - 1);
                 }
                 foreach (var item in MemberRoyalyModelList)
                 {
