@@ -369,8 +369,10 @@ namespace VelmeVel.ViewModel.MemberManageFolder
         /// </summary>
         private void ActionPageUpCommand()
         {
-            // currentPage must already hold a number, which means ShowPage has run at least once.
-            int current = int.Parse(currentPage);
+            // Nothing to page until ShowPage has run at least once.
+            int current;
+            if (!int.TryParse(currentPage, out current))
+                return;
             if (current > 1)
             {
                 ShowPage(Num, current - 1);
@@ -381,7 +383,9 @@ namespace VelmeVel.ViewModel.MemberManageFolder
         /// </summary>
         private void ActionPageDownCommand()
         {
-            int current = int.Parse(currentPage);
+            int current;
+            if (!int.TryParse(currentPage, out current))
+                return;
             if (current < int.Parse(totalPage))
             {
                 ShowPage(Num, current + 1);
@@ -440,7 +444,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
 
                 // The result is always sorted by vipno, whatever the filter.
                 MemberList = MemberList.OrderBy(c => c.vipno).ToObservableCollection();
-                CurrentMember = MemberList[0];
+                CurrentMember = MemberList.FirstOrDefault();
                 totalRowCount = MemberList.Count();
                 ShowPage(Num, 1);
 
