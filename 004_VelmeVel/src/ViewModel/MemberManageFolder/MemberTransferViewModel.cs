@@ -328,7 +328,6 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             if (PrintPT == "1")
             {
                 //打印小票
-                string BillNo = "";
                 Models.DtoModels.PrnSendModelDto prnSendModelDto = new Models.DtoModels.PrnSendModelDto();
                 // One copy, printed as an original rather than a reprint.
                 prnSendModelDto.PrnTicketNums = 1;
