@@ -281,7 +281,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             PayAmt = 0;
             decimal.TryParse(PayAmtText, out PayAmt);
 
-            if (PayAmt == 0)
+            if (PayAmt <= 0)
             {
                 CMessageBox.Show("请输入还款金额");
                 return -1;
