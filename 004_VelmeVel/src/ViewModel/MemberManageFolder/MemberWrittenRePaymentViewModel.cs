@@ -337,7 +337,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
            
             RepaymentAmt = memberWrittenDtos.Sum(w => w.prepayamt);
 
-            if (PayAmt == 0)
+            if (PayAmt <= 0)
             {
                 CMessageBox.Show("请输入还款金额");
                 return -1;
