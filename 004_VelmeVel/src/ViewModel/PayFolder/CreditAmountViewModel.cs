@@ -136,6 +136,8 @@ namespace VelmeVel.ViewModel.PayFolder
             {
                 // Below the minimum the field is set to the minimum and the dialog stays open.
                 Discount = minDiscoto.ToString();
+                CreditAmount = (PaymentAmount - (PaymentAmount * minDiscoto / 10)).ToString("#0.00");
+                DCreditAmount = PaymentAmount - (PaymentAmount * minDiscoto / 10);
                 CMessageBox.Show("当前收银员最低折扣" + CommBusiness.systemParam.SysUserModel.dsc.ToString() + "%", CMessageBoxButton.OK);
                 return;
             }
