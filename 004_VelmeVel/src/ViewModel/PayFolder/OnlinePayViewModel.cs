@@ -327,11 +327,15 @@ namespace VelmeVel.ViewModel.PayFolder
                             catch (Exception e)
                             {
                                 Log4NetService.NotesToFile(QueryBillNo + " 支付成功，返回支付记录时异常：" + e.ToString());
+                                CMessageBox.Show("请使用[支付查询]手动查询交易", CMessageBoxImage.Warning);
                             }
 
-                            // Closes even if recording the payment threw. In that case the error
-                            // is only logged and PaySuccess stays false.
-                            this._OkcloseAction();
+                            // Closes only when the payment was recorded. If recording threw, the
+                            // window stays open so the order can be settled through the query button.
+                            if (PaySuccess)
+                            {
+                                this._OkcloseAction();
+                            }
 
                         }
                         IsVisibility = Visibility.Visible;
