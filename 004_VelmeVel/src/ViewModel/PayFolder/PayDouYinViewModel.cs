@@ -195,7 +195,7 @@ namespace VelmeVel.ViewModel.PayFolder
             // partly by member card. A one-character usescope leaves all of them at 0.
             int discount = usescope.Length <= 1 ? 0 : Convert.ToInt16(usescope.Substring(0, 1));
             int gift = usescope.Length <= 1 ? 0 : Convert.ToInt16(usescope.Substring(1, 1));
-            int card = usescope.Length <= 3 ? 0 : Convert.ToInt16(usescope.Substring(2, 1));
+            int card = usescope.Length <= 2 ? 0 : Convert.ToInt16(usescope.Substring(2, 1));
             if (card == 1)
             {
                 if (SaleMasterDto.SalePaywayDtos.Where(c => c.payid == Constants.PAY_MEMBERCARD).Count() > 0)
@@ -415,6 +415,7 @@ namespace VelmeVel.ViewModel.PayFolder
                     return -1;
                 }
             }
+            var flaggedBefore = RoomDetailsList.Where(i => i.douyinflag == 1).ToList();
             if (douYinFavourableByProductFinal(favourable) < 0)
             {
                 return -1;
@@ -426,9 +427,9 @@ namespace VelmeVel.ViewModel.PayFolder
             }
             else
             {
-                // On a partial sale, the amount is the ActualPrice sum of every line with
-                // douyinflag 1 in the list, not only the lines this voucher just marked.
-                this.douYinFavourableModel.payamt = RoomDetailsList.Where(i => i.douyinflag == 1).Sum(i => i.ActualPrice);
+                // On a partial sale, the amount is the ActualPrice sum of only the lines this
+                // voucher just marked with douyinflag 1.
+                this.douYinFavourableModel.payamt = RoomDetailsList.Where(i => i.douyinflag == 1 && !flaggedBefore.Contains(i)).Sum(i => i.ActualPrice);
             }
             return 1;
         }
