@@ -7,6 +7,7 @@ using Models;
 using Models.ClientModels;
 using Models.DtoModels;
 using SeviceLayer.WXPayManage;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -102,6 +103,7 @@ namespace VelmeVel.ViewModel.PayFolder
                 // Counts matches, so a line whose product and project both appear in the voucher
                 // adds 2. Every matched line is tagged with mpptflag 1 and the voucher fid.
                 int no = 0;
+            var matched = new List<RoomDetailsDto>();
             //比较酒店商品
             if (data.productlist != null && data.productlist.Count > 0)
             {
@@ -109,8 +111,7 @@ namespace VelmeVel.ViewModel.PayFolder
                 {
                     if(data.productlist.Any(i=>i.productid == item.productId))
                     {
-                        item.mpptflag = 1;
-                        item.mpptbillid = data.fid;
+                        matched.Add(item);
                         no++;
                        
                     }
@@ -123,8 +124,7 @@ namespace VelmeVel.ViewModel.PayFolder
                 {
                     if (data.projectlist.Any(i => i.projectid == item.projectId))
                     {
-                        item.mpptflag = 1;
-                        item.mpptbillid = data.fid;
+                        matched.Add(item);
                         no++;
                     }
                 }
@@ -157,6 +157,11 @@ namespace VelmeVel.ViewModel.PayFolder
                 return;
             }
 
+            foreach (var item in matched)
+            {
+                item.mpptflag = 1;
+                item.mpptbillid = data.fid;
+            }
             this._OkcloseAction();
         }
 
