@@ -121,8 +121,12 @@ namespace VelmeVel.ViewModel.PayFolder
             if (Member != null)
             {
 
-                // Stopped, lost and void cards clear Member and leave the promotion list
-                // unchanged.
+                // Stopped, lost and void cards clear Member and reduce the promotion list to the
+                // general promotions.
+                if (Member.cardstatus == (int)MemberStatus.Deny || Member.cardstatus == (int)MemberStatus.Loss || Member.cardstatus == (int)MemberStatus.Remove)
+                {
+                    ResetToGeneralPromotions();
+                }
                 if (Member.cardstatus == (int)MemberStatus.Deny)
                 {
                     CMessageBox.Show("当前会员已经停用,无法使用");
@@ -151,6 +155,16 @@ namespace VelmeVel.ViewModel.PayFolder
                     list.AddRange(list1);
                 }
                 this.PromotionList = list.ToObservableCollection();
+            }
+        }
+
+        private void ResetToGeneralPromotions()
+        {
+            this.PromotionList = _promotionDtos.Where(i => i.salebound == 0 || i.salebound == 2).ToObservableCollection();
+            if (SelectPromotion != null && !PromotionList.Contains(SelectPromotion))
+            {
+                SelectPromotion.IsSelected = false;
+                SelectPromotion = null;
             }
         }
 
@@ -218,6 +232,8 @@ namespace VelmeVel.ViewModel.PayFolder
                             // the dialog's current member.
                             if (dr == false) { return -1; }
                             var msvm = msv.DataContext as MemberSelectViewModel;
+                            if (msvm != null && msvm.CurrentMember == null)
+                                return -1;
                             if (msvm != null)
                             {
                                 code = msvm.CurrentMember.vipid;
