@@ -602,6 +602,7 @@ namespace VelmeVel.ViewModel.PayFolder
 
             // The total changed, so earlier rounding lines no longer apply.
             calingAmountSalePaywayList = null;
+            MaLingAmount = 0;
             Calculate();
         }
 
