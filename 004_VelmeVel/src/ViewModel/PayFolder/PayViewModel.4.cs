@@ -136,7 +136,7 @@ namespace VelmeVel.ViewModel.PayFolder
                 }
 
                 RoomList.Add(callback);
-                var project = callback.SourceRoomDetailsList.FirstOrDefault();
+                var project = callback.SourceRoomDetailsList?.FirstOrDefault();
 
                 if (project != null)
                 {
@@ -452,8 +452,8 @@ namespace VelmeVel.ViewModel.PayFolder
                                 DepositList.Add(item);
                             }
 
-                            ReceivedAmount += DepositList.Sum(i => i.payamt);
-                            DepositAmt += DepositList.Sum(i => i.payamt);
+                            ReceivedAmount += roomDepositList.Sum(i => i.payamt);
+                            DepositAmt += roomDepositList.Sum(i => i.payamt);
                         }
                     }
                 }
