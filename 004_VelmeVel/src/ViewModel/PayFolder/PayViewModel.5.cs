@@ -178,7 +178,7 @@ namespace VelmeVel.ViewModel.PayFolder
                                         // `jsfdiscount` 100 means the scheme leaves the service
                                         // fee alone. The member type's `roomfeedis` rate is then
                                         // used if there is one.
-                                        if (discount.jsfdiscount != 100)
+                                        if (discount != null && discount.jsfdiscount != 100)
                                         {
                                             //重新计算服务费
                                             decimal prcie = Math.Round(item.SellPrice * discount.jsfdiscount / 100, 2);
@@ -236,10 +236,10 @@ namespace VelmeVel.ViewModel.PayFolder
                                     }
                                     else
                                     {
-                                        item.ActualPrice = item.Count * item.Price;
+                                        item.ActualPrice = item.Count * item.SellPrice;
                                         item.DiscountPrice = item.OriginalPrice - item.ActualPrice;
                                         item.Discount = 100;
-                                        item.Price = item.Price;
+                                        item.Price = item.SellPrice;
                                     }
                                 }
                                 else if (discount.dtype == 1)
@@ -465,7 +465,7 @@ namespace VelmeVel.ViewModel.PayFolder
             prnModel.TicketRePrint = false;
             prnModel.TicketPrePrint = true;
 
-            var m = vipinfo;
+            var m = vipinfo ?? new t_vip_infoDto();
             m.CardNumList = this.CardNumList?.ToList();
             t_vip_infoDto printVipinfo = this.Member;
             if (printVipinfo != null)
