@@ -446,12 +446,14 @@ namespace VelmeVel.ViewModel.PayFolder
                     }
                 }
 
+                bool orderSaved = false;
                 try
                 {
                     // Lights are switched off for each sale room only after the order is saved.
                     // PSaleMasterAmt takes the saved payment, and the repeat-submit check in
                     // ActionCheckOutCommand compares against it.
-                    if (payBusiness.CreateOrder(saleMaster))
+                    orderSaved = payBusiness.CreateOrder(saleMaster);
+                    if (orderSaved)
                     {
                         if (saleMaster.SaleRoomDtos != null)
                         {
@@ -462,7 +464,14 @@ namespace VelmeVel.ViewModel.PayFolder
                                 if (ri != null)
                                 {
                                     Log4NetService.NotesToFile("房间：" + ri.name + ",灯控编号：" + ri.lampnum + ",PayEnd执行关灯流程");
-                                    CommBusiness.OpenCloseLight(ri.lampport, ri.lampnum, 0, sr.roomid);
+                                    try
+                                    {
+                                        CommBusiness.OpenCloseLight(ri.lampport, ri.lampnum, 0, sr.roomid);
+                                    }
+                                    catch (Exception lightEx)
+                                    {
+                                        Log4NetService.NotesToFile("关灯失败" + lightEx.Message);
+                                    }
                                 }
                             }
                         }
@@ -474,8 +483,13 @@ namespace VelmeVel.ViewModel.PayFolder
                 }
                 catch (Exception ex)
                 {
-                    // The save is retried once. A second exception is not caught here.
+                    // When the save itself failed, it is retried once. A second exception is not caught here.
                     Log4NetService.NotesToFile("创建订单失败" + ex.Message);
+                    if (orderSaved)
+                    {
+                        PSaleMasterAmt = saleMaster.payment;
+                        return;
+                    }
                     Log4NetService.NotesToFile("重新创建订单");
                     if (payBusiness.CreateOrder(saleMaster))
                     {
