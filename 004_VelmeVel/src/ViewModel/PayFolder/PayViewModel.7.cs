@@ -357,7 +357,7 @@ namespace VelmeVel.ViewModel.PayFolder
                                     VipMemberCouponsCountVisibility = Visibility.Visible;
                                 }
                                 else {
-                                    VipMemberCouponsCountVisibility = Visibility.Collapsed;
+                                    VipMemberCouponsCountVisibility = couponsCount > 0 ? Visibility.Visible : Visibility.Collapsed;
                                 }
                             }
                             // The badge count is coupons plus gift certificates. For example, 2
@@ -495,6 +495,8 @@ namespace VelmeVel.ViewModel.PayFolder
                             if (!(bool)dialogbool)
                                 return -1;
                             var _viewModel = (_selectView.DataContext as MemberSelectViewModel);
+                            if (_viewModel != null && _viewModel.CurrentMember == null)
+                                return -1;
                             if (_viewModel != null)
                             {
                                 code = _viewModel.CurrentMember.vipid;
@@ -650,9 +652,8 @@ namespace VelmeVel.ViewModel.PayFolder
                         MemberCardNumDto memberCardNumDto;
                         if (int.TryParse(item.Count.ToString(), out count))
                         {
-                            // Only the first card for the project with uses left is considered.
-                            // Its expiry alone decides whether the row is covered.
-                            memberCardNumDto = CardNumList.FirstOrDefault(i => i.projectid == item.projectId && i.inputnum < i.surplusNum);
+                            // The first unexpired card for the project with uses left is used.
+                            memberCardNumDto = CardNumList.FirstOrDefault(i => i.projectid == item.projectId && i.inputnum < i.surplusNum && i.validdate > DateTime.Now);
                             if (memberCardNumDto != null && memberCardNumDto.validdate > DateTime.Now && memberCardNumDto.inputnum < memberCardNumDto.surplusNum)
                             {
                                 item.paytype = 3;
