@@ -94,7 +94,7 @@ namespace VelmeVel.ViewModel.PayFolder
 
             // A room already tied to a member loads that member without the accurate-match dialog
             // path.
-            if (!string.IsNullOrWhiteSpace(roomInfo.vipno))
+            if (!string.IsNullOrWhiteSpace(roomInfo?.vipno))
                 GetMember(roomInfo.vipno, false, false);
 
 
@@ -640,9 +640,9 @@ namespace VelmeVel.ViewModel.PayFolder
                 };
                 CreditAmount = 0;
                 CreditAmount = vm.DCreditAmount;
-                // This raises CouponAmount only until the next Calculate, which rebuilds
-                // CouponAmount from its parts, CreditAmount included.
-                CouponAmount += CreditAmount;
+                // CouponAmount is rebuilt from its parts, CreditAmount included, as Calculate
+                // does.
+                CouponAmount = MaLingAmount + CardAmount + VipMemberCouponsAmt + GiftCertificateAmt + CreditAmount;
                 if (saleMaster != null && saleMaster.SalePaywayDtos != null)
                 {
                     ReceivedAmount = saleMaster.SalePaywayDtos.Where(i => i.payid != Constants.PAY_DECAMT
@@ -720,6 +720,7 @@ namespace VelmeVel.ViewModel.PayFolder
                 }
             }
             calingAmountSalePaywayList = null;
+            MaLingAmount = 0;
             Calculate();
         }
         #endregion
@@ -897,8 +898,8 @@ namespace VelmeVel.ViewModel.PayFolder
             // When rounding is switched off for member and online payways and one of them is
             // checked, the pending rounding rows are dropped. Their amounts come off MaLingAmount,
             // and so does the automatic amount for the current ActualPrice.
-            if (CommBusiness.systemParam.OnlinePayNotRemoveZero == "1" && (selectPayway.payid == Constants.PAY_MEMBERCARD || selectPayway.payid == Constants.PAY_WECHAT
-                || selectPayway.payid == Constants.PAY_ALIPAY || selectPayway.payid == Constants.PAY_MEMBERSignBill))
+            if (CommBusiness.systemParam.OnlinePayNotRemoveZero == "1" && (selectPayway?.payid == Constants.PAY_MEMBERCARD || selectPayway?.payid == Constants.PAY_WECHAT
+                || selectPayway?.payid == Constants.PAY_ALIPAY || selectPayway?.payid == Constants.PAY_MEMBERSignBill))
             {
                 decimal noRemoveZeroAmount = AmountHandleBusiness.AmountHandle(ActualPrice);
                 if (calingAmountSalePaywayList != null)
@@ -1026,10 +1027,10 @@ namespace VelmeVel.ViewModel.PayFolder
                             var projectInfo = discountPackage?.discountdetailprojectList?.FirstOrDefault(i => i.projectid == item.projectId);
                             if (projectInfo == null)
                             {
-                                item.ActualPrice = item.Count * item.Price;
+                                item.ActualPrice = item.Count * item.SellPrice;
                                 item.DiscountPrice = item.OriginalPrice - item.ActualPrice;
                                 item.Discount = 100;
-                                item.Price = item.Price;
+                                item.Price = item.SellPrice;
                             }
                             else
                             {
@@ -1062,7 +1063,7 @@ namespace VelmeVel.ViewModel.PayFolder
                                 item.DiscountPrice = item.OriginalPrice - item.ActualPrice;
                                 // For example, a plan price of 68 on a sell price of 80 gives a
                                 // discount of 85.
-                                item.Discount = price / item.SellPrice * 100;
+                                item.Discount = item.SellPrice == 0 ? 0 : price / item.SellPrice * 100;
                                 item.Price = price;
 
                             }
@@ -1197,7 +1198,8 @@ namespace VelmeVel.ViewModel.PayFolder
             prnSendModel.PrnTicketNums = 1;
             prnSendModel.TicketRePrint = false;
             prnSendModel.TicketPrePrint = true;
-            member_Info.CardNumList = CardNumList?.ToList();
+            if (member_Info != null)
+                member_Info.CardNumList = CardNumList?.ToList();
             prnModelBusiness.PrnTickInfoThread(saleMaster, CardNumList?.ToList(), Member, CommBusiness.sysPrnParam, prnSendModel);
         }
         #endregion
@@ -1807,6 +1809,8 @@ namespace VelmeVel.ViewModel.PayFolder
                                 else
                                 {
                                     MemberSelectViewModel vm = view.DataContext as MemberSelectViewModel;
+                                    if (vm != null && vm.CurrentMember == null)
+                                        return -1;
                                     if (vm != null)
                                     {
                                         code = vm.CurrentMember.vipid;
@@ -1827,6 +1831,8 @@ namespace VelmeVel.ViewModel.PayFolder
                             else
                             {
                                 MemberSelectViewModel vm = view.DataContext as MemberSelectViewModel;
+                                if (vm != null && vm.CurrentMember == null)
+                                    return -1;
                                 if (vm != null)
                                 {
                                     code = vm.CurrentMember.vipid;
@@ -2128,7 +2134,13 @@ namespace VelmeVel.ViewModel.PayFolder
                 {
                     decimal _vipnowmoney = payway.vipnowmoney;
                     Log4NetService.NotesToFile(saleMaster.billno + "取消结算自动回退，币种：" + payway.payname + "，金额：" + payway.payamt.ToString());
-                    apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, payway.rramt*-1, "R" + saleMaster.saleid, "R" + saleMaster.billno, "", "");
+                    var writtenResult = apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, payway.rramt*-1, "R" + saleMaster.saleid, "R" + saleMaster.billno, "", "");
+                    if (writtenResult == null || !writtenResult.Success)
+                    {
+                        Log4NetService.NotesToFile(saleMaster.billno + "取消结算自动回退失败，币种：" + payway.payname + "，" + writtenResult?.Message);
+                        CMessageBox.Show(writtenResult?.Message);
+                        continue;
+                    }
                     payway.onlinepayokflag = 0;
                     canceled = true;
                 }
@@ -2147,6 +2159,12 @@ namespace VelmeVel.ViewModel.PayFolder
                     Log4NetService.NotesToFile(saleMaster.billno + "取消结算自动回退，币种：" + payway.payname + "，金额：" + _payamt.ToString());
                     PayFlag2++;
                     var result = apiMemberBusiness.Pay(saleMaster.vipid, saleMaster.vipno, payway.payid, payway.payname, payway.payamt*-1, "R" + saleMaster.billno, "");
+                    if (result == null || !result.Success)
+                    {
+                        Log4NetService.NotesToFile(saleMaster.billno + "取消结算自动回退失败，币种：" + payway.payname + "，" + result?.Message);
+                        CMessageBox.Show(result?.Message);
+                        continue;
+                    }
                     payway.onlinepayokflag = 0;
                     canceled = true;
                 }
@@ -2291,6 +2309,8 @@ namespace VelmeVel.ViewModel.PayFolder
                 saleMaster.SaleRoomDtos = new List<t_sale_roomDto>();
                 saleMaster.SaleHandcardDtos = new List<t_sale_handcardDto>();
                 saleMaster.SaleBedDtos = new List<t_sale_bedDto>();
+                saleMaster.bednames = "";
+                saleMaster.roomnames = "";
 
                 // Ratio used to spread CouponAmount over the lines. It is left at 0, meaning no
                 // spreading, when there is no coupon amount or a row uses a count card.
