@@ -128,16 +128,15 @@ namespace VelmeVel.ViewModel.Promotion
                         if (rstAmount > 0)
                         {
                             decimal zeAmount = 0;
-                            // The base total sums ActualPrice without a member and OriginalPrice
-                            // with one, while the factor is later applied to each line's
-                            // ActualPrice.
+                            // The base total sums ActualPrice with or without a member, matching
+                            // the factor later applied to each line's ActualPrice.
                             if (member == null)
                             {
                                 zeAmount = vm.SelectPromotion.roomInfoDetailsDtos.Sum(c => c.ActualPrice);
                             }
                             else
                             {
-                                zeAmount = vm.SelectPromotion.roomInfoDetailsDtos.Sum(c => c.OriginalPrice);
+                                zeAmount = vm.SelectPromotion.roomInfoDetailsDtos.Sum(c => c.ActualPrice);
                             }
                             
                             decimal subAmount = zeAmount- rstAmount;
