@@ -130,9 +130,9 @@ namespace VelmeVel.ViewModel.Promotion
                 .ToList();
             foreach (var info in tPromotionMasterInfos)
             {
-                // Only billtype 3 needs the bill total to reach some tier's meamt. Other bill
-                // types pass whatever the amount.
-                if (info.fulldecrementlist.Any(i => saleAmt >= i.meamt) || info.billtype != 3)
+                // Only billtype 3 needs the bill total (or quantity, for expendflag 2) to reach
+                // some tier's meamt. Other bill types pass whatever the amount.
+                if (info.fulldecrementlist.Any(i => info.expendflag == 2 ? saleQty >= i.meamt : saleAmt >= i.meamt) || info.billtype != 3)
                 {
                     // With no project and no product restriction, the whole bill counts toward the
                     // promotion.
