@@ -112,7 +112,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 roomList.Insert(0, new t_room_infoDto());
                 RoomList = roomList?.ToObservableCollection();
                 // Preselects the room the wristband is already on.
-                SelectRoom = RoomList.FirstOrDefault(i => i.roomid == SelectHandcard.roomid);
+                SelectRoom = SelectHandcard != null ? RoomList.FirstOrDefault(i => i.roomid == SelectHandcard.roomid) : null;
                 SelectRoomId = SelectRoom?.roomid;
                 return;
             }
@@ -380,11 +380,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         private void RefreshAmt(LDSelectedProductAndProjectDto select)
         {
             // When a row is given, its Qty is copied into Product.qty and amt is recomputed as qty
-            // × price before the total is taken.
+            // × price plus the taste surcharge before the total is taken.
             if (select != null)
             {
                 select.Product.qty = select.Qty;
-                select.Product.amt = select.Product.qty * select.Product.price;
+                select.Product.amt = select.Product.qty * select.Product.price + select.Product.memoaddprice;
             }
             Amt = LDSelectedProductAndProjectList.Sum(i => i.Product.amt) + LDSelectedProductAndProjectList.Sum(i => i.Project.amt);
         }
@@ -395,6 +395,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         private void ActionClearCommand()
         {
             LDSelectedProductAndProjectList.Clear();
+            RefreshAmt(null);
         }
 
         /// <summary>
@@ -739,6 +740,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         private void ActionEndPageCommand()
         {
             CurrentPage = PageCount;
+            Page();
         }
 
         private void ActionOnePageRowsSelectionChangedCommand()
