@@ -412,7 +412,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     //点钟的情况下，显示指定点钟技师的相关信息
                     if (!string.IsNullOrWhiteSpace(CommBusiness.sCurrPreGetTechID))
                     {
-                        var PreGetTechDto = new t_about_detailDto();
+                        var PreGetTechDto = Aboutdetail.FirstOrDefault() ?? new t_about_detailDto();
                         var tech = technicianBusiness.GetTechnicianByUserID(CommBusiness.sCurrPreGetTechID);
                         if (tech != null)
                         {
@@ -427,8 +427,8 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                             {
                                  new { id = "0", name = "点钟" + "-" + tech.name },
                             };
-                            // Clear drops the row built when Qty was set, so the preselected
-                            // therapist is the only row. The count stays 1 and still matches
+                            // The row built when Qty was set is kept as the only row and given
+                            // the preselected therapist. The count stays 1 and still matches
                             // AboutMaster.qty.
                             Aboutdetail.Clear();
                             Aboutdetail.Add(PreGetTechDto);
@@ -834,7 +834,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             // Rows are copied into the master just before saving, so the sent list reflects the
             // final Qty.
             AboutMaster.aboutdetail = Aboutdetail?.ToList();
-            AboutMaster.refid = SelectReferees?.userid;
+            AboutMaster.refid = SelectReferees?.userid ?? AboutMaster.refid;
 
             //非入客操作时，先保存预约单
             if (_operation != 1)
