@@ -309,7 +309,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
                     if (string.IsNullOrWhiteSpace(CommBusiness.sCurrPreGetTechID) == false)
                     {
-                        t_about_detailDto detailDto = new t_about_detailDto();
+                        t_about_detailDto detailDto = Aboutdetail.FirstOrDefault() ?? new t_about_detailDto();
                         t_technician_infoDto technician = technicianBusiness.GetTechnicianByUserID(CommBusiness.sCurrPreGetTechID);
                         if (technician != null)
                         {
@@ -323,7 +323,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                             detailDto.TList = new ObservableCollection<object>() {
                                new {id="0",name="点钟-"+technician.name }
                              };
-                            // The blank row from QtyChange is replaced by one row holding the
+                            // The blank row from QtyChange is kept as the only row and given the
                             // pre-selected technician as a 点钟 (ctype 3) booking.
                             // CommBusiness.sCurrPreGetTechID is not cleared here;
                             // ActionSelectDetailsCommand clears it when a technician is picked.
@@ -760,7 +760,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             
             // The rows are written back to the master as a List before the save.
             AboutMaster.aboutdetail = Aboutdetail?.ToList();
-            AboutMaster.refid = SelectReferees?.userid;
+            AboutMaster.refid = SelectReferees?.userid ?? AboutMaster.refid;
             // Check-in does not save here; it only closes, and AboutMaster keeps the edits. Every
             // other operation marks the master 预约中 and saves it online. Offline it shows a message
             // and the dialog stays open, with the status already changed.
