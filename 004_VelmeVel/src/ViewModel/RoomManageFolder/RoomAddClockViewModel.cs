@@ -119,7 +119,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             ProjectList = this.projectBusiness.GetProjectListByTid(roomDetailsDto.tid)?.ToObservableCollection();
 
             // Null when no project matches the room's current projectId.
-            SelectProject = ProjectList.FirstOrDefault(i => i.projectid == roomDetailsDto.projectId);
+            SelectProject = ProjectList?.FirstOrDefault(i => i.projectid == roomDetailsDto.projectId);
 
             var printparam = paramBusiness.GetParameter("AddClockPrintPT");
 
@@ -162,13 +162,13 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 {
                     bedname = SelectroomDetailsDto.bedname,
                     handcardno = SelectroomDetailsDto.handcardno,
-                    projectname = SelectProject.name,
+                    projectname = SelectProject?.name,
                     tid = SelectroomDetailsDto.tid,
                     tcode = SelectroomDetailsDto.tcode,
                     tname = SelectroomDetailsDto.Technician,
                     ctype = 5,
                     qty = Convert.ToDecimal(Qty),
-                    amt = Convert.ToDecimal(SelectProject.jprice)
+                    amt = Convert.ToDecimal(SelectProject?.jprice)
                 };
 
                 List<PrnTicketInfo> prnTicketInfos = printModelHelper.DispatchTickInfo(roomProjectDto,SelectroomDetailsDto?.roomname);
