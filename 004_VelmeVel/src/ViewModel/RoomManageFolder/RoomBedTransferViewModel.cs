@@ -244,13 +244,17 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
         private void ActionSelectRoomCommand(t_room_infoDto selectroom)
         {
-            // If this call fails, NewBedList keeps the beds loaded for the previously selected
-            // room.
+            // If this call fails, NewBedList is cleared, so no bed of the previously selected
+            // room remains.
             var bedInfoDto = apiRoomBusiness.GetRoomBedInfo(selectroom.roomid);//获取现房间床位信息
             if (bedInfoDto.Success)
             {
                 NewBedList = bedInfoDto.Data as ObservableCollection<t_room_bedDto>;
 
+            }
+            else
+            {
+                NewBedList = null;
             }
 
             // This also sets the name filter that the next search uses.
