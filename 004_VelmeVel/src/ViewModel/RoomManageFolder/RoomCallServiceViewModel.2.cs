@@ -233,7 +233,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         }
 
         private ObservableCollection<t_handcard_infoDto> m_HandCardList;
-        List<t_handcard_infoDto> handCardList;
+        List<t_handcard_infoDto> handCardList = new List<t_handcard_infoDto>();
         public ObservableCollection<t_handcard_infoDto> HandCardList
         {
             get { return m_HandCardList; }
@@ -313,7 +313,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     roombedList = resultbed.Data as List<t_room_bedDto>;
                 }
                 // Beds whose bedstatus is 2 are left out of the choice.
-                DisPlaybedList = roombedList.Where(i => i.bedstatus != 2).ToObservableCollection<object>();
+                DisPlaybedList = (roombedList ?? new List<t_room_bedDto>()).Where(i => i.bedstatus != 2).ToObservableCollection<object>();
                 // With exactly one selectable bed it is preselected, so the ticket carries its
                 // name without a click.
                 if (DisPlaybedList.Count == 1)
@@ -359,7 +359,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
 
             // A blank parameter falls back to "1", which prints the ticket.
-            var printpt = paramBusiness.GetParameter("ProductPrintflag");
+            var printpt = paramBusiness.GetParameter("ServicePrintflag");
             PrintPT = string.IsNullOrWhiteSpace(printpt) ? "1" : printpt;
         }
         /// <summary>
