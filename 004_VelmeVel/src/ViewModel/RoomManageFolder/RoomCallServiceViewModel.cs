@@ -54,7 +54,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             SelectRoomId = selectroom?.roomid;
             // Services are loaded at construction while ServiceName is still null.
             ActionSearchQueryCommand();
-            string ProductPrintflag = paramBusiness.GetParameter("ProductPrintflag");
+            string ProductPrintflag = paramBusiness.GetParameter("ServicePrintflag");
             // A missing or blank stored flag defaults to "1", which prints a ticket on confirm.
             PrintPT = string.IsNullOrWhiteSpace(ProductPrintflag) ? "1" : ProductPrintflag;
         }
@@ -297,7 +297,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// <summary>
         /// 手卡列表
         /// </summary>
-        private List<t_handcard_infoDto> handCardList;
+        private List<t_handcard_infoDto> handCardList = new List<t_handcard_infoDto>();
         /// <summary>
         /// 床位列表
         /// </summary>
@@ -358,7 +358,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 }
 
                 //显示可呼叫的床位
-                DisPlaybedList = roombedList.Where(i => i.bedstatus != 2).ToObservableCollection<object>();
+                DisPlaybedList = (roombedList ?? new List<t_room_bedDto>()).Where(i => i.bedstatus != 2).ToObservableCollection<object>();
 
                 // Exactly one bed is preselected automatically. With none, nothing is selected.
                 if (DisPlaybedList.Count == 1)//只有一条数据才初始化默认值
