@@ -217,7 +217,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             // Only in OperationMode "0": free beds are bedqty minus guestqty of the target. For
             // example, a target with 4 beds and 3 guests has 1 free bed, so a current room with 2
             // guests is refused.
-            if (CommBusiness.OperationMode == "0" && CurrentRoom.guestqty > (SelectRoom.bedqty - SelectRoom.guestqty))
+            if (CommBusiness.OperationMode == "0" && CurrentRoom.roomid != SelectRoom.roomid && (_option == 0 ? CurrentRoom.guestqty : 1) > (SelectRoom.bedqty - SelectRoom.guestqty))
             {
                 CMessageBox.Show("当前房间入客数量大于所选房间可入客数量");
                 return;
