@@ -125,9 +125,9 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     // The room detail is matched by product id, so if the same product appears
                     // twice, the first detail's count is used.
                     RoomDetailsDto roomDetailsdto = _roomDetailsDtos.FirstOrDefault(i => i.productId == counterDto.productid);
-                    // A product is short when stock minus the delivered count is zero or below,
-                    // e.g. 3 in stock and 3 delivered counts as short.
-                    if (counterDto.sumqty - roomDetailsdto.Count <= 0)
+                    // A product is short when stock minus the delivered count is below zero,
+                    // e.g. 2 in stock and 3 delivered counts as short.
+                    if (counterDto.sumqty - roomDetailsdto.Count < 0)
                     {
                         noenough += roomDetailsdto.Name;
                     }
