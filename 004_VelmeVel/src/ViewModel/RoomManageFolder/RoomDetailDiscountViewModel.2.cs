@@ -133,6 +133,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         break;
                     }
 
+                    if (SelectroomDetailsDto.OriginalPrice == 0)
+                    {
+                        break;
+                    }
+
                     // Rate as a percentage of the original price, rounded to 4 decimals, e.g. 45
                     // of 60 gives 75.0000.
                     decimal discount1 = Math.Round(actualprice / SelectroomDetailsDto.OriginalPrice*100,4);
