@@ -145,7 +145,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     ////验证文本框焦点在该文本框上才重新计算折扣
                     if (textBox.IsFocused)
                     {
-                        if (decimal.TryParse(ActualPrice, out decimal price))
+                        if (decimal.TryParse(ActualPrice, out decimal price) && SelectroomDetailsDto.OriginalPrice != 0)
                         {
                             ////实际折扣
                             decimal sszk = Math.Round(price / SelectroomDetailsDto.OriginalPrice * 10, 4);
