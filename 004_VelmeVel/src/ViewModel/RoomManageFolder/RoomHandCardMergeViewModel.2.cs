@@ -306,8 +306,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         }
                         HandCardList.Add(handcarddto);
                         var handcardinfo = DisplayHandCardList.FirstOrDefault(i => i.handcardid == item.handcardid);
-                        handcardinfo.IsChecked = true;
-                        handcardinfo.LastIsChecked = true;
+                        if (handcardinfo != null)
+                        {
+                            handcardinfo.IsChecked = true;
+                            handcardinfo.LastIsChecked = true;
+                        }
                     }
                 }
             }
