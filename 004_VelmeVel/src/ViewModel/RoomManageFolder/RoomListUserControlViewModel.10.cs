@@ -261,6 +261,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         // details are rebuilt from the project list plus the product list before
                         // clocking down, so stale local lists are not used.
                         var result = apiHandCardBusiness.GetHandCardByHandcardid(item.handcardid);
+                        if (!result.Success || result.Data == null)
+                        {
+                            CMessageBox.Show(result.Message);
+                            continue;
+                        }
                         var data = result.Data as GetHandCardListDto;
                         var handCardInfoDto = DtoMapper.Convert<GetHandCardListDto, t_handcard_infoDto>(data);
                         handCardInfoDto.RoomName = handCardInfoDto.roomname;
@@ -308,9 +313,9 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         SelectRoomDetails = selectDetailsList.FirstOrDefault(i => i.billid == item.billid);
                     }
                     // No comment offered for this loop.
-                    for (int i = SelectDetailsList.Where(j => j.IsSelected && j.PayStatus == 1).Count() - 1; i >= 0; i--)
+                    for (int i = selectDetailsList.Count - 1; i >= 0; i--)
                     {
-                        if (selectDetailsList[i].type == 0 && SelectDetailsList[i].PayStatus == 1)
+                        if (selectDetailsList[i].IsSelected && selectDetailsList[i].type == 0 && selectDetailsList[i].PayStatus == 1)
                         {
                             //单房间
                             orderBusiness.UpdateOrder(selectDetailsList[i]);
@@ -367,6 +372,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             #endregion
 
             //计时房间未结束计时路部使用订单结算
+            if (SelectRoom == null)
+            {
+                return;
+            }
             if (SelectRoom.pricingflag == 1)
             {
                 // A room still in timed billing (pricingflag 1) cannot use this direct checkout.
@@ -416,11 +425,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             // message is shown.
             CommBusiness.OpenCloseLight(SelectRoom.lampport, SelectRoom.lampnum, 0, SelectRoom.roomid);
             //按选中结账
-            for (int i = SelectDetailsList.Where(j => j.IsSelected).Count() - 1; i >= 0; i--)
+            for (int i = SelectDetailsList.Count - 1; i >= 0; i--)
             {
-                // Only paid project lines (type 0, PayStatus 1) are written back through
+                // Only selected paid project lines (type 0, PayStatus 1) are written back through
                 // orderBusiness.
-                if (SelectDetailsList[i].type == 0 && SelectDetailsList[i].PayStatus == 1)
+                if (SelectDetailsList[i].IsSelected && SelectDetailsList[i].type == 0 && SelectDetailsList[i].PayStatus == 1)
                 {
                     //单房间
                     orderBusiness.UpdateOrder(SelectDetailsList[i]);
