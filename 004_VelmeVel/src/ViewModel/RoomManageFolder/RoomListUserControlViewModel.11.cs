@@ -384,7 +384,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         GetRoomListDto rombaseout = ret.Data as GetRoomListDto;
                         // The returned room is matched by roomid in RoomList. SelectRoom becomes
                         // null if it is not listed.
-                        SelectRoom = RoomList.FirstOrDefault(i => i.roomid == rombaseout.roomid);
+                        SelectRoom = rombaseout == null ? null : RoomList.FirstOrDefault(i => i.roomid == rombaseout.roomid);
 
                         //设置账单信息         
                         RoomOperationHelper.SetDataSource(SelectRoom, SelectbedId, ret, HandCardList, HandCardIsChecked);
@@ -418,7 +418,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                                 SelectHandCard.OpenRoomDateTime = Convert.ToDateTime(result.Data2);
                             }
                             GetRoomListDto rombaseout = result.Data as GetRoomListDto;
-                            SelectRoom = RoomList.FirstOrDefault(i => i.roomid == rombaseout.roomid);
+                            SelectRoom = rombaseout == null ? null : RoomList.FirstOrDefault(i => i.roomid == rombaseout.roomid);
                             //设置账单信息         
                             RoomOperationHelper.SetDataSource(SelectRoom, SelectbedId, result, HandCardList, HandCardIsChecked);
                             SelectHandCardAction(SelectHandCard);//手台选择操作
@@ -444,7 +444,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                                 SelectHandCard.OpenRoomDateTime = Convert.ToDateTime(result.Data2);
                             }
                             GetRoomListDto rombaseout = result.Data as GetRoomListDto;
-                            SelectRoom = RoomList.FirstOrDefault(i => i.roomid == rombaseout.roomid);
+                            SelectRoom = rombaseout == null ? null : RoomList.FirstOrDefault(i => i.roomid == rombaseout.roomid);
 
                             //设置账单信息         
                             RoomOperationHelper.SetDataSource(SelectRoom, SelectbedId, result, HandCardList, HandCardIsChecked);
@@ -472,7 +472,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         SelectHandCard.OpenRoomDateTime = Convert.ToDateTime(result.Data2);
                     }
                     GetRoomListDto rombaseout = result.Data as GetRoomListDto;
-                    SelectRoom = RoomList.FirstOrDefault(i => i.roomid == rombaseout.roomid);
+                    SelectRoom = rombaseout == null ? null : RoomList.FirstOrDefault(i => i.roomid == rombaseout.roomid);
 
                     //设置账单信息         
                     RoomOperationHelper.SetDataSource(SelectRoom, SelectbedId, result, HandCardList, HandCardIsChecked);
