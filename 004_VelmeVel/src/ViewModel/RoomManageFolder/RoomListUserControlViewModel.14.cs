@@ -201,16 +201,20 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 {
                     ActionSwitchModeCommand("hand");
                     // When the dialog's card is already in the loaded list, the list is kept and
-                    // the current SelectHandCard is selected again.
+                    // the matching card from that list is selected.
                     if (HandCardList.Any(i => i.handcardid == vm.SelectHandcard?.handcardid))
                     {
-                        ActionSelectedHandCardCommand(SelectHandCard);
+                        ActionSelectedHandCardCommand(HandCardList.First(i => i.handcardid == vm.SelectHandcard?.handcardid));
                     }
                     else
                     {
                         // Otherwise the card is fetched by its id and mapped. The skin and
                         // RoomName are then set by hand on the mapped copy.
                         t_handcard_infoDto selecthand12 = DtoMapper.Convert<GetHandCardListDto, t_handcard_infoDto>(apiHandCardBusiness.GetHandCardByHandcardid(vm.SelectHandcard.handcardid).Data as GetHandCardListDto);
+                        if (selecthand12 == null)
+                        {
+                            return;
+                        }
                         selecthand12.SelectHandCardSkin = handcardappearancesettingDto;
                         selecthand12.RoomName = selecthand12.roomname;
                         // The list is replaced by one holding only this card. Other cards stay
