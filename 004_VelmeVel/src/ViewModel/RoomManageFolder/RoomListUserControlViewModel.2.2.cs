@@ -476,7 +476,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         {
                             item.SourceRoomDetailsList.Remove(removeitem);
                             item.RoomDetailsList.Remove(removeitem);
-                            item.DisplayTName(SelectRoom.RoomDetailsList);
+                            item.DisplayTName(item.RoomDetailsList);
                             if (!item.SourceRoomDetailsList.Any())
                             {
                                 ClearRoomInfo();
