@@ -131,7 +131,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                                 int s = (int)time.TotalMinutes > 0 ? (int)time.TotalMinutes : 0;
                                 roomItem.WxopenpricingMinText = s;
 
-                                if (time.TotalMinutes == 0)
+                                if (time.TotalMinutes <= 0)
                                 {
                                     if (!string.IsNullOrWhiteSpace(roomItem.modetype) && roomItem.modetype.Equals("3") && roomItem.pricingmodeflag == 1)
                                     {
@@ -271,12 +271,12 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             if (this.SelectbedId == "0" || string.IsNullOrWhiteSpace(this.SelectbedId))
             {
                 roomItem.RoomDetailsList = roomItem.SourceRoomDetailsList.OrderByDescending(i => i.currenttimemillis).ToObservableCollection();
-                roomItem.ServiceList = SourceRoomServiceList?.ToObservableCollection();
+                roomItem.ServiceList = roomItem.SourceRoomServiceList?.ToObservableCollection();
             }
             else
             {
                 roomItem.RoomDetailsList = roomItem.SourceRoomDetailsList.Where(i => i.bedid == SelectbedId).OrderByDescending(i => i.currenttimemillis).ToObservableCollection();
-                roomItem.ServiceList = SourceRoomServiceList?.Where(i => i.bedid == SelectbedId).ToObservableCollection();
+                roomItem.ServiceList = roomItem.SourceRoomServiceList?.Where(i => i.bedid == SelectbedId).ToObservableCollection();
             }
 
             //如果只有一个柜台，消费明细中的商品，柜台名称和柜台ID取消费单上的柜台信息
@@ -474,7 +474,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 int s = (int)time.TotalMinutes > 0 ? (int)time.TotalMinutes : 0;
                 room.WxopenpricingMinText = s;
 
-                if (time.TotalMinutes == 0 &&
+                if (time.TotalMinutes <= 0 &&
                     !string.IsNullOrWhiteSpace(room.modetype) &&
                     room.modetype.Equals("3") &&
                     room.pricingmodeflag == 1)
