@@ -106,13 +106,16 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         HandCardList = handcardList;
                     }
                 }
-                var handCard = HandCardList.FirstOrDefault(i => i.handcardid == viewModel.SelectHandCard.handcardid);
-                handCard.handcardstatus = viewModel.SelectHandCard.handcardstatus;
-                // The open time is set only once, so adding more products later keeps the card's
-                // first open time.
-                if (!handCard.OpenRoomDateTime.HasValue)
+                var handCard = HandCardList?.FirstOrDefault(i => i.handcardid == viewModel.SelectHandCard.handcardid);
+                if (handCard != null)
                 {
-                    handCard.OpenRoomDateTime = DateTime.Now;
+                    handCard.handcardstatus = viewModel.SelectHandCard.handcardstatus;
+                    // The open time is set only once, so adding more products later keeps the card's
+                    // first open time.
+                    if (!handCard.OpenRoomDateTime.HasValue)
+                    {
+                        handCard.OpenRoomDateTime = DateTime.Now;
+                    }
                 }
             }
             /////这个手牌开房操作是v2版本独有的
@@ -234,6 +237,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     }
                     RefreshRoomInfo(SelectRoom);
                 }
+                else
+                {
+                    CMessageBox.Show(result.Message);
+                    return;
+                }
             }
             else            
             {
@@ -256,7 +264,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     return;
                 }
             }
-            if (SelectRoom.SelectRoomDetails == null)
+            if (SelectRoom == null || SelectRoom.SelectRoomDetails == null)
             {
                 return;
             }
@@ -289,10 +297,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     {
                         SelectHandCardCommand(SelectHandCard);
                     }
-                    int count = SelectRoom.RoomDetailsList.Where(j => j.IsSelected == true && j.PayStatus == 1).Count();
+                    int count = SelectRoom.RoomDetailsList.Count;
                     for (int i = count - 1; i >= 0; i--)
                     {
-                        if (SelectRoom.RoomDetailsList[i].type == 0 && SelectRoom.RoomDetailsList[i].PayStatus == 1)
+                        if (SelectRoom.RoomDetailsList[i].IsSelected == true && SelectRoom.RoomDetailsList[i].type == 0 && SelectRoom.RoomDetailsList[i].PayStatus == 1)
                         {
                             orderBusiness.UpdateOrder(SelectRoom.RoomDetailsList[i]);
                         }
@@ -394,10 +402,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         SelectHandCardCommand(SelectHandCard);
                     }
                     RefreshRoomInfo(SelectRoom);
-                    int count = SelectRoom.RoomDetailsList.Where(j => j.IsSelected == true && j.PayStatus == 1).Count();
+                    int count = SelectRoom.RoomDetailsList.Count;
                     for (int i = count - 1; i >= 0; i--)
                     {
-                        if (SelectRoom.RoomDetailsList[i].type == 0 && SelectRoom.RoomDetailsList[i].PayStatus == 1)
+                        if (SelectRoom.RoomDetailsList[i].IsSelected == true && SelectRoom.RoomDetailsList[i].type == 0 && SelectRoom.RoomDetailsList[i].PayStatus == 1)
                         {
                             orderBusiness.UpdateOrder(SelectRoom.RoomDetailsList[i]);
                         }
