@@ -315,7 +315,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 return;
             }
             // Status 1 marks the card busy after payment.
-            HandCardList.FirstOrDefault(i => i.handcardid == handcardid).handcardstatus = 1;
+            var item = HandCardList.FirstOrDefault(i => i.handcardid == handcardid);
+            if (item != null)
+            {
+                item.handcardstatus = 1;
+            }
         }
 
         /// <summary>
@@ -490,7 +494,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 {
                     selectRoom.BedList = (result.Data as List<t_room_bedDto>).ToObservableCollection();
                 }
-                SelectRoomBedList = selectRoom.BedList.ToObservableCollection<object>();
+                SelectRoomBedList = (selectRoom.BedList ?? Enumerable.Empty<t_room_bedDto>()).ToObservableCollection<object>();
                 // An "all" entry with bedid "0" always sits first, and the bed filter is reset to
                 // it on every selection.
                 SelectRoomBedList.Insert(0, new { bedid = "0", name = "全部" });
@@ -578,6 +582,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
             var handResult = apiHandCardBusiness.GetHandCardByHandcardid(selecthandcard.handcardid);
             GetHandCardListDto handCard = handResult.Data as GetHandCardListDto;
+            if (handCard == null)
+            {
+                return;
+            }
             var handCardDto = DtoMapper.Convert<Models.WebApiDto.GetHandCardListDto, t_handcard_infoDto>(handCard);
             List<RoomDetailsDto> roomDetailsList = new List<RoomDetailsDto>();
             // Project rows come first and product rows are appended after them. If either list is
