@@ -107,12 +107,15 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     }
                 }
                 t_handcard_infoDto findHandCard = HandCardList?.FirstOrDefault(i => i.handcardid == roomConsumptionOrderViewModel.SelectHandCard.handcardid);
-                findHandCard.handcardstatus = roomConsumptionOrderViewModel.SelectHandCard.handcardstatus;
-                // An existing open time is kept; only a wristband without one gets the current
-                // time.
-                if (findHandCard.OpenRoomDateTime == null)
+                if (findHandCard != null)
                 {
-                    findHandCard.OpenRoomDateTime = DateTime.Now;
+                    findHandCard.handcardstatus = roomConsumptionOrderViewModel.SelectHandCard.handcardstatus;
+                    // An existing open time is kept; only a wristband without one gets the current
+                    // time.
+                    if (findHandCard.OpenRoomDateTime == null)
+                    {
+                        findHandCard.OpenRoomDateTime = DateTime.Now;
+                    }
                 }
                 SelectHandCardAction(SelectHandCard);
             }
@@ -250,6 +253,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         SelectHandCardAction(SelectHandCard);
                     }
                 }
+                else
+                {
+                    CMessageBox.Show(businessResult.Message, iconKeys: "");
+                    return;
+                }
             }
             else
             {
@@ -308,11 +316,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     {
                         NewRefreshRoomInfo();
                     }
-                    // Rows of type 0 with PayStatus 1 are saved back through orderBusiness once
-                    // the server has accepted the start.
-                    for (int i = SelectDetailsList.Where(j => j.IsSelected && j.PayStatus == 1).Count() - 1; i >= 0; i--)
+                    // Selected rows of type 0 with PayStatus 1 are saved back through orderBusiness
+                    // once the server has accepted the start.
+                    for (int i = SelectDetailsList.Count - 1; i >= 0; i--)
                     {
-                        if (SelectDetailsList[i].type == 0 && SelectDetailsList[i].PayStatus == 1)
+                        if (SelectDetailsList[i].IsSelected && SelectDetailsList[i].type == 0 && SelectDetailsList[i].PayStatus == 1)
                         {
                             orderBusiness.UpdateOrder(SelectDetailsList[i]);
                         }
