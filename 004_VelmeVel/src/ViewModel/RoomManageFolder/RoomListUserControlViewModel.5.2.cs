@@ -290,7 +290,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                                 CMessageBox.Show(result.Message);
                                 return;
                             }
-                            for (int i = SelectRoom.RoomDetailsList.Where(j => j.IsSelected).Count() - 1; i >= 0; i--)
+                            for (int i = SelectRoom.RoomDetailsList.Count - 1; i >= 0; i--)
                             {
                                 // Only completed items of type 0 are written back through
                                 // orderBusiness.
