@@ -76,7 +76,8 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                             }
                         }
                         //验证服务必须配送成功
-                        foreach (var item2 in ure?.ServiceList?.Where(i => i.IsSelected))
+                        if (ure.ServiceList != null)
+                        foreach (var item2 in ure.ServiceList.Where(i => i.IsSelected))
                         {
                             // When ServicePs is "0", a selected service must have servicestatus 1
                             // before payment.
@@ -260,6 +261,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     return;
             }
 
+            if (SelectRoom == null)
+            {
+                return;
+            }
             // An empty detail list passes. Only a non-empty list with nothing selected is refused.
             if (SelectRoom.RoomDetailsList.Count > 0 && !SelectRoom.RoomDetailsList.Any(i => i.IsSelected))
             {
@@ -274,12 +279,13 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
             else
             {
-                for (int i = SelectRoom.RoomDetailsList.Where(j => j.IsSelected).Count() - 1; i >= 0; i--)
+                var selectedDetails = SelectRoom.RoomDetailsList.Where(j => j.IsSelected).ToList();
+                for (int i = selectedDetails.Count - 1; i >= 0; i--)
                 {
                     //强制设置可退状态
-                    if (SelectRoom.RoomDetailsList[i].type == 0 && SelectRoom.RoomDetailsList[i].PayStatus == 1)
+                    if (selectedDetails[i].type == 0 && selectedDetails[i].PayStatus == 1)
                     {
-                        orderBusiness.UpdateOrder(SelectRoom.RoomDetailsList[i]);
+                        orderBusiness.UpdateOrder(selectedDetails[i]);
                     }
                 }
                 //手牌模式下退房
@@ -581,7 +587,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 var dtod = data.Data as GetRoomListDto;
                 // The selected room is switched to the room returned by the server before its
                 // details are refreshed.
-                SelectRoom = RoomList.FirstOrDefault(i => i.roomid == dtod.roomid);
+                SelectRoom = dtod == null ? null : RoomList.FirstOrDefault(i => i.roomid == dtod.roomid);
                 RoomOperationHelper.SetDataSource(SelectRoom, SelectbedId, data,
                     HandCardList, HandCardIsChecked);
                 Window win = new RoomOpenCompleteView(GetRoomInfoByRoomIdAction, SelectHandCard, true);
