@@ -106,8 +106,16 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             {
                 if (result.Data != null)
                 {
-                    SelectRoom.SourceRoomServiceList = result.Data as List<t_sale_serviceDto>;
-                    SelectRoom.ServiceList = SourceRoomServiceList?.ToObservableCollection();
+                    if (HandCardIsChecked)
+                    {
+                        SelectHandCard.SourceRoomServiceList = result.Data as List<t_sale_serviceDto>;
+                        SelectHandCard.ServiceList = SourceRoomServiceList?.ToObservableCollection();
+                    }
+                    else
+                    {
+                        SelectRoom.SourceRoomServiceList = result.Data as List<t_sale_serviceDto>;
+                        SelectRoom.ServiceList = SourceRoomServiceList?.ToObservableCollection();
+                    }
                 }
                 //如果剩余的服务有数据，那么底部显示配送、取消按钮
                 if (SourceRoomServiceList != null && SourceRoomServiceList.Count > 0)
@@ -118,8 +126,8 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 {
                     ServiceButtomVisibility = Visibility.Collapsed;
                 }
-                // Counts are not refreshed when OperationMode is "2".
-                if (CommBusiness.OperationMode != "2")
+                // Counts are not refreshed when OperationMode is "2" or in hand-card mode.
+                if (CommBusiness.OperationMode != "2" && !HandCardIsChecked)
                 {
                     SetCount();
                 }
@@ -129,8 +137,15 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 CMessageBox.Show(result.Message, CMessageBoxIcon.Information);
             }
 
-            // The room is reselected on failure too.
-            ActionSelectedRoomCommand(SelectRoom);
+            // The hand card or room is reselected on failure too.
+            if (HandCardIsChecked)
+            {
+                ActionSelectedHandCardCommand(SelectHandCard);
+            }
+            else
+            {
+                ActionSelectedRoomCommand(SelectRoom);
+            }
         }
 
         /// <summary>
@@ -532,7 +547,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 return;
             }
             var item = HandCardList.FirstOrDefault(i => i.handcardid == handcardid);
-            item.handcardstatus = 1;
+            if (item != null)
+            {
+                item.handcardstatus = 1;
+            }
         }
 
 
@@ -718,8 +736,8 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             //绑定床位信息
             if (selectRoom.BedList == null)
             {
-                // The bed list is fetched in the background and stored on the room, so later
-                // selections of this room take the cached path below.
+                // The bed list is fetched on a worker and awaited, then stored on the room, so
+                // later selections of this room take the cached path below.
                 Task.Factory.StartNew(() =>
                 {
                     var result = apiRoomBusiness.GetRoomBed(selectRoom.roomid);
@@ -727,7 +745,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     {
                         selectRoom.BedList = (result.Data as List<t_room_bedDto>).ToObservableCollection();
                     }
-                });
+                }).Wait();
                 
                 SelectRoomBedList = SelectRoom?.BedList.ToObservableCollection<object>();
                 SelectRoomBedList?.Insert(0, new { bedid = "0", name = "全部" });
