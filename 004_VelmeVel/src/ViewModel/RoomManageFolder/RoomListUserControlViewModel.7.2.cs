@@ -209,14 +209,14 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// </summary>
         private void ActionReplaceHandCardCommand()
         {
-            if (ComBusinessLayer.BaseBusiness.CommBusiness.systemParam?.bAutoReadCard == "1")
-            {
-                AutoReadCardTimer.Stop();
-            }
             if (SelectHandCard == null)
             {
                 CMessageBox.Show("请选择需要更换的手牌");
                 return;
+            }
+            if (ComBusinessLayer.BaseBusiness.CommBusiness.HandKey > 0 && ComBusinessLayer.BaseBusiness.CommBusiness.systemParam?.bAutoReadCard == "1")
+            {
+                AutoReadCardTimer.Stop();
             }
             RoomReplaceHandCardView replacehandcard = new RoomReplaceHandCardView(SelectHandCard.handcardno);
             replacehandcard.Owner = OwnerWindow;
@@ -227,6 +227,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 RoomReplaceHandCardViewModel replacehandcardmodel = replacehandcard.DataContext as RoomReplaceHandCardViewModel;
                 if (replacehandcardmodel.SelectHandCard == null)
                 {
+                    if (ComBusinessLayer.BaseBusiness.CommBusiness.HandKey > 0 && ComBusinessLayer.BaseBusiness.CommBusiness.systemParam?.bAutoReadCard == "1")
+                    {
+                        AutoReadCardTimer.Start();
+                    }
                     return;
                 }
                 var upresult = apiHandCardBusiness.UpdateHandCard(SelectHandCard.handcardid, replacehandcardmodel.SelectHandCard.handcardid, replacehandcardmodel.SelectHandCard.handcardno);
@@ -332,6 +336,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 retnihand.Add(new { handcardid = item.handcardid, handcardno = item.handcardno });
             }
             var resnithand = apiHandCardBusiness.NitedHandcard(SelectHandCard.handcardid, retnihand);
+            if (!resnithand.Success)
+            {
+                CMessageBox.Show(resnithand.Message);
+            }
             ActionSwitchModeCommand("hand");
             SelectHandCardAction(SelectHandCard);
         }
@@ -392,6 +400,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// </summary>
         private void ActiomBindHandcardCommand()
         {
+            if (SelectRoom?.SelectRoomDetails == null)
+            {
+                return;
+            }
 
             RoomUpdateHandCardView replacehandcard = new RoomUpdateHandCardView(SelectRoom.SelectRoomDetails.handcardno);
             replacehandcard.Owner = OwnerWindow;
