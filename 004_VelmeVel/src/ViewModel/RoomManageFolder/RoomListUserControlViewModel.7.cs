@@ -88,6 +88,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             {
                 SourceRoomServiceList = handCard.servicelist;
             }
+            else
+            {
+                SourceRoomServiceList = null;
+            }
             selecthandcard.SourceRoomDetailsList = BaseHelper.ToObservableCollection(roomDetailsList.OrderByDescending(i=>i.currenttimemillis));
             // SourceRoomDetailsList keeps every project and product row returned, newest first.
             // RoomDetailsList and the detail view show only rows whose handcardid is this card's.
@@ -452,6 +456,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                             SelectRoom.OpenRoomDateTime = Convert.ToDateTime(reSult.Data2);
                             roomBusines.DeleteRoomKeepTimeWarn(SelectRoom.roomid);
                             UpdateSelectRoomInfo();
+                        }
+                        else
+                        {
+                            CMessageBox.Show(reSult.Message);
                         }
                     }
                 }
