@@ -376,7 +376,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 								return false;
 							}
 							//返回的数据与项目变动
-							for (int i = SelectDetailsList.Where(j=>j.IsSelected).Count() - 1; i >= 0; i--)
+							for (int i = SelectDetailsList.Count() - 1; i >= 0; i--)
 							{
 								if (SelectDetailsList[i].type == 0 && SelectDetailsList[i].PayStatus == 1)
 								{
