@@ -113,8 +113,8 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         }
                     }
                 }
-                // This restart runs whether or not a lock succeeded, except when a failed lock has
-                // already returned early.
+                // This restart runs whether or not a lock succeeded; a failed lock has already
+                // restarted the timer in LockBill and returned early.
                 if (CommBusiness.HandKey > 0)
                 {
                     if (CommBusiness.systemParam?.bAutoReadCard == "1")
@@ -242,7 +242,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     else
                     {
                         //单次开单结账
-                        if (SelectRoom == null || SelectHandCard == null)
+                        if (SelectRoom == null || SelectHandCard == null || !HandCardIsChecked)
                         {
                             if (SelectRoom != null)
                             {
@@ -366,7 +366,8 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             BusinessResult result = null;
             // Room ids take precedence, and the hand card list is sent only when the room list is
             // blank. On failure the server message is shown and false is returned, so the caller
-            // returns before any payment window is created.
+            // returns before any payment window is created; the auto-read timer that
+            // PayOrderCheck stopped is started again first.
             if (!string.IsNullOrWhiteSpace(roomids))//房间点单
             {
                 result = apiRoomBusiness.LockBill(roomids,"");
@@ -380,6 +381,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             if (!result.Success)//锁定失败
             {
                 CMessageBox.Show(result.Message, CMessageBoxType.Message);
+                if (CommBusiness.HandKey > 0 && CommBusiness.systemParam?.bAutoReadCard == "1") { AutoReadCardTimer.Start(); }
                 return false;
             }
             return true;
