@@ -277,6 +277,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 {
                     this.DisplayRoomList = _roomList.Where(i => i.name.Contains(this.SearchRoomName)).ToList().ToObservableCollection();
                 }
+                else
+                {
+                    this.DisplayRoomList = _roomList.Where(i => i.roomid != _selectRoom.roomid).ToList().ToObservableCollection();
+                }
             }
         }
 
