@@ -44,9 +44,9 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             _isCheckHandCard = isCheckHandCard;
         }
         /// <summary>
-        /// Hand-card mode. This constructor does not set _room. In the order and service paths it
-        /// is fetched through getRoomInfoFunc with the room picked in the dialog, and only when
-        /// OperationMode is "1".
+        /// Hand-card mode. This constructor does not set _room. In the order path it is fetched
+        /// through getRoomInfoFunc with the room picked in the dialog, and only when
+        /// OperationMode is "1". The service path fetches it that way in any OperationMode.
         /// </summary>
         public RoomOpenCompleteViewModel(Func<string, t_room_infoDto> getRoomInfoFunc, t_handcard_infoDto handcardinfo, bool isHandCardMode, ObservableCollection<t_handcard_infoDto> handCardList = null, bool isCheckHandCard = false)
         {
@@ -247,6 +247,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     CMessageBox.Show(apiresult.Message);
                     return;
                 }
+            }
+            else if (_isHandCardModel == true)
+            {
+                _room = _getRoomInfoFunc(viewmodel.SelectRoomId);
             }
 
             // Selectbed is read by reflection, so its runtime type must have bedid and bedname
