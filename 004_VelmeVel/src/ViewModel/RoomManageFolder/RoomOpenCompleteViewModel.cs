@@ -72,7 +72,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// dropdown, and _handCardList is the list passed in by the caller and handed to the
         /// helpers.
         /// </summary>
-        private List<t_handcard_infoDto> handCardList;
+        private List<t_handcard_infoDto> handCardList = new List<t_handcard_infoDto>();
 
         private t_handcard_infoDto m_SelectHandCard;
 
@@ -817,6 +817,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         Messenger.Default.Send("true", "UpdateStaysOpen");
                         Messenger.Default.Send(0, "SelectTabMsg");
                         Messenger.Default.Send("", "UpdateRoonInfoMsg");
+                        return;
                     }
                     else
                     {
@@ -854,6 +855,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         Messenger.Default.Send("true", "UpdateStaysOpen");
                         Messenger.Default.Send(0, "SelectTabMsg");
                         Messenger.Default.Send("", "UpdateRoonInfoMsg");
+                        return;
                     }
                     else
                     {
