@@ -38,7 +38,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 this.RaisePropertyChanged(() => this.HandCardList);
             }
         }
-        private List<t_handcard_infoDto> handCardList;
+        private List<t_handcard_infoDto> handCardList = new List<t_handcard_infoDto>();
         private ObservableCollection<t_handcard_infoDto> m_SelectHandCardList = new ObservableCollection<t_handcard_infoDto>();
         /// <summary>
         /// 已选择手牌列表
