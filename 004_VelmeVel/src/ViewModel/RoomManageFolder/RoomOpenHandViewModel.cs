@@ -37,10 +37,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         }
 
         /// <summary>
-        /// Full tag list used for in-memory search. It stays null if the load in the constructor
+        /// Full tag list used for in-memory search. It stays empty if the load in the constructor
         /// fails.
         /// </summary>
-        private List<t_handcard_infoDto> handCardList;
+        private List<t_handcard_infoDto> handCardList = new List<t_handcard_infoDto>();
         private t_handcard_infoDto m_SelectHandCard;
 
         public t_handcard_infoDto SelectHandCard
