@@ -76,7 +76,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
         }
 
-        private List<t_handcard_infoDto> handCardList;
+        private List<t_handcard_infoDto> handCardList = new List<t_handcard_infoDto>();
 
         #endregion
 
@@ -167,7 +167,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 // equals HandCardNo, and so falls to the confirmation prompt.
                 if (handCardList.FirstOrDefault(i => i.locknum == stmpcardno || i.handcardno == stmpcardno)?.handcardno == HandCardNo)//手牌正确
                 { 
-                    var tmplockno = CommBusiness.GetLockNoByHandCardID(SelectHandCard.handcardid);
+                    var tmplockno = CommBusiness.GetLockNoByHandCardID(handCardList.First(i => i.handcardno == HandCardNo).handcardid);
                     var succfail = DelphiCallDll.ClearLock(CommBusiness.HandLockBand, tmplockno);
                     // A non-zero return from the lock call counts as failure. The operator may
                     // still go on, and answering anything but Yes aborts without closing.
