@@ -330,10 +330,12 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
             if (userBusunessResult.Success)
             {
-                // TechnicianList stays null when the call fails or Data is not a
+                // TechnicianList falls back to an empty list when the call fails or Data is not a
                 // List<t_technician_infoDto>.
                 TechnicianList = userBusunessResult.Data as List<t_technician_infoDto>;
             }
+
+            TechnicianList = TechnicianList ?? new List<t_technician_infoDto>();
 
             DisplayTechnicianList = TechnicianList.ToObservableCollection();
 
