@@ -773,7 +773,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     // sets the price for every row of that project. Package detail rows (non-empty
                     // mbillid) keep their price and minutes.
                     var selectproject = ProjectList.FirstOrDefault(i => i.projectid == selectProjectId);
-                    if (String.IsNullOrWhiteSpace(item.mbillid))//非套餐商品
+                    if (String.IsNullOrWhiteSpace(item.mbillid) && selectproject != null)//非套餐商品
                     {
                         // Price by clock way: 轮钟 uses lprice, 点钟 uses dprice, Call钟 uses cprice
                         // and 选钟 uses xprice.
@@ -1104,7 +1104,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     {
                         // Beds with bedstatus 2 are left out. When exactly one bed remains, it is
                         // preselected.
-                        vm.DisPlaybedList = roombedList.Where(i=>i.bedstatus!=2).ToObservableCollection<object>();
+                        vm.DisPlaybedList = (roombedList ?? new List<t_room_bedDto>()).Where(i=>i.bedstatus!=2).ToObservableCollection<object>();
                         if (((ObservableCollection<object>)vm.DisPlaybedList).Count == 1)
                         {
                             vm.Selectbed = ((ObservableCollection<object>)vm.DisPlaybedList).FirstOrDefault();
@@ -1315,7 +1315,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     }
                 }
                 //获取套餐商品生成打印
-                var result1 = apiProjectBusiness.GetSetmealList(ProjectName);
+                var result1 = apiProjectBusiness.GetSetmealList("");
                 if (result1.Success)
                 {
                     var projectlist = result1.Data as List<t_project_infoDto>;
