@@ -353,7 +353,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 }
             }
 
-            // Without a room, or when the bed query fails, roombedList stays null.
+            // Without a room, or when the bed query fails, roombedList stays empty.
             if (room != null)
             {
                 BusinessResult busResult = apiRoomBusiness.GetRoomBed(room.roomid);
@@ -534,7 +534,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         }
         private Visibility m_BedVisibility = Visibility.Collapsed;
         private Visibility m_HandCardVisibility = Visibility.Collapsed;
-        private List<t_room_bedDto> roombedList = null;
+        private List<t_room_bedDto> roombedList = new List<t_room_bedDto>();
 
         private Visibility m_RoomVisibility = Visibility.Collapsed;
         private string m_PrintPT = "1";
@@ -1137,7 +1137,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     // Price is written to the shared ProjectList entry, so with several rows of
                     // one project, the last row processed decides it. Set details (mbillid set)
                     // keep their price and minutes.
-                    var projectinfo = ProjectList.FirstOrDefault(i => i.projectid == ProjectId);
+                    var projectinfo = ProjectList.FirstOrDefault(i => i.projectid == ProjectId) ?? item.SelectProject;
                     
                     if (string.IsNullOrWhiteSpace(item.mbillid))
                     {
@@ -1435,11 +1435,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 }
                 #endregion
 
-                // Set names and prices come from a fresh query using the current search text. Each
+                // Set names and prices come from a fresh query of all sets, whatever the search text. Each
                 // type-1 cache entry is appended as one summary row with billid, price and
                 // purchased count. It takes referrer, bed, hand card, minutes and remarks from the
                 // first visible child row.
-                BusinessResult projectResult = apiProjectBusiness.GetSetmealList(ProjectName);
+                BusinessResult projectResult = apiProjectBusiness.GetSetmealList();
                 if (projectResult.Success)
                 {
                     ObservableCollection<t_project_infoDto> jumobilelist = (projectResult.Data as List<t_project_infoDto>)?.ToObservableCollection();
