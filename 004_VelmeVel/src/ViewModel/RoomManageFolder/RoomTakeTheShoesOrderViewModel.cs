@@ -124,7 +124,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
         }
 
-        List<t_handcard_infoDto> handCardList;
+        List<t_handcard_infoDto> handCardList = new List<t_handcard_infoDto>();
 
         /// <summary>
         /// 构造
@@ -205,6 +205,8 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// </summary>
         private void ActionOkCommand()
         {
+            if (SelectHandCard == null)
+                return;
             // Prints a single copy, marked as a first print rather than a reprint.
             var prnParamentDto = new PrnSendModelDto();
             prnParamentDto.PrnTicketNums = 1;
