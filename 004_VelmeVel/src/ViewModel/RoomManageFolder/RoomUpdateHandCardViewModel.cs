@@ -206,7 +206,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 // goes to the "not this card" prompt, and nothing is cleared.
                 if (handcardinfo?.handcardno == HandCardNo)
                 {
-                    var lockno = CommBusiness.GetLockNoByHandCardID(SelectHandCard.handcardid);
+                    var lockno = CommBusiness.GetLockNoByHandCardID((handcardinfo ?? SelectHandCard).handcardid);
                     var jg1 = DelphiCallDll.ClearLock(CommBusiness.HandLockBand, lockno);
                     if (jg1 != DELPHIERRCODE.ERRCODE_SUCCESS)
                     {
