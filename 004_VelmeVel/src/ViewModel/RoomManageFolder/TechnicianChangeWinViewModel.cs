@@ -299,12 +299,16 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
             }
 
-            // TechnicianList is assigned only on success. On failure it keeps its previous value,
-            // and the lines below, the SelectTid setter and the clock-way filters all read it.
+            // TechnicianList is assigned only on success. On failure it is an empty list, and the
+            // lines below, the SelectTid setter and the clock-way filters all read it.
             BusinessResult businessResult = apiUserBusiness.GetUserList(selectroomDetailsDto.projectId, 1);
             if (businessResult.Success)
             {
                 TechnicianList = businessResult.Data as List<t_technician_infoDto>;
+            }
+            if (TechnicianList == null)
+            {
+                TechnicianList = new List<t_technician_infoDto>();
             }
             DisplayTechnicianList = TechnicianList.ToObservableCollection();
 
