@@ -314,9 +314,10 @@ namespace VelmeVel.ViewModel.SetManageFolder
             set
             {
                 m_TabSelectIndex = value;
-                // Init runs before the change is raised, on every assignment. Each visit to a tab
-                // therefore reloads its list and reselects the stored default.
-                Init(value);
+                // Init runs before the change is raised, only the first time a tab's list is
+                // needed. Later visits keep the loaded list and its selection.
+                if ((value == 0 && RoomCardSkinList == null) || (value == 1 && UserSkinList == null) || (value == 2 && HandCardSkinList == null))
+                    Init(value);
                 this.RaisePropertyChanged(() => TabSelectIndex);
             }
         }
@@ -579,12 +580,14 @@ namespace VelmeVel.ViewModel.SetManageFolder
         }
 
         /// <summary>
-        /// A room skin must be selected, because the cast result is written without a null check.
+        /// Does nothing when no room skin is selected.
         /// </summary>
         private void ActionRoomResetCommand()
         {
             //左侧房间区域恢复成默认值
             var tempobj = (SelectRoomCardSkin as t_appearancesettingDto);
+            if (tempobj == null)
+                return;
             tempobj.amtfontsize = 13;
             tempobj.cardheight = 120;
             tempobj.cardsize = 2;
@@ -623,13 +626,14 @@ namespace VelmeVel.ViewModel.SetManageFolder
             RoomContent = "空";
         }
         /// <summary>
-        /// A hand-card skin must be selected, because the cast result is written without a null
-        /// check.
+        /// Does nothing when no hand-card skin is selected.
         /// </summary>
         private void ActionHandResetCommand()
         {
             //左侧中间手牌区域
             var tempobj = (SelectHandCardSkin as t_appearancesettingDto);
+            if (tempobj == null)
+                return;
 
             tempobj.roomfontsize = 18;
             tempobj.amtfontsize = 16;
@@ -666,12 +670,14 @@ namespace VelmeVel.ViewModel.SetManageFolder
         }
 
         /// <summary>
-        /// A player skin must be selected, because the cast result is written without a null check.
+        /// Does nothing when no player skin is selected.
         /// </summary>
         private void ActionUserResetCommand()
         {
             //玩家皮肤
             var tempobj = (SelectUserSkin as t_appearancesettingDto);
+            if (tempobj == null)
+                return;
             tempobj.roomfontsize = 19;
             tempobj.usercodefontsize = 18;
             tempobj.cardheight = 120;
