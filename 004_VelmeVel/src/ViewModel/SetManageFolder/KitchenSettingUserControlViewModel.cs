@@ -45,7 +45,7 @@ namespace VelmeVel.ViewModel.SetManageFolder
         {
             // Reloading replaces the whole collection, so any row marks are cleared after every
             // refresh.
-            PrintInfolList = kitchenBusiness.GetKitchenList()?.ToObservableCollection<t_bi_print_infoDto>();
+            PrintInfolList = kitchenBusiness.GetKitchenList()?.ToObservableCollection<t_bi_print_infoDto>() ?? new ObservableCollection<t_bi_print_infoDto>();
         }
         /// <summary>
         /// 修改厨打方案命令
