@@ -178,13 +178,14 @@ namespace VelmeVel.ViewModel.SetManageFolder
                 CMessageBox.Show("此项已置底");
                 return;
             }
-            // Main-view rows swap seq with the row whose seq is one higher. This assumes seq
-            // values are consecutive and follow list order.
+            // Main-view rows swap seq with the next row in the list. This assumes seq values
+            // follow list order.
             if (shortcutkeyType == 0)
             {
-                var model = shortcutkeylist.FirstOrDefault(a => a.seq == selectModel.seq + 1);
-                selectModel.seq += 1;
-                model.seq -= 1;
+                var model = shortcutkeylist[index + 1];
+                var seqValue = selectModel.seq;
+                selectModel.seq = model.seq;
+                model.seq = seqValue;
             }
             else if (shortcutkeyType == 1)
             {
@@ -233,10 +234,11 @@ namespace VelmeVel.ViewModel.SetManageFolder
             }
             if (shortcutkeyType == 0)
             {
-                //选中数据的序号-1 上一条数据的序号+1
-                var model = shortcutkeylist.FirstOrDefault(a => a.seq == selectModel.seq - 1);
-                selectModel.seq -= 1;
-                model.seq += 1;
+                //选中数据与上一条数据交换序号
+                var model = shortcutkeylist[index - 1];
+                var seqValue = selectModel.seq;
+                selectModel.seq = model.seq;
+                model.seq = seqValue;
 
             }
             else if (shortcutkeyType == 1)
