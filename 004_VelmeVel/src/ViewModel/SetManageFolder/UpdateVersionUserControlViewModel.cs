@@ -125,7 +125,10 @@ namespace VelmeVel.ViewModel.SetManageFolder
                     Size = version.size;
                     UpdateMsgVisibility = Visibility.Visible;
                 }
-                UpdateMsgVisibility = Visibility.Visible;
+                else
+                {
+                    UpdateMsgVisibility = Visibility.Collapsed;
+                }
             }
         }
 
