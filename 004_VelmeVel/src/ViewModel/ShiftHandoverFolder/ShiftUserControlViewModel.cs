@@ -54,6 +54,7 @@ namespace VelmeVel.ViewModel.ShiftHandoverFolder
         public ObservableCollection<object> UserList { get { return m_UserList; } set { m_UserList = value; RaisePropertyChanged("UserList"); } }
         private List<string> m_OBVINORPrintItems;
         public List<string> OBVINORPrintItems { get { return m_OBVINORPrintItems; } set { m_OBVINORPrintItems = value; RaisePropertyChanged("OBVINORPrintItems"); } }
+        private List<string> m_CurrentPrintItems;//当前班次打印内容
         private List<t_technician_infoDto> dbUserList = new List<t_technician_infoDto>();//获取所有员工 
         private string m_PrintFlag = "0";
         public string PrintFlag { get { return m_PrintFlag; } set { m_PrintFlag = value; RaisePropertyChanged("PrintFlag"); } }
@@ -229,6 +230,10 @@ namespace VelmeVel.ViewModel.ShiftHandoverFolder
                 GetOBVINORPrintInfo(OBVINORInfo, OBVINORFlowList.ToList(), orderdetailList, vipSwipingCardExpenseDtos);
 
             }
+            else
+            {
+                OBVINORPrintItems = m_CurrentPrintItems;
+            }
         }
 
         //交班
@@ -328,6 +333,7 @@ namespace VelmeVel.ViewModel.ShiftHandoverFolder
         private void GetOBVINORPrintInfo(t_sale_obvinorDto OBVINORInfo, List<t_sale_obvinor_detailDto> OBVINORFlowList, List<t_sale_obvinor_orderDetailDto> orderdetailList, List<t_sale_obvinor_vipSwipingCardExpenseDto> vipSwipingCardExpenseDtos)
         {
             OBVINORPrintItems = handOverBusiness.GetPrintInfo(OBVINORInfo, OBVINORFlowList, orderdetailList, vipSwipingCardExpenseDtos, StatisticalCurrencySummaryFlag);
+            m_CurrentPrintItems = OBVINORPrintItems;
             ShowFormatHandOver(ThisWindow.PanelView);
         }
         private List<t_sale_obvinor_vipSwipingCardExpenseDto> GetVipSwipingCardExpense()
@@ -593,7 +599,7 @@ namespace VelmeVel.ViewModel.ShiftHandoverFolder
         /// </summary>
         private void ActionHistorySearchCommand()
         {
-            OBVINORHistorys = handOverBusiness.QueryOBVINORListByUser(queryCond);
+            OBVINORHistorys = handOverBusiness.QueryOBVINORListByUser(queryCond) ?? new List<t_sale_obvinorDto>();
             // A null result counts as 0 rows.
             RowCount = 0;
             if (OBVINORHistorys != null)
