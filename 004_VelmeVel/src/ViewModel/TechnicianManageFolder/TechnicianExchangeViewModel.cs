@@ -29,6 +29,7 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
     {
         ITechnicianBusiness technicianBusines = new TechnicianBusiness();
         IApiUserBusiness apiUserBusiness = new ApiUserBusiness();
+        private string m_DayCsFlag = "0";
 
         private ObservableCollection<sys_jobDto> m_TechnicianTypeList = new ObservableCollection<sys_jobDto>();
         public ObservableCollection<sys_jobDto> TechnicianTypeList
@@ -151,7 +152,8 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
         {
             // The first checked job and the first checked shift are used. The shift id is null
             // when no shift is checked.
-            string strjobid = TechnicianTypeList.FirstOrDefault(i => i.IsChecked).jobid;
+            m_DayCsFlag = daycsflag;
+            string strjobid = TechnicianTypeList.FirstOrDefault(i => i.IsChecked)?.jobid;
             string strshiftid = WorkList?.FirstOrDefault(i => i.IsChecked)?.shiftid;
             var res = apiUserBusiness.GetArtificerChangeList(strjobid, strshiftid, TechCode, "", "", "","", daycsflag);
             if (res.Success)
@@ -182,12 +184,12 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
         /// </summary>
         void ActionWorkSelectCommand(string shiftid)
         {
-            SearchArtificerChange();
+            SearchArtificerChange(m_DayCsFlag);
         }
 
         void ActionJobSelectCommand(string jobid)
         {
-            SearchArtificerChange();
+            SearchArtificerChange(m_DayCsFlag);
         }
 
 
@@ -292,7 +294,7 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
 
         void ActionSearchQueryCommand()
         {
-            SearchArtificerChange();
+            SearchArtificerChange(m_DayCsFlag);
         }
 
     }
