@@ -375,16 +375,22 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
         /// </summary>
         private void ActionOkCommand()
         {
-            // Any type other than 1 or 2 sends nothing and only closes. Results of both calls are
-            // not checked before closing.
+            // Any type other than 1 or 2 sends nothing and only closes. A failed call keeps the
+            // window open.
+            bool tmpOk = true;
             if (iCurrOperType == 1)
             {
-                apiUserBusiness.userLeaveInsert(CurrUserAskLeaveDto);
+                tmpOk = apiUserBusiness.userLeaveInsert(CurrUserAskLeaveDto).Success;
             }  
             if (iCurrOperType == 2)
             {
-                apiUserBusiness.CanceluserLeaveInsert(CurrUserAskLeaveDto);
+                tmpOk = apiUserBusiness.CanceluserLeaveInsert(CurrUserAskLeaveDto).Success;
             }           
+            if (!tmpOk)
+            {
+                CMessageBox.Show("操作失败！");
+                return;
+            }
             BaseOKClose();
         }
 
