@@ -807,6 +807,7 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
                                 if (userappearancesettingDto == null)
                                 {
                                     Log4NetService.NotesToFile("重新查询技师默认卡片模板为空");
+                                    return;
                                 }
 
                             }
@@ -1024,7 +1025,7 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
             var duibi = currView.ShowDialog();
             if (duibi == true)
             {
-                if (SelectUser.statuid == 0)
+                if (SelectUser != null && SelectUser.statuid == 0)
                 {
                     apiUserBusiness.Userpunchin(SelectUser.userid, SelectUser.servicername);
                 }
@@ -1131,6 +1132,7 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
                 if (!result.Success)
                 {
                     Log4NetService.NotesToFile("换项目失败" + result.Message);
+                    CMessageBox.Show("换项目失败" + result.Message, 0);
                 }
                 RefreshData();
             }
@@ -1613,7 +1615,7 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
                     foreach (var item in JiShiList)
                     {
                         var tempuser = item.ActTechnicianList.FirstOrDefault(i => i.userid == SelectUser.userid);
-                        if (tempuser != null)
+                        if (tempuser != null && result.Data != null)
                         {
                             tempuser.tstatus = (result.Data as RoomDetailsDto).userstatus;
                         }
