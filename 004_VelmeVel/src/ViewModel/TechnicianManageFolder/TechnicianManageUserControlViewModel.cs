@@ -967,8 +967,8 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
                     {
                         foreach (var ii in item.ActTechnicianList)
                         {
-                            // A missing default skin is fetched once more and logged. The cards
-                            // still receive whatever comes back, which may be null.
+                            // A missing default skin is fetched once more and logged. If there is
+                            // still none, the refresh stops here.
                             if (userappearancesettingDto == null)
                             {
                                 SeviceLayer.Log4NetService.NotesToFile("技师默认卡片模板为空重新查询");
@@ -979,6 +979,7 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
                                 if (userappearancesettingDto == null)
                                 {
                                     SeviceLayer.Log4NetService.NotesToFile("重新查询技师默认卡片模板为空");
+                                    return;
                                 }
                             }
                             ii.SelectUserSkin = userappearancesettingDto;
@@ -1222,7 +1223,7 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
             {
                 // After a saved appointment, a technician whose statuid is 0 is punched in
                 // automatically.
-                if (SelectUser.statuid == 0)
+                if (SelectUser != null && SelectUser.statuid == 0)
                 {
                     apiUserBusiness.Userpunchin(SelectUser.userid, SelectUser.servicername);
                 }
@@ -1331,6 +1332,7 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
                 if (!bussResult.Success)
                 {
                     SeviceLayer.Log4NetService.NotesToFile("换项目失败" + bussResult.Message);
+                    CMessageBox.Show("换项目失败" + bussResult.Message, CMessageBoxIcon.Warning);
                 }
                 // The order is: reload the card list, reload this technician's detail, then
                 // refresh the room page if it shows technicians.
@@ -1825,7 +1827,7 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
                     {
                         //控制技师在修改和删除服务的时候，按钮显示情况
                         UserInfoDto infoDto2 = item.ActTechnicianList.FirstOrDefault(i => i.userid == SelectUser.userid);
-                        if (infoDto2 != null)
+                        if (infoDto2 != null && bussResult.Data != null)
                         {
                             infoDto2.tstatus = (bussResult.Data as RoomDetailsDto).userstatus;
                         }
