@@ -75,7 +75,7 @@ namespace VelmeVel.ViewModelHelper
 		public static bool CheckDecimal(String input)
 		{
 			// "5", "5.1" and "5.12" pass; "5." fails.
-			String regText = @"^([0-9][0-9]*)+(\.[0-9]{1,2})?$";
+			String regText = @"^[0-9]+(\.[0-9]{1,2})?$";
 			return IsMatch(input, regText);
 		}
 
@@ -96,7 +96,7 @@ namespace VelmeVel.ViewModelHelper
 		/// <param name="input">输入</param>
 		public static bool CheckDecimalContainNegative(String input)
 		{
-			String regText = @"^((-)?[0-9][0-9]*)+(\.[0-9]{1,2})?$";
+			String regText = @"^(-)?[0-9]+(\.[0-9]{1,2})?$";
 			return IsMatch(input, regText);
 		}
 	}
