@@ -381,10 +381,9 @@ namespace VelmeVel.ViewModelHelper
                         //先寻找上级,分配套餐与拆分的关系
                         var parentList = selectProjectList.Where(i => i.mbillid == item.billid);
 
-                        // The package's referee, hand card and remark all come from the last entry
-                        // in selectProjectList, not from item itself; the package's bed comes from
-                        // item.Selectbedid.
-                        var parent = selectProjectList.LastOrDefault();
+                        // The package's referee, hand card and remark come from the package entry
+                        // itself; the package's bed comes from item.Selectbedid.
+                        var parent = item;
                         var mt = new SetProjectInfo
                         {
                             setmealflag = 1,
@@ -708,11 +707,11 @@ namespace VelmeVel.ViewModelHelper
 
             foreach (var item in selectService)
             {
-                // A new source list is created only when ServiceList is null. Otherwise
-                // SourceRoomServiceList is reused and must already exist.
-                if (room.ServiceList == null)
+                // A source list is created only when none exists, starting from the services
+                // currently shown. Otherwise SourceRoomServiceList is reused.
+                if (room.SourceRoomServiceList == null)
                 {
-                    room.SourceRoomServiceList = new List<t_sale_serviceDto>();
+                    room.SourceRoomServiceList = room.ServiceList?.ToList() ?? new List<t_sale_serviceDto>();
 
                 }
 
