@@ -172,7 +172,7 @@ namespace VelmeVel.ViewModelHelper
                     }
 
                     //如果只有一个生效的吧台，就默认给第一个吧台
-                    if (counterList != null && counterList.Count == 1 && CommBusiness.ProductPs == "1")
+                    if (room != null && counterList != null && counterList.Count == 1 && CommBusiness.ProductPs == "1")
                     {
                         foreach (var detail in room.SourceRoomDetailsList)
                         {
@@ -572,9 +572,8 @@ namespace VelmeVel.ViewModelHelper
                         // header's billid. The query runs when the loop below enumerates it.
                         var mealprojectlist = selectProjectList.Where(i => i.mbillid == item.billid);
                         // The set meal's referee, hand card, remark, reftlid and project type come
-                        // from the last entry of the whole selection, not from the header item.
-                        // Bed, name, amount and quantity come from the header.
-                        var tempitem = selectProjectList.LastOrDefault();
+                        // from the header item, as do bed, name, amount and quantity.
+                        var tempitem = item;
                         var obj = new SetProjectInfo
                         {
                             setmealflag = 1,
