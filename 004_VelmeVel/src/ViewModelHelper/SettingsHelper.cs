@@ -18,9 +18,9 @@ namespace VelmeVel.ViewModelHelper
             //读默认配置文件的修改方式会出错，因为在debug下会有 xxx.vshost.exe.config
             configFileMap = new ExeConfigurationFileMap { ExeConfigFilename = configFile };
             config = ConfigurationManager.OpenMappedExeConfiguration(configFileMap, ConfigurationUserLevel.None);
-            // The value is replaced only when the key already holds non-blank text; a missing or
-            // blank key goes through Add instead.
-            if (!string.IsNullOrWhiteSpace(config.AppSettings.Settings[SettingName]?.Value))
+            // The value is replaced whenever the key already exists; a missing key goes through
+            // Add instead.
+            if (config.AppSettings.Settings[SettingName] != null)
             {
                 config.AppSettings.Settings[SettingName].Value = SttingValue;             
             }
