@@ -19,6 +19,7 @@ namespace VelmeVel.ViewModelHelper
 
         private static WPFLoadWindow loadingForm;
         private static Thread thread;
+        private static bool starting;
 
         private WPFLoadingHelper()
         {
@@ -30,10 +31,13 @@ namespace VelmeVel.ViewModelHelper
         /// </summary>
         public static void ShowLoadingScreen()
         {
-            // loadingForm is set only after ShowForm's one-second sleep, so until then this check
-            // sees null.
-            if (loadingForm != null)
+            // loadingForm is set only after ShowForm's one-second sleep, so until then starting
+            // marks the window that is on its way.
+            lock (syncLock)
+            {
+            if (loadingForm != null || starting)
             { return; }
+            starting = true;
 
             // The window gets its own STA thread and dispatcher, so it keeps painting while the
             // caller is busy. IsBackground lets the process exit while the window is open.
@@ -41,6 +45,7 @@ namespace VelmeVel.ViewModelHelper
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
+            }
         }
 
         private static void ShowForm()
@@ -55,7 +60,11 @@ namespace VelmeVel.ViewModelHelper
                 }), DispatcherPriority.ApplicationIdle);
             }
             Thread.Sleep(1000);//上一个关闭完成动画1000毫秒
-            loadingForm = new WPFLoadWindow();
+            lock (syncLock)
+            {
+                loadingForm = new WPFLoadWindow();
+                starting = false;
+            }
             loadingForm.Topmost = true;
             loadingForm.ShowDialog();
         }
@@ -74,6 +83,8 @@ namespace VelmeVel.ViewModelHelper
                     thread.Abort();
                     thread.Join();
                 }
+                lock (syncLock)
+                { starting = false; }
                 return;
             }
             Thread.Sleep(150); //疑似有时候关不掉
