@@ -222,7 +222,7 @@ namespace Models.DtoModels
 
         /// <summary>
         /// Codes 4, 5 and 7 append giftname in parentheses, so a null giftname shows "()". Codes
-        /// without a case, such as 3 and 8, fall to "未定义".
+        /// without a case, such as 8, fall to "未定义".
         /// </summary>
         public string opertypeText {get{
                 switch (m_opertype)
@@ -231,6 +231,8 @@ namespace Models.DtoModels
                         return "消费积累";
                     case "2":
                         return "积分冲减";
+                    case "3":
+                        return "积分赠送";
                     case "4":
                         return "兑换项目("+ this.giftname + ")";
                     case "5":
@@ -1224,7 +1226,7 @@ namespace Models.DtoModels
             set
             {
                 m_KeeptimeText = value;
-                RaisePropertyChanged(nameof(ptjfVisibility));
+                RaisePropertyChanged(nameof(KeeptimeText));
             }
         }
 
