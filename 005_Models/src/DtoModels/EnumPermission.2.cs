@@ -233,7 +233,7 @@ namespace Models.DtoModels
         [Description("订单退款")]
         DDTK = 505,
         
-        [Description("交接班")]
+        [Description("反结账")]
         FJZ = 506,
         
         /// <summary>
