@@ -202,6 +202,7 @@ namespace Models.DtoModels
                     iImageHeigth = 72;
                     Rectangle Qrcodeimgrec = new Rectangle((int)Convert.ToInt16((iwidth - iImageWidth) / 2), (int)ilineheigth, iImageWidth, iImageHeigth);
                     e.Graphics.DrawImage(Qrcodeimg, Qrcodeimgrec, 0, 0, Qrcodeimg.Width, Qrcodeimg.Height, GraphicsUnit.Pixel);
+                    Qrcodeimg.Dispose();
                     ilineheigth = ilineheigth + iImageHeigth + 10;
                     e.Graphics.DrawString(SourceQrcodeText, aFont, aBrush, (int)Convert.ToInt16((iwidth - 170) / 2), (int)ilineheigth);
                 }
@@ -288,6 +289,8 @@ namespace Models.DtoModels
             }
 
             img.Save(tempPath, System.Drawing.Imaging.ImageFormat.Png);
+            g.Dispose();
+            img.Dispose();
             if (!File.Exists(tempPath))
             {
                 return -2;
@@ -296,13 +299,17 @@ namespace Models.DtoModels
             Image original = Image.FromFile(tempPath);
             Rectangle destRect = new Rectangle(0, 0, imageWidth, (int)ilineheigth + 50);
             Bitmap tempBG = new Bitmap(destRect.Width, destRect.Height);
-            Graphics.FromImage(tempBG).DrawImage(original, new Rectangle(0, 0, destRect.Width, destRect.Height),
-                destRect, GraphicsUnit.Pixel);
+            using (Graphics gBG = Graphics.FromImage(tempBG))
+            {
+                gBG.DrawImage(original, new Rectangle(0, 0, destRect.Width, destRect.Height),
+                    destRect, GraphicsUnit.Pixel);
+            }
             if (File.Exists(imageUrl))
             {
                 File.Delete(imageUrl);
             }
             tempBG.Save(imageUrl, ImageFormat.Png);
+            tempBG.Dispose();
             // Image.FromFile keeps the file locked until disposed, so the original must be
             // disposed before the temporary file can be deleted.
             original.Dispose();
