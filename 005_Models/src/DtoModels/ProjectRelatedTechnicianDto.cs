@@ -300,7 +300,7 @@ namespace Models.DtoModels
 
                 // Filtering runs only while the dropdown is open. Typing while it is closed stores
                 // the text and leaves RefereesList untouched. A referrer matches when its
-                // lower-cased name, code or usercard contains the typed text. If nothing matches,
+                // lower-cased name, code or usercard contains the lower-cased typed text. If nothing matches,
                 // the list is left empty.
                 if (!string.IsNullOrWhiteSpace(value) && m_RefereesListIsOpen == true)
                 {
@@ -317,9 +317,9 @@ namespace Models.DtoModels
                         RefereesList.Clear();
 
                         var refereesLists = SourceRefereesList
-                            .Where(i => (i != null && ((!string.IsNullOrWhiteSpace(i.name) && i.name.ToLower().Contains(value)) ||
-                             (!string.IsNullOrWhiteSpace(i.code) && i.code.ToLower().Contains(value)) ||
-                             (!string.IsNullOrWhiteSpace(i.usercard) && i.usercard.ToLower().Contains(value))))
+                            .Where(i => (i != null && ((!string.IsNullOrWhiteSpace(i.name) && i.name.ToLower().Contains(value.ToLower())) ||
+                             (!string.IsNullOrWhiteSpace(i.code) && i.code.ToLower().Contains(value.ToLower())) ||
+                             (!string.IsNullOrWhiteSpace(i.usercard) && i.usercard.ToLower().Contains(value.ToLower()))))
                             ).ToList();
 
                         if (refereesLists != null && refereesLists.Any())
