@@ -63,6 +63,8 @@ namespace Models.DtoModels
                         return "消费积累";
                     case "2":
                         return "积分冲减";
+                    case "3":
+                        return "积分赠送";
                     case "4":
                         return "兑换项目";
                     case "5":
