@@ -79,7 +79,7 @@ namespace Models.DtoModels
         public int reservemin
         {
             get { return m_reservemin; }
-            set { m_reservemin = value; RaisePropertyChanged("tostoretime"); }
+            set { m_reservemin = value; RaisePropertyChanged("reservemin"); }
         }
         private string m_remark;
 
