@@ -180,7 +180,7 @@ namespace Models.DtoModels
                             }
                             break;
                         case 2:
-                            if ((value != 100 && cardwidth != 140) || (value != 132 && cardwidth != 142) || (value != 264 && cardwidth != 284))
+                            if ((value == 100 && cardwidth != 130) || (value == 132 && cardwidth != 142) || (value == 264 && cardwidth != 284))
                             {
                                 zdycardsize = true;
                             }
@@ -210,7 +210,7 @@ namespace Models.DtoModels
                         case 0:
                             // For example, width 144 with a height other than 120 sets
                             // zdycardsize. Widths outside the listed values never set it.
-                            if ((value == 130 && cardheight != 100) || (value == 144 && cardheight != 120) || (value == 288 && cardheight != 226))
+                            if ((value == 130 && cardheight != 100) || (value == 144 && cardheight != 120) || (value == 288 && cardheight != 240))
                             {
                                 zdycardsize = true;
                             }
@@ -224,7 +224,7 @@ namespace Models.DtoModels
                             }
                             break;
                         case 2:
-                            if ((value != 110 && cardheight != 100) || (value != 142 && cardheight != 132) || (value != 284 && cardheight != 264))
+                            if ((value == 130 && cardheight != 100) || (value == 142 && cardheight != 132) || (value == 284 && cardheight != 264))
                             {
                                 zdycardsize = true;
                             }
@@ -700,7 +700,7 @@ namespace Models.DtoModels
                             break;
                         case 1:
                             cardwidth = 300;
-                            cardheight = 226;
+                            cardheight = 240;
                             break;
                         case 2:
                             cardwidth = 284;
