@@ -48,10 +48,10 @@ namespace Models.DtoModels
         private int m_BeepTimeLen = 1;
         private int m_ChkStatus = 1;
         /// <summary>
-        /// No object is created here. lock on a fresh instance's Locker throws
-        /// ArgumentNullException until a caller assigns one.
+        /// A new object is created here, so lock on a fresh instance's Locker works
+        /// until a caller assigns another one.
         /// </summary>
-        private object m_Locker;
+        private object m_Locker = new object();
         private string m_StatusCmd = "22";
         private int m_PrintTimes = 1;
         private string m_sPrnRepName = "默认格式";
