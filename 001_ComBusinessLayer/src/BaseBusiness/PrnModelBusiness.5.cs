@@ -330,9 +330,8 @@ namespace ComBusinessLayer.BaseBusiness
             {
                 int iNum = 1;
                 tmpPrnSetItem = new PrnItemSet();
-                // iNum is still 1 when this row is built, so the separator gets iAreaSort 1. The
-                // end-note rows below also use 1; only the 结束 row carries 3.
-                tmpPrnSetItem.iAreaSort = iNum;
+                // The separator, the 结束 row and the end-note rows below all carry iAreaSort 3.
+                tmpPrnSetItem.iAreaSort = 3;
                 tmpPrnSetItem.iPrnSortNo = 1;
                 tmpPrnSetItem.iAutoWordrap = 1;
                 tmpPrnSetItem.sItemName = "分隔线";
@@ -376,7 +375,7 @@ namespace ComBusinessLayer.BaseBusiness
                             if (PrnReceipt.PMETicketEndNote1 != null)
                             {
                                 tmpPrnSetItem = new PrnItemSet();
-                                tmpPrnSetItem.iAreaSort = 1;
+                                tmpPrnSetItem.iAreaSort = 3;
                                 tmpPrnSetItem.iPrnSortNo = iNum;
                                 tmpPrnSetItem.iAutoWordrap = 1;
                                 tmpPrnSetItem.sItemName = "票尾1";
@@ -397,7 +396,7 @@ namespace ComBusinessLayer.BaseBusiness
                             if (PrnReceipt.PMETicketEndNote2 != null)
                             {
                                 tmpPrnSetItem = new PrnItemSet();
-                                tmpPrnSetItem.iAreaSort = 1;
+                                tmpPrnSetItem.iAreaSort = 3;
                                 tmpPrnSetItem.iPrnSortNo = iNum;
                                 tmpPrnSetItem.iAutoWordrap = 1;
                                 tmpPrnSetItem.sItemName = "票头2";
@@ -418,7 +417,7 @@ namespace ComBusinessLayer.BaseBusiness
                             if (PrnReceipt.PMETicketEndNote3 != null)
                             {
                                 tmpPrnSetItem = new PrnItemSet();
-                                tmpPrnSetItem.iAreaSort = 1;
+                                tmpPrnSetItem.iAreaSort = 3;
                                 tmpPrnSetItem.iPrnSortNo = iNum;
                                 tmpPrnSetItem.iAutoWordrap = 1;
                                 tmpPrnSetItem.sItemName = "票尾3";
