@@ -22,6 +22,9 @@ public class LocalDatabaseTests : LocalDb
             cfg.CreateMap<t_room_info, t_room_infoDto>();
             cfg.CreateMap<t_room_infoDto, t_room_info>();
             cfg.CreateMap<t_sale_login, t_sale_loginDto>();
+            cfg.CreateMap<t_sale_masterDto, t_sale_master>();
+            cfg.CreateMap<t_sale_paywayDto, t_sale_payway>();
+            cfg.CreateMap<t_sale_projectDto, t_sale_project>();
         });
     }
 
@@ -321,5 +324,54 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(new[] { ("01", 99.70m), ("05", 0.30m) }, summary.Select(s => (s.paywayid, s.saleamt)));
         Assert.Equal((1, 99.70m), (info.salecnt, info.saleamt));
         Assert.Equal(new[] { info.flowid, info.flowid }, flows.Select(f => f.flowid));
+    }
+
+    // J01/J02: the second start's t_bi_parameter upgrade keeps each store's row of a code.
+    [Fact]
+    public void Schema_SecondRun_KeepsEachStoresParameter()
+    {
+        new ParamBusiness().UpdateParameter(new t_bi_parameter(1, 1, Constants.MACH_NO, "001", ""));
+        new ParamBusiness().UpdateParameter(new t_bi_parameter(2, 2, Constants.MACH_NO, "002", ""));
+
+        new DBModelHelper().CheckModelUpdate();
+
+        Assert.Equal(2, Count("t_bi_parameter where code = '" + Constants.MACH_NO + "'"));
+    }
+
+    // The room's saved order and hand card are updated and read back in a store whose sid differs from its spid.
+    [Fact]
+    public void RoomOrderAndHandCard_InAStoreWithAnotherSpid_AreUpdatedAndReadBack()
+    {
+        CommBusiness.SPID = 2;
+        var rooms = new RoomBusines();
+        var hands = new HandBusiness();
+        foreach (var content in new[] { "a", "b" })
+        {
+            rooms.UpdateRoomOrder(new t_room_order { roomid = "R1", sid = 1, spid = 2, content = content });
+            hands.UpdateLocalHandCard(new t_handcard_local_info { handcardid = "H1", sid = 1, spid = 2, content = content });
+        }
+
+        Assert.Equal(("b", "b"), (rooms.GetRoomOrderByRoomId("R1")?.content, hands.GetHandCardByHandCardId("H1")?.content));
+    }
+
+    // J86: the member type's limit takes the lines of all types without their own rule, added up.
+    [Fact]
+    public void J86_PointLimit_AddsUpTheTypesWithoutTheirOwnRule()
+    {
+        var lines = new ObservableCollection<RoomDetailsDto> { new() { type = 1, producttypeid = "01", ActualPrice = 25, usepointratio = 100 },
+                                                              new() { type = 1, producttypeid = "02", ActualPrice = 30, usepointratio = 100 } };
+
+        Assert.Equal(27.5m, new MemberBusiness().GetMemberPointLimitAmt(new t_vip_typeDto { usepointlimittype = 2, usepointlimitamt = 10, usepointlimitset = 50 }, lines));
+    }
+
+    // J94: a partial return's retail amount is the returned part, negated.
+    [Fact]
+    public void J94_PartReturn_RetailAmountIsTheReturnedPart()
+    {
+        var bill = new t_sale_masterDto { saleid = "R1", billno = "BR1", sid = 1, spid = 1, status = 1, billdate = DateTime.Now, amt = -100, payment = -100 };
+        var line = new t_sale_projectDto { sid = 1, spid = 1, saleid = "S1", projectid = "J1", projectname = "足疗", qty = 3, price = 100, amt = 300, currentrtnqty = 1 };
+
+        Assert.True(new ReturnBusiness().SavePartReturnBill(bill, new() { line }, new() { new t_sale_paywayDto { payid = "01", payname = "现金", payamt = 100 } }).Success);
+        Assert.Equal(-100, Db.ExecuteScalar<decimal>("select retailamt from t_sale_master where saleid = 'R1'"));
     }
 }
