@@ -227,13 +227,16 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((string)pay["client_sn"], (string)Requests("/upay/v2/query").Last()["json"]["client_sn"]);
     }
 
-    // J83 (LANVOVEX): the code and amount go out with the terminal key in the body; USERPAYING is no payment.
+    // J83 (LANVOVEX): the code and amount go out with the terminal key in the body; USERPAYING, outer or inner, is no
+    // payment.
     [Fact]
     public void J83_LanvovexCode_SucceedsOnlyOncePaid()
     {
         CommBusiness.PaymentPlat = EnumPaymentPlatForm.LANVOVEXPay;
         var sale = new t_sale_masterDto { saleid = "S4", billno = "B0004" };
 
+        Assert.False(new PayBusiness().OnlinePay(WeChatCode, 50m, sale).Success);
+        stub.Reply("/cpay/pay", @"{""result_code"":""200"",""biz_response"":{""result_code"":""USERPAYING"",""data"":{""trade_no"":"""",""sn"":""""}}}");
         Assert.False(new PayBusiness().OnlinePay(WeChatCode, 50m, sale).Success);
         stub.Reply("/cpay/pay", @"{""result_code"":""200"",""biz_response"":{""data"":{""trade_no"":""W8"",""sn"":""SN8""}}}");
         var paid = new PayBusiness().OnlinePay(WeChatCode, 50m, sale);
