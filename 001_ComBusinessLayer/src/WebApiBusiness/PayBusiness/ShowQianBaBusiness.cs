@@ -129,7 +129,8 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
                         JObject biz_response = (JObject)JsonConvert.DeserializeObject(jsonDataMain["biz_response"].ToString());//返回数据
                         result.ResultCode = biz_response["result_code"].ToString();//返回数据数据结果码
                         // Only PAY_SUCCESS counts. Any other inner code is returned as a failure
-                        // carrying that code's error_code and error_message.
+                        // carrying that code's error_code and error_message; one without an
+                        // error_code leaves the outcome unknown.
                         if ("PAY_SUCCESS".Equals(result.ResultCode)) //如果支付成功
                         {
                             // Success is set before data is parsed. A missing trade_no, sn or
@@ -140,6 +141,11 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
                             result.PaymentNo = jsonData["trade_no"].ToString();//第三方返回的支付编号
                             result.OrderNo = jsonData["sn"].ToString();//收钱吧返回的订单号
                             result.ClientSN = jsonData["client_sn"].ToString();//交易号
+                        }
+                        else if (biz_response["error_code"] == null)
+                        {
+                            // Flagged like a network failure, so the caller queries the outcome.
+                            result.IsWebException = true;
                         }
                         else//如果返回值异常，则根据返回的错误代码，进行相应处理
                         {
