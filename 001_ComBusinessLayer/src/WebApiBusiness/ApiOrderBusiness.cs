@@ -113,6 +113,8 @@ namespace ComBusinessLayer.WebApiBusiness
                             // Only ids the server listed as accepted reach this update. Sales
                             // missing from the reply keep their local state.
                             orderBusiness.UpdateSaleMasterUpFlag(upsaleids);
+                            if (uploadfailids.Length > 0)
+                                orderBusiness.UpdateSaleMasterUpLoadNums(uploadfailids);
                             return true;
                         }
                         //更新本地上传失败状态
