@@ -199,4 +199,13 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
         Assert.Equal(refused, texts.Contains("当前订单已经交班，不支持反结账"));
         Assert.Equal(refused ? new string[0] : new[] { "S1" }, Forms("/sale/newretPay").Select(f => (string)f["saleid"]));
     }
+
+    // J06 (first sync, LoginSyncTests): a page that doesn't read as rows fails (null), so the sync keeps the table.
+    [Fact]
+    public void J06_TableDown_PageNotReadAsRows_Fails()
+    {
+        stub.Reply("/update/tabledown.do", @"{""retcode"":0,""retmsg"":"""",""data"":{""roomid"":""R1""}}");
+
+        Assert.Null(new ComBusinessLayer.WebApiBusiness.UpdateDataBusiness().CheckTableDown<t_room_info>(false, "t_room_info"));
+    }
 }
