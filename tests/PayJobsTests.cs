@@ -202,7 +202,8 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     private const string WeChatCode = "134567890123456789";
 
     // J83 (ShouQianBa): OnlinePayViewModel sends the scanned code with the amount in cents; while the customer hasn't
-    // paid, neither the pay nor the query ([支付查询], by the same trade number) reads as paid, so nothing completes.
+    // paid, neither the pay nor the query ([支付查询], by the same trade number) reads as paid, so nothing completes; a
+    // pending pay without an error_code is an unknown outcome, settled by the query.
     // Once the gateway reports the code paid, the pay succeeds and the query reads PAID, which completes the sale.
     [Fact]
     public void J83_ShouQianBaCode_CompletesOnlyOncePaid()
@@ -213,6 +214,8 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
         Assert.False(new PayBusiness().OnlinePay(WeChatCode, 12.34m, sale).Success);
         Assert.NotEqual("PAID", payment.Query(null, payment.GetClientSNNew()).OrderStatus);
+        stub.Reply("/upay/v2/pay", @"{""result_code"":""200"",""biz_response"":{""result_code"":""PAY_IN_PROGRESS""}}");
+        Assert.True(new PayBusiness().OnlinePay(WeChatCode, 12.34m, sale).IsWebException);
 
         stub.Reply("/upay/v2/pay", @"{""result_code"":""200"",""biz_response"":{""result_code"":""PAY_SUCCESS"",""data"":{""trade_no"":""W9"",""sn"":""SN9"",""client_sn"":""B0003_1""}}}");
         stub.Reply("/upay/v2/query", @"{""result_code"":""200"",""biz_response"":{""result_code"":""SUCCESS"",""data"":{""sn"":""SN9"",""status"":""SUCCESS"",""order_status"":""PAID"",""client_sn"":""B0003_1""}}}");
