@@ -498,6 +498,20 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal((string.Empty, 0), (vm.selectModel.key, vm.selectModel.openflag));
     }
 
+    // J111: moving a main-window key down past a gap in seq (rows the mini version left out) swaps the two rows' seq.
+    [Fact]
+    public void J111_ShortcutKeys_MoveDownAcrossAGapInSeq()
+    {
+        Insert(new t_shortcutkey { sid = 0, code = "KeyLockScreen", name = "锁屏", KeyType = 0, seq = 1 },
+               new t_shortcutkey { sid = 0, code = "KeyOpenCashBox", name = "钱箱", KeyType = 0, seq = 3 });
+        var vm = new VelmeVel.ViewModel.SetManageFolder.ShortcutKeySettingControlViewModel();
+        vm.selectModel = vm.shortcutkeylist[0];
+
+        vm.DownCommand.Execute(null);
+
+        Assert.Equal(new[] { ("KeyOpenCashBox", 1), ("KeyLockScreen", 3) }, vm.shortcutkeylist.Select(k => (k.code, k.seq)));
+    }
+
     // The pay keys' initialisation gives payways 01-05 F1-F5 and 06-11 F7-F12 (F6 is the handover key); others none.
     [Theory]
     [InlineData("01", "F1")]
