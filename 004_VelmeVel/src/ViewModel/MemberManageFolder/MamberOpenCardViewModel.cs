@@ -1230,12 +1230,15 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 Member.nowmoney = memberType.nowmoney;
                 Member.typename = memberType.name;
 
-                // givemoney is set only when the type's nowmoney exceeds sellmoney. For example,
-                // with sellmoney 100 and nowmoney 150, givemoney is 50. Otherwise the previous
-                // givemoney is kept.
+                // givemoney is what the type's nowmoney exceeds sellmoney by. For example,
+                // with sellmoney 100 and nowmoney 150, givemoney is 50. Otherwise it is 0.
                 if (memberType.nowmoney - memberType.sellmoney > 0)
                 {
                     Member.givemoney = memberType.nowmoney - memberType.sellmoney;
+                }
+                else
+                {
+                    Member.givemoney = 0;
                 }
                 // Setting PayAmtText also recalculates TotalCollection.
                 this.PayAmtText = memberType.sellmoney.ToString("#0.00");
