@@ -6,6 +6,7 @@ using Models.DtoModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using VelmeVel.Update;
+using VelmeVel.ViewModel.DataQueryFolder;
 using PayBusiness = ComBusinessLayer.BaseBusiness.PayBusiness;
 
 using static Tests.WebApiStubFixture;
@@ -283,5 +284,36 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         }
 
         Assert.Contains("线上支付语音播放的内容：87.65", File.ReadAllText(log)[before.Length..]);
+    }
+
+    // J96: on the resettle window a tender corrected down to the amount due leaves no change.
+    [Fact]
+    public void J96_Resettle_CorrectedTenderLeavesNoChange()
+    {
+        var vm = new OderReverseViewModel(new t_sale_masterDto { saleid = "S1", amt = 88 });
+        vm.PaymentAmount = "100";
+        vm.PaymentAmount = "88";
+
+        Assert.Equal(0m, vm.ChangeAmount);
+    }
+
+    // J96: cancelling the resettlement gives the member's sign-bill line back; a give-back the server refuses keeps
+    // the line paid and the window open, so that it can be tried again.
+    [Fact]
+    public void J96_CancelResettle_KeepsALineTheServerDidNotGiveBack()
+    {
+        var line = Line("10", "会员签单", 50);
+        line.vipid = "V1";
+        line.onlinepayokflag = 1;
+        var vm = new OderReverseViewModel(new t_sale_masterDto { saleid = "S1", billno = "B1", amt = 50, SalePaywayDtos = new() { line } });
+        bool closed = false;
+        vm._closeAction = () => closed = true;
+        stub.Reply("/vipInfo/vipWrittenPay", JsonConvert.SerializeObject(new { retcode = 1, retmsg = "网络异常", data = (object)null }));
+        System.Windows.Window.User = AnswerYes;
+
+        vm.CloseCommand.Execute(null);
+
+        Assert.Equal("-50", (string)Form("/vipInfo/vipWrittenPay")["amt"]);
+        Assert.Equal((1, false), (line.onlinepayokflag, closed));
     }
 }
