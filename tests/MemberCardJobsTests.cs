@@ -263,4 +263,32 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         if (message != null)
             Assert.True(Said(Message(message)));
     }
+
+    // J70: a negative amount is no repayment: it is refused and nothing is sent.
+    [Fact]
+    public void J70_NegativeRepayment_IsRefused()
+    {
+        Insert(Card());
+        Ok("/vipInfo/getVipWrittenList", new { list = new[] { new { billid = "B1", billno = "XS1", billamt = 80, prepayamt = 30 } } });
+
+        var vm = new MemberWrittenRePaymentViewModel(Member()) { PayAmtText = "-30" };
+        vm.OKCommand.Execute(null);
+
+        Assert.True(Said("请输入还款金额"));
+        Assert.False(Sent("/vipInfo/vipWritten"));
+    }
+
+    // J70: a repayment from the card splits into principal and gift parts; a negative part is refused.
+    [Fact]
+    public void J70_CardSplit_NegativePartIsRefused()
+    {
+        var vm = new MemberRembursementViewModel(Member(), 50) { PrincipalRebursementAmtTxt = "60", BonusRebursementAmtTxt = "-10" };
+        bool closed = false;
+        vm._OkcloseAction = () => closed = true;
+
+        vm.OkCommand.Execute(null);
+
+        Assert.False(closed);
+        Assert.True(Said("请输入正确的赠送金额"));
+    }
 }
