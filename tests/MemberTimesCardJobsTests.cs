@@ -164,6 +164,22 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.Empty(Forms("/vipInfo/pointExchange"));
     }
 
+    // J74: picking another gift prices the count at that gift's points.
+    [Fact]
+    public void J74_PointExchange_OtherGiftTakesItsOwnPoints()
+    {
+        Ok("/vipExchange/getList", new { list = new[]
+        {
+            new { id = 7, gifttype = 1, giftname = "足浴券", giftamt = "50", decpoint = 100 },
+            new { id = 9, gifttype = 1, giftname = "茶", giftamt = "10", decpoint = 40 },
+        } });
+        var vm = new MemberPointExchangeViewModel(Member(nowpoint: 250));
+        vm.AddQtyCommand.Execute(null);
+        vm.SelectedItem = vm.ShowGiftList[1];
+
+        Assert.Equal(40m, vm.Point);
+    }
+
     // J75: the buy dialog lists the times-card packages; ticking the lines of package C1 and 3 of it makes the amount
     // 3 × 500; paid cash, each line goes with its own count (cardnum) and the package count (qty) separately, and the
     // payment is kept as a times-card money row (4).
@@ -290,6 +306,21 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         }
         else
             Assert.Equal(("P1", "KC1", (decimal)inputnum), (vm.ConsumptionsList.Single().projectid, vm.ConsumptionsList.Single().cardno, vm.ConsumptionsList.Single().count));
+    }
+
+    // J76: the card dialog hands back only the ticked lines.
+    [Fact]
+    public void J76_CardDialog_HandsBackOnlyTheTickedLines()
+    {
+        Ok("/vipOnceCardSet/getReturnItemList", new[] { Line("P1"), Line("P2") });
+        var vm = new MemberCardNumSalesViewModel(Member());
+        vm.CardNumList[0].IsSelected = true;
+        vm.CardNumList[0].inputnum = 2;
+        vm.CardNumList[1].inputnum = 1;
+
+        vm.OKCommand.Execute(null);
+
+        Assert.Equal("P1", vm.ConsumptionsList.Single().projectid);
     }
 
     // J77: refunding package C1 (price 300, 6+4 counts bought, 4 left): the amount is the price pro rata to the counts
@@ -446,6 +477,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     [InlineData(0, 0, "500", "50", true, "会员充值失败，请在后台设置此卡类型可续充！")]
     [InlineData(1, 1000, "500", "50", true, "充值金额不能小于最低充值金额[1000.00]元")]
     [InlineData(1, 0, "0", "0", true, "请输入正确的充值金额")]
+    [InlineData(1, 0, "-100", "0", true, "请输入正确的充值金额")]
     [InlineData(1, 0, "500", "", true, "请输入正确的赠送金额")]
     [InlineData(1, 0, "500", "50", false, "请选择要充值的会员")]
     public void J65_Recharge_Refusals(int vipaddvalueflag, double lowsetaddmoney, string amount, string bonus, bool member, string message)
