@@ -503,7 +503,7 @@
                           {
                               item.SourceRoomDetailsList.Remove(detail);
                               item.RoomDetailsList.Remove(detail);
-                              item.DisplayTName(SelectDetailsList);
+                              item.DisplayTName(item.RoomDetailsList);
                               // When any room in this loop is left with no lines, ClearRoomInfo
                               // runs.
                               if (!item.SourceRoomDetailsList.Any())
