@@ -176,15 +176,15 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// </summary>
         private void ActionReplaceHandCardCommand()
         {
-            if (CommBusiness.systemParam?.bAutoReadCard == "1")
-            {
-                AutoReadCardTimer.Stop();
-            }
-
             if (SelectHandCard == null)
             {
                 CMessageBox.Show("请选择需要更换的手牌");
                 return;
+            }
+
+            if (CommBusiness.HandKey > 0 && CommBusiness.systemParam?.bAutoReadCard == "1")
+            {
+                AutoReadCardTimer.Stop();
             }
 
             RoomReplaceHandCardView roomReplaceHandCardView = new RoomReplaceHandCardView(SelectHandCard.handcardno);
@@ -195,7 +195,14 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             if (result == true)
             {
                 RoomReplaceHandCardViewModel dataContext = roomReplaceHandCardView.DataContext as RoomReplaceHandCardViewModel;
-                if (dataContext.SelectHandCard == null) return;
+                if (dataContext.SelectHandCard == null)
+                {
+                    if (CommBusiness.HandKey > 0 && CommBusiness.systemParam?.bAutoReadCard == "1")
+                    {
+                        AutoReadCardTimer.Start();
+                    }
+                    return;
+                }
 
                 // The server receives the old key id together with the new key's id and number. On
                 // success, data is refreshed before the key view is rebuilt.
@@ -291,7 +298,9 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             {
                 vs.Add(new { handcardid = item.handcardid, handcardno = item.handcardno });
             }
-            apiHandCardBusiness.NitedHandcard(SelectHandCard.handcardid, vs);
+            BusinessResult nitedResult = apiHandCardBusiness.NitedHandcard(SelectHandCard.handcardid, vs);
+            if (!nitedResult.Success)
+                CMessageBox.Show(nitedResult.Message);
 
             ActionSwitchModeCommand("hand");
             SelectHandCardAction(SelectHandCard);
@@ -357,6 +366,8 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// </summary>
         private void ActiomBindHandcardCommand()
         {
+            if (SelectRoomDetails == null) return;
+
             Window view = new RoomUpdateHandCardView(SelectRoomDetails.handcardno);//绑定手牌
             view.Owner = OwnerWindow;
             ViewModelHelper.BaseHelper.WindowTopmoust(view);
