@@ -37,6 +37,8 @@ public abstract class RoomApiTests : ApiJobTests, IDisposable
             cfg.CreateMap<t_bi_payway, t_bi_paywayDto>();
             cfg.CreateMap<t_sale_masterDto, t_sale_master>();
             cfg.CreateMap<t_sale_paywayDto, t_sale_payway>();
+            cfg.CreateMap<GetRoomListDto, t_room_infoDto>();
+            cfg.CreateMap<t_bi_counter, t_bi_counterDto>();
             cfg.CreateMap<GetHandCardListDto, t_handcard_infoDto>()
                 .ForMember(dest => dest.OpenRoomDateTime, opt => opt.MapFrom(src => src.opentime))
                 .ForMember(dest => dest.typename, opt => opt.MapFrom(src => src.handcardtypename));
@@ -49,6 +51,7 @@ public abstract class RoomApiTests : ApiJobTests, IDisposable
         Mapper.Reset();
         CommBusiness.iot_productkeyvalue = null;
         CommBusiness.G4DING = null;
+        CommBusiness.ProductPs = "0";
         CommBusiness.CtrlLightList = new List<CtrlLightListDto>();
     }
 
@@ -620,6 +623,39 @@ public class RoomJobsTests : RoomApiTests
 
         Assert.Equal((true, "库存不足"), (result.Success, result.Message));
         Assert.Equal("H1|A008|BAT2", Fields(Form("/salebill/setProductList"), "handcardid", "handcardno", "batchid"));
+    }
+
+    // J44: a card-mode order (no room) in a shop with one active counter and counter delivery ("1") is accepted and
+    // its kitchen ticket prints.
+    [Fact]
+    public void J44_CardModeOrder_WithOneCounter_PrintsTheKitchenTicket()
+    {
+        using var printer = new KitchenPrinter();
+        AddKitchenPrinter(printer.Port);
+        Insert(new t_bi_counter { sid = 1, spid = 1, counterid = "C1", countername = "吧台", status = 1 });
+        CommBusiness.sysPrnParam = new PrinterParamDto();
+        CommBusiness.ProductPs = "1";
+        Ok("/salebill/setProductList", new { roomid = "", roomstatus = 4, msg = "" });
+        var product = new t_bi_productDto { productid = "P1", name = "炒饭", typeid = "T1", purchaseqty = 1, sellprice = 15, cookflag = 1 };
+
+        Assert.True(RoomOperationHelper.AddProductV1(new[] { product }, null, null, null, null, null));
+        Assert.Contains("炒饭", printer.Tickets().Single());
+    }
+
+    // J22: each set meal in one dispatch goes with its own referee.
+    [Fact]
+    public void J22_Dispatch_SetMealsKeepTheirOwnReferee()
+    {
+        Ok("/salebill/setProjectList", new { roomid = "R1", roomstatus = 4 });
+        var meals = new System.Collections.ObjectModel.ObservableCollection<ProjectRelatedTechnicianDto>
+        {
+            new() { billid = "M1", ProjectName = "套餐一", Amt = 100, qty = 1, SelectTJTid = "U1" },
+            new() { billid = "M2", ProjectName = "套餐二", Amt = 200, qty = 1, SelectTJTid = "U2" },
+        };
+
+        RoomOperationHelper.AddProject(meals, null, "0");
+
+        Assert.Equal(new[] { "M1 U1", "M2 U2" }, JArray.Parse((string)Form("/salebill/setProjectList")["projectlist"]).Select(p => $"{p["projectid"]} {p["refid"]}"));
     }
 
     // Room calls: a refusal brings the server's message; no answer at all is a plain failure, not an exception.
