@@ -198,10 +198,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 CMessageBox.Show(LangHelper.GetXmlLocalizedString(Constants.Main_RoomMsg), CMessageBoxType.Confirm, "");
                 return;
             }
-            // The capacity check applies only when OperationMode is "0" and chescardflag is 0. It
-            // blocks the move when the current room's guests exceed the target's free beds, e.g.
-            // bedqty 4 with guestqty 1 leaves 3, so moving 4 guests is refused.
-            if (CommBusiness.OperationMode == "0" && CurrentRoom.guestqty > ((decimal)SelectRoom.bedqty - SelectRoom.guestqty) && CommBusiness.systemParam.StoreInfo.chescardflag == 0)
+            // The capacity check applies only when OperationMode is "0" and chescardflag is 0, and
+            // only for another room. It blocks the move when the guests moved (the whole room, or
+            // one for a wrist tag) exceed the target's free beds, e.g. bedqty 4 with guestqty 1
+            // leaves 3, so moving 4 guests is refused.
+            if (CommBusiness.OperationMode == "0" && CurrentRoom?.roomid != SelectRoom.roomid && (_option == 0 ? CurrentRoom.guestqty : 1) > ((decimal)SelectRoom.bedqty - SelectRoom.guestqty) && CommBusiness.systemParam.StoreInfo.chescardflag == 0)
             {
                 CMessageBox.Show("当前房间入客数量大于所选房间可入客数量", CMessageBoxType.Confirm, "");
                 return;
