@@ -412,8 +412,11 @@ new { status = "5", name = "锁定" }
                         {
                             HandCardList.Add(select);
                             var s = DisplayHandCardList.FirstOrDefault(i => i.handcardid == item.handcardid);
-                            s.IsChecked = true;
-                            s.LastIsChecked = true;
+                            if (s != null)
+                            {
+                                s.IsChecked = true;
+                                s.LastIsChecked = true;
+                            }
                         }
                     }
                 }
