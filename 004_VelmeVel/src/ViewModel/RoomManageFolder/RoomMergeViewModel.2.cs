@@ -290,7 +290,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         private void ActionSearchQueryCommand()
         {
             // A type id of "0" or blank means no type filter. With no type and no search text,
-            // DisplayRoomList is not changed.
+            // every room but the selected one is shown again.
             if (RoomTypeId != "0" && !string.IsNullOrWhiteSpace(RoomTypeId))
             {
                 if (!string.IsNullOrWhiteSpace(SearchRoomName))
@@ -305,6 +305,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 {
                     DisplayRoomList = _roomList.Where(i => i.name.Contains(SearchRoomName)).ToObservableCollection();
                 }
+                else DisplayRoomList = _roomList.Where(i => i.roomid != _selectRoom.roomid).ToObservableCollection();
             }
 
         }
