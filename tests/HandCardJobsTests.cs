@@ -6,6 +6,7 @@ using ComBusinessLayer.WebApiBusiness;
 using Models.ClientModels;
 using Models.DBModels;
 using Models.DtoModels;
+using Models.DtoModels.LDModelDto;
 using Models.WebApiDto;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -251,5 +252,34 @@ public class HandCardJobsTests : RoomApiTests
 
         Assert.Equal((false, "手牌已停用"), (refused.Success, refused.Message));
         Assert.Equal((false, ""), (unanswered.Success, unanswered.Message));
+    }
+
+    // Card-mode order (a room job, kept here): one more of a product added with tastes keeps the taste surcharge.
+    [Fact]
+    public void CardModeOrder_OneMoreOfATastedProduct_KeepsTheSurcharge()
+    {
+        var order = new CardModeConsumptionOrderViewModel(1, selectroom: new t_room_infoDto { roomid = "R1" });
+        var row = new LDSelectedProductAndProjectDto { type = 1, Qty = 1, Product = new SetProductInfoDto { qty = 1, price = 20, memoaddprice = 3, amt = 23 } };
+        order.LDSelectedProductAndProjectList.Add(row);
+
+        order.AddQtyCommand.Execute(row);
+
+        Assert.Equal((43m, 43m), (row.Product.amt, order.Amt));
+    }
+
+    // J40 edit (a booking job, kept here): saving an edited booking without picking the referee again keeps it.
+    [Fact]
+    public void J40_EditBooking_KeepsTheReferee()
+    {
+        Maps.Use(cfg => cfg.CreateMap<sys_user, t_technician_infoDto>());
+        Insert(new sys_user { sid = 1, spid = 1, userid = "U7", code = "007", name = "小王", status = 1 });
+        Ok("/about/getInfo", new { billid = "A1", name = "李四", mobile = "13912345678", qty = 1, status = 0, reservemin = 30, tostoretime = "2025-03-01 19:30:00", refid = "U7",
+            projectlist = new[] { new { billid = "A1", roomid = "R1", roomname = "101", projectid = "PJ1", projectname = "足浴", tid = "U7", tname = "小王", ctype = 3, min = "60", price = 98 } } });
+        Ok("/about/update");
+        var booking = (t_about_masterDto)new ApiAboutBusiness().GetAboutByBillId("A1").Data;
+
+        new RoomAddAppointmentViewModel(2, booking) { _OkcloseAction = () => { } }.OkCommand.Execute(null);
+
+        Assert.Equal("U7", (string)Form("/about/update")["refid"]);
     }
 }
