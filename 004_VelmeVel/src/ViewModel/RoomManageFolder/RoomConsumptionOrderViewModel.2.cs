@@ -67,7 +67,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 }
                 // Beds with bedstatus 2 are never offered. When exactly one bed is left it is
                 // preselected so the cashier need not pick it.
-                DisPlaybedList = roombedList.Where(i => i.bedstatus != 2).ToObservableCollection<object>();
+                DisPlaybedList = (roombedList ?? new List<t_room_bedDto>()).Where(i => i.bedstatus != 2).ToObservableCollection<object>();
                 if (DisPlaybedList.Count == 1)
                 {
                     Selectbed = DisPlaybedList.FirstOrDefault();

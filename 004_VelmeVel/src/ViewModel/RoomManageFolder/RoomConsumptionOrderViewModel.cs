@@ -592,7 +592,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                     roombedList = bedlistresult.Data as List<t_room_bedDto>;
                 }
                 // Beds with status 2 are not offered.
-                DisPlaybedList = roombedList.Where(i => i.bedstatus != 2).ToObservableCollection<Object>();
+                DisPlaybedList = (roombedList ?? new List<t_room_bedDto>()).Where(i => i.bedstatus != 2).ToObservableCollection<Object>();
                 // A single bed is chosen automatically. With several, the bed of the room's first
                 // detail entry is preselected, and none otherwise.
                 if (DisPlaybedList.Count == 1)
