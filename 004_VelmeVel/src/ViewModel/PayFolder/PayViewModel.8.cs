@@ -176,7 +176,13 @@ namespace VelmeVel.ViewModel.PayFolder
                     Log4NetService.NotesToFile(saleMaster.billno + "取消结算自动回退，币种：" + item.payname + "，金额：" + item.payamt);
                     // The refund is the negative of rramt, posted under the sale id and bill
                     // number with an "R" prefix.
-                    apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, item.rramt * -1, "R" + saleMaster.saleid, "R" + saleMaster.billno, "", "");
+                    var writtenResult = apiMemberBusiness.WrittenPay(Member.vipid, Member.vipno, item.rramt * -1, "R" + saleMaster.saleid, "R" + saleMaster.billno, "", "");
+                    if (writtenResult == null || !writtenResult.Success)
+                    {
+                        Log4NetService.NotesToFile(saleMaster.billno + "取消结算自动回退失败，币种：" + item.payname + "，" + writtenResult?.Message);
+                        CMessageBox.Show(writtenResult?.Message);
+                        continue;
+                    }
                     item.onlinepayokflag = 0;
                     isReturn = true;
                 }
@@ -194,7 +200,13 @@ namespace VelmeVel.ViewModel.PayFolder
                             Log4NetService.NotesToFile(saleMaster.billno + "取消结算自动回退，币种：" + item.payname + "，金额：" + hy);
                             // Capital and gift portions are negated together with payamt, so the
                             // whole payment is reversed.
-                            apiMemberBusiness.Pay(saleMaster.vipid, saleMaster.vipno, item.payid, item.payname, item.payamt * -1, "R" + saleMaster.billno, "", 0, 0, 0, item.pccapitalmoney * -1, item.pcgivemoney * -1);
+                            var result = apiMemberBusiness.Pay(saleMaster.vipid, saleMaster.vipno, item.payid, item.payname, item.payamt * -1, "R" + saleMaster.billno, "", 0, 0, 0, item.pccapitalmoney * -1, item.pcgivemoney * -1);
+                            if (result == null || !result.Success)
+                            {
+                                Log4NetService.NotesToFile(saleMaster.billno + "取消结算自动回退失败，币种：" + item.payname + "，" + result?.Message);
+                                CMessageBox.Show(result?.Message);
+                                continue;
+                            }
                             item.onlinepayokflag = 0;
                             isReturn = true;
                         }
