@@ -38,6 +38,8 @@ namespace VelmeVel.ViewModel.PayFolder
                     saleMaster.SaleHandcardDtos = new List<t_sale_handcardDto>();
                     //床位
                     saleMaster.SaleBedDtos = new List<t_sale_bedDto>();
+                    saleMaster.bednames = "";
+                    saleMaster.roomnames = "";
 
                     #region 优惠平摊
                     // mapping is the factor applied to every line total, and 1 means no spreading.
@@ -287,7 +289,7 @@ namespace VelmeVel.ViewModel.PayFolder
                                 spid = CommBusiness.SPID,
                             });
 
-                            // roomnames is not cleared in this method, and names are joined with
+                            // roomnames is rebuilt on each call, and names are joined with
                             // no separator. Contains is a substring test, so a name already
                             // present anywhere in the text is not added again.
                             if (saleMaster.roomnames == null)
