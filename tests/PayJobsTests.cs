@@ -475,4 +475,110 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(("H1,H2", "D1"), ((string)cancel["roomhandcardid"], (string)JArray.Parse((string)cancel["retpaylist"])[0]["billid"]));
         Assert.Equal("H1,H2", (string)Requests("/salebill/nolockBill").Single()["form"]["handcardids"]);
     }
+
+    // J88: a reduction below the cashier's minimum discount is raised to that minimum, in the amount too.
+    [Fact]
+    public void J88_CreditBelowTheMinimumDiscount_CreditsOnlyUpToIt()
+    {
+        CommBusiness.systemParam.SysUserModel.dsc = 80;
+        bool closed = false;
+        var dialog = new CreditAmountViewModel(() => closed = true, 100) { DCreditAmount = 50, Discount = "5.00" };
+
+        dialog.OkCommand.Execute(null);
+        dialog.OkCommand.Execute(null);
+
+        Assert.Equal((true, 20m), (closed, dialog.DCreditAmount));
+    }
+
+    // J88: removing a room from a rounded bill rounds the rest once.
+    [Fact]
+    public void J88_RemovingARoomAfterRounding_RoundsTheRestOnce()
+    {
+        CommBusiness.systemParam.AmountHandle = "1";
+        CommBusiness.systemParam.AmountHandleType = "2";
+        Insert(Payway("01", "现金"));
+        var other = Line("PJ2", 20);
+        other.roomid = "R2";
+        var vm = PayWindow(null, Line("PJ1", 100.4m), other);
+
+        vm.DeleteCommand.Execute("R2");
+
+        Assert.Equal((0.4m, 100m), (vm.MaLingAmount, vm.ReceivableAmount));
+    }
+
+    // J88: the deposits of the hand card and of the room are each counted once.
+    [Fact]
+    public void J88_HandCardAndRoomDeposits_AreCountedOnce()
+    {
+        CommBusiness.OperationMode = "1";
+        Insert(Payway("01", "现金"));
+        stub.Reply("/saledeposit/writeoffDeposit", Ok(@"[{""billid"":""D1"",""payid"":""01"",""payamt"":30}]"));
+        var line = Line("PJ1", 100);
+        line.handcardid = "H1";
+
+        var vm = PayWindow(null, line);
+
+        Assert.Equal((60m, 40m), (vm.DepositAmt, vm.ReceivableAmount));
+    }
+
+    // J80: a project left out of the discount package picked next goes back to its list price.
+    [Fact]
+    public void J80_NextPackageWithoutTheProject_RestoresItsListPrice()
+    {
+        Insert(Payway("01", "现金"));
+        Insert(new t_discount_master { spid = 1, sid = 1, billid = "DSP", name = "特价", dtype = 1, status = 1, jsfdiscount = 100 },
+               new t_discount_master { spid = 1, sid = 1, billid = "D9", name = "9折", dtype = 0, status = 1, jsfdiscount = 100 });
+        Insert(new t_discount_detail_project { spid = 1, sid = 1, mbillid = "DSP", projectid = "PJ1", lprice = 80 });
+        var vm = PayWindow(null, Line("PJ1", 100));
+
+        vm.SelectDiscountBillid = "DSP";
+        vm.SelectDiscountBillid = "D9";
+
+        Assert.Equal((100m, 100m, 100m), (vm.RoomDetailsList[0].ActualPrice, vm.RoomDetailsList[0].Price, vm.ReceivableAmount));
+    }
+
+    // J81: the sale keeps the bed's name as it is, also when a member's sale writes its lines twice.
+    [Fact]
+    public void J81_MembersSale_KeepsTheBedName()
+    {
+        CommBusiness.OperationMode = "0";
+        Insert(Payway("01", "现金"));
+        var line = Line("PJ1", 100);
+        (line.roomid, line.roomname, line.bedid, line.bedname) = ("R1", "101", "B1", "1床");
+        var vm = PayWindow(new t_vip_infoDto { vipid = "V1", vipno = "8001", typeid = "T1" }, line);
+
+        Pick(vm, "01");
+        vm.CheckOutCommand.Execute(null);
+
+        Assert.Equal("1床", Db.ExecuteScalar<string>("select bednames from t_sale_master"));
+    }
+
+    // J91: a signed bill whose reversal the server refuses stays charged, and the cashier is told so.
+    [Fact]
+    public void J91_CancelCheckout_RefusedSignedBillReversal_IsNotCalledReturned()
+    {
+        Insert(Payway("01", "现金"), Payway("10", "会员签单"));
+        stub.Reply("/vipInfo/vipWrittenPay", Ok());
+        var member = new t_vip_infoDto { vipid = "V1", vipno = "8001", name = "李四", typeid = "T1", password = "123456", writtenflag = 1, writtenamt = 500 };
+        var vm = PayWindow(member, Line("PJ1", 100));
+        Window.User = w =>
+        {
+            if (w.GetType().Name != "MemberPayView")
+                return false;
+            dynamic dialog = w.DataContext;
+            dialog.MemberPwd = "123456";
+            dialog.OkCommand.Execute(null);
+            return w.DialogResult == true;
+        };
+        vm.PaymentAmount = "40";
+        Pick(vm, "10");
+        stub.Reply("/vipInfo/vipWrittenPay", @"{""retcode"":1,""retmsg"":""冲回失败""}");
+        Window.User = w => w.GetType().Name == "CMessageBoxWindow" && AnswerYes(w);   // 已有付款，是否取消结算？
+
+        vm.CloseCommand.Execute(null);
+
+        Assert.Equal(-40m, decimal.Parse((string)Requests("/vipInfo/vipWrittenPay").Last()["form"]["amt"]));
+        Assert.True(Said("冲回失败"));
+        Assert.False(Said(vm.saleMaster.billno + "取消结算\r\n相关币种金额已原路退回！"));
+    }
 }
