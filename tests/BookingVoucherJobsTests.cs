@@ -396,4 +396,16 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         Assert.True(Said(message));
         Assert.False(closed);
     }
+
+    // J85: a certificate refused for the bill's amount tags none of the lines it would cover.
+    [Fact]
+    public void J85_RefusedGiftCertificate_TagsNoLine()
+    {
+        Ok("/mppt/query", Gift(minamt: 200));
+        var lines = GiftLines();
+
+        new PayGiftCertificateViewModel(lines, 118) { Fno = "G100", _OkcloseAction = () => { } }.OKCommand.Execute(null);
+
+        Assert.All(lines, l => Assert.Equal((0, (string)null), (l.mpptflag, l.mpptbillid)));
+    }
 }
