@@ -581,4 +581,29 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.True(Said("冲回失败"));
         Assert.False(Said(vm.saleMaster.billno + "取消结算\r\n相关币种金额已原路退回！"));
     }
+
+    // J80: a bill reduction of 20 takes 20 off a member's line already discounted from 100 to 90.
+    [Fact]
+    public void J80_BillReductionPromotion_TakesItsAmountOffAMembersDiscountedLine()
+    {
+        var promotion = new PromotionDto
+        {
+            billid = "M1", name = "满50减20", billtype = 3, pcflag = 1, expendflag = 1, itemtype = 1, effectflag = 1, effectday = "1111111",
+            startdate = DateTime.Today.AddDays(-1), enddate = DateTime.Today.AddDays(1), projectlist = new(), productlist = new(),
+            timelist = new() { new TimelistItem { starttime = new DateTime(1970, 1, 1), endtime = new DateTime(1970, 1, 1, 23, 59, 0) } },
+            fulldecrementlist = new() { new FulldecrementlistItem { meamt = 50, mjamt = 20 } },
+        };
+        var lines = new ObservableCollection<RoomDetailsDto> { new() { type = 1, onlyid = "O1", productId = "G1", Count = 1, SellPrice = 100, OriginalPrice = 100, DiscountPrice = 10, ActualPrice = 90, IsSelected = true } };
+        Window.User = w =>
+        {
+            if (w.GetType().Name != "PayPromotionView")
+                return false;
+            ((PayPromotionViewModel)w.DataContext).OKCommand.Execute(null);   // the first promotion is preselected
+            return w.DialogResult == true;
+        };
+
+        VelmeVel.ViewModel.Promotion.PromotionService.GetPresent(new t_vip_infoDto { vipid = "V1", typeid = "T1" }, lines, new List<PromotionDto> { promotion }, out _);
+
+        Assert.Equal((70m, 70m), (lines[0].ActualPrice, lines[0].Price));
+    }
 }
