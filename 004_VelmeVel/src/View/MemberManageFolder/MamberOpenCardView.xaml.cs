@@ -44,7 +44,7 @@ namespace VelmeVel.View.MemberManageFolder
         private void FuzzyTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             // A null name or code is skipped; empty text matches every entry with either field.
-            var searchList = vm.UserList.Where(i => (i.name != null && i.name.ToLower().Contains(FuzzyTextBox.Text)) || (i.code != null && i.code.ToLower().Contains(FuzzyTextBox.Text))).ToList();
+            var searchList = vm.UserList.Where(i => (i.name != null && i.name.ToLower().Contains(FuzzyTextBox.Text.ToLower())) || (i.code != null && i.code.ToLower().Contains(FuzzyTextBox.Text.ToLower()))).ToList();
             if (searchList.Count > 0)
             {
                 listBox.ItemsSource =searchList;

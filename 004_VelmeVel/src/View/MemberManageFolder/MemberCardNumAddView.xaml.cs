@@ -100,7 +100,7 @@ namespace VelmeVel.View.MemberManageFolder
         {
             // Also matches usercard and skips null entries and blank fields. vm is still null
             // while InitializeComponent runs, so a missing list counts as no match.
-            var searchList = vm?.UserList?.Where(i => i != null && ((string.IsNullOrWhiteSpace(i.name) == false && i.name.ToLower().Contains(FuzzyTextBox.Text)) || (string.IsNullOrWhiteSpace(i.code) == false && i.code.ToLower().Contains(FuzzyTextBox.Text)) || (string.IsNullOrWhiteSpace(i.usercard) == false && i.usercard.ToLower().Contains(FuzzyTextBox.Text))))?.ToList();
+            var searchList = vm?.UserList?.Where(i => i != null && ((string.IsNullOrWhiteSpace(i.name) == false && i.name.ToLower().Contains(FuzzyTextBox.Text.ToLower())) || (string.IsNullOrWhiteSpace(i.code) == false && i.code.ToLower().Contains(FuzzyTextBox.Text.ToLower())) || (string.IsNullOrWhiteSpace(i.usercard) == false && i.usercard.ToLower().Contains(FuzzyTextBox.Text.ToLower()))))?.ToList();
 
             if (searchList != null && searchList.Count > 0)
             {

@@ -47,7 +47,7 @@ namespace VelmeVel.View.MemberManageFolder
             // A staff member matches if name, code or usercard contains the typed text. Blank
             // fields are skipped, and a missing view model or UserList gives null, which hides the
             // list.
-            var selectUserList = vm?.UserList?.Where(i => i != null && ((!string.IsNullOrWhiteSpace(i.name) && i.name.ToLower().Contains(FuzzyTextBox.Text)) || (!string.IsNullOrWhiteSpace(i.code) && i.code.ToLower().Contains(FuzzyTextBox.Text)) || (!string.IsNullOrWhiteSpace(i.usercard) && i.usercard.ToLower().Contains(FuzzyTextBox.Text))))?.ToList();
+            var selectUserList = vm?.UserList?.Where(i => i != null && ((!string.IsNullOrWhiteSpace(i.name) && i.name.ToLower().Contains(FuzzyTextBox.Text.ToLower())) || (!string.IsNullOrWhiteSpace(i.code) && i.code.ToLower().Contains(FuzzyTextBox.Text.ToLower())) || (!string.IsNullOrWhiteSpace(i.usercard) && i.usercard.ToLower().Contains(FuzzyTextBox.Text.ToLower()))))?.ToList();
             if (selectUserList != null && selectUserList.Count > 0)
             {
                 listBox.ItemsSource = selectUserList;

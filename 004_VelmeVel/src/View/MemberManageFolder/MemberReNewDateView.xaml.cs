@@ -44,7 +44,7 @@ namespace VelmeVel.View.MemberManageFolder
         {
             // Matches on name, code or usercard, so all three must be non-null on every entry.
             // Empty text matches everyone.
-            var selectUserList = vm.UserList.Where(i => i.name.ToLower().Contains(FuzzyTextBox.Text) || i.code.ToLower().Contains(FuzzyTextBox.Text)|| i.usercard.ToLower().Contains(FuzzyTextBox.Text)).ToList();
+            var selectUserList = vm.UserList.Where(i => i.name.ToLower().Contains(FuzzyTextBox.Text.ToLower()) || i.code.ToLower().Contains(FuzzyTextBox.Text.ToLower())|| i.usercard.ToLower().Contains(FuzzyTextBox.Text.ToLower())).ToList();
             if (selectUserList.Count > 0)
             {
                 listBox.ItemsSource = selectUserList;

@@ -56,7 +56,7 @@ namespace VelmeVel.View.MemberManageFolder
         {
             // Matches on name or code only. Every UserList entry needs a non-null name and code
             // here. Empty text matches every entry, so focusing an empty box lists all staff.
-            var selectUserList = vm.UserList.Where(i => i.name.ToLower().Contains(FuzzyTextBox.Text) || i.code.ToLower().Contains(FuzzyTextBox.Text)).ToList();
+            var selectUserList = vm.UserList.Where(i => i.name.ToLower().Contains(FuzzyTextBox.Text.ToLower()) || i.code.ToLower().Contains(FuzzyTextBox.Text.ToLower())).ToList();
             if (selectUserList.Count > 0)
             {
                 listBox.ItemsSource = selectUserList;

@@ -53,7 +53,7 @@ namespace VelmeVel.View.MemberManageFolder
             // Null entries and blank fields are skipped. Empty text matches every entry with a
             // non-blank name, code or usercard, and a missing view model or UserList hides the
             // list.
-            var selectUserList = vm?.UserList?.Where(i => i != null && ((!string.IsNullOrWhiteSpace(i.name) && i.name.ToLower().Contains(FuzzyTextBox.Text)) || (!string.IsNullOrWhiteSpace(i.code) && i.code.ToLower().Contains(FuzzyTextBox.Text)) || (!string.IsNullOrWhiteSpace(i.usercard) && i.usercard.ToLower().Contains(FuzzyTextBox.Text))))?.ToList();
+            var selectUserList = vm?.UserList?.Where(i => i != null && ((!string.IsNullOrWhiteSpace(i.name) && i.name.ToLower().Contains(FuzzyTextBox.Text.ToLower())) || (!string.IsNullOrWhiteSpace(i.code) && i.code.ToLower().Contains(FuzzyTextBox.Text.ToLower())) || (!string.IsNullOrWhiteSpace(i.usercard) && i.usercard.ToLower().Contains(FuzzyTextBox.Text.ToLower()))))?.ToList();
             if (selectUserList!=null && selectUserList.Count > 0)
             {
                 listBox.ItemsSource = selectUserList;

@@ -1565,10 +1565,10 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             {
                 return;
             }
-            // Compares the lower-cased name or code with the text as typed. The dropdown opens
+            // Compares the lower-cased name or code with the lower-cased typed text. The dropdown opens
             // only for more than one match.
             projectRelatedTechnicianDto.DisPlayTechnicianList =
-                projectRelatedTechnicianDto.TechnicianList.Where(i => (!string.IsNullOrWhiteSpace(projectRelatedTechnicianDto.NewUserName) && (i.name.ToLower().Contains(projectRelatedTechnicianDto?.NewUserName) || i.code.ToLower().Contains(projectRelatedTechnicianDto?.NewUserName)))).OrderBy(i => i.code.Length)
+                projectRelatedTechnicianDto.TechnicianList.Where(i => (!string.IsNullOrWhiteSpace(projectRelatedTechnicianDto.NewUserName) && (i.name.ToLower().Contains(projectRelatedTechnicianDto.NewUserName.ToLower()) || i.code.ToLower().Contains(projectRelatedTechnicianDto.NewUserName.ToLower())))).OrderBy(i => i.code.Length)
                 .ToObservableCollection();
 
             if (projectRelatedTechnicianDto.DisPlayTechnicianList != null &&
@@ -1637,7 +1637,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             else
             {
                 var displayList =
-                projectRelatedTechnicianDto.DisPlayTechnicianList.Where(i => (!string.IsNullOrWhiteSpace(projectRelatedTechnicianDto.NewUserName) && (i.name.ToLower().Contains(projectRelatedTechnicianDto?.NewUserName) || i.code.ToLower().Contains(projectRelatedTechnicianDto?.NewUserName)))).OrderBy(i => i.code.Length)
+                projectRelatedTechnicianDto.DisPlayTechnicianList.Where(i => (!string.IsNullOrWhiteSpace(projectRelatedTechnicianDto.NewUserName) && (i.name.ToLower().Contains(projectRelatedTechnicianDto.NewUserName.ToLower()) || i.code.ToLower().Contains(projectRelatedTechnicianDto.NewUserName.ToLower())))).OrderBy(i => i.code.Length)
                 ?.ToObservableCollection();
                 if (displayList != null &&
                     displayList.Any())
