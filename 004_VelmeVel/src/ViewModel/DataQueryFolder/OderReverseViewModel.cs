@@ -706,6 +706,8 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                                     return -1;
                                 }
                                 var vm = (MemberSelectViewModel)memberSelectView.DataContext;
+                                if (vm != null && vm.CurrentMember == null)
+                                    return -1;
                                 if (vm != null)
                                 {
                                     code = vm.CurrentMember.vipid;
@@ -725,6 +727,8 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                                 return -1;
                             }
                             var vm = (MemberSelectViewModel)memberSelectView.DataContext;
+                            if (vm != null && vm.CurrentMember == null)
+                                return -1;
                             if (vm != null)
                             {
                                 code = vm.CurrentMember.vipid;

@@ -1188,6 +1188,8 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                             }
 
                             MemberSelectViewModel viewModel = (MemberSelectViewModel)selectView.DataContext;
+                            if (viewModel != null && viewModel.CurrentMember == null)
+                                return -1;
                             // If the dialog has no view model, code keeps the raw input and the
                             // list query still runs with isExact set.
                             if (viewModel != null)
