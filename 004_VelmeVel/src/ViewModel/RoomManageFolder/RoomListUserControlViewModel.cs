@@ -19,6 +19,9 @@ using Models.DBModels;
 
 namespace VelmeVel.ViewModel.RoomManageFolder
 {
+    /// <summary>
+    /// 房间列表viewmodel
+    /// </summary>
     public partial class RoomListUserControlViewModel : BaseViewModel
     {
         public RoomListUserControlViewModel()

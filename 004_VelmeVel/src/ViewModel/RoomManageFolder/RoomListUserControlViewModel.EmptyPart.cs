@@ -1,6 +1,0 @@
-namespace VelmeVel.ViewModel.RoomManageFolder
-{
-    public partial class RoomListUserControlViewModel : BaseViewModel
-    {
-    }
-}
