@@ -59,7 +59,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
     // J40: the booking screen lists today's bookings (tab 0: iswait 1, 7 a page); "新增预约" saves what the dialog
     // holds as a new booking; cancelling sends status 2 for the picked booking, and the list reloads.
     [Fact]
-    public void J40_Bookings_ListsTodays_InsertsTheDialogsBooking_AndCancels()
+    public void Bookings_ListsTodays_InsertsTheDialogsBooking_AndCancels()
     {
         AddTechnician();
         Ok("/about/findAbout", new { lastPage = 2, total = 9, list = new[] { new { billid = "A1", name = "李四", mobile = "13912345678", qty = 1, status = 0 } } });
@@ -98,7 +98,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
 
     // J40 edit: "修改预约" fetches the booking by its bill and the dialog saves it back as an update of that bill.
     [Fact]
-    public void J40_EditBooking_FetchesTheBill_AndSavesItAsAnUpdate()
+    public void EditBooking_FetchesTheBill_AndSavesItAsAnUpdate()
     {
         AddTechnician();
         Ok("/about/getInfo", Booking());
@@ -123,7 +123,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
     [InlineData(2, "预约已经取消,请勿重复操作")]
     [InlineData(3, "预约已经入客,不能取消")]
     [InlineData(4, "预约已经入客,不能取消")]
-    public void J40_Cancel_RefusesABookingNoLongerWaiting(int status, string message)
+    public void Cancel_RefusesABookingNoLongerWaiting(int status, string message)
     {
         Ok("/about/findAbout", new { lastPage = 1, total = 0, list = Array.Empty<object>() });
         var vm = new RoomAboutManageViewModel(new ObservableCollection<t_room_infoDto>());
@@ -138,7 +138,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
     // J41: a booking arrives: the check-in dialog takes the booking from the server with the room's free bed
     // preselected, and its projects go onto the room's bill with that bed, the technician and the booking's bill.
     [Fact]
-    public void J41_BookingArrives_PutsTheBookedProjectOnTheFreeBed()
+    public void BookingArrives_PutsTheBookedProjectOnTheFreeBed()
     {
         AddTechnician();
         Ok("/about/getInfo", Booking());
@@ -164,7 +164,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
     // J41, chess/card stores: a booked room with no project only opens its bill, and the booking is then marked
     // complete (status 4) as the booking screen does for these stores.
     [Fact]
-    public void J41_ChessCardStore_OpensTheBookedRoom_AndCompletesTheBooking()
+    public void ChessCardStore_OpensTheBookedRoom_AndCompletesTheBooking()
     {
         CommBusiness.systemParam.StoreInfo.chescardflag = 1;
         AddTechnician();
@@ -200,7 +200,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
     // voucher is consumed for the room: the pre-verify names the room and the picked items, and the sale the
     // server made for it is kept locally as already uploaded.
     [Fact]
-    public void J42_GroupBuyCheckIn_ConsumesTheVoucherForTheRoom_AndKeepsItsSale()
+    public void GroupBuyCheckIn_ConsumesTheVoucherForTheRoom_AndKeepsItsSale()
     {
         Ok("/douyin/getTuanGouCoupunInfo", TuanGouVoucher());
         Ok("/douyin/prepare", new { roomid = "R1", name = "101", roomstatus = 4 },
@@ -233,7 +233,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
     [InlineData("cash", "前置核销暂不支持代金券，请在结账页面核销。")]
     [InlineData("noitems", "此团购劵未设置团购商品分组prolist为空")]
     [InlineData("emptygroup", "此团购劵有商品分组未设置团购商品")]
-    public void J42_CheckIn_StopsOnAVoucherItCannotConsume(string voucher, string message)
+    public void CheckIn_StopsOnAVoucherItCannotConsume(string voucher, string message)
     {
         if (voucher == "refused")
             Refuse("/douyin/getTuanGouCoupunInfo", "券码已使用");
@@ -260,7 +260,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
     [InlineData(EnumTuanGoType.DouYin, "0")]
     [InlineData(EnumTuanGoType.Meituan, "1")]
     [InlineData(EnumTuanGoType.KuaiShou, "3")]
-    public void J84_PlatformVoucher_QueriesVerifiesAndTakesBackOnItsPlatform(EnumTuanGoType platform, string businesstype)
+    public void PlatformVoucher_QueriesVerifiesAndTakesBackOnItsPlatform(EnumTuanGoType platform, string businesstype)
     {
         Ok("/douyin/getDyCoupunInfo", new { code = "M2", name = "100元代金券", dytype = 2, productprice = 100, dealprice = 88, usescope = "11", itemlimit = 0, verify_token = "VT2", order_id = "ORD2", certificates = new[] { "CERT2" }, businesstype = int.Parse(businesstype) });
         Ok("/douyin/prepare");
@@ -286,7 +286,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
 
     // A voucher code the platform refuses: the dialog shows the platform's message and stays open with no voucher.
     [Fact]
-    public void J84_RefusedVoucher_KeepsTheDialogOpen()
+    public void RefusedVoucher_KeepsTheDialogOpen()
     {
         Refuse("/douyin/getDyCoupunInfo", "券码不存在");
         bool closed = false;
@@ -314,7 +314,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
 
     // J85: a gift certificate is looked up by its number, and the bill's lines it covers are tagged with it.
     [Fact]
-    public void J85_GiftCertificate_LooksUpTheNumber_AndTagsTheLinesItCovers()
+    public void GiftCertificate_LooksUpTheNumber_AndTagsTheLinesItCovers()
     {
         Ok("/mppt/query", Gift(checking: 1));
         var lines = GiftLines();
@@ -336,7 +336,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
     [InlineData("minamt", "礼券不满足折扣")]
     [InlineData("checksum", "校验码不正确请重新输入")]
     [InlineData("roomoffer", "此券不能和满减优惠同享")]
-    public void J85_GiftCertificate_RefusedCases(string rule, string message)
+    public void GiftCertificate_RefusedCases(string rule, string message)
     {
         if (rule == "refused")
             Refuse("/mppt/query", "礼券已使用");
@@ -360,7 +360,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
     // J87: the JK one-card dialog finds the member by the typed code, accepts them, and checkout charges the card
     // the amount due under the sale's bill, as the cashier of the store.
     [Fact]
-    public void J87_JKOneCard_FindsTheMember_AndChargesTheCard()
+    public void JKOneCard_FindsTheMember_AndChargesTheCard()
     {
         Ok("/jk-card/getVipInfo.do", JkMember());
         Ok("/jk-card/pay.do");
@@ -384,7 +384,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
     [InlineData(0, 30, 500, "会员非正常状态，不允许操作")]  // Constants.MemberStatusInvalid
     [InlineData(1, -1, 500, "会员已过期")]                  // Constants.MemberValidWarning
     [InlineData(1, 30, 100, "当前会员余额不足")]
-    public void J87_JKOneCard_RefusesAnInvalidCard(int cardstatus, int validDays, int nowmoney, string message)
+    public void JKOneCard_RefusesAnInvalidCard(int cardstatus, int validDays, int nowmoney, string message)
     {
         Ok("/jk-card/getVipInfo.do", JkMember(cardstatus, validDays, nowmoney));
         bool closed = false;
@@ -399,7 +399,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
 
     // J85: a certificate refused for the bill's amount tags none of the lines it would cover.
     [Fact]
-    public void J85_RefusedGiftCertificate_TagsNoLine()
+    public void RefusedGiftCertificate_TagsNoLine()
     {
         Ok("/mppt/query", Gift(minamt: 200));
         var lines = GiftLines();

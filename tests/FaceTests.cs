@@ -17,7 +17,7 @@ public class FaceTests : LocalDb
     [InlineData("222202", "pic not has face", "图片中没有人脸")]
     [InlineData("223120", "liveness check fail", "活体检测未通过")]
     [InlineData("999999", "unknown error", "unknown error")]
-    public void J121_J122_ServiceErrorCodes_BecomeTheMessageShown(string error_code, string error_msg, string shown)
+    public void ServiceErrorCodes_BecomeTheMessageShown(string error_code, string error_msg, string shown)
     {
         Assert.Equal(shown, FaceErrorMsg.Convert(error_code, error_msg));
     }
@@ -31,7 +31,7 @@ public class FaceTests : LocalDb
     [InlineData(@"{""AppID"":""a"",""APIKey"":""k"",""GroupID"":""g"",""UserID"":""u""}", "未指定参数SecretKey")]
     [InlineData(@"{""AppID"":""a"",""APIKey"":""k"",""SecretKey"":""s"",""GroupID"":""""}", "未指定参数GroupID")]
     [InlineData(@"{""AppID"":""a"",""APIKey"":""k"",""SecretKey"":""s"",""GroupID"":""g""}", null)]
-    public void J123_FaceRegisterAndSearch_RefuseMissingParameters(string json, string message)
+    public void FaceRegisterAndSearch_RefuseMissingParameters(string json, string message)
     {
         Assert.Equal(message == null ? "" : @"{""ret_code"":""-1"",""ret_msg"":""" + message + @"""}", ByFaceService.CheckData(json));
     }
@@ -39,7 +39,7 @@ public class FaceTests : LocalDb
     // J123: a search names no member (the camera window is given none); with no face found (the window closed) it
     // answers with its JSON.
     [Fact]
-    public void J123_FaceSearch_WithoutUserID_AnswersWithItsJson()
+    public void FaceSearch_WithoutUserID_AnswersWithItsJson()
     {
         Assert.Equal(@"{""ret_code"":""-1"",""ret_msg"":""搜索失败""}", ByFaceService.FaceSearch(@"{""AppID"":""a"",""APIKey"":""k"",""SecretKey"":""s"",""GroupID"":""g""}"));
     }
@@ -51,7 +51,7 @@ public class FaceTests : LocalDb
     [InlineData(0, "app-1", "key-1", "sec-1", false)]
     [InlineData(1, "app-1", " ", "sec-1", false)]
     [InlineData(1, "", "key-1", "sec-1", false)]
-    public void J120_Init_StartsTheHelperOnlyWhenOnWithAllKeys(int memberFace, string appid, string apikey, string secretkey, bool started)
+    public void Init_StartsTheHelperOnlyWhenOnWithAllKeys(int memberFace, string appid, string apikey, string secretkey, bool started)
     {
         FaceService.faceHelper = null;
         var param = CommBusiness.systemParam;
@@ -74,7 +74,7 @@ public class FaceTests : LocalDb
     // J121/J122: members' faces live in one group per parent store ("XXYLVIP" + spid), so every branch of a chain
     // finds the same members; without store info the group is empty and the face jobs stop.
     [Fact]
-    public void J121_J122_FaceGroup_IsThatOfTheParentStore()
+    public void FaceGroup_IsThatOfTheParentStore()
     {
         CommBusiness.systemParam.StoreInfo = new Models.DBModels.sys_store { id = 12, spid = 10 };
         Assert.Equal("XXYLVIP10", FaceService.GetMemberFaceGroupID());

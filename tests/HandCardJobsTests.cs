@@ -48,7 +48,7 @@ public class HandCardJobsTests : RoomApiTests
     // J45: the tab pages the cards ("0" = all types goes as empty; handcardno ascending, newest first) and reads
     // the paging and status counts by position; the type filter offers "all" first, then this store's types.
     [Fact]
-    public void J45_Board_PagesTheCards_WithTheCountsAndTheStoresTypes()
+    public void Board_PagesTheCards_WithTheCountsAndTheStoresTypes()
     {
         Insert(new t_bi_handcard_type { sid = 1, spid = 1, handcardtypeid = "T1", name = "男宾" }, new t_bi_handcard_type { sid = 2, spid = 1, handcardtypeid = "T9", name = "他店" });
         Ok("/salebill/getHandcardList", new
@@ -69,7 +69,7 @@ public class HandCardJobsTests : RoomApiTests
 
     // J45: with an in-use card picked, 下一页 goes on page by page (each load picks the card again).
     [Fact]
-    public void J45_NextPage_WithAnInUseCardPicked_GoesOnToTheNextPage()
+    public void NextPage_WithAnInUseCardPicked_GoesOnToTheNextPage()
     {
         Ok("/salebill/getHandcardList", new { list = new[] { new { handcardid = "H2", handcardno = "A009", handcardstatus = 1 } }, pages = 3, total = 25, sumdata = new { ddnum = 0, zdnum = 1, ldnum = 0 } });
         Ok("/salebill/getHandcardBill", new { handcardid = "H2", handcardno = "A009", handcardstatus = 1 });
@@ -86,7 +86,7 @@ public class HandCardJobsTests : RoomApiTests
 
     // J46: opening a card sends it with opentype 2 and no room; the card's room bill and open time come back.
     [Fact]
-    public void J46_OpenCard_SendsTheCardWithOpenType2()
+    public void OpenCard_SendsTheCardWithOpenType2()
     {
         Ok("/salebill/openBill", new { roomid = "R1", opentime = "2025-03-01 10:00:00", roomhandcardid = "H1" });
 
@@ -100,7 +100,7 @@ public class HandCardJobsTests : RoomApiTests
     // J47: opening several cards sends the picked cards as one JSON list, with group flag 1 for a team and 0 for
     // single cards.
     [Fact]
-    public void J47_OpenSeveralCards_SendsTheListAndTheGroupFlag()
+    public void OpenSeveralCards_SendsTheListAndTheGroupFlag()
     {
         Ok("/salebill/groupopenhandcard");
         var picked = new ObservableCollection<t_handcard_infoDto> { new() { handcardid = "H1", handcardno = "A008" }, new() { handcardid = "H2", handcardno = "A009" } };
@@ -115,7 +115,7 @@ public class HandCardJobsTests : RoomApiTests
     // J48: returning a card first reads its deposits (a kept amount, ktamt, still held blocks the return), then
     // closes its bill by card (opentype 2).
     [Fact]
-    public void J48_ReturnCard_ReadsTheDepositsStillHeld_ThenClosesTheCardsBill()
+    public void ReturnCard_ReadsTheDepositsStillHeld_ThenClosesTheCardsBill()
     {
         Ok("/saledeposit/getDepositList", Deposits);
         Ok("/salebill/clockBill");
@@ -132,7 +132,7 @@ public class HandCardJobsTests : RoomApiTests
     // J49: replacing a card sends the old card with the new card's id and number; binding a line to a card sends
     // the line and the card, and the room comes back.
     [Fact]
-    public void J49_ReplaceCard_AndBindALineToACard()
+    public void ReplaceCard_AndBindALineToACard()
     {
         Ok("/salebill/updateHandCardNo");
         Ok("/salebill/setProHandcardid", new { roomid = "R1", productlist = new[] { new { onlyid = "O1", handcardid = "H2" } } });
@@ -148,7 +148,7 @@ public class HandCardJobsTests : RoomApiTests
 
     // J50: merging cards sends the picked cards (id and number) under the card the dialog was opened for.
     [Fact]
-    public void J50_MergeCards_SendsTheGroup()
+    public void MergeCards_SendsTheGroup()
     {
         Ok("/salebill/nitedhandcard");
 
@@ -162,7 +162,7 @@ public class HandCardJobsTests : RoomApiTests
 
     // J50: taking a card out of the picked card's group sends the group's other cards under the picked card.
     [Fact]
-    public void J50_SplitACardFromTheGroup_SendsTheRest()
+    public void SplitACardFromTheGroup_SendsTheRest()
     {
         Ok("/salebill/nitedhandcard");
         System.Windows.Window.User = AnswerYes;
@@ -181,7 +181,7 @@ public class HandCardJobsTests : RoomApiTests
     // J51: disabling a card sends stopflag 1 and stores it, so the local card lists leave it out; enabling sends
     // 0 and frees it (status 0); a card's status is set by the status text given.
     [Fact]
-    public void J51_DisableEnableAndSetStatus()
+    public void DisableEnableAndSetStatus()
     {
         AddCard(handcardstatus: 1);
         Ok("/salebill/stopHandcard");
@@ -208,7 +208,7 @@ public class HandCardJobsTests : RoomApiTests
     // lists the card's deposits, and a refund sends the way ("0" = original payment), the deposit and the amount
     // as typed.
     [Fact]
-    public void J52_Deposit_PaywaysListAndRefund()
+    public void Deposit_PaywaysListAndRefund()
     {
         Insert(new t_bi_payway { spid = 1, sid = 1, payid = "01", name = "现金", status = 1, isort = 2 },
                new t_bi_payway { spid = 1, sid = 1, payid = "03", name = "微信", status = 1, isort = 1 },
@@ -269,7 +269,7 @@ public class HandCardJobsTests : RoomApiTests
 
     // J40 edit (a booking job, kept here): saving an edited booking without picking the referee again keeps it.
     [Fact]
-    public void J40_EditBooking_KeepsTheReferee()
+    public void EditBooking_KeepsTheReferee()
     {
         Maps.Use(cfg => cfg.CreateMap<sys_user, t_technician_infoDto>());
         Insert(new sys_user { sid = 1, spid = 1, userid = "U7", code = "007", name = "小王", status = 1 });

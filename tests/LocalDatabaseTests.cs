@@ -51,7 +51,7 @@ public class LocalDatabaseTests : LocalDb
     // J02 (issue 17.6): the SQL Server string that LocalDBSettingView saves as connectionString is not handed to SQLite:
     // the start and the business classes use the file next to the exe.
     [Fact]
-    public void J02_SavedSqlServerSetting_LeavesTheFileNextToTheExe()
+    public void SavedSqlServerSetting_LeavesTheFileNextToTheExe()
     {
         string file = Path.Combine(AppContext.BaseDirectory, "Data", "bycloudxx.db");
         CommBusiness.AccountSetConfig("connectionString", "server=127.0.0.1,1433;uid=sa;pwd=;database=norsanorxx;MultipleActiveResultSets=true");
@@ -75,7 +75,7 @@ public class LocalDatabaseTests : LocalDb
 
     // J34: the room page sets a room dirty / under repair / vacant and the board reads the status back.
     [Fact]
-    public void J34_RoomStatus_IsStoredForThisStoresRoomOnly()
+    public void RoomStatus_IsStoredForThisStoresRoomOnly()
     {
         Insert(new t_bi_room_type { sid = 1, spid = 1, roomtypeid = "T1", name = "大包", status = 1 });
         Insert(new t_room_info { sid = 1, spid = 1, roomid = "R1", name = "101", roomtypeid = "T1", status = 1, roomstatus = 0 },
@@ -95,7 +95,7 @@ public class LocalDatabaseTests : LocalDb
 
     // J107: the settings page saves system and printer parameters, then reloads them into the session.
     [Fact]
-    public void J107_SavedParameters_AreLoadedBackIntoTheSession()
+    public void SavedParameters_AreLoadedBackIntoTheSession()
     {
         var business = new ParamBusiness();
         var store = CommBusiness.systemParam.StoreInfo;
@@ -116,7 +116,7 @@ public class LocalDatabaseTests : LocalDb
 
     // J89: the checkout's "print receipt" switch is kept as one memory parameter row (inserted, then updated).
     [Fact]
-    public void J89_PayPrintFlag_IsInsertedThenUpdatedInOneRow()
+    public void PayPrintFlag_IsInsertedThenUpdatedInOneRow()
     {
         var business = new ParamBusiness();
         Assert.Equal("0", business.GetMemoryParameter());
@@ -132,7 +132,7 @@ public class LocalDatabaseTests : LocalDb
     // J09: the main window looks up the store's switched-on room keys (never the XFJ pay key); the pay window
     // shows the keys of this spid's enabled payways, named after the payway.
     [Fact]
-    public void J09_ShortcutKeys_OfTheStoreThatAreOn_AndPayKeysOfEnabledPayways()
+    public void ShortcutKeys_OfTheStoreThatAreOn_AndPayKeysOfEnabledPayways()
     {
         Insert(new t_shortcutkey { sid = 1, code = "KeyLockScreen", key = "F9", openflag = 1, KeyType = 0, seq = 2 },
                new t_shortcutkey { sid = 1, code = "KeyOpenCashBox", key = "F8", openflag = 0, KeyType = 0, seq = 1 },
@@ -156,7 +156,7 @@ public class LocalDatabaseTests : LocalDb
     // J09/J111 (issue 17.5): on a new database the start creates the default keys (sid 0, off, no key), which the
     // settings page lists and its 初始化 copies to the store; a second start adds none.
     [Fact]
-    public void J09_Start_CreatesTheDefaultShortcutKeys_ThatSettingsListsAndInitialises()
+    public void Start_CreatesTheDefaultShortcutKeys_ThatSettingsListsAndInitialises()
     {
         new ShortCutKeyBusiness().InitDefaultShortcutkey(); // as Program.Main does at each start
         new ShortCutKeyBusiness().InitDefaultShortcutkey();
@@ -183,7 +183,7 @@ public class LocalDatabaseTests : LocalDb
     [InlineData(8, 1825)]
     [InlineData(9, 3650)]
     [InlineData(0, 0)]
-    public void J63_VipTypeValidDate_FollowsTheValidityFlag(int validityflag, int days)
+    public void VipTypeValidDate_FollowsTheValidityFlag(int validityflag, int days)
     {
         Assert.Equal(DateTime.Today.AddDays(days), new MemberBusiness().GetVipTypeValidDate(new t_vip_typeDto { validityflag = validityflag }));
     }
@@ -204,7 +204,7 @@ public class LocalDatabaseTests : LocalDb
     [InlineData(0, 20, "10:00:00", "10:30:01")]                 // 31 started minutes -> 4 blocks
     [InlineData(18, 18, "10:00:00", "10:30:01")]                // capped
     [InlineData(0, 20, "10:00:00", "10:10:00", "10:20:00")]     // 10 min, paused, then 21 min to 10:41
-    public void J36_PerMinute_ChargesStartedBlocksUpToTheCap(int maxamt, int expected, params string[] times)
+    public void PerMinute_ChargesStartedBlocksUpToTheCap(int maxamt, int expected, params string[] times)
     {
         var pricing = new ReplacementChargeDto { modetype = 1, mmin = 10, mprice = 5, maxamt = maxamt };
 
@@ -220,7 +220,7 @@ public class LocalDatabaseTests : LocalDb
     [InlineData("10:00:00", "11:40:00", 0, false, 90)]   // remainder 10 > 5 adds a block
     [InlineData("10:00:00", "11:40:00", 80, false, 80)]  // capped
     [InlineData("21:00:00", "23:01:00", 0, true, 110)]   // 2 blocks, remainder 1; 60 night minutes (22:01-23:00) = 2 x 10
-    public void J36_Hourly_StartPriceBlocksGraceCapAndNightBand(string from, string to, int maxamt, bool nightBand, int expected)
+    public void Hourly_StartPriceBlocksGraceCapAndNightBand(string from, string to, int maxamt, bool nightBand, int expected)
     {
         var pricing = new ReplacementChargeDto
         {
@@ -239,7 +239,7 @@ public class LocalDatabaseTests : LocalDb
     [InlineData("2024-01-15", 2, 105)]
     [InlineData("2024-01-15", 3, 105)]
     [InlineData("2024-01-13", 1, 160)]  // Saturday: 40 + 60 + 60
-    public void J36_TimeBands_PricePerBandWeekdayAndShortStep(string day, int exceedtype, int expected)
+    public void TimeBands_PricePerBandWeekdayAndShortStep(string day, int exceedtype, int expected)
     {
         Insert(new t_room_pricingmode_time { sid = 1, spid = 1, pricingmodeid = "PM3", starttime = "08:00:00", endtime = "18:00:00", min = 60, price = 30, weekprice = 40, isort = 1 },
                new t_room_pricingmode_time { sid = 1, spid = 1, pricingmodeid = "PM3", starttime = "18:00:00", endtime = "08:00:00", min = 60, price = 50, weekprice = 60, isort = 2 });
@@ -252,7 +252,7 @@ public class LocalDatabaseTests : LocalDb
     [Theory]
     [InlineData(4, 88)]
     [InlineData(5, 0)]
-    public void J36_FixedPrice_AndUnknownMode(int modetype, int expected)
+    public void FixedPrice_AndUnknownMode(int modetype, int expected)
     {
         var pricing = new ReplacementChargeDto { modetype = modetype, mprice = 88 };
 
@@ -266,7 +266,7 @@ public class LocalDatabaseTests : LocalDb
     [InlineData("1", 30, "0002", "123456", "账号信息本地不存在")]
     [InlineData("1", -1, "0001", "123456", "该商户已过有效期")]
     [InlineData("", 30, "0001", "123456", "本地没有当前门店信息")]
-    public void J10_LockScreen_OfflinePasswordCheck(string lastStoreId, int validDays, string userCode, string password, string refusal)
+    public void LockScreen_OfflinePasswordCheck(string lastStoreId, int validDays, string userCode, string password, string refusal)
     {
         Insert(new sys_store { id = 1, spid = 1, account = "acct01", code = "S01", validtime = DateTime.Now.AddDays(validDays), status = 1 });
         Insert(new sys_user { sid = 1, spid = 1, userid = "U1", code = "0001", name = "张三", pwd = "123456", status = 1 });
@@ -290,7 +290,7 @@ public class LocalDatabaseTests : LocalDb
     [InlineData("1", "1", "12.30", "-0.70")]
     [InlineData("1", "2", "12.80", "0.80")]
     [InlineData("0", "2", "12.80", "0")]
-    public void J81_RoundOff_PerAmountHandleParameters(string amountHandle, string amountHandleType, string amount, string roundOff)
+    public void RoundOff_PerAmountHandleParameters(string amountHandle, string amountHandleType, string amount, string roundOff)
     {
         CommBusiness.systemParam.AmountHandle = amountHandle;
         CommBusiness.systemParam.AmountHandleType = amountHandleType;
@@ -301,7 +301,7 @@ public class LocalDatabaseTests : LocalDb
     // J104: the handover summary takes this cashier's paid bills since the login, per payway, with the
     // round-off payway left out of the sales amount.
     [Fact]
-    public void J104_HandoverSummary_CountsThisCashiersBillsSinceLogin()
+    public void HandoverSummary_CountsThisCashiersBillsSinceLogin()
     {
         var user = CommBusiness.systemParam.SysUserModel;
         Insert(new t_bi_payway { spid = 1, sid = 1, payid = "01", code = "01", name = "现金", rate = 1, status = 1, handoverflag = 1 },
@@ -356,7 +356,7 @@ public class LocalDatabaseTests : LocalDb
 
     // J86: the member type's limit takes the lines of all types without their own rule, added up.
     [Fact]
-    public void J86_PointLimit_AddsUpTheTypesWithoutTheirOwnRule()
+    public void PointLimit_AddsUpTheTypesWithoutTheirOwnRule()
     {
         var lines = new ObservableCollection<RoomDetailsDto> { new() { type = 1, producttypeid = "01", ActualPrice = 25, usepointratio = 100 },
                                                               new() { type = 1, producttypeid = "02", ActualPrice = 30, usepointratio = 100 } };
@@ -366,7 +366,7 @@ public class LocalDatabaseTests : LocalDb
 
     // J94: a partial return's retail amount is the returned part, negated.
     [Fact]
-    public void J94_PartReturn_RetailAmountIsTheReturnedPart()
+    public void PartReturn_RetailAmountIsTheReturnedPart()
     {
         var bill = new t_sale_masterDto { saleid = "R1", billno = "BR1", sid = 1, spid = 1, status = 1, billdate = DateTime.Now, amt = -100, payment = -100 };
         var line = new t_sale_projectDto { sid = 1, spid = 1, saleid = "S1", projectid = "J1", projectname = "足疗", qty = 3, price = 100, amt = 300, currentrtnqty = 1 };

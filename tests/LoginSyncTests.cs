@@ -35,7 +35,7 @@ public class LoginSyncTests : StubTests
     // J05: LoginViewModel logs in with account, code and password; LoginAfter keeps the token, the last login,
     // the machine number and the face keys; InitParameter then loads the store's parameters into the session.
     [Fact]
-    public void J05_Login_StoresTheSessionAndTheParameters()
+    public void Login_StoresTheSessionAndTheParameters()
     {
         CommBusiness.SID = 0; // first start on this machine: no session yet
         CommBusiness.SPID = 0;
@@ -78,7 +78,7 @@ public class LoginSyncTests : StubTests
 
     // Issue 17.4: the server's bill counter (usebillno) that LoginViewModel.LoginAfter gets is the one the next bill number counts on from.
     [Fact]
-    public void J05_Login_KeepsTheServersBillCounter()
+    public void Login_KeepsTheServersBillCounter()
     {
         var reply = JObject.Parse(LoginReply);
         reply["data"]["usebillno"] = "120";
@@ -91,7 +91,7 @@ public class LoginSyncTests : StubTests
 
     // A refused login: the server's reply reaches LoginAfter unchanged, which shows its retmsg.
     [Fact]
-    public void J05_RefusedLogin_PassesTheServersMessageOn()
+    public void RefusedLogin_PassesTheServersMessageOn()
     {
         stub.Reply("/yxxlogin", @"{""retcode"":1,""retmsg"":""账号或密码错误"",""data"":null}");
 
@@ -103,7 +103,7 @@ public class LoginSyncTests : StubTests
 
     // A server that doesn't answer: the online check fails and the login returns empty (network down), without throwing.
     [Fact]
-    public void J05_NoServer_FailsQuietlyWithinTheTimeout()
+    public void NoServer_FailsQuietlyWithinTheTimeout()
     {
         PointProgramAt("http://127.0.0.1:" + WebApiStubFixture.FreePort());
         var watch = Stopwatch.StartNew();
@@ -132,7 +132,7 @@ public class LoginSyncTests : StubTests
     // J06: the first sync downloads each table page by page, replaces this store's rows, and stores
     // LAST_REQUEST_TIME, which the next incremental sync sends.
     [Fact]
-    public void J06_FirstSync_ReplacesTheStoresRowsPageByPage_AndKeepsTheRequestTime()
+    public void FirstSync_ReplacesTheStoresRowsPageByPage_AndKeepsTheRequestTime()
     {
         Insert(new t_room_info { sid = 1, spid = 1, roomid = "GONE", status = 1 }, new t_room_info { sid = 2, spid = 1, roomid = "OTHER", status = 1 });
         var rooms = Enumerable.Range(1, 5002).Select(i => new { sid = 1, spid = 1, roomid = "R" + i, name = i.ToString(), status = 1, roomstatus = 0 });

@@ -55,7 +55,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 
     // J64: saving the edited profile sends the whole record and keeps the server's copy on the local card.
     [Fact]
-    public void J64_EditProfile_SendsTheRecord_KeepsTheServersCopy()
+    public void EditProfile_SendsTheRecord_KeepsTheServersCopy()
     {
         Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1 });
         Insert(Card());
@@ -79,7 +79,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     [InlineData("MemberContinueCommand", 0, 1)]
     [InlineData("MemberVoidCommand", 1, 3)]
     [InlineData("MemberLostCommand", 1, 2)]
-    public void J66_CardStatus_SentKeptAndShown(string command, int from, int to)
+    public void CardStatus_SentKeptAndShown(string command, int from, int to)
     {
         Insert(Card(cardstatus: from));
         Ok("/vipInfo/updateCardStatus", Reply(new { cardstatus = to }));
@@ -101,7 +101,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     [InlineData("MemberLostCommand", 2, false, "MemberHasLosted")]
     [InlineData("MemberVoidCommand", 1, true, "MemberValidWarning")]
     [InlineData("MemberLostCommand", 1, true, "MemberValidWarning")]
-    public void J66_CardStatus_Refusals(string command, int cardstatus, bool expired, string message)
+    public void CardStatus_Refusals(string command, int cardstatus, bool expired, string message)
     {
         var member = Member(cardstatus: cardstatus);
         if (expired)
@@ -119,7 +119,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     [Theory]
     [InlineData("OKCommand", "456", "0")]
     [InlineData("InitPwdCommand", "1", "1")]
-    public void J68_Password_ChangedOrReset(string command, string password, string changetype)
+    public void Password_ChangedOrReset(string command, string password, string changetype)
     {
         Insert(Card());
         Ok("/vipInfo/changePwd", Reply(new { password }));
@@ -140,7 +140,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     [InlineData("123", "4 56", "4 56", "密码不允许有空白字符")]
     [InlineData("123", "456", "", "请输入确认密码")]
     [InlineData("123", "456", "457", "2次密码不一致，请重新输入")]
-    public void J68_Password_Refusals(string org, string password, string again, string message)
+    public void Password_Refusals(string org, string password, string again, string message)
     {
         var vm = new MemberUpdatePwdViewModel(Member()) { OrgPassword = org, NewPassword = password, ReNewPassword = again };
 
@@ -153,7 +153,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // J70: the repay dialog lists the signed bills, proposes their total, and sends the bills with the amount paid;
     // the server's card is kept and the repayment recorded (type 6).
     [Fact]
-    public void J70_RepaySignedBills_ListedSentAndRecorded()
+    public void RepaySignedBills_ListedSentAndRecorded()
     {
         Insert(Card());
         Ok("/vipInfo/getVipWrittenList", new { list = new[] { new { billid = "B1", billno = "XS1", billamt = 80, prepayamt = 30 }, new { billid = "B2", billno = "XS2", billamt = 20, prepayamt = 20 } } });
@@ -174,7 +174,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // J71: the transfer sends both cards, the principal and gift amounts and the password typed; the server's
     // out-card is kept.
     [Fact]
-    public void J71_Transfer_SendsBothCardsAndAmounts()
+    public void Transfer_SendsBothCardsAndAmounts()
     {
         Insert(Card(), Card("V2", "8002"));
         Ok("/vipInfo/transfer", Reply(new { nowmoney = 60, capitalmoney = 50, givemoney = 10 }));
@@ -196,7 +196,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     [InlineData(true, 1, 1, "会员[8001]已过期")]
     [InlineData(false, 2, 1, "会员[8001]非正常状态")]
     [InlineData(false, 1, 0, "会员[8002]非正常状态")]
-    public void J71_Transfer_RefusesAnExpiredOrStoppedCard(bool outExpired, int outStatus, int inStatus, string message)
+    public void Transfer_RefusesAnExpiredOrStoppedCard(bool outExpired, int outStatus, int inStatus, string message)
     {
         var member = Member(cardstatus: outStatus);
         if (outExpired)
@@ -211,7 +211,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 
     // J72: the points adjustment sends the change with its note and bill number; the server's card is kept.
     [Fact]
-    public void J72_AdjustPoints_SendsTheChange()
+    public void AdjustPoints_SendsTheChange()
     {
         Insert(Card());
         Ok("/vipInfo/point", Reply(new { nowpoint = 70 }));
@@ -227,7 +227,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 
     // J72: the balance adjustment sends principal and gift with the payway (opertype 2) and records it (type 8).
     [Fact]
-    public void J72_AdjustBalance_SentAndRecorded()
+    public void AdjustBalance_SentAndRecorded()
     {
         Insert(Card());
         Ok("/vipInfo/changeMoney", Reply(new { nowmoney = 180, capitalmoney = 150, givemoney = 30 }));
@@ -266,7 +266,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 
     // J70: a negative amount is no repayment: it is refused and nothing is sent.
     [Fact]
-    public void J70_NegativeRepayment_IsRefused()
+    public void NegativeRepayment_IsRefused()
     {
         Insert(Card());
         Ok("/vipInfo/getVipWrittenList", new { list = new[] { new { billid = "B1", billno = "XS1", billamt = 80, prepayamt = 30 } } });
@@ -280,7 +280,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 
     // J70: a repayment from the card splits into principal and gift parts; a negative part is refused.
     [Fact]
-    public void J70_CardSplit_NegativePartIsRefused()
+    public void CardSplit_NegativePartIsRefused()
     {
         var vm = new MemberRembursementViewModel(Member(), 50) { PrincipalRebursementAmtTxt = "60", BonusRebursementAmtTxt = "-10" };
         bool closed = false;

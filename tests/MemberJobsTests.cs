@@ -47,7 +47,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // server's record is shown and kept. (The page sends it behind the wait window, which needs WPF; the request
     // is the same.)
     [Fact]
-    public void J62_Search_LocalCards_ThenTheServersRecordKept()
+    public void Search_LocalCards_ThenTheServersRecordKept()
     {
         Insert(Card(), Card("V2", "8002"));
         Ok("/vipInfo/getVipInfoList.do", new[] { Reply(new { nowmoney = 80 }) });
@@ -76,7 +76,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     [InlineData("8002", "NONE", 0, "")]
     [InlineData("8003", "NONE", 0, "")]
     [InlineData("8003", "NONE", 1, "V3")]
-    public void J62_LocalCardSearch_Keys_Store_AndVoidedCards(string code, string readerPort, int vipflag, string found)
+    public void LocalCardSearch_Keys_Store_AndVoidedCards(string code, string readerPort, int vipflag, string found)
     {
         CommBusiness.SID = CommBusiness.systemParam.StoreInfo.id = 2;
         CommBusiness.systemParam.StoreInfo.vipflag = vipflag;
@@ -109,7 +109,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // J63: the issue dialog lists the store's active card types, takes a new card number from the server, and
     // refuses a card number or mobile another card of the store holds. (The issue itself goes behind the wait window.)
     [Fact]
-    public void J63_IssueCard_TypesNumberAndDuplicates()
+    public void IssueCard_TypesNumberAndDuplicates()
     {
         Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1 }, new t_vip_type { sid = 1, spid = 1, typeid = "T0", name = "停用", status = 0 });
         Insert(Card(), Card("V2", "8002", sid: 2));
@@ -134,7 +134,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     [InlineData(2, "VIPARGE", "T1", false)]
     [InlineData(1, "OTHER", "T1", false)]
     [InlineData(1, "VIPARGE", "T2", false)]
-    public void J65_RechargeAllowed_ForTheStoresCardTypes(int sid, string billflag, string typeid, bool allowed)
+    public void RechargeAllowed_ForTheStoresCardTypes(int sid, string billflag, string typeid, bool allowed)
     {
         Insert(new t_mp_store { sid = sid, spid = 1, sbillid = typeid, billflag = billflag });
 
@@ -146,7 +146,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void J73_Refund_ClosesTheCard_RecordsTheRefund(bool accepted)
+    public void Refund_ClosesTheCard_RecordsTheRefund(bool accepted)
     {
         Insert(Card());
         if (accepted)
@@ -165,7 +165,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // J78: the coupons and the gifts pages come back with their row count (the balance and points history goes
     // behind the wait window).
     [Fact]
-    public void J78_History_CouponsAndGifts()
+    public void History_CouponsAndGifts()
     {
         Ok("/vipInfo/getVipFavList", new { total = 15, list = new[] { new { }, new { } } });
         Ok("/vipInfo/getVipGiftList", new { total = 3, list = new[] { new { } } });
@@ -183,7 +183,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // J79: the photo goes to the cloud bucket under FOLDER + store + time stamp + "VIP" + time + ".jpg" with its MD5
     // (which the bucket checks), then its key is sent as the member's url and kept on the local card.
     [Fact]
-    public void J79_UploadPhoto_StoredUnderItsKey_UrlSentAndKept()
+    public void UploadPhoto_StoredUnderItsKey_UrlSentAndKept()
     {
         Insert(Card());
         Ok("/vipInfo/updateurl.do", null);
@@ -210,7 +210,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 
     // J79 (issue 20): a member found on the page shows the photo at the image address, "/", and the member's url.
     [Fact]
-    public void J79_Photo_ShownAtTheImageAddressSlashUrl()
+    public void Photo_ShownAtTheImageAddressSlashUrl()
     {
         var card = Card();
         card.imageurl = "xxyl/V1.jpg";

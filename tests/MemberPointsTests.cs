@@ -23,7 +23,7 @@ public class MemberPointsTests : LocalDb
     [InlineData(0, 0, 0, 1200, 1200, 12.00)]    // the points run out: the rest buys money at the line's ratio
     [InlineData(1, 20, 10, 10000, 1000, 10.00)] // limit 1: a money cap per line once the type total reaches 20
     [InlineData(2, 0, 40, 10000, 1000, 10.00)]  // limit 2: 40 percent of the line
-    public void J86_PointsAsCash_FollowTheTypesLimitRule(int limittype, double limitamt, double limitset, double nowpoint, double points, double amount)
+    public void PointsAsCash_FollowTheTypesLimitRule(int limittype, double limitamt, double limitset, double nowpoint, double points, double amount)
     {
         Insert(new t_bi_type { typeid = "01", spid = 1, level = "1", status = 1, usepointflag = 1, usepoints = 100, usepointtomoney = 1,
             usepointlimittype = limittype, usepointlimitamt = (decimal)limitamt, usepointlimitset = (decimal)limitset });
@@ -37,7 +37,7 @@ public class MemberPointsTests : LocalDb
 
     // Gift lines and types that don't take points buy nothing, and the checkout is told so.
     [Fact]
-    public void J86_NoLineTakesPoints_IsRefused()
+    public void NoLineTakesPoints_IsRefused()
     {
         Insert(new t_bi_type { typeid = "01", spid = 1, level = "1", status = 1, usepointflag = 1, usepoints = 100, usepointtomoney = 1 },
                new t_bi_type { typeid = "02", spid = 1, level = "1", status = 1, usepointflag = 0 });

@@ -113,7 +113,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     // preselects the first project coupon; two steps up cost 2 × 100 points; confirmed, the gift, count and points go
     // to the server under a member bill number, and the dialog closes.
     [Fact]
-    public void J74_PointExchange_SendsTheGiftCountAndPoints()
+    public void PointExchange_SendsTheGiftCountAndPoints()
     {
         Ok("/vipExchange/getList", new { list = new object[]
         {
@@ -144,7 +144,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     [InlineData(50, 1, 0, "会员积分不足")]
     [InlineData(250, 0, 0, "兑换数量无效")]
     [InlineData(250, -3, 3, "会员积分不足本次兑换")]
-    public void J74_PointExchange_CountBoundByThePoints(double nowpoint, int steps, int typedQty, string message)
+    public void PointExchange_CountBoundByThePoints(double nowpoint, int steps, int typedQty, string message)
     {
         Ok("/vipExchange/getList", new { list = new[] { new { id = 7, gifttype = 1, giftname = "足浴券", giftamt = "50", decpoint = 100 } } });
         Ok("/vipInfo/pointExchange", null);
@@ -166,7 +166,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
 
     // J74: picking another gift prices the count at that gift's points.
     [Fact]
-    public void J74_PointExchange_OtherGiftTakesItsOwnPoints()
+    public void PointExchange_OtherGiftTakesItsOwnPoints()
     {
         Ok("/vipExchange/getList", new { list = new[]
         {
@@ -184,7 +184,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     // 3 × 500; paid cash, each line goes with its own count (cardnum) and the package count (qty) separately, and the
     // payment is kept as a times-card money row (4).
     [Fact]
-    public void J75_BuyTimesCard_SendsTheLinesCountsAndQty()
+    public void BuyTimesCard_SendsTheLinesCountsAndQty()
     {
         Ok("/vipOnceCardSet/getItemList", new[] { Line("P1", 10, salemoney: 500), Line("P2", 5, salemoney: 500), Line("P3", 8, typeid: "C2") });
         Ok("/vipInfo/byVipCardTimes", null);
@@ -212,7 +212,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     [InlineData(1, 400, 1, "400", null, null)]
     [InlineData(2, 80, 1, "399", null, "收款金额不能小于套餐设置最低折扣[ 80% ]")]
     [InlineData(2, 80, 1, "400", null, null)]
-    public void J75_BuyTimesCard_Refusals(int? lowerpriceflag, int loweramt, int qty, string payText, string otherType, string message)
+    public void BuyTimesCard_Refusals(int? lowerpriceflag, int loweramt, int qty, string payText, string otherType, string message)
     {
         Ok("/vipOnceCardSet/getItemList", new[] { Line("P1", salemoney: 500, lowerpriceflag: lowerpriceflag, loweramt: loweramt), Line("P2", typeid: otherType ?? "C1") });
         Ok("/vipInfo/byVipCardTimes", null);
@@ -238,7 +238,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     // cashier takes 1 count, the line becomes card-paid (paytype 3, nothing to pay); settling sends that count with the
     // card, and the member comes back with the server's remaining counts.
     [Fact]
-    public void J76_UseTimesCard_AtCheckout_SendsTheCountsUsed()
+    public void UseTimesCard_AtCheckout_SendsTheCountsUsed()
     {
         stub.Reply("/vipInfo/saleVipCardTimes", JsonConvert.SerializeObject(new
         {
@@ -266,7 +266,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     // J76 (issue 20): from the member page, the counts taken in the card dialog are sent with the card (saletype 1),
     // then the page reloads the member's cards.
     [Fact]
-    public void J76_UseTimesCard_FromTheMemberPage_SendsTheCountsTaken()
+    public void UseTimesCard_FromTheMemberPage_SendsTheCountsTaken()
     {
         Ok("/vipOnceCardSet/getReturnItemList", new[] { Line("P1", 10, 3), Line("P2", 5) });
         Ok("/vipInfo/saleVipCardTimes", Member());
@@ -287,7 +287,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     [InlineData(-1, 1, null)]
     [InlineData(0, 2, null)]
     [InlineData(10, 3, "项目[足浴P1]\r\n消费次数[3]应小于剩余次数[2]")]
-    public void J76_CardDialog_ExpiryAndRemainingCounts(int validDays, int inputnum, string message)
+    public void CardDialog_ExpiryAndRemainingCounts(int validDays, int inputnum, string message)
     {
         Ok("/vipOnceCardSet/getReturnItemList", new[] { Line("P1", 10, 8, validDays) });
         var vm = new MemberCardNumSalesViewModel(Member());
@@ -310,7 +310,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
 
     // J76: the card dialog hands back only the ticked lines.
     [Fact]
-    public void J76_CardDialog_HandsBackOnlyTheTickedLines()
+    public void CardDialog_HandsBackOnlyTheTickedLines()
     {
         Ok("/vipOnceCardSet/getReturnItemList", new[] { Line("P1"), Line("P2") });
         var vm = new MemberCardNumSalesViewModel(Member());
@@ -327,7 +327,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     // left, 120.00; each line goes back with all its remaining counts, paid out cash, and the refund is kept as a
     // negative money row (5).
     [Fact]
-    public void J77_RefundTimesCard_ProRataAmount_RemainingCountsSent()
+    public void RefundTimesCard_ProRataAmount_RemainingCountsSent()
     {
         Ok("/vipOnceCardSet/getReturnItemList", new[] { Line("P1", 6, 2), Line("P2", 4, 4) });
         Ok("/vipInfo/backVipCardTimes", null);
@@ -353,7 +353,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     [InlineData(10, 5, "300.01", true, null, "退款金额应小于套餐售价[300.00]")]
     [InlineData(10, 5, "0", false, null, "退款金额为0，是否继续？")]
     [InlineData(10, 5, "0", true, "0", "退款金额为0，是否继续？")]
-    public void J77_RefundTimesCard_AmountRules(int addnum, int decnum, string typed, bool yes, string sent, string message)
+    public void RefundTimesCard_AmountRules(int addnum, int decnum, string typed, bool yes, string sent, string message)
     {
         Ok("/vipOnceCardSet/getReturnItemList", new[] { Line("P1", addnum, decnum) });
         Ok("/vipInfo/backVipCardTimes", null);
@@ -375,7 +375,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     [Theory]
     [InlineData(0)]
     [InlineData(1)]
-    public void J77_ExtendTimesCard_SendsTheNewExpiry(int delayType)
+    public void ExtendTimesCard_SendsTheNewExpiry(int delayType)
     {
         Ok("/vipOnceCardSet/getReturnItemList", new[] { Line("P1", validDays: 5), Line("P2", validDays: 20), Line("P3") });
         Ok("/vipInfo/vipCardTimesRenew", null);
@@ -401,7 +401,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     [InlineData(0, 0, 0, "请输入正确的延期天数")]
     [InlineData(0, 366, 0, "延期天数不能大于365天，请重新输入！")]
     [InlineData(1, 0, -1, "延期日期不能小于今天")]
-    public void J77_ExtendTimesCard_Refusals(int delayType, int days, int dateDays, string message)
+    public void ExtendTimesCard_Refusals(int delayType, int days, int dateDays, string message)
     {
         Ok("/vipOnceCardSet/getReturnItemList", new[] { Line("P1") });
         Ok("/vipInfo/vipCardTimesRenew", null);
@@ -424,7 +424,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     [InlineData("500", 1, "50", 550, true)]
     [InlineData("500", 0, "50", 550, false)]
     [InlineData("0", 1, "0", 0, false)]
-    public void J65_RechargeRule_BonusTotalAndEditable(string amount, int modpreamtflag, string bonus, double total, bool editable)
+    public void RechargeRule_BonusTotalAndEditable(string amount, int modpreamtflag, string bonus, double total, bool editable)
     {
         Ok("/vipInfo/getVipRechargeRule", new { amt = 50, modpreamtflag });
         if (modpreamtflag == 0)
@@ -445,7 +445,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     // J65: OK recharges the amount and the bonus shown, cash, as opertype 1; the server's card is kept and the
     // recharge recorded (1: amount and bonus); the dialog closes.
     [Fact]
-    public void J65_Recharge_SendsAmountAndBonus_KeepsTheNewBalance()
+    public void Recharge_SendsAmountAndBonus_KeepsTheNewBalance()
     {
         Insert(new t_mp_store { sid = 1, spid = 1, sbillid = "T1", billflag = "VIPARGE" });
         Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1, vipaddvalueflag = 1, lowsetaddmoney = 100 });
@@ -480,7 +480,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
     [InlineData(1, 0, "-100", "0", true, "请输入正确的充值金额")]
     [InlineData(1, 0, "500", "", true, "请输入正确的赠送金额")]
     [InlineData(1, 0, "500", "50", false, "请选择要充值的会员")]
-    public void J65_Recharge_Refusals(int vipaddvalueflag, double lowsetaddmoney, string amount, string bonus, bool member, string message)
+    public void Recharge_Refusals(int vipaddvalueflag, double lowsetaddmoney, string amount, string bonus, bool member, string message)
     {
         Insert(new t_mp_store { sid = 1, spid = 1, sbillid = "T1", billflag = "VIPARGE" });
         Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1, vipaddvalueflag = vipaddvalueflag, lowsetaddmoney = (decimal)lowsetaddmoney });

@@ -29,7 +29,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J93: the order detail window loads the sale from the server and shows its products among the project lines.
     [Fact]
-    public void J93_OrderDetail_ShowsTheProductsWithTheProjects()
+    public void OrderDetail_ShowsTheProductsWithTheProjects()
     {
         stub.Reply("/sale/getSaleInfo", Ok(new
         {
@@ -53,7 +53,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
     // J94: a return the original way refunds the WeChat line through the gateway by its trade number, in cents; while
     // the gateway doesn't accept the refund the return stops with its message (no return bill is made).
     [Fact]
-    public void J94_ReturnOrder_RefundsTheWeChatLine_OnlyOnceTheGatewayAccepts()
+    public void ReturnOrder_RefundsTheWeChatLine_OnlyOnceTheGatewayAccepts()
     {
         CommBusiness.PaymentPlat = EnumPaymentPlatForm.ShouQianBa;
         var lines = new List<t_sale_paywayDto> { Line("01", "现金", 40), Line("03", "微信", 60.5m, "SN9") };
@@ -77,7 +77,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
     [InlineData(EnumPaymentPlatForm.LANVOVEXPay, "/cpay/refund", @"{""code"":""200"",""msg"":""""}", "03", true, "payway", "3")]
     [InlineData(EnumPaymentPlatForm.LANVOVEXPay, "/cpay/refund", @"{""code"":""200"",""msg"":""""}", "04", true, "payway", "1")]
     [InlineData(EnumPaymentPlatForm.LANVOVEXPay, "/cpay/refund", @"{""code"":""500"",""msg"":""订单不存在""}", "04", false, "out_trade_no", "SN9")]
-    public void J94_GatewayRefund_Rules(EnumPaymentPlatForm platform, string path, string reply, string payid, bool success, string field, string sent)
+    public void GatewayRefund_Rules(EnumPaymentPlatForm platform, string path, string reply, string payid, bool success, string field, string sent)
     {
         CommBusiness.PaymentPlat = platform;
         stub.Reply(path, reply);
@@ -90,7 +90,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // A WeChat/Alipay line with nothing to refund stops the whole return before any refund is sent.
     [Fact]
-    public void J94_OnlineLineWithoutAmount_StopsTheReturnBeforeAnyRefund()
+    public void OnlineLineWithoutAmount_StopsTheReturnBeforeAnyRefund()
     {
         CommBusiness.PaymentPlat = EnumPaymentPlatForm.ShouQianBa;
 
@@ -115,7 +115,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J94: a partial return is kept as a bill to upload, so the upload straight after it sends the refund to the server.
     [Fact]
-    public void J94_PartReturn_IsSentByTheUploadAfterIt()
+    public void PartReturn_IsSentByTheUploadAfterIt()
     {
         var sale = StoredSale("S1");
         var returns = new ReturnBusiness();
@@ -133,7 +133,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
     // J95: once the server has reversed the order, its local payments go, its lines leave the store's figures and the
     // order is flagged reversed; a reversal the server refuses changes nothing here.
     [Fact]
-    public void J95_ReverseCheckout_ClearsThePaymentsOnlyWhenTheServerReverses()
+    public void ReverseCheckout_ClearsThePaymentsOnlyWhenTheServerReverses()
     {
         StoredSale("S1");
         var orders = new OrderBusiness();
@@ -154,7 +154,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
     // J96: the reversed order is paid again: the server gets the new payments, the local order keeps them and is no
     // longer flagged reversed.
     [Fact]
-    public void J96_ResettleReversedOrder_SendsAndKeepsTheNewPayments()
+    public void ResettleReversedOrder_SendsAndKeepsTheNewPayments()
     {
         StoredSale("S1");
         var orders = new OrderBusiness();
@@ -175,7 +175,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J97: the daily statement is asked for this machine over the chosen hours; its lines count the bills per payway.
     [Fact]
-    public void J97_DailyStatement_IsAskedForThisMachine_AndCountsTheBills()
+    public void DailyStatement_IsAskedForThisMachine_AndCountsTheBills()
     {
         CommBusiness.MachNo = "003";
         stub.Reply("/cashrecon/dailyStatement", Ok(new
@@ -194,7 +194,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J98: the stock page lists all the store's containers (one unpaged call).
     [Fact]
-    public void J98_StockQuery_ListsTheContainers()
+    public void StockQuery_ListsTheContainers()
     {
         stub.Reply("/container/findList", Ok(new { list = new[] { new { counterid = "C1", countername = "吧台" }, new { counterid = "C2", countername = "仓库" } } }));
 
@@ -207,7 +207,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J101: the online order page lists the mall orders of the day, newest first, with the total, and opens one's lines.
     [Fact]
-    public void J101_OnlineOrders_AreListedAndOpened()
+    public void OnlineOrders_AreListedAndOpened()
     {
         stub.Reply("/order/getMallOrderList", Ok(new { total = 31, list = new[] { new { saleid = "M1", billno = "W0001", amt = 99 } } }));
         stub.Reply("/order/getMallOrderDetailed", Ok(new { projectlist = new[] { new { projectname = "SPA", qty = 1, amt = 99 } }, paywaylist = new[] { new { payid = "03", payamt = 99 } } }));
@@ -225,7 +225,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
     // J102: refunding an online order the original way refunds its WeChat payment (LANVOVEX), then keeps the return
     // bill (negative, pointing at the order) and uploads it.
     [Fact]
-    public void J102_OnlineRefund_RefundsThePayment_AndUploadsTheReturnBill()
+    public void OnlineRefund_RefundsThePayment_AndUploadsTheReturnBill()
     {
         CommBusiness.PaymentPlat = EnumPaymentPlatForm.LANVOVEXPay;
         stub.Reply("/cpay/refund", @"{""code"":""200"",""msg"":""""}");
@@ -250,7 +250,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J103: the order settings (auto-print, voice) are saved for this store and read back when the window opens again.
     [Fact]
-    public void J103_OrderSettings_AreSavedAndReadBack()
+    public void OrderSettings_AreSavedAndReadBack()
     {
         var parameters = new ParamBusiness();
         Assert.Equal("0", parameters.GetParameter("AutomaticPrintingflag"));
@@ -267,7 +267,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
     // J103: a member-app order pushed to this machine (458) is announced by the voice setting (语音播报), not by the
     // print setting (自动打印): with voice on and printing off it is announced (the amount spoken is logged).
     [Fact]
-    public void J103_PushedOrder_IsAnnouncedByTheVoiceSetting()
+    public void PushedOrder_IsAnnouncedByTheVoiceSetting()
     {
         (CommBusiness.getmallorder, CommBusiness.AutomaticPrintingflag, CommBusiness.VoiceBroadcastingflag) = (1, "0", "1");
         CommBusiness.systemParam.AliPayPlayVoiceTwo = "1";
@@ -288,7 +288,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J96: on the resettle window a tender corrected down to the amount due leaves no change.
     [Fact]
-    public void J96_Resettle_CorrectedTenderLeavesNoChange()
+    public void Resettle_CorrectedTenderLeavesNoChange()
     {
         var vm = new OderReverseViewModel(new t_sale_masterDto { saleid = "S1", amt = 88 });
         vm.PaymentAmount = "100";
@@ -300,7 +300,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
     // J96: cancelling the resettlement gives the member's sign-bill line back; a give-back the server refuses keeps
     // the line paid and the window open, so that it can be tried again.
     [Fact]
-    public void J96_CancelResettle_KeepsALineTheServerDidNotGiveBack()
+    public void CancelResettle_KeepsALineTheServerDidNotGiveBack()
     {
         var line = Line("10", "会员签单", 50);
         line.vipid = "V1";

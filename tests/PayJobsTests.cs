@@ -75,7 +75,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     // J80: the room page locks the room's bill before the pay window opens; the window lists the store's active
     // payways, cash..05 first, then in the order of the store's payway hot keys.
     [Fact]
-    public void J80_Checkout_LocksTheBill_AndListsThePaywaysInKeyOrder()
+    public void Checkout_LocksTheBill_AndListsThePaywaysInKeyOrder()
     {
         Insert(Payway("07", "礼券", isort: 1), Payway("12", "积分抵现", isort: 2), Payway("03", "微信"), Payway("01", "现金", isort: 9),
                Payway("99", "停用", stopflag: 1), new t_bi_payway { spid = 2, payid = "08", code = "08", name = "别店", status = 1 });
@@ -92,7 +92,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // A bill locked elsewhere: the server's refusal reaches the room page, which opens no pay window.
     [Fact]
-    public void J80_LockRefused_PassesTheServersMessageOn()
+    public void LockRefused_PassesTheServersMessageOn()
     {
         stub.Reply("/salebill/lockBill", @"{""retcode"":1,""retmsg"":""账单已被锁定""}");
 
@@ -116,7 +116,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     // J81: PayEnd saves the sale in the t_sale_* tables (a payway's amount counts as actual or virtual income by its
     // actualflag), uploads it, marks it uploaded, and frees the room.
     [Fact]
-    public void J81_Settle_StoresTheSale_UploadsIt_AndUnlocksTheRoom()
+    public void Settle_StoresTheSale_UploadsIt_AndUnlocksTheRoom()
     {
         Insert(Payway("01", "现金", actualflag: 1), Payway("07", "礼券", actualflag: 0));
         var sale = Sale("S1", "B0001", Pay("S1", "01", 60), Pay("S1", "07", 40));
@@ -140,7 +140,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J90: an upload the server refuses keeps the sale pending (and counts the try); the re-upload sends it again.
     [Fact]
-    public void J90_RefusedUpload_StaysPending_AndTheReuploadSendsItAgain()
+    public void RefusedUpload_StaysPending_AndTheReuploadSendsItAgain()
     {
         Insert(Payway("01", "现金"));
         Assert.True(new PayBusiness().CreateOrder(Sale("S2", "B0002", Pay("S2", "01", 100))));
@@ -159,7 +159,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     // J82 (SMS mode of MemberPayViewModel): a code is sent to the member's phone and the typed code is checked before
     // the card is charged (the charge itself, AM.Pay/WrittenPay, goes behind a WPF wait window and can't run here).
     [Fact]
-    public void J82_MemberPaySms_SendsACode_AndPassesOnlyTheRightOne()
+    public void MemberPaySms_SendsACode_AndPassesOnlyTheRightOne()
     {
         stub.Reply("/getcode", Ok());
         stub.Reply("/accountInfo/authMsmCode", Ok(), @"{""code"":""123456""}");
@@ -177,7 +177,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     // J82 signed bill: the member signs for the whole amount due, whatever value their card holds (the principal /
     // bonus split is the card pay's).
     [Fact]
-    public void J82_SignedBill_SignsTheWholeAmountDue()
+    public void SignedBill_SignsTheWholeAmountDue()
     {
         Insert(Payway("01", "现金"), Payway("10", "会员签单"));
         stub.Reply("/vipInfo/vipWrittenPay", Ok());
@@ -206,7 +206,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     // pending pay without an error_code is an unknown outcome, settled by the query.
     // Once the gateway reports the code paid, the pay succeeds and the query reads PAID, which completes the sale.
     [Fact]
-    public void J83_ShouQianBaCode_CompletesOnlyOncePaid()
+    public void ShouQianBaCode_CompletesOnlyOncePaid()
     {
         CommBusiness.PaymentPlat = EnumPaymentPlatForm.ShouQianBa;
         var sale = new t_sale_masterDto { saleid = "S3", billno = "B0003" };
@@ -233,7 +233,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     // J83 (LANVOVEX): the code and amount go out with the terminal key in the body; USERPAYING, outer or inner, is no
     // payment.
     [Fact]
-    public void J83_LanvovexCode_SucceedsOnlyOncePaid()
+    public void LanvovexCode_SucceedsOnlyOncePaid()
     {
         CommBusiness.PaymentPlat = EnumPaymentPlatForm.LANVOVEXPay;
         var sale = new t_sale_masterDto { saleid = "S4", billno = "B0004" };
@@ -255,7 +255,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     [Theory]
     [InlineData(EnumPaymentPlatForm.LANVOVEXPay, "/cpay/query", @"{""result_code"":""200"",""biz_response"":{""result_code"":""SUCCESS"",""data"":{""sn"":""SN8"",""trade_no"":""W8"",""order_status"":""SUCCESS""}}}", "SN8")]
     [InlineData(EnumPaymentPlatForm.BYPay, "/pay-gateway", @"""<leshua><resp_code>0</resp_code><result_code>0</result_code><status>2</status><leshua_order_id>L8</leshua_order_id><third_order_id>B0008</third_order_id><amount>5000</amount><pay_way>WXZF</pay_way></leshua>""", "L8")]
-    public void J83_LanvovexAndBYPayQuery_RecordThePaidCode(EnumPaymentPlatForm platform, string path, string paidReply, string trade)
+    public void LanvovexAndBYPayQuery_RecordThePaidCode(EnumPaymentPlatForm platform, string path, string paidReply, string trade)
     {
         CommBusiness.PaymentPlat = platform;
         Insert(Payway("03", "微信"));
@@ -288,7 +288,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     [InlineData("0", true, 0, null)]
     [InlineData("2", true, 2, "PAID")]
     [InlineData("2", false, 8, null)]
-    public void J83_LeShuaQuery_PaidOnlyWithAValidSignature(string status, bool signed, int readStatus, string orderStatus)
+    public void LeShuaQuery_PaidOnlyWithAValidSignature(string status, bool signed, int readStatus, string orderStatus)
     {
         CommBusiness.PaymentPlat = EnumPaymentPlatForm.LeShua;
         stub.Reply("/cgi-bin/lepos_pay_gateway.cgi", "\"" + LeShuaReply(status, signed ? null : "BAD") + "\"");
@@ -310,7 +310,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     [InlineData(EnumPaymentPlatForm.LeShua, "287654321098765432", "ZFBZF")]
     [InlineData(EnumPaymentPlatForm.BYPay, "6212345678901234567", "UPSMZF")]
     [InlineData(EnumPaymentPlatForm.ShouQianBa, "991234567890", "")]
-    public void J83_PayCodePrefix_PicksTheChannel(EnumPaymentPlatForm platform, string code, string gatewayCode)
+    public void PayCodePrefix_PicksTheChannel(EnumPaymentPlatForm platform, string code, string gatewayCode)
     {
         CommBusiness.PaymentPlat = platform;
         var payment = new PaymentBusiness();
@@ -319,7 +319,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     }
 
     [Fact]
-    public void J83_NoGatewaySetUp_FailsWithoutARequest()
+    public void NoGatewaySetUp_FailsWithoutARequest()
     {
         var result = new PayBusiness().OnlinePay(WeChatCode, 10m, new t_sale_masterDto { billno = "B0006" });
 
@@ -330,7 +330,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J86: the coupon dialog lists the member's coupons for this sale; at PayEnd points-as-cash takes the points off.
     [Fact]
-    public void J86_Coupons_AreListedForTheSale_AndPointsAreTakenOff()
+    public void Coupons_AreListedForTheSale_AndPointsAreTakenOff()
     {
         stub.Reply("/vipInfo/searchVipFavList", Ok(@"{""list"":[{""id"":7,""name"":""满100减10""}]}"));
         stub.Reply("/vipInfo/vipReducePoint", Ok());
@@ -350,7 +350,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     // J86: a member's gift voucher for two of three fruit plates splits the line, each part priced by its own count; at
     // checkout the voucher's payment row is the gifted part (45.00 for 2), which the write-off and a refund then read.
     [Fact]
-    public void J86_GiftVoucherOnPartOfALine_PricesEachPartByItsCount_AndPaysTheGiftedPart()
+    public void GiftVoucherOnPartOfALine_PricesEachPartByItsCount_AndPaysTheGiftedPart()
     {
         Insert(Payway("01", "现金"), Payway("07", "礼券"));
         stub.Reply("/vipInfo/searchVipGiftList", Ok(@"{""list"":[{""id"":5,""giftid"":""G1"",""giftcode"":""GC5"",""giftname"":""赠果盘"",""qty"":2}]}"));
@@ -381,7 +381,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J88: the deposits of the hand cards offset the amount due; what the server wrote off comes back as received.
     [Fact]
-    public void J88_DepositOffset_WritesOffTheHandCardsDeposits()
+    public void DepositOffset_WritesOffTheHandCardsDeposits()
     {
         stub.Reply("/saledeposit/writeoffDeposit", Ok(@"[{""billid"":""D1"",""payid"":""01"",""payname"":""现金"",""payamt"":100},{""billid"":""D2"",""payid"":""03"",""payname"":""微信"",""payamt"":50}]"));
 
@@ -395,7 +395,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J89: the print / shoe-print switches of the pay window are kept for the next checkout.
     [Fact]
-    public void J89_PrintSwitches_AreKept()
+    public void PrintSwitches_AreKept()
     {
         var parameters = new ParamBusiness();
 
@@ -433,7 +433,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
     [InlineData("douyin")]
     [InlineData("meituantuangou")]
     [InlineData("kuaishou")]
-    public void J84_RefusedPlatformVoucher_LeavesTheBillAsItWas(string payid)
+    public void RefusedPlatformVoucher_LeavesTheBillAsItWas(string payid)
     {
         stub.Reply("/douyin/prepare", @"{""retcode"":1,""retmsg"":""券码已使用""}");
         var vm = PayByPlatformVoucher(payid);
@@ -448,7 +448,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J91: cancelling a checkout that a platform voucher part-paid takes the voucher back on its platform.
     [Fact]
-    public void J91_CancelCheckout_TakesThePlatformVoucherBack()
+    public void CancelCheckout_TakesThePlatformVoucherBack()
     {
         stub.Reply("/douyin/prepare", Ok());
         stub.Reply("/douyin/cancelPrepare", Ok());
@@ -462,7 +462,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J91: cancelling gives back the deposits written off and unlocks the hand cards' bill.
     [Fact]
-    public void J91_CancelCheckout_ReturnsTheDeposits_AndUnlocksTheBill()
+    public void CancelCheckout_ReturnsTheDeposits_AndUnlocksTheBill()
     {
         stub.Reply("/saledeposit/cancelledWriteoffDeposit", Ok());
         stub.Reply("/salebill/nolockBill", Ok());
@@ -478,7 +478,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J88: a reduction below the cashier's minimum discount is raised to that minimum, in the amount too.
     [Fact]
-    public void J88_CreditBelowTheMinimumDiscount_CreditsOnlyUpToIt()
+    public void CreditBelowTheMinimumDiscount_CreditsOnlyUpToIt()
     {
         CommBusiness.systemParam.SysUserModel.dsc = 80;
         bool closed = false;
@@ -492,7 +492,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J88: removing a room from a rounded bill rounds the rest once.
     [Fact]
-    public void J88_RemovingARoomAfterRounding_RoundsTheRestOnce()
+    public void RemovingARoomAfterRounding_RoundsTheRestOnce()
     {
         CommBusiness.systemParam.AmountHandle = "1";
         CommBusiness.systemParam.AmountHandleType = "2";
@@ -508,7 +508,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J88: the deposits of the hand card and of the room are each counted once.
     [Fact]
-    public void J88_HandCardAndRoomDeposits_AreCountedOnce()
+    public void HandCardAndRoomDeposits_AreCountedOnce()
     {
         CommBusiness.OperationMode = "1";
         Insert(Payway("01", "现金"));
@@ -523,7 +523,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J80: a project left out of the discount package picked next goes back to its list price.
     [Fact]
-    public void J80_NextPackageWithoutTheProject_RestoresItsListPrice()
+    public void NextPackageWithoutTheProject_RestoresItsListPrice()
     {
         Insert(Payway("01", "现金"));
         Insert(new t_discount_master { spid = 1, sid = 1, billid = "DSP", name = "特价", dtype = 1, status = 1, jsfdiscount = 100 },
@@ -539,7 +539,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J81: the sale keeps the bed's name as it is, also when a member's sale writes its lines twice.
     [Fact]
-    public void J81_MembersSale_KeepsTheBedName()
+    public void MembersSale_KeepsTheBedName()
     {
         CommBusiness.OperationMode = "0";
         Insert(Payway("01", "现金"));
@@ -555,7 +555,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J91: a signed bill whose reversal the server refuses stays charged, and the cashier is told so.
     [Fact]
-    public void J91_CancelCheckout_RefusedSignedBillReversal_IsNotCalledReturned()
+    public void CancelCheckout_RefusedSignedBillReversal_IsNotCalledReturned()
     {
         Insert(Payway("01", "现金"), Payway("10", "会员签单"));
         stub.Reply("/vipInfo/vipWrittenPay", Ok());
@@ -584,7 +584,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     // J80: a bill reduction of 20 takes 20 off a member's line already discounted from 100 to 90.
     [Fact]
-    public void J80_BillReductionPromotion_TakesItsAmountOffAMembersDiscountedLine()
+    public void BillReductionPromotion_TakesItsAmountOffAMembersDiscountedLine()
     {
         var promotion = new PromotionDto
         {

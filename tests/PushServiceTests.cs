@@ -72,7 +72,7 @@ public class PushServiceTests : LocalDb, IDisposable
     // the back office's pushes to the machine's key and to the broadcast key stamp the sync times, a message that is
     // not a JSON object is logged and the service goes on, and on exit the service leaves the broker.
     [Fact]
-    public void J113_PushService_ReceivesOnTheMachineAndBroadcastKeys_UntilExit()
+    public void PushService_ReceivesOnTheMachineAndBroadcastKeys_UntilExit()
     {
         new ParamBusiness().UpdateParameter(new t_bi_parameter(0, 0, Constants.RabbitMQServerIP, "127.0.0.1", ""));
         // a machine number of this run's own, so that a run beside it on the broker has another queue
@@ -125,7 +125,7 @@ public class PushServiceTests : LocalDb, IDisposable
 
     // J114: a heartbeat with blank data leaves the last receive time as it was.
     [Fact]
-    public void J114_HeartbeatWithoutData_KeepsTheReceiveTime()
+    public void HeartbeatWithoutData_KeepsTheReceiveTime()
     {
         ReceiveMethod.ReceiveData(1, Push("1", "\"2024-05-06 07:08:09\""));
 
@@ -152,7 +152,7 @@ public class PushServiceTests : LocalDb, IDisposable
     [InlineData("689", "\"\"", "UpdateUserListAction")]
     [InlineData("800", "\"\"", "UpdateRoomInfoAction()|UpdateMsgCount|UpdateUserInfoAction()")]
     [InlineData("802", "\"R1\"", "UpdateRoomInfoAction(R1)")]
-    public void J116_J118_Push_ReachesTheHookOfItsScreen(string retcode, string data, string expected)
+    public void Push_ReachesTheHookOfItsScreen(string retcode, string data, string expected)
     {
         ReceiveMethod.ReceiveData(1, Push(retcode, data));
 
@@ -173,7 +173,7 @@ public class PushServiceTests : LocalDb, IDisposable
     // J115: the back office wipes this store's data (retmsg 1): projects, services and sales of this store go, another
     // store's stay, and the room page is told to clear.
     [Fact]
-    public void J115_WipeAll_ClearsThisStoresTables()
+    public void WipeAll_ClearsThisStoresTables()
     {
         InsertStoreData(1);
         InsertStoreData(2);
@@ -188,7 +188,7 @@ public class PushServiceTests : LocalDb, IDisposable
 
     // J115: a wipe by groups (retmsg 2) clears only the groups set to 1; group 202 has the room page reload its rooms.
     [Fact]
-    public void J115_WipeGroups_ClearsOnlyTheGroupsSet()
+    public void WipeGroups_ClearsOnlyTheGroupsSet()
     {
         InsertStoreData(1);
         MsgBusiness.UpdateRoomInfoAction = null; // the room page's other hook is not the one group 202 calls

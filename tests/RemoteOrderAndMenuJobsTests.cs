@@ -30,7 +30,7 @@ public class RemoteOrderAndMenuJobsTests : LocalDb, IDisposable
     // the message centre's default filter (today, undelivered), reads it back as an app order of this store (no screen
     // calls it yet: the message centre lists the orders from the cloud API).
     [Fact]
-    public void J117_ServiceOrderedFromTheApp_IsStoredAsAnUndeliveredAppOrder()
+    public void ServiceOrderedFromTheApp_IsStoredAsAnUndeliveredAppOrder()
     {
         string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
         MsgBusiness.AddServiceAction = d => new ServiceBusiness().InsertRoomOrderService(d);   // what AddServiceMethods stores

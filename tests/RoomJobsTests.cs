@@ -115,7 +115,7 @@ public class RoomJobsTests : RoomApiTests
     // J18: the board asks for every room sorted by isort ("0" floor and type go as empty) and reads the rooms with
     // their lines and the status totals; a picked room shows its order counts and its beds.
     [Fact]
-    public void J18_Board_ListsTheRoomsAndTotals_AndThePickedRoomsCountsAndBeds()
+    public void Board_ListsTheRoomsAndTotals_AndThePickedRoomsCountsAndBeds()
     {
         Ok("/salebill/getRoomList", new { list = new[] { Room() }, sumdata = new { kxtotal = 3, total = 5, wxtotal = 1 } });
         Ok("/salebill/getCount", new { xfcount = 2, fwcount = 1, yycount = 0 });
@@ -137,7 +137,7 @@ public class RoomJobsTests : RoomApiTests
     // J19: opening sends the guest count as qty (opentype 1 = room); the open time comes back apart and the room
     // is then stored open (status 4) and its keep-room reminder dropped.
     [Fact]
-    public void J19_OpenRoom_SendsTheGuests_StoresTheRoomOpen_AndDropsItsReminder()
+    public void OpenRoom_SendsTheGuests_StoresTheRoomOpen_AndDropsItsReminder()
     {
         AddRoom();
         Insert(new t_room_timingreminder { sid = 1, spid = 1, roomid = "R1", Duration = 60 });
@@ -160,7 +160,7 @@ public class RoomJobsTests : RoomApiTests
     // J20: an order goes as one JSON product list (amt = qty x price, discount 100); the room comes back with its
     // lines, and the kitchen lines of the printer's product types print at its network printer under its name.
     [Fact]
-    public void J20_Order_SendsTheProductList_AndPrintsTheKitchenTicket()
+    public void Order_SendsTheProductList_AndPrintsTheKitchenTicket()
     {
         using var printer = new KitchenPrinter();
         AddKitchenPrinter(printer.Port);
@@ -195,7 +195,7 @@ public class RoomJobsTests : RoomApiTests
     [InlineData("T1,T3", 1, new[] { "炒饭 面条" })]
     [InlineData("T1,T3", 2, new[] { "炒饭", "面条" })]
     [InlineData("T13", 1, new string[0])]
-    public void J20_KitchenTickets_ByThePrintersTypesAndPrintWay(string types, int printWay, string[] tickets)
+    public void KitchenTickets_ByThePrintersTypesAndPrintWay(string types, int printWay, string[] tickets)
     {
         using var printer = new KitchenPrinter();
         AddKitchenPrinter(printer.Port, types, printWay);
@@ -220,7 +220,7 @@ public class RoomJobsTests : RoomApiTests
 
     // J21: a service call sends the picked services as one JSON list; the room's service list comes back.
     [Fact]
-    public void J21_CallService_SendsTheServices_AndGetsTheRoomsServiceList()
+    public void CallService_SendsTheServices_AndGetsTheRoomsServiceList()
     {
         Ok("/salebill/setServiceList", new { servicelist = new[] { new { onlyid = "S1", serviceid = "SV1", servicename = "加水", qty = 2, roomid = "R1" } } });
 
@@ -239,7 +239,7 @@ public class RoomJobsTests : RoomApiTests
     // J22: dispatching sends the projects with their technicians as one JSON list under a batch id (a missing
     // server note gives no message); re-dispatching a line sends it again and takes the new bill id.
     [Fact]
-    public void J22_Dispatch_SendsTheProjectsWithTechnicians_AndRedispatchTakesTheNewBill()
+    public void Dispatch_SendsTheProjectsWithTechnicians_AndRedispatchTakesTheNewBill()
     {
         Ok("/salebill/setProjectList", Room());
         Ok("/sale/noticeUserProject", new { billid = "B9" });
@@ -264,7 +264,7 @@ public class RoomJobsTests : RoomApiTests
     // J23: clocking on and off sends the line's bill with status 1 / 2 and gets the room back; fixing the start
     // sends the new time as the shop's PC writes it.
     [Fact]
-    public void J23_ClockOnOff_SendsTheStatus_AndTheFixedStartTime()
+    public void ClockOnOff_SendsTheStatus_AndTheFixedStartTime()
     {
         Ok("/salebill/updateclockstatus", Room());
         Ok("/salebill/updateClockTime", Room());
@@ -283,7 +283,7 @@ public class RoomJobsTests : RoomApiTests
 
     // J24: adding clock sends the line's bill, the project and the quantity; the room comes back.
     [Fact]
-    public void J24_AddClock_SendsTheLineProjectAndQuantity()
+    public void AddClock_SendsTheLineProjectAndQuantity()
     {
         Ok("/salebill/addClock", Room());
 
@@ -295,7 +295,7 @@ public class RoomJobsTests : RoomApiTests
 
     // J25: returning a clock sends the line, the reason and the room (or hand card); the room comes back.
     [Fact]
-    public void J25_ReturnClock_SendsTheLineAndTheReason()
+    public void ReturnClock_SendsTheLineAndTheReason()
     {
         Ok("/salebill/returnClock", Room());
 
@@ -308,7 +308,7 @@ public class RoomJobsTests : RoomApiTests
     // J26: amending a line: the new project goes with its minutes and referee, a new clock type by bill, a product's
     // referee by line id; each comes back from the server.
     [Fact]
-    public void J26_AmendLine_ProjectClockTypeAndReferee()
+    public void AmendLine_ProjectClockTypeAndReferee()
     {
         Ok("/sale/updateProject", Room());
         Ok("/salebill/updateCtype");
@@ -329,7 +329,7 @@ public class RoomJobsTests : RoomApiTests
     // J27: a product discount of 8.5 goes as "85.0" with the new amount by line id, and the bill's projects and
     // products come back; giving a line away sends it by bill id.
     [Fact]
-    public void J27_DiscountAndGiveAway()
+    public void DiscountAndGiveAway()
     {
         Ok("/salebill/updateProductOrProjectAmt", new { projectlist = new[] { new { billid = "B1" } }, productlist = new[] { new { onlyid = "O1", amt = 25.5 } } });
         Ok("/salebill/giveProductOrProject", Room());
@@ -347,7 +347,7 @@ public class RoomJobsTests : RoomApiTests
     // J28: returning a product sends the line, reason and quantity; a kitchen product (cookflag 1) then prints a
     // cancel ticket, titled "(退)", at the kitchen printer of its type.
     [Fact]
-    public void J28_ReturnProduct_SendsTheLine_AndPrintsTheKitchenCancelTicket()
+    public void ReturnProduct_SendsTheLine_AndPrintsTheKitchenCancelTicket()
     {
         using var printer = new KitchenPrinter();
         AddKitchenPrinter(printer.Port);
@@ -369,7 +369,7 @@ public class RoomJobsTests : RoomApiTests
     // J29: delivering products sends their line ids (and counters) as a JSON list; delivering or undoing services
     // sends the ids comma-joined, and the room's service list comes back.
     [Fact]
-    public void J29_Delivery_OfProductsAndServices_AndUndo()
+    public void Delivery_OfProductsAndServices_AndUndo()
     {
         Ok("/salebill/toProduct", Room());
         Ok("/salebill/toService", new { servicelist = new[] { new { onlyid = "S1", servicestatus = 1 } } });
@@ -390,7 +390,7 @@ public class RoomJobsTests : RoomApiTests
     // J30: changing room moves the bill from the old room to the new one; a hand card is bound to a room by id and
     // name, and unbound with both empty.
     [Fact]
-    public void J30_ChangeRoom_AndBindOrUnbindTheHandCard()
+    public void ChangeRoom_AndBindOrUnbindTheHandCard()
     {
         Ok("/salebill/updateProjectRoom");
         Ok("/salebill/updateHandCardUpdateRoom");
@@ -408,7 +408,7 @@ public class RoomJobsTests : RoomApiTests
     // J31: a transfer sends the picked lines (bill and line ids as JSON) to the new room; when the old room is to
     // be given back, its bill is then closed (opentype 1 = room).
     [Fact]
-    public void J31_Transfer_MovesThePickedLines_AndClosesTheOldRoom()
+    public void Transfer_MovesThePickedLines_AndClosesTheOldRoom()
     {
         Ok("/salebill/updateProjectAndProductRoom");
         Ok("/salebill/clockBill");
@@ -427,7 +427,7 @@ public class RoomJobsTests : RoomApiTests
     // J32: a bed transfer reads both rooms' beds and moves the old bed to the new one in one call; a bed is set in
     // use/free by id, and a line is put on a bed, the room coming back.
     [Fact]
-    public void J32_Beds_TransferStatusAndLineBed()
+    public void Beds_TransferStatusAndLineBed()
     {
         Ok("/salebill/getRoomBedAmt", new[] { new { bedid = "BD1", name = "1号床", amt = 50 } });
         Ok("/salebill/updateRoomBed");
@@ -448,7 +448,7 @@ public class RoomJobsTests : RoomApiTests
 
     // J33: merging rooms sends the group (id and name of each room) under the room the dialog was opened for.
     [Fact]
-    public void J33_MergeRooms_SendsTheGroup()
+    public void MergeRooms_SendsTheGroup()
     {
         Ok("/salebill/nitedroom");
 
@@ -462,7 +462,7 @@ public class RoomJobsTests : RoomApiTests
 
     // J34: a housekeeping status goes to the server first; once accepted the room is stored with it.
     [Fact]
-    public void J34_Housekeeping_SendsTheStatus_ThenStoresIt()
+    public void Housekeeping_SendsTheStatus_ThenStoresIt()
     {
         AddRoom();
         Ok("/salebill/updateRooomStatus");
@@ -482,7 +482,7 @@ public class RoomJobsTests : RoomApiTests
     [InlineData("pk-1", null, 1, true)]
     [InlineData(null, "2", 0, true)]
     [InlineData(null, "0", 1, false)]
-    public void J35_Lights_CloudWhenSetUp_ElseQueuedLocally(string iotKey, string g4ding, int status, bool cloud)
+    public void Lights_CloudWhenSetUp_ElseQueuedLocally(string iotKey, string g4ding, int status, bool cloud)
     {
         CommBusiness.iot_productkeyvalue = iotKey; // as LoginViewModel keeps the login parameter
         CommBusiness.G4DING = g4ding;
@@ -501,7 +501,7 @@ public class RoomJobsTests : RoomApiTests
     // J36: timed billing starts, reads the running fee (hours, minutes, amount) and ends on the server, each
     // giving the room back; ending drops the room's keep-room reminder.
     [Fact]
-    public void J36_TimedBilling_StartReadEnd()
+    public void TimedBilling_StartReadEnd()
     {
         Insert(new t_room_timingreminder { sid = 1, spid = 1, roomid = "R1", Duration = 60 });
         Ok("/roompricingmode/startPricing", new { roomid = "R1", pricingflag = 1 });
@@ -521,7 +521,7 @@ public class RoomJobsTests : RoomApiTests
     // J36: the billing-mode dialog pages the modes (total and pages come back apart) and sets the room's mode;
     // "rest" flips the room's night flag.
     [Fact]
-    public void J36_BillingMode_PagesTheModes_SetsTheRoomsMode_AndTheNightFlag()
+    public void BillingMode_PagesTheModes_SetsTheRoomsMode_AndTheNightFlag()
     {
         Ok("/roompricingmode/findList", new { list = new[] { new { pricingmodeid = "M2", name = "按小时", modetype = 2 } }, total = 11, pages = 2 });
         Ok("/roompricingmode/updateRoomFeeType");
@@ -541,7 +541,7 @@ public class RoomJobsTests : RoomApiTests
     // J37: the keep-room reminder is kept as one row per room, saved again over the old one, and read back by
     // the board for a room in timed billing.
     [Fact]
-    public void J37_KeepRoomReminder_OneRowPerRoom()
+    public void KeepRoomReminder_OneRowPerRoom()
     {
         var store = new RoomBusines();
 
@@ -555,7 +555,7 @@ public class RoomJobsTests : RoomApiTests
 
     // J38: a room memo goes by room and comes back on the room; a hand-card memo goes to the same endpoint by card.
     [Fact]
-    public void J38_Memos_OnRoomAndHandCard()
+    public void Memos_OnRoomAndHandCard()
     {
         Ok("/salebill/addRemark", Room(memo: "VIP客人"));
 
@@ -570,7 +570,7 @@ public class RoomJobsTests : RoomApiTests
     // J39: checking out a paid room closes its bill on the server, switches its light off (cloud) and writes the
     // paid project lines' clock times to the stored sale.
     [Fact]
-    public void J39_CheckOut_ClosesTheBill_LightOff_AndStoresTheClockTimes()
+    public void CheckOut_ClosesTheBill_LightOff_AndStoresTheClockTimes()
     {
         CommBusiness.iot_productkeyvalue = "pk-1";
         Insert(new t_sale_project { sid = 1, spid = 1, saleid = "SA1", billid = "B1", projectid = "PJ1" });
@@ -590,7 +590,7 @@ public class RoomJobsTests : RoomApiTests
     // J43: a card read at the reader is looked up by its lock number in the local cards, then its bill is asked
     // for by card id and shown with its lines and open time.
     [Fact]
-    public void J43_ReadCard_FindsTheCardByLock_ThenItsBill()
+    public void ReadCard_FindsTheCardByLock_ThenItsBill()
     {
         Insert(new t_handcard_info { sid = 1, spid = 1, handcardid = "H1", handcardno = "A008", locknum = "L08", status = 1, stopflag = 0 });
         Ok("/salebill/getHandcardBill", new { handcardid = "H1", handcardno = "A008", handcardstatus = 1, handcardtypename = "男宾", opentime = "2025-03-01 10:00:00",
@@ -609,7 +609,7 @@ public class RoomJobsTests : RoomApiTests
     // J44: the card-mode order takes the card from the local cards and sends the products with it; the server's
     // note on the order (e.g. low stock) is passed on.
     [Fact]
-    public void J44_CardModeOrder_SendsTheProductsWithTheCard_AndPassesTheNoteOn()
+    public void CardModeOrder_SendsTheProductsWithTheCard_AndPassesTheNoteOn()
     {
         Insert(new t_handcard_info { sid = 1, spid = 1, handcardid = "H1", handcardno = "A008", status = 1, stopflag = 0, handcardstatus = 1 });
         Ok("/salebill/setProductList", new { roomid = "", msg = "库存不足" });
@@ -628,7 +628,7 @@ public class RoomJobsTests : RoomApiTests
     // J44: a card-mode order (no room) in a shop with one active counter and counter delivery ("1") is accepted and
     // its kitchen ticket prints.
     [Fact]
-    public void J44_CardModeOrder_WithOneCounter_PrintsTheKitchenTicket()
+    public void CardModeOrder_WithOneCounter_PrintsTheKitchenTicket()
     {
         using var printer = new KitchenPrinter();
         AddKitchenPrinter(printer.Port);
@@ -644,7 +644,7 @@ public class RoomJobsTests : RoomApiTests
 
     // J22: each set meal in one dispatch goes with its own referee.
     [Fact]
-    public void J22_Dispatch_SetMealsKeepTheirOwnReferee()
+    public void Dispatch_SetMealsKeepTheirOwnReferee()
     {
         Ok("/salebill/setProjectList", new { roomid = "R1", roomstatus = 4 });
         var meals = new System.Collections.ObjectModel.ObservableCollection<ProjectRelatedTechnicianDto>
@@ -692,7 +692,7 @@ public class RoomJobsTests : RoomApiTests
     [Theory]
     [InlineData("{\"retcode\":0,\"data\":{}}", 6, "多次查询房间信息失败")]
     [InlineData("{\"retcode\":1,\"retmsg\":\"无权限\"}", 1, "无权限")]
-    public void J18_RoomList_RetriesAnUnreadableReply_NotARefusal(string reply, int requests, string message)
+    public void RoomList_RetriesAnUnreadableReply_NotARefusal(string reply, int requests, string message)
     {
         stub.Reply("/salebill/getRoomList", reply);
 

@@ -128,7 +128,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     // J105: HandOverCmd saves the shift with its payway lines and ends the cashier's login, so the next login opens a
     // new shift.
     [Fact]
-    public void J105_HandOver_SavesTheShiftAndItsPaywayLines_AndEndsTheLogin()
+    public void HandOver_SavesTheShiftAndItsPaywayLines_AndEndsTheLogin()
     {
         handOver.CheckAfterHandOverFirstLoginTime(CommBusiness.systemParam.StoreInfo, CommBusiness.systemParam.SysUserModel);
         Sale("S1", 100); Paid("S1", "01", 60); Paid("S1", "03", 40);
@@ -148,7 +148,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     [Theory]
     [InlineData(true, 1)]
     [InlineData(false, 0)]
-    public void J105_Upload_SendsTheShiftWithItsLines_AndMarksItSentOnlyWhenAccepted(bool accepted, int upflag)
+    public void Upload_SendsTheShiftWithItsLines_AndMarksItSentOnlyWhenAccepted(bool accepted, int upflag)
     {
         Sale("S1", 100); Paid("S1", "01", 100);
         var info = HandOver();
@@ -166,7 +166,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     // J105: the handover ticket (previewed on the tab, printed on handover when PrintFlag is 1) lists the payways
     // under their type with the shift totals.
     [Fact]
-    public void J105_Ticket_ListsThePaywaysAndTheShiftTotals()
+    public void Ticket_ListsThePaywaysAndTheShiftTotals()
     {
         Sale("S1", 100); Paid("S1", "01", 60); Paid("S1", "03", 40);
         var (info, flows) = OpenShift();
@@ -182,7 +182,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
 
     // The amount to hand over is what the handed-over payways took, plus the float the cashier declared at login.
     [Fact]
-    public void J105_Payable_IsTheHandedOverPaywaysPlusTheLoginFloat()
+    public void Payable_IsTheHandedOverPaywaysPlusTheLoginFloat()
     {
         Insert(new t_sale_login { sid = 1, spid = 1, operid = "U1", logintime = DateTime.Now.AddHours(-1), dutyamt = 200 });
         Sale("S1", 100); Paid("S1", "01", 60); Paid("S1", "03", 40);
@@ -196,7 +196,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     [Theory]
     [InlineData("1", new[] { 1, 10 })]
     [InlineData("0", new[] { 1 })]
-    public void J105_ReturnBills_AreListedApart_WhenReturnFlagIsOn(string returnFlag, int[] types)
+    public void ReturnBills_AreListedApart_WhenReturnFlagIsOn(string returnFlag, int[] types)
     {
         new ParamBusiness().UpdateParameter(new t_bi_parameter { sid = 1, spid = 1, code = Constants.ReturnFlag, type = "MemoryParam", value = returnFlag });
         Sale("S1", 100); Paid("S1", "01", 100);
@@ -217,7 +217,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     [InlineData(5, 4, "会员退卡")]
     [InlineData(4, 5, "购买次卡")]
     [InlineData(8, 8, "会员余额调整")]
-    public void J105_MemberFlows_CountUnderTheirHandoverType(int vipType, int itype, string desc)
+    public void MemberFlows_CountUnderTheirHandoverType(int vipType, int itype, string desc)
     {
         Insert(new t_vip_money_detail_pc { sid = 1, itype = vipType, payid = "01", rramt = 500, giveamt = 50, operid = "U1", createtime = DateTime.Now });
 
@@ -229,7 +229,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     // J104: the shift page opens when the shift holds a sale and a member operation: the query gives the sale's type
     // as a number and the member line's as text ('2'), and both lines are read.
     [Fact]
-    public void J104_Shift_WithASaleAndAMemberOperation_Opens()
+    public void Shift_WithASaleAndAMemberOperation_Opens()
     {
         Sale("S1", 100); Paid("S1", "01", 100);
         Insert(new t_vip_money_detail_pc { sid = 1, itype = 1, payid = "01", rramt = 500, operid = "U1", createtime = DateTime.Now });
@@ -241,7 +241,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
 
     // The handover number is CC + store code + machine + date + the store's count of handovers that day.
     [Fact]
-    public void J105_FlowNumber_CountsTheStoresHandoversOfTheDay()
+    public void FlowNumber_CountsTheStoresHandoversOfTheDay()
     {
         string today = "CCS01001" + DateTime.Now.ToString("yyMMdd");
 
@@ -252,7 +252,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     // J106: the history tab lists the chosen cashier's handovers of the period (today by default), newest first;
     // the detail window shows a shift's lines summed per payway.
     [Fact]
-    public void J106_History_ListsTheCashiersShiftsOfThePeriod_AndTheDetailPerPayway()
+    public void History_ListsTheCashiersShiftsOfThePeriod_AndTheDetailPerPayway()
     {
         Insert(new t_sale_obvinor { sid = 1, spid = 1, flowid = "F1", operid = "U1", createtime = DateTime.Today.AddHours(9) },
                new t_sale_obvinor { sid = 1, spid = 1, flowid = "F2", operid = "U1", createtime = DateTime.Today.AddHours(18) },
@@ -275,7 +275,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     [InlineData(0, "100.00")]
     [InlineData(100, "100.00")]
     [InlineData(50, "50.00")]
-    public void J106_Reprint_ShowsTheAmountsAtTheViewersRate(int rate, string shown)
+    public void Reprint_ShowsTheAmountsAtTheViewersRate(int rate, string shown)
     {
         CommBusiness.systemParam.SysUserModel.viewrepamtrate = rate;
         var saved = new t_sale_obvinorDto { id = 7, flowid = "F2", saleamt = 100, payableamt = 100 };
@@ -302,7 +302,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     // J108: the settings page previews a receipt of the sample sale from the saved layout (paper, template, items),
     // without a printer.
     [Fact]
-    public void J108_Preview_BuildsTheSampleReceiptFromTheSavedLayout()
+    public void Preview_BuildsTheSampleReceiptFromTheSavedLayout()
     {
         CommBusiness.systemParam.StoreInfo.name = "城东店";
         new ParamBusiness().SavePrnParameter(new PrinterParamDto { PrnPageType = "58", PrnTabModelNameNew = "项目/商品-数量-实售价", PMHBillNo = "0" });
@@ -325,7 +325,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     [InlineData("默认格式(不能修改)", "总店", "城东店")]
     [InlineData("项目/商品-数量-实售价", "总店", "总店")]
     [InlineData("项目/商品-数量-实售价", "", "城东店")]
-    public void J108_Preview_StoreNameFollowsTheTemplate(string template, string ownName, string heading)
+    public void Preview_StoreNameFollowsTheTemplate(string template, string ownName, string heading)
     {
         CommBusiness.systemParam.StoreInfo.name = "城东店";
 
@@ -353,7 +353,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
 
     // J109: UpLogCmd zips the local database and the recent logs and puts both on the FTP server.
     [Fact]
-    public void J109_UpLog_PutsTheZippedDatabaseAndLogsOnTheFtpServer()
+    public void UpLog_PutsTheZippedDatabaseAndLogsOnTheFtpServer()
     {
         using var ftp = new LocalFtpServer(Constants.UpLoadUser, Constants.UpLoadPwd);
         Directory.CreateDirectory(Path.Combine(ftp.Root, "DBUpLoad"));
@@ -382,7 +382,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void J109_UpLog_Fails_WhenTheFtpServerRefusesOrIsGone(bool serverUp)
+    public void UpLog_Fails_WhenTheFtpServerRefusesOrIsGone(bool serverUp)
     {
         using var ftp = new LocalFtpServer(Constants.UpLoadUser, "another password");
         Directory.CreateDirectory(Path.Combine(ftp.Root, "DBUpLoad"));
@@ -404,7 +404,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
 
     // J110: OK saves the chosen room skin and its id as the default; the room board reads them back.
     [Fact]
-    public void J110_Appearance_SavedSkinAndDefault_AreWhatTheBoardReads()
+    public void Appearance_SavedSkinAndDefault_AreWhatTheBoardReads()
     {
         Insert(Skin("A1", 0, "#AECBBF"), Skin("A2", 0, "#AECBBF"), Skin("H1", 2, "#000000"));
         var skins = new ICardSkinBusiness();
@@ -425,7 +425,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     [InlineData("", "A1")]
     [InlineData("GONE", "A1")]
     [InlineData("H1", "A1")]
-    public void J110_DefaultSkin_FallsBackToTheFirstOfItsKind(string defaultId, string shown)
+    public void DefaultSkin_FallsBackToTheFirstOfItsKind(string defaultId, string shown)
     {
         Insert(Skin("A1", 0, "#1"), Skin("A2", 0, "#2"), Skin("H1", 2, "#3"));
 
@@ -435,7 +435,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     // J111: KitchenAddView saves a new kitchen printer for this store, then an edit of it; the list shows it and a
     // delete removes it.
     [Fact]
-    public void J111_KitchenPrinter_IsAddedEditedAndDeleted()
+    public void KitchenPrinter_IsAddedEditedAndDeleted()
     {
         var kitchens = new KitchenBusiness();
         Assert.True(kitchens.OperationKitchen(new t_bi_print_infoDto { Name = "热菜", IP = "127.0.0.1", Port = "9100", CDPrintType = 0, ProductTypeId = "T1,T3", Status = 1 }));
@@ -454,7 +454,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     // J111: the shortcut page starts from the default keys (sid 0); OK saves them, as edited and in order, as this
     // store's keys, which the main window then uses; the defaults stay.
     [Fact]
-    public void J111_ShortcutKeys_AreSavedForTheStore_AndTheDefaultsKept()
+    public void ShortcutKeys_AreSavedForTheStore_AndTheDefaultsKept()
     {
         Insert(new t_shortcutkey { sid = 0, code = "KeyLockScreen", name = "锁屏", key = "F9", openflag = 1, KeyType = 0, seq = 1 },
                new t_shortcutkey { sid = 0, code = "KeyOpenCashBox", name = "钱箱", key = "F8", openflag = 1, KeyType = 0, seq = 2 });
@@ -477,7 +477,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     // J09/J111 (issue 25): a key given to a row in the settings page switches the row on, so after OK the main window
     // uses it; Escape clears the key and switches the row off again.
     [Fact]
-    public void J111_AKeyGivenInSettings_SwitchesItsRowOn_AndEscapeOff()
+    public void AKeyGivenInSettings_SwitchesItsRowOn_AndEscapeOff()
     {
         Insert(new t_shortcutkey { sid = 0, code = "KeyLockScreen", name = "锁屏", openflag = 0, KeyType = 0, seq = 1 });
         var vm = new VelmeVel.ViewModel.SetManageFolder.ShortcutKeySettingControlViewModel();
@@ -500,7 +500,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
 
     // J111: moving a main-window key down past a gap in seq (rows the mini version left out) swaps the two rows' seq.
     [Fact]
-    public void J111_ShortcutKeys_MoveDownAcrossAGapInSeq()
+    public void ShortcutKeys_MoveDownAcrossAGapInSeq()
     {
         Insert(new t_shortcutkey { sid = 0, code = "KeyLockScreen", name = "锁屏", KeyType = 0, seq = 1 },
                new t_shortcutkey { sid = 0, code = "KeyOpenCashBox", name = "钱箱", KeyType = 0, seq = 3 });
@@ -519,7 +519,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     [InlineData("06", "F7")]
     [InlineData("11", "F12")]
     [InlineData("12", null)]
-    public void J111_PayKeys_Initialisation_GivesPaywaysTheirFunctionKeys(string code, string key)
+    public void PayKeys_Initialisation_GivesPaywaysTheirFunctionKeys(string code, string key)
     {
         var keys = new ShortCutKeyBusiness();
 
@@ -531,7 +531,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
 
     // J112: the version log page lists the released versions apart from the preview ones.
     [Fact]
-    public void J112_VersionLog_ListsReleasedVersionsApartFromPreviews()
+    public void VersionLog_ListsReleasedVersionsApartFromPreviews()
     {
         stub.Reply("/version/getAllVersion", Ok(new[]
         {
@@ -551,7 +551,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
 
     // J112: a refused query comes back as a failure with the server's message, and the page shows no versions.
     [Fact]
-    public void J112_VersionLog_Refused_IsAFailureWithTheServersMessage()
+    public void VersionLog_Refused_IsAFailureWithTheServersMessage()
     {
         stub.Reply("/version/getAllVersion", JsonConvert.SerializeObject(new { retcode = 1, retmsg = "账号无效", data = (object)null }));
 

@@ -23,7 +23,7 @@ public class StartJobsTests : StubTests
     // J03: LoginView's update thread sends the running version without dots; an offered version comes back whole,
     // with its forceupdate flag, which decides whether the prompt may be postponed.
     [Fact]
-    public void J03_UpdateCheck_SendsTheRunningVersion_AndReturnsTheOfferedOne()
+    public void UpdateCheck_SendsTheRunningVersion_AndReturnsTheOfferedOne()
     {
         stub.Reply("/version/checkVersion", Ok(new { vcode = 1030, vname = "V1.0.3.0", updateaddress = "up/1030.zip", forceupdate = 1, updateinfo = "修复;新增" }));
 
@@ -39,7 +39,7 @@ public class StartJobsTests : StubTests
     [InlineData(@"{""retcode"":0,""retmsg"":"""",""data"":{}}")]
     [InlineData(@"{""retcode"":0,""retmsg"":"""",""data"":null}")]
     [InlineData(null)] // no reply set: the stand-in refuses
-    public void J03_NothingOffered_ShowsNoPrompt(string reply)
+    public void NothingOffered_ShowsNoPrompt(string reply)
     {
         if (reply != null)
             stub.Reply("/version/checkVersion", reply);
@@ -64,7 +64,7 @@ public class StartJobsTests : StubTests
     // J11: LoginUserChangePwdViewModel sends the logged-in user's id with the old, new and confirmed password;
     // a refusal comes back with the server's message, which the view model shows.
     [Fact]
-    public void J11_ChangePassword_SendsTheUserAndThePasswords_AndPassesARefusalOn()
+    public void ChangePassword_SendsTheUserAndThePasswords_AndPassesARefusalOn()
     {
         stub.Reply("/sysuser/updatepwd", @"{""retcode"":1,""retmsg"":""原密码错误""}");
         stub.Reply("/sysuser/updatepwd", Ok(), @"{""userid"":""U1"",""pwd"":""123456""}");
@@ -82,7 +82,7 @@ public class StartJobsTests : StubTests
     // J13: UserAuthViewModel sends the supervisor's code and password with the menu code "0" + the permission's
     // value (换项目 = 114 → "0114"); only the server's yes lets the action continue.
     [Fact]
-    public void J13_SupervisorAuth_SendsTheMenuCodeOfThePermission()
+    public void SupervisorAuth_SendsTheMenuCodeOfThePermission()
     {
         stub.Reply("/sale/checkAuth", @"{""retcode"":1,""retmsg"":""无此权限""}");
         stub.Reply("/sale/checkAuth", Ok(), @"{""code"":""0002"",""pwd"":""8888"",""menuid"":""0114""}");
@@ -98,7 +98,7 @@ public class StartJobsTests : StubTests
     // J14: a manual exchange (LoginLoadingViewModel(false)) first uploads this store's paid sales not yet sent, in one
     // "data" field, and flags those the server accepted; sent, unpaid, voided and other stores' sales stay out.
     [Fact]
-    public void J14_DataExchange_UploadsTheUnsentSalesFirst_AndFlagsThem()
+    public void DataExchange_UploadsTheUnsentSalesFirst_AndFlagsThem()
     {
         t_sale_master Sale(string saleid, int sid = 1, int status = 1, int paystatus = 1, int upflag = 0) =>
             new() { sid = sid, spid = 1, saleid = saleid, billno = "B" + saleid, status = status, paystatus = paystatus, upflag = upflag, billdate = DateTime.Now, createtime = DateTime.Now };
@@ -116,7 +116,7 @@ public class StartJobsTests : StubTests
 
     // J17: the room red-list reminder sends the typed text as it is.
     [Fact]
-    public void J17_RoomReminder_SendsTheTypedText()
+    public void RoomReminder_SendsTheTypedText()
     {
         stub.Reply("/roominfo/bzqYXXErrErr", Ok());
 

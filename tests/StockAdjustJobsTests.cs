@@ -102,7 +102,7 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
     // at its sell price, with the stock figures the server gives for the slip's cabinets, asked once per product; the
     // user is told how many rows were processed and taken.
     [Fact]
-    public void J100_ImportXls_TakesTheRowsWithStockFigures_AndReportsTheCounts()
+    public void ImportXls_TakesTheRowsWithStockFigures_AndReportsTheCounts()
     {
         stub.Reply(StockPath, Ok(new[]
         {
@@ -132,7 +132,7 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
     [InlineData("690001", 0.0, "共处理【1】条数据\r\n【0】条导入成功\r\n【1】条导入失败\r\n -【1】条数量无效")]
     [InlineData("690001", null, "共处理【1】条数据\r\n【0】条导入成功\r\n【1】条导入失败")]
     [InlineData(" ", 1.0, "共处理【0】条数据\r\n【0】条导入成功\r\n【0】条导入失败")]
-    public void J100_ImportXls_RowRules(string barcode, double? qty, string summary)
+    public void ImportXls_RowRules(string barcode, double? qty, string summary)
     {
         var vm = NewSlip();
         vm.Master.billtype = 2;                 // 报损出库
@@ -149,7 +149,7 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
     // creator, the handler picked (both by user code, as POSpcusercodeShow 1 has it) and the memo, with its lines in
     // order priced at the sell price; the user is told it is done.
     [Fact]
-    public void J99_SaveTransferSlip_SendsTheSlipWithItsLines()
+    public void SaveTransferSlip_SendsTheSlipWithItsLines()
     {
         Insert(new sys_user { sid = 1, spid = 1, userid = "U2", code = "0002", name = "李四", status = 1 });
         stub.Reply(StockPath, Ok(new[] { new { productid = "P1", stockqty = 10, incounterqty = 3, outcounterqty = 10 } }));
@@ -202,7 +202,7 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
 
     // J06 (first sync, LoginSyncTests): a page that doesn't read as rows fails (null), so the sync keeps the table.
     [Fact]
-    public void J06_TableDown_PageNotReadAsRows_Fails()
+    public void TableDown_PageNotReadAsRows_Fails()
     {
         stub.Reply("/update/tabledown.do", @"{""retcode"":0,""retmsg"":"""",""data"":{""roomid"":""R1""}}");
 

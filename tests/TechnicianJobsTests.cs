@@ -49,7 +49,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // (the board's list itself goes behind the wait window); a picked technician's current jobs (the filter goes as
     // JSON in "info") and recent sales (always status 2) read the server's paging and map the lines for the grid.
     [Fact]
-    public void J53_Board_FiltersFromTheDb_TechniciansLinesPaged()
+    public void Board_FiltersFromTheDb_TechniciansLinesPaged()
     {
         Insert(new sys_job { sid = 1, spid = 1, jobid = "J1", name = "足疗", status = 1, tflag = 1 },
                new sys_job { sid = 1, spid = 1, jobid = "J2", name = "收银", status = 1, tflag = 0 },
@@ -79,7 +79,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // J54: replacing the technician of a line from the technician side prices it from the local project
     // (钟 = lprice, ctype 1) and sends the edit as a clock change (jobeditflag 1); the line comes back mapped.
     [Fact]
-    public void J54_ReplaceTechnician_SendsTheProjectPriceAndReturnsTheLine()
+    public void ReplaceTechnician_SendsTheProjectPriceAndReturnsTheLine()
     {
         Insert(new t_project_info { sid = 1, spid = 1, projectid = "P1", name = "足浴", lprice = 128, xprice = 60 });
         Ok("/salebill/updateTid", new { billid = "B1", projectname = "足浴", qty = 2, rprice = 128, amt = 256, discount = 100, tid = "U2", tname = "李四" });
@@ -96,7 +96,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // J55: the rotation dialog loads the checked job and shift (daily flag "0"; the initial ranking "1"),
     // and "confirm" sends the new order as userid/isort pairs in display order.
     [Fact]
-    public void J55_Rotation_LoadsTheQueue_AndSendsTheNewOrder()
+    public void Rotation_LoadsTheQueue_AndSendsTheNewOrder()
     {
         Ok("/artificer/getArtificerChangeList", new[] { new { userid = "U1", code = "001", name = "甲", isort = 1 }, new { userid = "U2", code = "002", name = "乙", isort = 2 } });
         Ok("/artificer/changeSort", "ok");
@@ -113,7 +113,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 
     // J56: marking a technician sets user status 3, unmarking sets 0; a refusal brings the server's message.
     [Fact]
-    public void J56_MarkAndUnmark_SendTheStatus_RefusalKeepsTheMessage()
+    public void MarkAndUnmark_SendTheStatus_RefusalKeepsTheMessage()
     {
         Ok("/sysuser/updateUserStatus", null);
         Assert.True(new ApiUserBusiness().UpdateUserStatus("U7", "3").Success);
@@ -127,7 +127,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // J57 (and J61's punch-in of a booked technician not yet at work): one punch records the user, this
     // machine's time, place "公司" and the technician's service name.
     [Fact]
-    public void J57_PunchIn_SendsTheUserAndTheLocalTime()
+    public void PunchIn_SendsTheUserAndTheLocalTime()
     {
         Ok("/place/punchin", null);
         var before = DateTime.Now.AddSeconds(-1);
@@ -143,7 +143,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // J58: a leave request takes the leave type from the store's list and the name and branch of the local
     // user; a cancel sends the bill, the user, the reason and status 0.
     [Fact]
-    public void J58_Leave_AskAndCancel()
+    public void Leave_AskAndCancel()
     {
         Insert(new t_bi_leavetype { sid = 1, spid = 1, leavetypeid = "L1", name = "事假", status = 1 },
                new t_bi_leavetype { sid = 1, spid = 1, leavetypeid = "L0", name = "停用", status = 0 });
@@ -167,7 +167,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     [Theory]
     [InlineData("", false, 0)]
     [InlineData("L1", true, 2)]
-    public void J58_LeaveList_PeriodAndOptionalType(string leavetype, bool typeSent, int rows)
+    public void LeaveList_PeriodAndOptionalType(string leavetype, bool typeSent, int rows)
     {
         Ok("/leave/getList", rows == 0 ? (object)new { } : new { list = new[] { new { billid = "LV1", userid = "U7" }, new { billid = "LV2", userid = "U8" } } });
 
@@ -183,7 +183,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     // J59: the batch dialog lists the job's technicians, then sends the ticked ones as one JSON list with the
     // status (mark) or the clock flag (punch).
     [Fact]
-    public void J59_Batch_SendsTheTickedTechniciansAsOneList()
+    public void Batch_SendsTheTickedTechniciansAsOneList()
     {
         Ok("/artificer/getArtificerListBat", new[] { new { userid = "U1", code = "001" }, new { userid = "U2", code = "002" } });
         Ok("/sysuser/batchupdateUserStatus", null);
@@ -202,7 +202,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 
     // J60: clearing a stuck technician sends only the user to the bill-error endpoint.
     [Fact]
-    public void J60_ClearState_SendsTheUser()
+    public void ClearState_SendsTheUser()
     {
         Ok("/sale/clearErrBill", null);
 

@@ -25,7 +25,7 @@ public class ViewModelRulesTests : StubTests, IClassFixture<TimesCardMaps>
     [InlineData("D85", "0", 0, 101.90, 22.10, -0.10, 102.00)]
     [InlineData("D85", "2", 0, 101.90, 22.10, 0.90, 101.00)]
     [InlineData("D85", null, 50, 101.90, 22.10, 0.00, 51.90)]
-    public void J80_J88_PayWindow_BillAmountsAfterDiscountRoundingAndDeposit(string billid, string amountHandleType, double deposit,
+    public void PayWindow_BillAmountsAfterDiscountRoundingAndDeposit(string billid, string amountHandleType, double deposit,
         double actual, double discount, double maLing, double receivable)
     {
         CommBusiness.systemParam.AmountHandle = amountHandleType == null ? "0" : "1";
