@@ -18,7 +18,7 @@ using Window = System.Windows.Window;
 
 namespace Tests;
 
-/// <summary>Bookings (J40, J41) and vouchers (J42, J84, J85, J87), through the view models of their screens and the
+/// <summary>Bookings and vouchers, through the view models of their screens and the
 /// business calls those make, against the web API stand-in; the wait window and the message boxes run on the test shims.</summary>
 [Collection(LocalDb.Name)]
 public class BookingVoucherJobsTests : ApiJobTests, IDisposable
@@ -56,7 +56,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         projectlist = new[] { new { billid = "A1", roomid = "R1", roomname = "101", projectid, projectname = "足浴", tid, tname = "小王", ctype = 3, min = "60", price = 98 } },
     };
 
-    // J40: the booking screen lists today's bookings (tab 0: iswait 1, 7 a page); "新增预约" saves what the dialog
+    // The booking screen lists today's bookings (tab 0: iswait 1, 7 a page); "新增预约" saves what the dialog
     // holds as a new booking; cancelling sends status 2 for the picked booking, and the list reloads.
     [Fact]
     public void Bookings_ListsTodays_InsertsTheDialogsBooking_AndCancels()
@@ -96,7 +96,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         Assert.Equal(searches + 1, Sent("/about/findAbout").Count);
     }
 
-    // J40 edit: "修改预约" fetches the booking by its bill and the dialog saves it back as an update of that bill.
+    // Booking edit: "修改预约" fetches the booking by its bill and the dialog saves it back as an update of that bill.
     [Fact]
     public void EditBooking_FetchesTheBill_AndSavesItAsAnUpdate()
     {
@@ -135,7 +135,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         Assert.Empty(Sent("/about/updateStatus"));
     }
 
-    // J41: a booking arrives: the check-in dialog takes the booking from the server with the room's free bed
+    // A booking arrives: the check-in dialog takes the booking from the server with the room's free bed
     // preselected, and its projects go onto the room's bill with that bed, the technician and the booking's bill.
     [Fact]
     public void BookingArrives_PutsTheBookedProjectOnTheFreeBed()
@@ -161,7 +161,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         Assert.Empty(Sent("/about/updateStatus"));
     }
 
-    // J41, chess/card stores: a booked room with no project only opens its bill, and the booking is then marked
+    // Chess/card stores: a booked room with no project only opens its bill, and the booking is then marked
     // complete (status 4) as the booking screen does for these stores.
     [Fact]
     public void ChessCardStore_OpensTheBookedRoom_AndCompletesTheBooking()
@@ -196,7 +196,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         },
     };
 
-    // J42: the group-buy check-in looks the scanned code up, the user picks one item of the choice group, and the
+    // The group-buy check-in looks the scanned code up, the user picks one item of the choice group, and the
     // voucher is consumed for the room: the pre-verify names the room and the picked items, and the sale the
     // server made for it is kept locally as already uploaded.
     [Fact]
@@ -254,7 +254,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         Assert.False(verify.winDialogResult);
     }
 
-    // J84: paying by a platform's cash voucher: the dialog looks the code up on that platform, takes the deal price,
+    // Paying by a platform's cash voucher: the dialog looks the code up on that platform, takes the deal price,
     // the checkout pre-verifies it against the sale, and cancelling the checkout takes it back on that platform.
     [Theory]
     [InlineData(EnumTuanGoType.DouYin, "0")]
@@ -312,7 +312,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         new RoomDetailsDto { productId = "P9", ActualPrice = 20 },
     };
 
-    // J85: a gift certificate is looked up by its number, and the bill's lines it covers are tagged with it.
+    // A gift certificate is looked up by its number, and the bill's lines it covers are tagged with it.
     [Fact]
     public void GiftCertificate_LooksUpTheNumber_AndTagsTheLinesItCovers()
     {
@@ -357,7 +357,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         new { vipid = "V1", vipno = "JK001", name = "赵六", mobile = "13700001111", cardstatus, validflag = 1, validdate = DateTime.Now.AddDays(validDays).ToString("yyyy-MM-dd HH:mm:ss"), nowmoney },
     };
 
-    // J87: the JK one-card dialog finds the member by the typed code, accepts them, and checkout charges the card
+    // The JK one-card dialog finds the member by the typed code, accepts them, and checkout charges the card
     // the amount due under the sale's bill, as the cashier of the store.
     [Fact]
     public void JKOneCard_FindsTheMember_AndChargesTheCard()
@@ -397,7 +397,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         Assert.False(closed);
     }
 
-    // J85: a certificate refused for the bill's amount tags none of the lines it would cover.
+    // A certificate refused for the bill's amount tags none of the lines it would cover.
     [Fact]
     public void RefusedGiftCertificate_TagsNoLine()
     {

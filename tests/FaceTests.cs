@@ -5,13 +5,13 @@ using VelmeVel.ViewModelHelper;
 namespace Tests;
 
 /// <summary>
-/// Issue 5: the rules under the face jobs (J120-J123) that run without the camera and without Baidu's cloud
+/// The rules under the face jobs that run without the camera and without Baidu's cloud
 /// (no test here reaches the Baidu SDK's requests: creating its client sends nothing).
 /// </summary>
 [Collection(LocalDb.Name)]
 public class FaceTests : LocalDb
 {
-    // J121/J122: the member face windows show the service's error code as a message (FaceErrorMsg); a code the
+    // The member face windows show the service's error code as a message (FaceErrorMsg); a code the
     // table doesn't know shows the service's own error_msg.
     [Theory]
     [InlineData("222202", "pic not has face", "图片中没有人脸")]
@@ -22,7 +22,7 @@ public class FaceTests : LocalDb
         Assert.Equal(shown, FaceErrorMsg.Convert(error_code, error_msg));
     }
 
-    // J123: FaceRegister / FaceSearch first check the four parameters they hand to the camera window (CheckData):
+    // FaceRegister / FaceSearch first check the four parameters they hand to the camera window (CheckData):
     // the first one absent, null or blank gives ret_code -1 with its name, before any camera window or cloud call.
     [Theory]
     [InlineData(@"{""APIKey"":""k"",""SecretKey"":""s"",""GroupID"":""g""}", "未指定参数AppID")]
@@ -36,7 +36,7 @@ public class FaceTests : LocalDb
         Assert.Equal(message == null ? "" : @"{""ret_code"":""-1"",""ret_msg"":""" + message + @"""}", ByFaceService.CheckData(json));
     }
 
-    // J123: a search names no member (the camera window is given none); with no face found (the window closed) it
+    // A search names no member (the camera window is given none); with no face found (the window closed) it
     // answers with its JSON.
     [Fact]
     public void FaceSearch_WithoutUserID_AnswersWithItsJson()
@@ -44,7 +44,7 @@ public class FaceTests : LocalDb
         Assert.Equal(@"{""ret_code"":""-1"",""ret_msg"":""搜索失败""}", ByFaceService.FaceSearch(@"{""AppID"":""a"",""APIKey"":""k"",""SecretKey"":""s"",""GroupID"":""g""}"));
     }
 
-    // J120: after the first sync FaceService.Init starts the face helper only when member face is on and the app id,
+    // After the first sync FaceService.Init starts the face helper only when member face is on and the app id,
     // API key and secret key are all set; otherwise the face jobs later stop at "module not started".
     [Theory]
     [InlineData(1, "app-1", "key-1", "sec-1", true)]
@@ -71,7 +71,7 @@ public class FaceTests : LocalDb
         }
     }
 
-    // J121/J122: members' faces live in one group per parent store ("XXYLVIP" + spid), so every branch of a chain
+    // Members' faces live in one group per parent store ("XXYLVIP" + spid), so every branch of a chain
     // finds the same members; without store info the group is empty and the face jobs stop.
     [Fact]
     public void FaceGroup_IsThatOfTheParentStore()

@@ -14,7 +14,7 @@ using VelmeVel.ViewModel.RoomManageFolder;
 
 namespace Tests;
 
-/// <summary>Issue 7: the hand-card tab of the room page (J45-J52), called as RoomListUserControlViewModel and its dialogs call it.</summary>
+/// <summary>The hand-card tab of the room page, called as RoomListUserControlViewModel and its dialogs call it.</summary>
 [Collection(LocalDb.Name)]
 public class HandCardJobsTests : RoomApiTests
 {
@@ -45,7 +45,7 @@ public class HandCardJobsTests : RoomApiTests
         new { billid = "D2", payid = "03", payname = "微信", payamt = 50, ktamt = 0, roomhandcardid = "H1" },
     };
 
-    // J45: the tab pages the cards ("0" = all types goes as empty; handcardno ascending, newest first) and reads
+    // The tab pages the cards ("0" = all types goes as empty; handcardno ascending, newest first) and reads
     // the paging and status counts by position; the type filter offers "all" first, then this store's types.
     [Fact]
     public void Board_PagesTheCards_WithTheCountsAndTheStoresTypes()
@@ -67,7 +67,7 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal(new[] { ("0", "全部类型"), ("T1", "男宾") }, types.Select(t => (t.handcardtypeid, t.name)));
     }
 
-    // J45: with an in-use card picked, 下一页 goes on page by page (each load picks the card again).
+    // With an in-use card picked, 下一页 goes on page by page (each load picks the card again).
     [Fact]
     public void NextPage_WithAnInUseCardPicked_GoesOnToTheNextPage()
     {
@@ -84,7 +84,7 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal(new[] { "1", "2", "3" }, Forms("/salebill/getHandcardList").Select(f => (string)f["page"]));
     }
 
-    // J46: opening a card sends it with opentype 2 and no room; the card's room bill and open time come back.
+    // Opening a card sends it with opentype 2 and no room; the card's room bill and open time come back.
     [Fact]
     public void OpenCard_SendsTheCardWithOpenType2()
     {
@@ -97,7 +97,7 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal("2||1|H1||", Fields(Form("/salebill/openBill"), "opentype", "roomid", "qty", "handcardid", "roomhandcardid", "handcardroomid"));
     }
 
-    // J47: opening several cards sends the picked cards as one JSON list, with group flag 1 for a team and 0 for
+    // Opening several cards sends the picked cards as one JSON list, with group flag 1 for a team and 0 for
     // single cards.
     [Fact]
     public void OpenSeveralCards_SendsTheListAndTheGroupFlag()
@@ -112,7 +112,7 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal(new[] { "H1", "H2" }, JArray.Parse((string)form["handcardlist"]).Select(c => (string)c["handcardid"]));
     }
 
-    // J48: returning a card first reads its deposits (a kept amount, ktamt, still held blocks the return), then
+    // Returning a card first reads its deposits (a kept amount, ktamt, still held blocks the return), then
     // closes its bill by card (opentype 2).
     [Fact]
     public void ReturnCard_ReadsTheDepositsStillHeld_ThenClosesTheCardsBill()
@@ -129,7 +129,7 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal("2||H1", Fields(Form("/salebill/clockBill"), "opentype", "roomid", "handcardid"));
     }
 
-    // J49: replacing a card sends the old card with the new card's id and number; binding a line to a card sends
+    // Replacing a card sends the old card with the new card's id and number; binding a line to a card sends
     // the line and the card, and the room comes back.
     [Fact]
     public void ReplaceCard_AndBindALineToACard()
@@ -146,7 +146,7 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal("R1|O1|B1|H2|A009", Fields(Form("/salebill/setProHandcardid"), "roomid", "onlyid", "billid", "handcardid", "handcardno"));
     }
 
-    // J50: merging cards sends the picked cards (id and number) under the card the dialog was opened for.
+    // Merging cards sends the picked cards (id and number) under the card the dialog was opened for.
     [Fact]
     public void MergeCards_SendsTheGroup()
     {
@@ -160,7 +160,7 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal(new[] { "A008", "A009" }, JArray.Parse((string)form["handcardlist"]).Select(c => (string)c["handcardno"]));
     }
 
-    // J50: taking a card out of the picked card's group sends the group's other cards under the picked card.
+    // Taking a card out of the picked card's group sends the group's other cards under the picked card.
     [Fact]
     public void SplitACardFromTheGroup_SendsTheRest()
     {
@@ -178,7 +178,7 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal(new[] { "A008", "A010" }, JArray.Parse((string)form["handcardlist"]).Select(c => (string)c["handcardno"]));
     }
 
-    // J51: disabling a card sends stopflag 1 and stores it, so the local card lists leave it out; enabling sends
+    // Disabling a card sends stopflag 1 and stores it, so the local card lists leave it out; enabling sends
     // 0 and frees it (status 0); a card's status is set by the status text given.
     [Fact]
     public void DisableEnableAndSetStatus()
@@ -204,7 +204,7 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal("H1|3", Fields(Form("/handcardinfo/updateHandcardStatusOne"), "handcardid", "handcardstatus"));
     }
 
-    // J52: the deposit dialog offers this store's enabled payways except coupons, member card and the like; it
+    // The deposit dialog offers this store's enabled payways except coupons, member card and the like; it
     // lists the card's deposits, and a refund sends the way ("0" = original payment), the deposit and the amount
     // as typed.
     [Fact]
@@ -267,7 +267,7 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal((43m, 43m), (row.Product.amt, order.Amt));
     }
 
-    // J40 edit (a booking job, kept here): saving an edited booking without picking the referee again keeps it.
+    // Booking edit (a booking job, kept here): saving an edited booking without picking the referee again keeps it.
     [Fact]
     public void EditBooking_KeepsTheReferee()
     {

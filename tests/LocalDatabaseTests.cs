@@ -10,7 +10,7 @@ using VelmeVel.ViewModel.SetManageFolder;
 
 namespace Tests;
 
-/// <summary>Issue 3: the local database jobs, called as the view models call them.</summary>
+/// <summary>The local database jobs, called as the view models call them.</summary>
 [Collection(LocalDb.Name)]
 public class LocalDatabaseTests : LocalDb
 {
@@ -30,7 +30,7 @@ public class LocalDatabaseTests : LocalDb
 
     private static int Count(string table) => Db.ExecuteScalar<int>("select count(*) from " + table);
 
-    // J01/J02: the start builds the schema from Models.DBModels; a later start upgrades it and keeps the rows.
+    // The start builds the schema from Models.DBModels; a later start upgrades it and keeps the rows.
     [Fact]
     public void Schema_IsCreatedOnAnEmptyFile_AndASecondRunKeepsTheData()
     {
@@ -48,7 +48,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal("002", new ParamBusiness().GetParameter(1, Constants.MACH_NO).value);
     }
 
-    // J02 (issue 17.6): the SQL Server string that LocalDBSettingView saves as connectionString is not handed to SQLite:
+    // The SQL Server string that LocalDBSettingView saves as connectionString is not handed to SQLite:
     // the start and the business classes use the file next to the exe.
     [Fact]
     public void SavedSqlServerSetting_LeavesTheFileNextToTheExe()
@@ -73,7 +73,7 @@ public class LocalDatabaseTests : LocalDb
         }
     }
 
-    // J34: the room page sets a room dirty / under repair / vacant and the board reads the status back.
+    // The room page sets a room dirty / under repair / vacant and the board reads the status back.
     [Fact]
     public void RoomStatus_IsStoredForThisStoresRoomOnly()
     {
@@ -93,7 +93,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(0, Db.ExecuteScalar<int>("select roomstatus from t_room_info where roomid = 'R2'"));
     }
 
-    // J107: the settings page saves system and printer parameters, then reloads them into the session.
+    // The settings page saves system and printer parameters, then reloads them into the session.
     [Fact]
     public void SavedParameters_AreLoadedBackIntoTheSession()
     {
@@ -114,7 +114,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.False(loaded.IsOnline);
     }
 
-    // J89: the checkout's "print receipt" switch is kept as one memory parameter row (inserted, then updated).
+    // The checkout's "print receipt" switch is kept as one memory parameter row (inserted, then updated).
     [Fact]
     public void PayPrintFlag_IsInsertedThenUpdatedInOneRow()
     {
@@ -129,7 +129,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(1, Count("t_bi_parameter where code = 'PayPrintflag'"));
     }
 
-    // J09: the main window looks up the store's switched-on room keys (never the XFJ pay key); the pay window
+    // The main window looks up the store's switched-on room keys (never the XFJ pay key); the pay window
     // shows the keys of this spid's enabled payways, named after the payway.
     [Fact]
     public void ShortcutKeys_OfTheStoreThatAreOn_AndPayKeysOfEnabledPayways()
@@ -153,7 +153,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(("F1", "现金"), (pay.Single().key, pay.Single().name));
     }
 
-    // J09/J111 (issue 17.5): on a new database the start creates the default keys (sid 0, off, no key), which the
+    // On a new database the start creates the default keys (sid 0, off, no key), which the
     // settings page lists and its 初始化 copies to the store; a second start adds none.
     [Fact]
     public void Start_CreatesTheDefaultShortcutKeys_ThatSettingsListsAndInitialises()
@@ -171,7 +171,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(7, Count("t_shortcutkey where sid = 1 and KeyType = 0"));
     }
 
-    // J63/J69: a new member card's expiry follows its card type's validity flag.
+    // A new member card's expiry follows its card type's validity flag.
     [Theory]
     [InlineData(1, 10)]
     [InlineData(2, 30)]
@@ -188,7 +188,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(DateTime.Today.AddDays(days), new MemberBusiness().GetVipTypeValidDate(new t_vip_typeDto { validityflag = validityflag }));
     }
 
-    // J36 timed billing. The business runs on Chinese Windows: its time strings are parsed in that culture.
+    // Timed billing. The business runs on Chinese Windows: its time strings are parsed in that culture.
     private static decimal Charge(ReplacementChargeDto pricing, string now, params string[] times)
     {
         CultureInfo.CurrentCulture = new CultureInfo("zh-CN");   // put back after the test (LocalDb)
@@ -259,7 +259,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(expected, Charge(pricing, "2024-01-15 12:00:00", "2024-01-15 10:00:00", "2024-01-15 11:17:00"));
     }
 
-    // J10: the lock screen unlocks only with the password of the logged-in user, in a store still valid.
+    // The lock screen unlocks only with the password of the logged-in user, in a store still valid.
     [Theory]
     [InlineData("1", 30, "0001", "123456", null)]
     [InlineData("1", 30, "0001", "654321", "用户密码不正确")]
@@ -282,7 +282,7 @@ public class LocalDatabaseTests : LocalDb
             Assert.Equal((1, "U1"), (CommBusiness.SID, ((sys_user)((object[])result.ArrayData)[1]).userid));
     }
 
-    // J81/J88: the automatic round-off is the part of the amount that rounding to whole yuan removes,
+    // The automatic round-off is the part of the amount that rounding to whole yuan removes,
     // only when AmountHandle is on: 0 half up, 1 up, 2 down.
     [Theory]
     [InlineData("1", "0", "12.50", "-0.50")]
@@ -298,7 +298,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(decimal.Parse(roundOff, CultureInfo.InvariantCulture), AmountHandleBusiness.AmountHandle(decimal.Parse(amount, CultureInfo.InvariantCulture)));
     }
 
-    // J104: the handover summary takes this cashier's paid bills since the login, per payway, with the
+    // The handover summary takes this cashier's paid bills since the login, per payway, with the
     // round-off payway left out of the sales amount.
     [Fact]
     public void HandoverSummary_CountsThisCashiersBillsSinceLogin()
@@ -326,7 +326,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(new[] { info.flowid, info.flowid }, flows.Select(f => f.flowid));
     }
 
-    // J01/J02: the second start's t_bi_parameter upgrade keeps each store's row of a code.
+    // The second start's t_bi_parameter upgrade keeps each store's row of a code.
     [Fact]
     public void Schema_SecondRun_KeepsEachStoresParameter()
     {
@@ -354,7 +354,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(("b", "b"), (rooms.GetRoomOrderByRoomId("R1")?.content, hands.GetHandCardByHandCardId("H1")?.content));
     }
 
-    // J86: the member type's limit takes the lines of all types without their own rule, added up.
+    // The member type's limit takes the lines of all types without their own rule, added up.
     [Fact]
     public void PointLimit_AddsUpTheTypesWithoutTheirOwnRule()
     {
@@ -364,7 +364,7 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(27.5m, new MemberBusiness().GetMemberPointLimitAmt(new t_vip_typeDto { usepointlimittype = 2, usepointlimitamt = 10, usepointlimitset = 50 }, lines));
     }
 
-    // J94: a partial return's retail amount is the returned part, negated.
+    // A partial return's retail amount is the returned part, negated.
     [Fact]
     public void PartReturn_RetailAmountIsTheReturnedPart()
     {

@@ -9,7 +9,7 @@ using VelmeVel.ViewModel;
 
 namespace Tests;
 
-/// <summary>Issue 4: login (J05) and the first sync (J06) against the web API stand-in.</summary>
+/// <summary>Login and the first sync against the web API stand-in.</summary>
 [Collection(LocalDb.Name)]
 public class LoginSyncTests : StubTests
 {
@@ -32,7 +32,7 @@ public class LoginSyncTests : StubTests
           ""mach"":{""code"":""003"",""counterid"":""C1""},
           ""parameters"":{""OperationMode"":""0"",""faceappid"":""app-1""},""rolemap"":{}}}";
 
-    // J05: LoginViewModel logs in with account, code and password; LoginAfter keeps the token, the last login,
+    // LoginViewModel logs in with account, code and password; LoginAfter keeps the token, the last login,
     // the machine number and the face keys; InitParameter then loads the store's parameters into the session.
     [Fact]
     public void Login_StoresTheSessionAndTheParameters()
@@ -76,7 +76,7 @@ public class LoginSyncTests : StubTests
         Assert.Equal(("tk-1", "12"), ((string)next["token"], (string)next["sid"]));
     }
 
-    // Issue 17.4: the server's bill counter (usebillno) that LoginViewModel.LoginAfter gets is the one the next bill number counts on from.
+    // The server's bill counter (usebillno) that LoginViewModel.LoginAfter gets is the one the next bill number counts on from.
     [Fact]
     public void Login_KeepsTheServersBillCounter()
     {
@@ -129,7 +129,7 @@ public class LoginSyncTests : StubTests
         return rows;
     }
 
-    // J06: the first sync downloads each table page by page, replaces this store's rows, and stores
+    // The first sync downloads each table page by page, replaces this store's rows, and stores
     // LAST_REQUEST_TIME, which the next incremental sync sends.
     [Fact]
     public void FirstSync_ReplacesTheStoresRowsPageByPage_AndKeepsTheRequestTime()

@@ -11,7 +11,7 @@ using static Tests.MemberJobsTests;
 
 namespace Tests;
 
-/// <summary>Issue 9: the member card jobs that run behind the wait window (J64, J66, J68, J70-J72) and the refusal of an
+/// <summary>The member card jobs that run behind the wait window and the refusal of an
 /// expired or stopped card, run through the member page and its dialogs as their views call them; the test plays a user
 /// who answers every question Yes.</summary>
 [Collection(LocalDb.Name)]
@@ -53,7 +53,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 
     private static string Message(string constant) => (string)typeof(Constants).GetField(constant).GetValue(null);
 
-    // J64: saving the edited profile sends the whole record and keeps the server's copy on the local card.
+    // Saving the edited profile sends the whole record and keeps the server's copy on the local card.
     [Fact]
     public void EditProfile_SendsTheRecord_KeepsTheServersCopy()
     {
@@ -72,7 +72,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.True(Said(Constants.SaveSuccessfully));
     }
 
-    // J66: stop (0), continue (1), void (3) and report lost (2) send the new card status, keep the server's card
+    // Stop (0), continue (1), void (3) and report lost (2) send the new card status, keep the server's card
     // locally and show it; a voided card leaves the page empty.
     [Theory]
     [InlineData("MemberStopCommand", 1, 0)]
@@ -93,7 +93,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.True(Said(Constants.OperSuccessfully));
     }
 
-    // J66: a card already in the asked status, or (void, lost) an expired card, is refused before any request.
+    // A card already in the asked status, or (void, lost) an expired card, is refused before any request.
     [Theory]
     [InlineData("MemberStopCommand", 0, false, "MemberHasNotIssued")]
     [InlineData("MemberContinueCommand", 1, false, "MemberHasIssued")]
@@ -114,7 +114,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.False(Sent("/vipInfo/updateCardStatus"));
     }
 
-    // J68: changing the password sends the new and the old one (changetype 0); resetting sends "1" (changetype 1);
+    // Changing the password sends the new and the old one (changetype 0); resetting sends "1" (changetype 1);
     // the server's card is kept.
     [Theory]
     [InlineData("OKCommand", "456", "0")]
@@ -131,7 +131,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal((password, password), (Stored().password, vm.Member.password));
     }
 
-    // J68: the password dialog's checks, each refused before any request.
+    // The password dialog's checks, each refused before any request.
     [Theory]
     [InlineData("999", "456", "456", "原密码输入有误，请重新输入")]
     [InlineData("123", " ", "", "请输入新密码")]
@@ -150,7 +150,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.False(Sent("/vipInfo/changePwd"));
     }
 
-    // J70: the repay dialog lists the signed bills, proposes their total, and sends the bills with the amount paid;
+    // The repay dialog lists the signed bills, proposes their total, and sends the bills with the amount paid;
     // the server's card is kept and the repayment recorded (type 6).
     [Fact]
     public void RepaySignedBills_ListedSentAndRecorded()
@@ -171,7 +171,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal("6:50:0", MoneyRows());
     }
 
-    // J71: the transfer sends both cards, the principal and gift amounts and the password typed; the server's
+    // The transfer sends both cards, the principal and gift amounts and the password typed; the server's
     // out-card is kept.
     [Fact]
     public void Transfer_SendsBothCardsAndAmounts()
@@ -191,7 +191,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.True(Said(Constants.OperSuccessfully));
     }
 
-    // J71 / issue 9: the transfer refuses an expired or not normal card on either side, before any request.
+    // The transfer refuses an expired or not normal card on either side, before any request.
     [Theory]
     [InlineData(true, 1, 1, "会员[8001]已过期")]
     [InlineData(false, 2, 1, "会员[8001]非正常状态")]
@@ -209,7 +209,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.False(Sent("/vipInfo/transfer"));
     }
 
-    // J72: the points adjustment sends the change with its note and bill number; the server's card is kept.
+    // The points adjustment sends the change with its note and bill number; the server's card is kept.
     [Fact]
     public void AdjustPoints_SendsTheChange()
     {
@@ -225,7 +225,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal((70m, 70m), (Stored().nowpoint, vm.Member.nowpoint));
     }
 
-    // J72: the balance adjustment sends principal and gift with the payway (opertype 2) and records it (type 8).
+    // The balance adjustment sends principal and gift with the payway (opertype 2) and records it (type 8).
     [Fact]
     public void AdjustBalance_SentAndRecorded()
     {
@@ -241,7 +241,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal("8:50:10", MoneyRows());
     }
 
-    // Issue 9: the recharge dialog's search (offline, the local cards) refuses an expired card (validflag 1 and the
+    // The recharge dialog's search (offline, the local cards) refuses an expired card (validflag 1 and the
     // date past) or one not in the normal status; a card without expiry, or not yet expired, is taken.
     [Theory]
     [InlineData(1, -1, 1, "MemberValidWarning")]
@@ -264,7 +264,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
             Assert.True(Said(Message(message)));
     }
 
-    // J70: a negative amount is no repayment: it is refused and nothing is sent.
+    // A negative amount is no repayment: it is refused and nothing is sent.
     [Fact]
     public void NegativeRepayment_IsRefused()
     {
@@ -278,7 +278,7 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.False(Sent("/vipInfo/vipWritten"));
     }
 
-    // J70: a repayment from the card splits into principal and gift parts; a negative part is refused.
+    // A repayment from the card splits into principal and gift parts; a negative part is refused.
     [Fact]
     public void CardSplit_NegativePartIsRefused()
     {

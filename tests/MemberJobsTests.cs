@@ -8,7 +8,7 @@ using VelmeVel.ViewModel.MemberManageFolder;
 
 namespace Tests;
 
-/// <summary>Issue 9: the member page (J62-J79), called as MemberManageUserControlViewModel and its dialogs call it.</summary>
+/// <summary>The member page, called as MemberManageUserControlViewModel and its dialogs call it.</summary>
 [Collection(LocalDb.Name)]
 public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 {
@@ -42,7 +42,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
     internal static string MoneyRows() =>
         string.Join(" ", Db.Query<t_vip_money_detail_pc>("select * from t_vip_money_detail_pc order by id").Select(m => $"{m.itype}:{m.rramt:0.##}:{m.giveamt:0.##}"));
 
-    // J62: the page searches the local cards (offline that is the answer: the exact keys, else a partial match);
+    // The page searches the local cards (offline that is the answer: the exact keys, else a partial match);
     // online a single local hit is asked of the server by its vipid (searchtype 2, the page's opertype 1), and the
     // server's record is shown and kept. (The page sends it behind the wait window, which needs WPF; the request
     // is the same.)
@@ -64,7 +64,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal(80m, Stored().nowmoney);
     }
 
-    // J62/J67: the local card search, in this store (2) or, with shared cards (vipflag 1), the head office's:
+    // The local card search, in this store (2) or, with shared cards (vipflag 1), the head office's:
     // card number, IC serial (only with a reader set), last four of the mobile, mobile, name; never a voided card.
     [Theory]
     [InlineData("8001", "NONE", 0, "V1")]
@@ -94,7 +94,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal(found, string.Join(",", cards.Select(c => c.vipid)));
     }
 
-    // J62/J67: the IC reader is a device whose DLL is absent here: with no reader set, or one that can't be
+    // The IC reader is a device whose DLL is absent here: with no reader set, or one that can't be
     // opened, a read gives an empty serial (the pages then say "读卡失败"), and nothing throws.
     [Theory]
     [InlineData("NONE")]
@@ -106,7 +106,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal("", new ICCardBusiness().ReadCard());
     }
 
-    // J63: the issue dialog lists the store's active card types, takes a new card number from the server, and
+    // The issue dialog lists the store's active card types, takes a new card number from the server, and
     // refuses a card number or mobile another card of the store holds. (The issue itself goes behind the wait window.)
     [Fact]
     public void IssueCard_TypesNumberAndDuplicates()
@@ -126,7 +126,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal("V1", members.CheckDupMemberByMobile("13800001234").Single().vipid);
     }
 
-    // J65: this store may recharge a card type when the type's VIPARGE row is for this store or for all (sid 0).
+    // This store may recharge a card type when the type's VIPARGE row is for this store or for all (sid 0).
     // (The recharge itself goes behind the wait window.)
     [Theory]
     [InlineData(1, "VIPARGE", "T1", true)]
@@ -141,7 +141,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal(allowed, new MemberBusiness().ExistsMemberTypeStore("T1"));
     }
 
-    // J73: refunding a membership sends the amount and payway, keeps the closed card and records the refund; a
+    // Refunding a membership sends the amount and payway, keeps the closed card and records the refund; a
     // refusal brings the server's message and changes nothing.
     [Theory]
     [InlineData(true)]
@@ -162,7 +162,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal(accepted ? "3:-100:0" : "", MoneyRows());
     }
 
-    // J78: the coupons and the gifts pages come back with their row count (the balance and points history goes
+    // The coupons and the gifts pages come back with their row count (the balance and points history goes
     // behind the wait window).
     [Fact]
     public void History_CouponsAndGifts()
@@ -180,7 +180,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal((1, 3), (((ObservableCollection<VipMemberGiftDto>)gifts.Data).Count, (int)gifts.Data2));
     }
 
-    // J79: the photo goes to the cloud bucket under FOLDER + store + time stamp + "VIP" + time + ".jpg" with its MD5
+    // The photo goes to the cloud bucket under FOLDER + store + time stamp + "VIP" + time + ".jpg" with its MD5
     // (which the bucket checks), then its key is sent as the member's url and kept on the local card.
     [Fact]
     public void UploadPhoto_StoredUnderItsKey_UrlSentAndKept()
@@ -208,7 +208,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         }
     }
 
-    // J79 (issue 20): a member found on the page shows the photo at the image address, "/", and the member's url.
+    // A member found on the page shows the photo at the image address, "/", and the member's url.
     [Fact]
     public void Photo_ShownAtTheImageAddressSlashUrl()
     {

@@ -5,7 +5,7 @@ using Models.DtoModels;
 
 namespace Tests;
 
-/// <summary>J86 points as cash (MemberCreditPointsView): what a member's points buy off the bill's lines.</summary>
+/// <summary>Points as cash (MemberCreditPointsView): what a member's points buy off the bill's lines.</summary>
 [Collection(LocalDb.Name)]
 public class MemberPointsTests : LocalDb
 {

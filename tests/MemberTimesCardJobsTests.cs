@@ -32,7 +32,7 @@ public sealed class TimesCardMaps : IDisposable
     public void Dispose() => Mapper.Reset();
 }
 
-/// <summary>Issue 9: points exchange, the times-card jobs and the recharge rules (J74-J77, J65), run through the member
+/// <summary>Points exchange, the times-card jobs and the recharge rules, run through the member
 /// dialogs' view models as their views call them, behind the wait window, against the stand-in.</summary>
 [Collection(LocalDb.Name)]
 public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps>
@@ -109,7 +109,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         return MessageBoxTexts(before);
     }
 
-    // J74: the exchange dialog lists the gifts of the member's card type for this store (head office: sids 0) and
+    // The exchange dialog lists the gifts of the member's card type for this store (head office: sids 0) and
     // preselects the first project coupon; two steps up cost 2 × 100 points; confirmed, the gift, count and points go
     // to the server under a member bill number, and the dialog closes.
     [Fact]
@@ -137,7 +137,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.True(vm.winDialogResult);
     }
 
-    // J74: the exchange count is bounded by the member's points (the + button stops at what they buy), and OK refuses a
+    // The exchange count is bounded by the member's points (the + button stops at what they buy), and OK refuses a
     // zero count or a count the points don't cover; a refusal sends nothing.
     [Theory]
     [InlineData(250, 3, 0, "兑换数量不能超过2")]
@@ -164,7 +164,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.Empty(Forms("/vipInfo/pointExchange"));
     }
 
-    // J74: picking another gift prices the count at that gift's points.
+    // Picking another gift prices the count at that gift's points.
     [Fact]
     public void PointExchange_OtherGiftTakesItsOwnPoints()
     {
@@ -180,7 +180,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.Equal(40m, vm.Point);
     }
 
-    // J75: the buy dialog lists the times-card packages; ticking the lines of package C1 and 3 of it makes the amount
+    // The buy dialog lists the times-card packages; ticking the lines of package C1 and 3 of it makes the amount
     // 3 × 500; paid cash, each line goes with its own count (cardnum) and the package count (qty) separately, and the
     // payment is kept as a times-card money row (4).
     [Fact]
@@ -203,7 +203,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.Contains(Constants.OperSuccessfully, shown);
     }
 
-    // J75: what the buy dialog refuses before any request: lines of two packages, no package count, an amount below
+    // What the buy dialog refuses before any request: lines of two packages, no package count, an amount below
     // the package's lowest price (flag 1: an amount, flag 2: a percent of the package price).
     [Theory]
     [InlineData(null, 0, 1, null, "C2", "请选择要购买的次卡套餐.")]
@@ -234,7 +234,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         }
     }
 
-    // J76: at checkout the member's times-card (10 bought, 3 used) pays the foot-bath line: in the card dialog the
+    // At checkout the member's times-card (10 bought, 3 used) pays the foot-bath line: in the card dialog the
     // cashier takes 1 count, the line becomes card-paid (paytype 3, nothing to pay); settling sends that count with the
     // card, and the member comes back with the server's remaining counts.
     [Fact]
@@ -263,7 +263,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.Equal(6m, pay.Member.CardNumList.Single().surplusNum);
     }
 
-    // J76 (issue 20): from the member page, the counts taken in the card dialog are sent with the card (saletype 1),
+    // From the member page, the counts taken in the card dialog are sent with the card (saletype 1),
     // then the page reloads the member's cards.
     [Fact]
     public void UseTimesCard_FromTheMemberPage_SendsTheCountsTaken()
@@ -281,7 +281,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.Equal(2, Forms("/vipOnceCardSet/getReturnItemList").Length);
     }
 
-    // J76: the card dialog (from the member page it lists the member's cards) refuses an expired card and a count above
+    // The card dialog (from the member page it lists the member's cards) refuses an expired card and a count above
     // what is left; today's expiry and all that is left pass, and each line hands back its count.
     [Theory]
     [InlineData(-1, 1, null)]
@@ -308,7 +308,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
             Assert.Equal(("P1", "KC1", (decimal)inputnum), (vm.ConsumptionsList.Single().projectid, vm.ConsumptionsList.Single().cardno, vm.ConsumptionsList.Single().count));
     }
 
-    // J76: the card dialog hands back only the ticked lines.
+    // The card dialog hands back only the ticked lines.
     [Fact]
     public void CardDialog_HandsBackOnlyTheTickedLines()
     {
@@ -323,7 +323,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.Equal("P1", vm.ConsumptionsList.Single().projectid);
     }
 
-    // J77: refunding package C1 (price 300, 6+4 counts bought, 4 left): the amount is the price pro rata to the counts
+    // Refunding package C1 (price 300, 6+4 counts bought, 4 left): the amount is the price pro rata to the counts
     // left, 120.00; each line goes back with all its remaining counts, paid out cash, and the refund is kept as a
     // negative money row (5).
     [Fact]
@@ -345,7 +345,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.Contains(Constants.OperSuccessfully, shown);
     }
 
-    // J77: the refund amount: none used (or no counts bought) gives back the whole price; a typed amount above the price
+    // The refund amount: none used (or no counts bought) gives back the whole price; a typed amount above the price
     // is refused; a zero amount goes only when the cashier confirms it.
     [Theory]
     [InlineData(10, 0, null, true, "300.00", null)]
@@ -370,7 +370,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
             Assert.Contains(message, shown);
     }
 
-    // J77: extending by 30 days moves each ticked line's own expiry (sent at midnight); by a date, every ticked line
+    // Extending by 30 days moves each ticked line's own expiry (sent at midnight); by a date, every ticked line
     // gets that date. Confirmed, the lines go to the server and the dialog closes.
     [Theory]
     [InlineData(0)]
@@ -396,7 +396,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.True(vm.winDialogResult);
     }
 
-    // J77: the extension refuses no days or more than 365 (which also clears the days), and a date before today.
+    // The extension refuses no days or more than 365 (which also clears the days), and a date before today.
     [Theory]
     [InlineData(0, 0, 0, "请输入正确的延期天数")]
     [InlineData(0, 366, 0, "延期天数不能大于365天，请重新输入！")]
@@ -418,7 +418,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.Empty(Forms("/vipInfo/vipCardTimesRenew"));
     }
 
-    // J65 (issue 9): leaving the amount asks the card type's recharge rule for the bonus (the server's amt), which
+    // Leaving the amount asks the card type's recharge rule for the bonus (the server's amt), which
     // makes the total; modpreamtflag 1 lets the cashier edit the bonus. A zero amount resets the bonus without asking.
     [Theory]
     [InlineData("500", 1, "50", 550, true)]
@@ -442,7 +442,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
             Assert.Equal("T1|V1|8001|500", Fields(asked.Single(), "typeid", "vipid", "vipno", "amt"));
     }
 
-    // J65: OK recharges the amount and the bonus shown, cash, as opertype 1; the server's card is kept and the
+    // OK recharges the amount and the bonus shown, cash, as opertype 1; the server's card is kept and the
     // recharge recorded (1: amount and bonus); the dialog closes.
     [Fact]
     public void Recharge_SendsAmountAndBonus_KeepsTheNewBalance()
@@ -471,7 +471,7 @@ public class MemberTimesCardJobsTests : ApiJobTests, IClassFixture<TimesCardMaps
         Assert.True(vm.winDialogResult);
     }
 
-    // J65: what the recharge refuses before any request: a card type that may not be topped up, an amount below the
+    // What the recharge refuses before any request: a card type that may not be topped up, an amount below the
     // type's lowest recharge, no amount and no bonus, a bonus that is no number, no member.
     [Theory]
     [InlineData(0, 0, "500", "50", true, "会员充值失败，请在后台设置此卡类型可续充！")]

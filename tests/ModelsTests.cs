@@ -4,7 +4,7 @@ namespace Tests;
 
 public class ModelsTests
 {
-    // The supervisor authorisation window (J13) titles itself with the permission's description.
+    // The supervisor authorisation window titles itself with the permission's description.
     [Fact]
     public void EnumDescriptionIsThePermissionName_OrEmptyForAnUndefinedValue()
     {

@@ -13,7 +13,7 @@ using static Tests.WebApiStubFixture;
 
 namespace Tests;
 
-/// <summary>Issue 11: orders, returns, stock and online orders (J92-J103), through the business calls of the order
+/// <summary>Orders, returns, stock and online orders, through the business calls of the order
 /// list, return, reverse, online order and setting view models.</summary>
 [Collection(LocalDb.Name)]
 public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
@@ -27,7 +27,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
     private static t_sale_paywayDto Line(string payid, string payname, decimal amt, string wxtrade = null) =>
         new() { sid = 1, spid = 1, saleid = "S1", payid = payid, payname = payname, payamt = amt, rramt = amt, rate = 1, wxtrade = wxtrade, wxclientid = wxtrade == null ? null : "B0001_1" };
 
-    // J93: the order detail window loads the sale from the server and shows its products among the project lines.
+    // The order detail window loads the sale from the server and shows its products among the project lines.
     [Fact]
     public void OrderDetail_ShowsTheProductsWithTheProjects()
     {
@@ -50,7 +50,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
 
     private const string RefundOk = @"{""result_code"":""200"",""biz_response"":{""result_code"":""REFUND_SUCCESS"",""data"":{""trade_no"":""R9"",""sn"":""SN9"",""payway"":""3""}}}";
 
-    // J94: a return the original way refunds the WeChat line through the gateway by its trade number, in cents; while
+    // A return the original way refunds the WeChat line through the gateway by its trade number, in cents; while
     // the gateway doesn't accept the refund the return stops with its message (no return bill is made).
     [Fact]
     public void ReturnOrder_RefundsTheWeChatLine_OnlyOnceTheGatewayAccepts()
@@ -113,7 +113,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         return sale;
     }
 
-    // J94: a partial return is kept as a bill to upload, so the upload straight after it sends the refund to the server.
+    // A partial return is kept as a bill to upload, so the upload straight after it sends the refund to the server.
     [Fact]
     public void PartReturn_IsSentByTheUploadAfterIt()
     {
@@ -130,7 +130,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Contains(sent, m => (string)m["saleid"] == "R1" && (string)m["returnbillno"] == "BS1" && (decimal)m["amt"] == -100);
     }
 
-    // J95: once the server has reversed the order, its local payments go, its lines leave the store's figures and the
+    // Once the server has reversed the order, its local payments go, its lines leave the store's figures and the
     // order is flagged reversed; a reversal the server refuses changes nothing here.
     [Fact]
     public void ReverseCheckout_ClearsThePaymentsOnlyWhenTheServerReverses()
@@ -151,7 +151,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(1, Db.ExecuteScalar<int>("select returnpay from t_sale_master where saleid = 'S1'"));
     }
 
-    // J96: the reversed order is paid again: the server gets the new payments, the local order keeps them and is no
+    // The reversed order is paid again: the server gets the new payments, the local order keeps them and is no
     // longer flagged reversed.
     [Fact]
     public void ResettleReversedOrder_SendsAndKeepsTheNewPayments()
@@ -173,7 +173,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(0, Db.ExecuteScalar<int>("select returnpay from t_sale_master where saleid = 'S1'"));
     }
 
-    // J97: the daily statement is asked for this machine over the chosen hours; its lines count the bills per payway.
+    // The daily statement is asked for this machine over the chosen hours; its lines count the bills per payway.
     [Fact]
     public void DailyStatement_IsAskedForThisMachine_AndCountsTheBills()
     {
@@ -192,7 +192,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(new[] { "现金 3", "微信 2" }, ((List<t_sale_obvinor_detailDto>)result.Data2).Select(d => $"{d.payway} {d.salecnt}"));
     }
 
-    // J98: the stock page lists all the store's containers (one unpaged call).
+    // The stock page lists all the store's containers (one unpaged call).
     [Fact]
     public void StockQuery_ListsTheContainers()
     {
@@ -205,7 +205,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal("0", (string)Requests("/container/findList").Single()["form"]["is_page"]);
     }
 
-    // J101: the online order page lists the mall orders of the day, newest first, with the total, and opens one's lines.
+    // The online order page lists the mall orders of the day, newest first, with the total, and opens one's lines.
     [Fact]
     public void OnlineOrders_AreListedAndOpened()
     {
@@ -222,7 +222,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(("SPA", 99m), (detail.SaleProjectDtos.Single().projectname, detail.SalePaywayDtos.Single().payamt));
     }
 
-    // J102: refunding an online order the original way refunds its WeChat payment (LANVOVEX), then keeps the return
+    // Refunding an online order the original way refunds its WeChat payment (LANVOVEX), then keeps the return
     // bill (negative, pointing at the order) and uploads it.
     [Fact]
     public void OnlineRefund_RefundsThePayment_AndUploadsTheReturnBill()
@@ -248,7 +248,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(1, Db.ExecuteScalar<int>("select upflag from t_sale_master where saleid = 'S9'"));
     }
 
-    // J103: the order settings (auto-print, voice) are saved for this store and read back when the window opens again.
+    // The order settings (auto-print, voice) are saved for this store and read back when the window opens again.
     [Fact]
     public void OrderSettings_AreSavedAndReadBack()
     {
@@ -264,7 +264,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(("1", "0"), (parameters.GetParameter("AutomaticPrintingflag"), parameters.GetParameter("VoiceBroadcastingflag")));
     }
 
-    // J103: a member-app order pushed to this machine (458) is announced by the voice setting (语音播报), not by the
+    // A member-app order pushed to this machine (458) is announced by the voice setting (语音播报), not by the
     // print setting (自动打印): with voice on and printing off it is announced (the amount spoken is logged).
     [Fact]
     public void PushedOrder_IsAnnouncedByTheVoiceSetting()
@@ -286,7 +286,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Contains("线上支付语音播放的内容：87.65", File.ReadAllText(log)[before.Length..]);
     }
 
-    // J96: on the resettle window a tender corrected down to the amount due leaves no change.
+    // On the resettle window a tender corrected down to the amount due leaves no change.
     [Fact]
     public void Resettle_CorrectedTenderLeavesNoChange()
     {
@@ -297,7 +297,7 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(0m, vm.ChangeAmount);
     }
 
-    // J96: cancelling the resettlement gives the member's sign-bill line back; a give-back the server refuses keeps
+    // Cancelling the resettlement gives the member's sign-bill line back; a give-back the server refuses keeps
     // the line paid and the window open, so that it can be tried again.
     [Fact]
     public void CancelResettle_KeepsALineTheServerDidNotGiveBack()

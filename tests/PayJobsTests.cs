@@ -37,7 +37,7 @@ public sealed class SaleMaps : IDisposable
     public void Dispose() => AutoMapper.Mapper.Reset();
 }
 
-/// <summary>Issue 10: payment and checkout (J80-J91), through PayViewModel and its dialogs' view models, or the business
+/// <summary>Payment and checkout, through PayViewModel and its dialogs' view models, or the business
 /// calls they make.</summary>
 [Collection(LocalDb.Name)]
 public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
@@ -72,7 +72,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         vm.PayCommand.Execute(payid);
     }
 
-    // J80: the room page locks the room's bill before the pay window opens; the window lists the store's active
+    // The room page locks the room's bill before the pay window opens; the window lists the store's active
     // payways, cash..05 first, then in the order of the store's payway hot keys.
     [Fact]
     public void Checkout_LocksTheBill_AndListsThePaywaysInKeyOrder()
@@ -113,7 +113,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     private static t_sale_paywayDto Pay(string saleid, string payid, decimal amt) => new() { sid = 1, spid = 1, saleid = saleid, payid = payid, payamt = amt, rramt = amt, rate = 1 };
 
-    // J81: PayEnd saves the sale in the t_sale_* tables (a payway's amount counts as actual or virtual income by its
+    // PayEnd saves the sale in the t_sale_* tables (a payway's amount counts as actual or virtual income by its
     // actualflag), uploads it, marks it uploaded, and frees the room.
     [Fact]
     public void Settle_StoresTheSale_UploadsIt_AndUnlocksTheRoom()
@@ -138,7 +138,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal("R1", (string)Requests("/salebill/nolockBill").Single()["form"]["roomids"]);
     }
 
-    // J90: an upload the server refuses keeps the sale pending (and counts the try); the re-upload sends it again.
+    // An upload the server refuses keeps the sale pending (and counts the try); the re-upload sends it again.
     [Fact]
     public void RefusedUpload_StaysPending_AndTheReuploadSendsItAgain()
     {
@@ -156,7 +156,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(2, Requests("/sale/saleflow.do").Count(r => ((string)r["form"]["data"]).Contains("B0002")));
     }
 
-    // J82 (SMS mode of MemberPayViewModel): a code is sent to the member's phone and the typed code is checked before
+    // SMS mode of MemberPayViewModel: a code is sent to the member's phone and the typed code is checked before
     // the card is charged (the charge itself, AM.Pay/WrittenPay, goes behind a WPF wait window and can't run here).
     [Fact]
     public void MemberPaySms_SendsACode_AndPassesOnlyTheRightOne()
@@ -174,7 +174,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal("13800000000", (string)Requests("/accountInfo/authMsmCode").Last()["form"]["mobile"]);
     }
 
-    // J82 signed bill: the member signs for the whole amount due, whatever value their card holds (the principal /
+    // Signed bill: the member signs for the whole amount due, whatever value their card holds (the principal /
     // bonus split is the card pay's).
     [Fact]
     public void SignedBill_SignsTheWholeAmountDue()
@@ -201,7 +201,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
 
     private const string WeChatCode = "134567890123456789";
 
-    // J83 (ShouQianBa): OnlinePayViewModel sends the scanned code with the amount in cents; while the customer hasn't
+    // ShouQianBa: OnlinePayViewModel sends the scanned code with the amount in cents; while the customer hasn't
     // paid, neither the pay nor the query ([支付查询], by the same trade number) reads as paid, so nothing completes; a
     // pending pay without an error_code is an unknown outcome, settled by the query.
     // Once the gateway reports the code paid, the pay succeeds and the query reads PAID, which completes the sale.
@@ -230,7 +230,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((string)pay["client_sn"], (string)Requests("/upay/v2/query").Last()["json"]["client_sn"]);
     }
 
-    // J83 (LANVOVEX): the code and amount go out with the terminal key in the body; USERPAYING, outer or inner, is no
+    // LANVOVEX: the code and amount go out with the terminal key in the body; USERPAYING, outer or inner, is no
     // payment.
     [Fact]
     public void LanvovexCode_SucceedsOnlyOncePaid()
@@ -250,7 +250,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(("T100", "K100", "5000", WeChatCode), ((string)pay["terminal_sn"], (string)pay["terminal_key"], (string)pay["total_amount"], (string)pay["dynamic_id"]));
     }
 
-    // J83 (LANVOVEX, BYPay): after 确定 these codes are settled by [支付查询], which records the pay with the gateway's
+    // LANVOVEX, BYPay: after 确定 these codes are settled by [支付查询], which records the pay with the gateway's
     // trade number once the gateway reports it paid in its own terms (LANVOVEX SUCCESS, BYPay LeShua's status 2).
     [Theory]
     [InlineData(EnumPaymentPlatForm.LANVOVEXPay, "/cpay/query", @"{""result_code"":""200"",""biz_response"":{""result_code"":""SUCCESS"",""data"":{""sn"":""SN8"",""trade_no"":""W8"",""order_status"":""SUCCESS""}}}", "SN8")]
@@ -281,7 +281,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         return "<leshua><resp_code>0</resp_code>" + string.Concat(fields.Select(f => $"<{f.Item1}>{f.Item2}</{f.Item1}>")) + $"<sign>{sign ?? LeShuaSign(fields)}</sign></leshua>";
     }
 
-    // J83 (LeShua): the code itself goes out behind a WPF wait window (HttpRequestLoading), which can't run here; the
+    // LeShua: the code itself goes out behind a WPF wait window (HttpRequestLoading), which can't run here; the
     // query that completes it can. Requests are signed (MD5 of the sorted fields and the key); a paid status counts only
     // with a valid reply signature, else it reads as failed (8).
     [Theory]
@@ -328,7 +328,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Empty(JArray.Parse(stub.Requests()));
     }
 
-    // J86: the coupon dialog lists the member's coupons for this sale; at PayEnd points-as-cash takes the points off.
+    // The coupon dialog lists the member's coupons for this sale; at PayEnd points-as-cash takes the points off.
     [Fact]
     public void Coupons_AreListedForTheSale_AndPointsAreTakenOff()
     {
@@ -347,7 +347,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(("V1", "C001", "200"), ((string)reduce["vipid"], (string)reduce["vipno"], (string)reduce["voucherPoint"]));
     }
 
-    // J86: a member's gift voucher for two of three fruit plates splits the line, each part priced by its own count; at
+    // A member's gift voucher for two of three fruit plates splits the line, each part priced by its own count; at
     // checkout the voucher's payment row is the gifted part (45.00 for 2), which the write-off and a refund then read.
     [Fact]
     public void GiftVoucherOnPartOfALine_PricesEachPartByItsCount_AndPaysTheGiftedPart()
@@ -379,7 +379,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((45m, 2), (voucher.payamt, voucher.giftqty));
     }
 
-    // J88: the deposits of the hand cards offset the amount due; what the server wrote off comes back as received.
+    // The deposits of the hand cards offset the amount due; what the server wrote off comes back as received.
     [Fact]
     public void DepositOffset_WritesOffTheHandCardsDeposits()
     {
@@ -393,7 +393,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(("H1,H2", "150"), ((string)form["roomhandcardid"], (string)form["writeamt"]));
     }
 
-    // J89: the print / shoe-print switches of the pay window are kept for the next checkout.
+    // The print / shoe-print switches of the pay window are kept for the next checkout.
     [Fact]
     public void PrintSwitches_AreKept()
     {
@@ -427,7 +427,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         return vm;
     }
 
-    // J84: a voucher the platform refuses at checkout leaves the bill as it was: the rest paid in cash saves the bill
+    // A voucher the platform refuses at checkout leaves the bill as it was: the rest paid in cash saves the bill
     // at its whole amount, on lines that add up to it.
     [Theory]
     [InlineData("douyin")]
@@ -446,7 +446,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(150m, Db.ExecuteScalar<decimal>("select sum(amt) from t_sale_project"));
     }
 
-    // J91: cancelling a checkout that a platform voucher part-paid takes the voucher back on its platform.
+    // Cancelling a checkout that a platform voucher part-paid takes the voucher back on its platform.
     [Fact]
     public void CancelCheckout_TakesThePlatformVoucherBack()
     {
@@ -460,7 +460,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(vm.saleMaster.saleid, (string)Form("/douyin/cancelPrepare")["saleid"]);
     }
 
-    // J91: cancelling gives back the deposits written off and unlocks the hand cards' bill.
+    // Cancelling gives back the deposits written off and unlocks the hand cards' bill.
     [Fact]
     public void CancelCheckout_ReturnsTheDeposits_AndUnlocksTheBill()
     {
@@ -476,7 +476,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal("H1,H2", (string)Requests("/salebill/nolockBill").Single()["form"]["handcardids"]);
     }
 
-    // J88: a reduction below the cashier's minimum discount is raised to that minimum, in the amount too.
+    // A reduction below the cashier's minimum discount is raised to that minimum, in the amount too.
     [Fact]
     public void CreditBelowTheMinimumDiscount_CreditsOnlyUpToIt()
     {
@@ -490,7 +490,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((true, 20m), (closed, dialog.DCreditAmount));
     }
 
-    // J88: removing a room from a rounded bill rounds the rest once.
+    // Removing a room from a rounded bill rounds the rest once.
     [Fact]
     public void RemovingARoomAfterRounding_RoundsTheRestOnce()
     {
@@ -506,7 +506,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((0.4m, 100m), (vm.MaLingAmount, vm.ReceivableAmount));
     }
 
-    // J88: the deposits of the hand card and of the room are each counted once.
+    // The deposits of the hand card and of the room are each counted once.
     [Fact]
     public void HandCardAndRoomDeposits_AreCountedOnce()
     {
@@ -521,7 +521,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((60m, 40m), (vm.DepositAmt, vm.ReceivableAmount));
     }
 
-    // J80: a project left out of the discount package picked next goes back to its list price.
+    // A project left out of the discount package picked next goes back to its list price.
     [Fact]
     public void NextPackageWithoutTheProject_RestoresItsListPrice()
     {
@@ -537,7 +537,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((100m, 100m, 100m), (vm.RoomDetailsList[0].ActualPrice, vm.RoomDetailsList[0].Price, vm.ReceivableAmount));
     }
 
-    // J81: the sale keeps the bed's name as it is, also when a member's sale writes its lines twice.
+    // The sale keeps the bed's name as it is, also when a member's sale writes its lines twice.
     [Fact]
     public void MembersSale_KeepsTheBedName()
     {
@@ -553,7 +553,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal("1床", Db.ExecuteScalar<string>("select bednames from t_sale_master"));
     }
 
-    // J91: a signed bill whose reversal the server refuses stays charged, and the cashier is told so.
+    // A signed bill whose reversal the server refuses stays charged, and the cashier is told so.
     [Fact]
     public void CancelCheckout_RefusedSignedBillReversal_IsNotCalledReturned()
     {
@@ -582,7 +582,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.False(Said(vm.saleMaster.billno + "取消结算\r\n相关币种金额已原路退回！"));
     }
 
-    // J80: a bill reduction of 20 takes 20 off a member's line already discounted from 100 to 90.
+    // A bill reduction of 20 takes 20 off a member's line already discounted from 100 to 90.
     [Fact]
     public void BillReductionPromotion_TakesItsAmountOffAMembersDiscountedLine()
     {

@@ -13,7 +13,7 @@ using Constants = ComBusinessLayer.BaseBusiness.Constants;
 namespace Tests;
 
 /// <summary>
-/// Issue 13: the push service (J113-J118). The broker is the local RabbitMQ that .ci/run installs and starts, with the
+/// The push service. The broker is the local RabbitMQ that .ci/run installs and starts, with the
 /// user RabbitService names; the exchange "yxx" is declared here as the back office has it.
 /// </summary>
 [Collection(LocalDb.Name)]
@@ -68,7 +68,7 @@ public class PushServiceTests : LocalDb, IDisposable
         JObject.Parse("{\"retcode\":\"" + retcode + "\",\"responsetime\":\"2024-05-06 07:08:09\""
             + (retmsg == null ? "" : ",\"retmsg\":\"" + retmsg + "\"") + ",\"data\":" + data + "}");
 
-    // J113/J114: after login the program starts the service for this store and machine on the host in RabbitMQServerIP;
+    // After login the program starts the service for this store and machine on the host in RabbitMQServerIP;
     // the back office's pushes to the machine's key and to the broadcast key stamp the sync times, a message that is
     // not a JSON object is logged and the service goes on, and on exit the service leaves the broker.
     [Fact]
@@ -123,7 +123,7 @@ public class PushServiceTests : LocalDb, IDisposable
         Assert.True(gone, "queue " + queue + " still on the broker after UpdateProgram.Exit");
     }
 
-    // J114: a heartbeat with blank data leaves the last receive time as it was.
+    // A heartbeat with blank data leaves the last receive time as it was.
     [Fact]
     public void HeartbeatWithoutData_KeepsTheReceiveTime()
     {
@@ -134,7 +134,7 @@ public class PushServiceTests : LocalDb, IDisposable
         Assert.Equal("2024-05-06 07:08:09", Param(0, "RabbitReceiveDate"));
     }
 
-    // J116-J118: each push is handed to the hook its screen subscribes, with the payload parsed; the kitchen tickets
+    // Each push is handed to the hook its screen subscribes, with the payload parsed; the kitchen tickets
     // take their return flag from the code (690/692 new, 691/693 return), whatever the data says.
     [Theory]
     [InlineData("670", "{\"billid\":\"B1\",\"status\":1}", "UpdateProJectStatusAction(billid=B1)")]
@@ -170,7 +170,7 @@ public class PushServiceTests : LocalDb, IDisposable
 
     private static int Rows(string table, int sid) => Db.ExecuteScalar<int>("select count(*) from " + table + " where sid = " + sid);
 
-    // J115: the back office wipes this store's data (retmsg 1): projects, services and sales of this store go, another
+    // The back office wipes this store's data (retmsg 1): projects, services and sales of this store go, another
     // store's stay, and the room page is told to clear.
     [Fact]
     public void WipeAll_ClearsThisStoresTables()
@@ -186,7 +186,7 @@ public class PushServiceTests : LocalDb, IDisposable
         Assert.Equal(new[] { "ClearData" }, calls);
     }
 
-    // J115: a wipe by groups (retmsg 2) clears only the groups set to 1; group 202 has the room page reload its rooms.
+    // A wipe by groups (retmsg 2) clears only the groups set to 1; group 202 has the room page reload its rooms.
     [Fact]
     public void WipeGroups_ClearsOnlyTheGroupsSet()
     {

@@ -8,8 +8,8 @@ using VelmeVel.Update;
 
 namespace Tests;
 
-/// <summary>Remote orders from the app (J117), pushed to the room page and kept in the local DB.
-/// J08 (MainViewModel.MenuCommand loading a page into the Frame) is not tested: MainViewModel builds RoomAndTechnicianView,
+/// <summary>Remote orders from the app, pushed to the room page and kept in the local DB.
+/// The page navigation (MainViewModel.MenuCommand loading a page into the Frame) is not tested: MainViewModel builds RoomAndTechnicianView,
 /// whose constructor builds RoomListUserControlViewModel (BarCodeHook.Start: a Win32 keyboard hook, kernel32) and sets
 /// the DataContext of its XAML-named elements (techician, techicianright), which stay null when no XAML is loaded.</summary>
 [Collection(LocalDb.Name)]
@@ -24,7 +24,7 @@ public class RemoteOrderAndMenuJobsTests : LocalDb, IDisposable
         });
     }
 
-    // J117: the app orders 2 × "加水" for room R1 (push 677). ReceiveMethod parses the push and hands it to the room page's
+    // The app orders 2 × "加水" for room R1 (push 677). ReceiveMethod parses the push and hands it to the room page's
     // hook; the page's AddServiceMethods stores it with ServiceBusiness.InsertRoomOrderService (the page itself can't be
     // built here: its constructor starts BarCodeHook, a Win32 keyboard hook). ServiceBusiness.GetRoomOrderServices, with
     // the message centre's default filter (today, undelivered), reads it back as an app order of this store (no screen

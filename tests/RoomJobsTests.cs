@@ -83,7 +83,7 @@ public abstract class RoomApiTests : ApiJobTests, IDisposable
     }
 }
 
-/// <summary>Issue 7: the room page (J18-J44), called as RoomListUserControlViewModel, its dialogs and RoomOperationHelper call it.</summary>
+/// <summary>The room page, called as RoomListUserControlViewModel, its dialogs and RoomOperationHelper call it.</summary>
 [Collection(LocalDb.Name)]
 public class RoomJobsTests : RoomApiTests
 {
@@ -112,7 +112,7 @@ public class RoomJobsTests : RoomApiTests
     private static void AddKitchenPrinter(string port, string types = "T1,T3", int printWay = 1) =>
         Insert(new t_bi_print_info { SID = 1, Name = "热菜", IP = "127.0.0.1", Port = port, Status = 1, StopFlag = 0, CDPrintType = 0, PrinterPortType = 0, ProductTypeId = types, PrintWay = printWay, PrintTimes = 1, PageCharNum = 32 });
 
-    // J18: the board asks for every room sorted by isort ("0" floor and type go as empty) and reads the rooms with
+    // The board asks for every room sorted by isort ("0" floor and type go as empty) and reads the rooms with
     // their lines and the status totals; a picked room shows its order counts and its beds.
     [Fact]
     public void Board_ListsTheRoomsAndTotals_AndThePickedRoomsCountsAndBeds()
@@ -134,7 +134,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("R1", (string)Form("/salebill/getCount")["roomid"]);
     }
 
-    // J19: opening sends the guest count as qty (opentype 1 = room); the open time comes back apart and the room
+    // Opening sends the guest count as qty (opentype 1 = room); the open time comes back apart and the room
     // is then stored open (status 4) and its keep-room reminder dropped.
     [Fact]
     public void OpenRoom_SendsTheGuests_StoresTheRoomOpen_AndDropsItsReminder()
@@ -157,7 +157,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Null(new RoomBusines().GetRoomKeepTimeWarn("R1"));
     }
 
-    // J20: an order goes as one JSON product list (amt = qty x price, discount 100); the room comes back with its
+    // An order goes as one JSON product list (amt = qty x price, discount 100); the room comes back with its
     // lines, and the kitchen lines of the printer's product types print at its network printer under its name.
     [Fact]
     public void Order_SendsTheProductList_AndPrintsTheKitchenTicket()
@@ -189,7 +189,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.DoesNotContain("可乐", ticket);
     }
 
-    // J20: kitchen lines go to each printer whose type list holds their type as a whole entry, on one ticket
+    // Kitchen lines go to each printer whose type list holds their type as a whole entry, on one ticket
     // (PrintWay 1) or one ticket a line; lines that are no kitchen items (cookflag 0) never print.
     [Theory]
     [InlineData("T1,T3", 1, new[] { "炒饭 面条" })]
@@ -218,7 +218,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal(tickets, printer.Tickets().Select(t => string.Join(" ", names.Where(t.Contains))));
     }
 
-    // J21: a service call sends the picked services as one JSON list; the room's service list comes back.
+    // A service call sends the picked services as one JSON list; the room's service list comes back.
     [Fact]
     public void CallService_SendsTheServices_AndGetsTheRoomsServiceList()
     {
@@ -236,7 +236,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("SV1", (string)JArray.Parse((string)form["servicelist"]).Single()["serviceid"]);
     }
 
-    // J22: dispatching sends the projects with their technicians as one JSON list under a batch id (a missing
+    // Dispatching sends the projects with their technicians as one JSON list under a batch id (a missing
     // server note gives no message); re-dispatching a line sends it again and takes the new bill id.
     [Fact]
     public void Dispatch_SendsTheProjectsWithTechnicians_AndRedispatchTakesTheNewBill()
@@ -261,7 +261,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("B1|U8|PJ1|0|0", Fields(Form("/sale/noticeUserProject"), "aboutbillid", "tid", "projectid", "clockup", "workoverflag"));
     }
 
-    // J23: clocking on and off sends the line's bill with status 1 / 2 and gets the room back; fixing the start
+    // Clocking on and off sends the line's bill with status 1 / 2 and gets the room back; fixing the start
     // sends the new time as the shop's PC writes it.
     [Fact]
     public void ClockOnOff_SendsTheStatus_AndTheFixedStartTime()
@@ -281,7 +281,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("B1|2025/3/1 10:05:00", Fields(Form("/salebill/updateClockTime"), "billid", "starttime"));
     }
 
-    // J24: adding clock sends the line's bill, the project and the quantity; the room comes back.
+    // Adding clock sends the line's bill, the project and the quantity; the room comes back.
     [Fact]
     public void AddClock_SendsTheLineProjectAndQuantity()
     {
@@ -293,7 +293,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("B1|PJ1|1.5|0", Fields(Form("/salebill/addClock"), "billid", "projectid", "qty", "jobeditflag"));
     }
 
-    // J25: returning a clock sends the line, the reason and the room (or hand card); the room comes back.
+    // Returning a clock sends the line, the reason and the room (or hand card); the room comes back.
     [Fact]
     public void ReturnClock_SendsTheLineAndTheReason()
     {
@@ -305,7 +305,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("B1|客人不满意|R1|", Fields(Form("/salebill/returnClock"), "billid", "remark", "roomid", "handcardid"));
     }
 
-    // J26: amending a line: the new project goes with its minutes and referee, a new clock type by bill, a product's
+    // Amending a line: the new project goes with its minutes and referee, a new clock type by bill, a product's
     // referee by line id; each comes back from the server.
     [Fact]
     public void AmendLine_ProjectClockTypeAndReferee()
@@ -326,7 +326,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("O1|U3|J1|L1", Fields(Form("/salebill/updateProductRef"), "onlyid", "refid", "refjobid", "reftlid"));
     }
 
-    // J27: a product discount of 8.5 goes as "85.0" with the new amount by line id, and the bill's projects and
+    // A product discount of 8.5 goes as "85.0" with the new amount by line id, and the bill's projects and
     // products come back; giving a line away sends it by bill id.
     [Fact]
     public void DiscountAndGiveAway()
@@ -344,7 +344,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("O1|B1|0", Fields(Form("/salebill/giveProductOrProject"), "onlyid", "billid", "jobeditflag"));
     }
 
-    // J28: returning a product sends the line, reason and quantity; a kitchen product (cookflag 1) then prints a
+    // Returning a product sends the line, reason and quantity; a kitchen product (cookflag 1) then prints a
     // cancel ticket, titled "(退)", at the kitchen printer of its type.
     [Fact]
     public void ReturnProduct_SendsTheLine_AndPrintsTheKitchenCancelTicket()
@@ -366,7 +366,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Contains("炒饭", ticket);
     }
 
-    // J29: delivering products sends their line ids (and counters) as a JSON list; delivering or undoing services
+    // Delivering products sends their line ids (and counters) as a JSON list; delivering or undoing services
     // sends the ids comma-joined, and the room's service list comes back.
     [Fact]
     public void Delivery_OfProductsAndServices_AndUndo()
@@ -387,7 +387,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("S1", (string)Form("/salebill/delService")["onlyid"]);
     }
 
-    // J30: changing room moves the bill from the old room to the new one; a hand card is bound to a room by id and
+    // Changing room moves the bill from the old room to the new one; a hand card is bound to a room by id and
     // name, and unbound with both empty.
     [Fact]
     public void ChangeRoom_AndBindOrUnbindTheHandCard()
@@ -405,7 +405,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal(new[] { "H1|R2|102", "H1||" }, binds);
     }
 
-    // J31: a transfer sends the picked lines (bill and line ids as JSON) to the new room; when the old room is to
+    // A transfer sends the picked lines (bill and line ids as JSON) to the new room; when the old room is to
     // be given back, its bill is then closed (opentype 1 = room).
     [Fact]
     public void Transfer_MovesThePickedLines_AndClosesTheOldRoom()
@@ -424,7 +424,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("1|R1|", Fields(Form("/salebill/clockBill"), "opentype", "roomid", "handcardid"));
     }
 
-    // J32: a bed transfer reads both rooms' beds and moves the old bed to the new one in one call; a bed is set in
+    // A bed transfer reads both rooms' beds and moves the old bed to the new one in one call; a bed is set in
     // use/free by id, and a line is put on a bed, the room coming back.
     [Fact]
     public void Beds_TransferStatusAndLineBed()
@@ -446,7 +446,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("O1|B1|BD5|5号床", Fields(Form("/salebill/updateBed"), "onlyid", "billid", "bedid", "bedname"));
     }
 
-    // J33: merging rooms sends the group (id and name of each room) under the room the dialog was opened for.
+    // Merging rooms sends the group (id and name of each room) under the room the dialog was opened for.
     [Fact]
     public void MergeRooms_SendsTheGroup()
     {
@@ -460,7 +460,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal(new[] { "R1", "R2" }, JArray.Parse((string)form["roomlist"]).Select(r => (string)r["roomid"]));
     }
 
-    // J34: a housekeeping status goes to the server first; once accepted the room is stored with it.
+    // A housekeeping status goes to the server first; once accepted the room is stored with it.
     [Fact]
     public void Housekeeping_SendsTheStatus_ThenStoresIt()
     {
@@ -476,7 +476,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal(2, new RoomBusines().GetRoomInfoByRoomId("R1").roomstatus);
     }
 
-    // J35: lights go through the cloud (the room and 1 = on / 0 = off) when the store has an IoT light key from
+    // Lights go through the cloud (the room and 1 = on / 0 = off) when the store has an IoT light key from
     // its login parameters or G4DING 1/2; otherwise they are only queued for the local light controller.
     [Theory]
     [InlineData("pk-1", null, 1, true)]
@@ -498,7 +498,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal(cloud ? 0 : 1, CommBusiness.CtrlLightList.Count(l => l.roomid == "R1" && l.lampnum == 5 && l.lightstatus == status));
     }
 
-    // J36: timed billing starts, reads the running fee (hours, minutes, amount) and ends on the server, each
+    // Timed billing starts, reads the running fee (hours, minutes, amount) and ends on the server, each
     // giving the room back; ending drops the room's keep-room reminder.
     [Fact]
     public void TimedBilling_StartReadEnd()
@@ -518,7 +518,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal(new[] { "R1", "R1", "R1" }, JArray.Parse(stub.Requests()).Select(r => (string)r["form"]["roomid"]));
     }
 
-    // J36: the billing-mode dialog pages the modes (total and pages come back apart) and sets the room's mode;
+    // The billing-mode dialog pages the modes (total and pages come back apart) and sets the room's mode;
     // "rest" flips the room's night flag.
     [Fact]
     public void BillingMode_PagesTheModes_SetsTheRoomsMode_AndTheNightFlag()
@@ -538,7 +538,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal((1, "1"), (night.nightflag, (string)Form("/roominfo/updateRoomNightflag")["nightflag"]));
     }
 
-    // J37: the keep-room reminder is kept as one row per room, saved again over the old one, and read back by
+    // The keep-room reminder is kept as one row per room, saved again over the old one, and read back by
     // the board for a room in timed billing.
     [Fact]
     public void KeepRoomReminder_OneRowPerRoom()
@@ -553,7 +553,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal(1, Db.ExecuteScalar<int>("select count(*) from t_room_timingreminder"));
     }
 
-    // J38: a room memo goes by room and comes back on the room; a hand-card memo goes to the same endpoint by card.
+    // A room memo goes by room and comes back on the room; a hand-card memo goes to the same endpoint by card.
     [Fact]
     public void Memos_OnRoomAndHandCard()
     {
@@ -567,7 +567,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal(new[] { "R1||VIP客人", "|H1|寄存包" }, sent);
     }
 
-    // J39: checking out a paid room closes its bill on the server, switches its light off (cloud) and writes the
+    // Checking out a paid room closes its bill on the server, switches its light off (cloud) and writes the
     // paid project lines' clock times to the stored sale.
     [Fact]
     public void CheckOut_ClosesTheBill_LightOff_AndStoresTheClockTimes()
@@ -587,7 +587,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("2025-03-01 10:00:00|2025-03-01 11:00:00", Db.ExecuteScalar<string>("select starttime || '|' || endtime from t_sale_project where billid = 'B1'"));
     }
 
-    // J43: a card read at the reader is looked up by its lock number in the local cards, then its bill is asked
+    // A card read at the reader is looked up by its lock number in the local cards, then its bill is asked
     // for by card id and shown with its lines and open time.
     [Fact]
     public void ReadCard_FindsTheCardByLock_ThenItsBill()
@@ -606,7 +606,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Null(new HandBusiness().GetHandCardCountByLocknum("L99"));
     }
 
-    // J44: the card-mode order takes the card from the local cards and sends the products with it; the server's
+    // The card-mode order takes the card from the local cards and sends the products with it; the server's
     // note on the order (e.g. low stock) is passed on.
     [Fact]
     public void CardModeOrder_SendsTheProductsWithTheCard_AndPassesTheNoteOn()
@@ -625,7 +625,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("H1|A008|BAT2", Fields(Form("/salebill/setProductList"), "handcardid", "handcardno", "batchid"));
     }
 
-    // J44: a card-mode order (no room) in a shop with one active counter and counter delivery ("1") is accepted and
+    // A card-mode order (no room) in a shop with one active counter and counter delivery ("1") is accepted and
     // its kitchen ticket prints.
     [Fact]
     public void CardModeOrder_WithOneCounter_PrintsTheKitchenTicket()
@@ -642,7 +642,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Contains("炒饭", printer.Tickets().Single());
     }
 
-    // J22: each set meal in one dispatch goes with its own referee.
+    // Each set meal in one dispatch goes with its own referee.
     [Fact]
     public void Dispatch_SetMealsKeepTheirOwnReferee()
     {
@@ -687,7 +687,7 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal((false, ""), (unanswered.Success, unanswered.Message));
     }
 
-    // J18: the board retries an unreadable room list (up to six requests in all) and then reports it; a refusal is
+    // The board retries an unreadable room list (up to six requests in all) and then reports it; a refusal is
     // reported at once.
     [Theory]
     [InlineData("{\"retcode\":0,\"data\":{}}", 6, "多次查询房间信息失败")]

@@ -37,7 +37,7 @@ public sealed class ShiftMaps : IDisposable
 
 /// <summary>
 /// A real FTP server on a free local port (Debian's python3-pyftpdlib, which .ci/run installs), with one user who may
-/// write, as the log upload of J109 reaches it at Constants.UpLoadFtpServerURI (Program.Main: TEST_FTP_URI).
+/// write, as the log upload reaches it at Constants.UpLoadFtpServerURI (Program.Main: TEST_FTP_URI).
 /// </summary>
 public sealed class LocalFtpServer : IDisposable
 {
@@ -72,10 +72,10 @@ public sealed class LocalFtpServer : IDisposable
 }
 
 /// <summary>
-/// Issue 12: shift handover and settings (J105, J106, J108-J112), through the business calls ShiftUserControlViewModel,
+/// Shift handover and settings, through the business calls ShiftUserControlViewModel,
 /// HandOverDetailViewModel and the SetManageFolder view models make, against the local DB, the web API stand-in and a
 /// local FTP server. Not here: printing the handover or a receipt (driver, USB, COM or LPT printers), the drawer test,
-/// the version check's download (J04) and the windows that ask for permission (BaseHelper, UserAuth).
+/// the version check's download and the windows that ask for permission (BaseHelper, UserAuth).
 /// </summary>
 [Collection(LocalDb.Name)]
 public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisposable
@@ -125,7 +125,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         return info;
     }
 
-    // J105: HandOverCmd saves the shift with its payway lines and ends the cashier's login, so the next login opens a
+    // HandOverCmd saves the shift with its payway lines and ends the cashier's login, so the next login opens a
     // new shift.
     [Fact]
     public void HandOver_SavesTheShiftAndItsPaywayLines_AndEndsTheLogin()
@@ -143,7 +143,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal(0, Db.ExecuteScalar<int>("select count(*) from t_sale_login"));
     }
 
-    // J105 (online): the unsent handovers go up with their lines; only an accepted upload marks them sent, so a
+    // Online: the unsent handovers go up with their lines; only an accepted upload marks them sent, so a
     // refused one goes again after the next handover or login.
     [Theory]
     [InlineData(true, 1)]
@@ -163,7 +163,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal(upflag, Db.ExecuteScalar<int>("select upflag from t_sale_obvinor"));
     }
 
-    // J105: the handover ticket (previewed on the tab, printed on handover when PrintFlag is 1) lists the payways
+    // The handover ticket (previewed on the tab, printed on handover when PrintFlag is 1) lists the payways
     // under their type with the shift totals.
     [Fact]
     public void Ticket_ListsThePaywaysAndTheShiftTotals()
@@ -226,7 +226,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal((itype, desc, 500m, 50m), (flow.itype, flow.itypedesc, flow.saleamt, flow.giveamt));
     }
 
-    // J104: the shift page opens when the shift holds a sale and a member operation: the query gives the sale's type
+    // The shift page opens when the shift holds a sale and a member operation: the query gives the sale's type
     // as a number and the member line's as text ('2'), and both lines are read.
     [Fact]
     public void Shift_WithASaleAndAMemberOperation_Opens()
@@ -249,7 +249,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal(today + "0002", handOver.InitOBVINOR().flowno);
     }
 
-    // J106: the history tab lists the chosen cashier's handovers of the period (today by default), newest first;
+    // The history tab lists the chosen cashier's handovers of the period (today by default), newest first;
     // the detail window shows a shift's lines summed per payway.
     [Fact]
     public void History_ListsTheCashiersShiftsOfThePeriod_AndTheDetailPerPayway()
@@ -270,7 +270,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal(new[] { ("现金", 100m, 100m), ("微信", 40m, 0m) }, detail.Select(d => (d.payway, d.saleamt, d.payableamt)));
     }
 
-    // J106 reprint: a saved handover's amounts are shown at the viewing user's rate (0 and 100 mean in full).
+    // Reprint: a saved handover's amounts are shown at the viewing user's rate (0 and 100 mean in full).
     [Theory]
     [InlineData(0, "100.00")]
     [InlineData(100, "100.00")]
@@ -299,7 +299,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         return new PrnModelBusiness().PrnPreviewTickInfo(master, vip, layout, send).Select(l => l.sPrnLineStr.Trim()).ToList();
     }
 
-    // J108: the settings page previews a receipt of the sample sale from the saved layout (paper, template, items),
+    // The settings page previews a receipt of the sample sale from the saved layout (paper, template, items),
     // without a printer.
     [Fact]
     public void Preview_BuildsTheSampleReceiptFromTheSavedLayout()
@@ -351,7 +351,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         }
     }
 
-    // J109: UpLogCmd zips the local database and the recent logs and puts both on the FTP server.
+    // UpLogCmd zips the local database and the recent logs and puts both on the FTP server.
     [Fact]
     public void UpLog_PutsTheZippedDatabaseAndLogsOnTheFtpServer()
     {
@@ -378,7 +378,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         }
     }
 
-    // J109: a server that refuses the program's login, or none at all, gives -1 ("上传失败").
+    // A server that refuses the program's login, or none at all, gives -1 ("上传失败").
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -402,7 +402,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
     private static t_appearancesetting Skin(string id, int type, string color) =>
         new() { sid = 1, spid = 1, appearancesettingid = id, appearancesettingtype = type, kxroomcolor = color };
 
-    // J110: OK saves the chosen room skin and its id as the default; the room board reads them back.
+    // OK saves the chosen room skin and its id as the default; the room board reads them back.
     [Fact]
     public void Appearance_SavedSkinAndDefault_AreWhatTheBoardReads()
     {
@@ -432,7 +432,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal(shown, new ICardSkinBusiness().GetDefaultCardSkin(defaultId, 0).appearancesettingid);
     }
 
-    // J111: KitchenAddView saves a new kitchen printer for this store, then an edit of it; the list shows it and a
+    // KitchenAddView saves a new kitchen printer for this store, then an edit of it; the list shows it and a
     // delete removes it.
     [Fact]
     public void KitchenPrinter_IsAddedEditedAndDeleted()
@@ -451,7 +451,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Empty(kitchens.GetKitchenList());
     }
 
-    // J111: the shortcut page starts from the default keys (sid 0); OK saves them, as edited and in order, as this
+    // The shortcut page starts from the default keys (sid 0); OK saves them, as edited and in order, as this
     // store's keys, which the main window then uses; the defaults stay.
     [Fact]
     public void ShortcutKeys_AreSavedForTheStore_AndTheDefaultsKept()
@@ -474,7 +474,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal(new[] { "F9", "F8" }, keys.GetShortCutKeyList<t_shortcutkeyDto>(ShortCutKeyType.MainView, 0, true).Select(k => k.key));
     }
 
-    // J09/J111 (issue 25): a key given to a row in the settings page switches the row on, so after OK the main window
+    // A key given to a row in the settings page switches the row on, so after OK the main window
     // uses it; Escape clears the key and switches the row off again.
     [Fact]
     public void AKeyGivenInSettings_SwitchesItsRowOn_AndEscapeOff()
@@ -498,7 +498,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal((string.Empty, 0), (vm.selectModel.key, vm.selectModel.openflag));
     }
 
-    // J111: moving a main-window key down past a gap in seq (rows the mini version left out) swaps the two rows' seq.
+    // Moving a main-window key down past a gap in seq (rows the mini version left out) swaps the two rows' seq.
     [Fact]
     public void ShortcutKeys_MoveDownAcrossAGapInSeq()
     {
@@ -529,7 +529,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal((0, 1, code, key, 1), (row.sid, row.KeyType, row.paywaycode, row.key, row.openflag));
     }
 
-    // J112: the version log page lists the released versions apart from the preview ones.
+    // The version log page lists the released versions apart from the preview ones.
     [Fact]
     public void VersionLog_ListsReleasedVersionsApartFromPreviews()
     {
@@ -549,7 +549,7 @@ public class ShiftSettingsJobsTests : StubTests, IClassFixture<ShiftMaps>, IDisp
         Assert.Equal(("1020", "10000"), ((string)form["vcode"], (string)form["appid"]));
     }
 
-    // J112: a refused query comes back as a failure with the server's message, and the page shows no versions.
+    // A refused query comes back as a failure with the server's message, and the page shows no versions.
     [Fact]
     public void VersionLog_Refused_IsAFailureWithTheServersMessage()
     {

@@ -10,9 +10,9 @@ using static Tests.WebApiStubFixture;
 namespace Tests;
 
 /// <summary>
-/// Issue 6: the start and main-window jobs whose logic runs here (J03, J11, J13, J14, J17), against the web API
+/// The start and main-window jobs whose logic runs here, against the web API
 /// stand-in and the local database. The calls that go behind the WPF wait window (ZMHttpRequestLoading: the
-/// service-call list of J16, the system messages of J17) can't run here, nor can BaseHelper.OnlyCheckPermission
+/// service-call list, the system messages) can't run here, nor can BaseHelper.OnlyCheckPermission
 /// (its class names WPF types that don't load under .NET 10).
 /// </summary>
 [Collection(LocalDb.Name)]
@@ -20,7 +20,7 @@ public class StartJobsTests : StubTests
 {
     public StartJobsTests(WebApiStubFixture stub) : base(stub) { }
 
-    // J03: LoginView's update thread sends the running version without dots; an offered version comes back whole,
+    // LoginView's update thread sends the running version without dots; an offered version comes back whole,
     // with its forceupdate flag, which decides whether the prompt may be postponed.
     [Fact]
     public void UpdateCheck_SendsTheRunningVersion_AndReturnsTheOfferedOne()
@@ -34,7 +34,7 @@ public class StartJobsTests : StubTests
         Assert.Equal(("1020", "10000", "1"), ((string)form["vcode"], (string)form["appid"], (string)form["clienttype"]));
     }
 
-    // J03: no newer version (empty data) and a failed check both give null, and LoginView then shows nothing.
+    // No newer version (empty data) and a failed check both give null, and LoginView then shows nothing.
     [Theory]
     [InlineData(@"{""retcode"":0,""retmsg"":"""",""data"":{}}")]
     [InlineData(@"{""retcode"":0,""retmsg"":"""",""data"":null}")]
@@ -47,7 +47,7 @@ public class StartJobsTests : StubTests
         Assert.Null(CommBusiness.CheckUpdate("1020", "1"));
     }
 
-    // Issue 17.1: cloud calls made at once on two threads (the room page's refresh and the user's own call) are both answered.
+    // Cloud calls made at once on two threads (the room page's refresh and the user's own call) are both answered.
     [Fact]
     public void CloudCalls_OnTwoThreadsAtOnce_AreBothAnswered()
     {
@@ -61,7 +61,7 @@ public class StartJobsTests : StubTests
         }
     }
 
-    // J11: LoginUserChangePwdViewModel sends the logged-in user's id with the old, new and confirmed password;
+    // LoginUserChangePwdViewModel sends the logged-in user's id with the old, new and confirmed password;
     // a refusal comes back with the server's message, which the view model shows.
     [Fact]
     public void ChangePassword_SendsTheUserAndThePasswords_AndPassesARefusalOn()
@@ -79,7 +79,7 @@ public class StartJobsTests : StubTests
         Assert.Equal(("U1", "123456", "654321", "654321"), ((string)form["userid"], (string)form["pwd"], (string)form["newpwd"], (string)form["newpwd2"]));
     }
 
-    // J13: UserAuthViewModel sends the supervisor's code and password with the menu code "0" + the permission's
+    // UserAuthViewModel sends the supervisor's code and password with the menu code "0" + the permission's
     // value (换项目 = 114 → "0114"); only the server's yes lets the action continue.
     [Fact]
     public void SupervisorAuth_SendsTheMenuCodeOfThePermission()
@@ -95,7 +95,7 @@ public class StartJobsTests : StubTests
         Assert.Equal(("0114", true, false, "无此权限"), (paycode, granted.Success, refused.Success, refused.Message));
     }
 
-    // J14: a manual exchange (LoginLoadingViewModel(false)) first uploads this store's paid sales not yet sent, in one
+    // A manual exchange (LoginLoadingViewModel(false)) first uploads this store's paid sales not yet sent, in one
     // "data" field, and flags those the server accepted; sent, unpaid, voided and other stores' sales stay out.
     [Fact]
     public void DataExchange_UploadsTheUnsentSalesFirst_AndFlagsThem()
@@ -114,7 +114,7 @@ public class StartJobsTests : StubTests
         Assert.Equal(new[] { "NEW", "PART", "SENT" }, Db.Query<string>("select saleid from t_sale_master where upflag = 1 order by saleid"));
     }
 
-    // J17: the room red-list reminder sends the typed text as it is.
+    // The room red-list reminder sends the typed text as it is.
     [Fact]
     public void RoomReminder_SendsTheTypedText()
     {

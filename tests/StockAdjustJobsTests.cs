@@ -28,7 +28,7 @@ public sealed class StockMaps : IDisposable
     public void Dispose() => AutoMapper.Mapper.Reset();
 }
 
-/// <summary>Issue 11: the stock adjustment slip (J99, J100: import from an .xls file) and the reverse checkout's refusal
+/// <summary>The stock adjustment slip (and its import from an .xls file) and the reverse checkout's refusal
 /// after handover, through StockAdjustMainViewModel and OrderListUserControlViewModel as their views call them.</summary>
 [Collection(LocalDb.Name)]
 public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDisposable
@@ -97,7 +97,7 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
             return MessageBox.Texts.Skip(before).ToArray();
     }
 
-    // J100: an "other stock in" slip on the bar cabinet takes each valid row of the file as a line (a product twice is two
+    // An "other stock in" slip on the bar cabinet takes each valid row of the file as a line (a product twice is two
     // lines; a barcode typed as a number, as Excel keeps it in the template's unformatted column, is found too), priced
     // at its sell price, with the stock figures the server gives for the slip's cabinets, asked once per product; the
     // user is told how many rows were processed and taken.
@@ -123,7 +123,7 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
         Assert.Contains("共处理【3】条数据\r\n【3】条导入成功\r\n【0】条导入失败", texts);
     }
 
-    // J100 row rules: an unknown barcode, a product not kept in stock (stockflag 0) and a quantity not above zero each
+    // Import row rules: an unknown barcode, a product not kept in stock (stockflag 0) and a quantity not above zero each
     // fail the row with their reason; a row without a quantity fails with no reason; a row whose barcode cell is blank is
     // skipped uncounted. No failed row becomes a line.
     [Theory]
@@ -145,7 +145,7 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
         Assert.Empty(Forms(StockPath));
     }
 
-    // J99: a transfer slip saves once: the bar cabinet out, the store room in (names from the server's list), the
+    // A transfer slip saves once: the bar cabinet out, the store room in (names from the server's list), the
     // creator, the handler picked (both by user code, as POSpcusercodeShow 1 has it) and the memo, with its lines in
     // order priced at the sell price; the user is told it is done.
     [Fact]
@@ -171,7 +171,7 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
         Assert.Contains(Window.Shown.ToArray().Select(w => (dynamic)w), w => w.GetType().Name == "CMessageBoxWindow" && (string)w.MessageBoxText == Constants.OperSuccessfully);
     }
 
-    // Issue 11: a reverse checkout (confirmed Yes, the permission held) of an order dated at or before the login of the
+    // A reverse checkout (confirmed Yes, the permission held) of an order dated at or before the login of the
     // current shift (the earlier shift is handed over) is refused with its message and never reaches the server; one
     // dated after it, or with no handover login yet, is sent.
     [Theory]
@@ -200,7 +200,7 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
         Assert.Equal(refused ? new string[0] : new[] { "S1" }, Forms("/sale/newretPay").Select(f => (string)f["saleid"]));
     }
 
-    // J06 (first sync, LoginSyncTests): a page that doesn't read as rows fails (null), so the sync keeps the table.
+    // First sync (LoginSyncTests): a page that doesn't read as rows fails (null), so the sync keeps the table.
     [Fact]
     public void TableDown_PageNotReadAsRows_Fails()
     {

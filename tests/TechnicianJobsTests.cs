@@ -39,13 +39,13 @@ public sealed class StaffMaps : IDisposable
     public void Dispose() => Mapper.Reset();
 }
 
-/// <summary>Issue 8: the technician page (J53-J61), called as TechnicianManageUserControlViewModel and its dialogs call it.</summary>
+/// <summary>The technician page, called as TechnicianManageUserControlViewModel and its dialogs call it.</summary>
 [Collection(LocalDb.Name)]
 public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
 {
     public TechnicianJobsTests(WebApiStubFixture stub) : base(stub) { }
 
-    // J53: the board's filters come from this store's shifts and technician jobs, each with its "all" entry first
+    // The board's filters come from this store's shifts and technician jobs, each with its "all" entry first
     // (the board's list itself goes behind the wait window); a picked technician's current jobs (the filter goes as
     // JSON in "info") and recent sales (always status 2) read the server's paging and map the lines for the grid.
     [Fact]
@@ -76,7 +76,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal((2, 2), (sales.total, sales.list.Count));
     }
 
-    // J54: replacing the technician of a line from the technician side prices it from the local project
+    // Replacing the technician of a line from the technician side prices it from the local project
     // (钟 = lprice, ctype 1) and sends the edit as a clock change (jobeditflag 1); the line comes back mapped.
     [Fact]
     public void ReplaceTechnician_SendsTheProjectPriceAndReturnsTheLine()
@@ -93,7 +93,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal(("U2", "李四", 2m), (line.tid, line.Technician, line.Count));
     }
 
-    // J55: the rotation dialog loads the checked job and shift (daily flag "0"; the initial ranking "1"),
+    // The rotation dialog loads the checked job and shift (daily flag "0"; the initial ranking "1"),
     // and "confirm" sends the new order as userid/isort pairs in display order.
     [Fact]
     public void Rotation_LoadsTheQueue_AndSendsTheNewOrder()
@@ -111,7 +111,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal("[{\"userid\":\"U2\",\"isort\":1},{\"userid\":\"U1\",\"isort\":2}]", (string)Form("/artificer/changeSort")["detaillist"]);
     }
 
-    // J56: marking a technician sets user status 3, unmarking sets 0; a refusal brings the server's message.
+    // Marking a technician sets user status 3, unmarking sets 0; a refusal brings the server's message.
     [Fact]
     public void MarkAndUnmark_SendTheStatus_RefusalKeepsTheMessage()
     {
@@ -124,7 +124,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal((false, "技师上钟中"), (refused.Success, refused.Message));
     }
 
-    // J57 (and J61's punch-in of a booked technician not yet at work): one punch records the user, this
+    // Punch-in (also of a booked technician not yet at work): one punch records the user, this
     // machine's time, place "公司" and the technician's service name.
     [Fact]
     public void PunchIn_SendsTheUserAndTheLocalTime()
@@ -140,7 +140,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.InRange(time, before, DateTime.Now);
     }
 
-    // J58: a leave request takes the leave type from the store's list and the name and branch of the local
+    // A leave request takes the leave type from the store's list and the name and branch of the local
     // user; a cancel sends the bill, the user, the reason and status 0.
     [Fact]
     public void Leave_AskAndCancel()
@@ -162,7 +162,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal("LV1|U7|提前回来|0", Fields(Form("/leave/updatestatus"), "billid", "userid", "cencelremark", "status"));
     }
 
-    // J58: the leave list sends the period and leaves a blank leave type out; an answer without rows is an
+    // The leave list sends the period and leaves a blank leave type out; an answer without rows is an
     // empty list (the dialog iterates it).
     [Theory]
     [InlineData("", false, 0)]
@@ -180,7 +180,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal(typeSent, form["leavetype"] != null);
     }
 
-    // J59: the batch dialog lists the job's technicians, then sends the ticked ones as one JSON list with the
+    // The batch dialog lists the job's technicians, then sends the ticked ones as one JSON list with the
     // status (mark) or the clock flag (punch).
     [Fact]
     public void Batch_SendsTheTickedTechniciansAsOneList()
@@ -200,7 +200,7 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal("[\"U1\",\"U2\"]|1", Fields(Form("/sysuser/batchPunch"), "tlist", "clockflag"));
     }
 
-    // J60: clearing a stuck technician sends only the user to the bill-error endpoint.
+    // Clearing a stuck technician sends only the user to the bill-error endpoint.
     [Fact]
     public void ClearState_SendsTheUser()
     {

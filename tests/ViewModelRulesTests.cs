@@ -14,7 +14,7 @@ public class ViewModelRulesTests : StubTests, IClassFixture<TimesCardMaps>
 {
     public ViewModelRulesTests(WebApiStubFixture stub) : base(stub) => UseStubGateways();
 
-    /// <summary>Issue 10 (J80/J88): the pay window of room R1 with a project line (3 × 38) and a product line (1 × 10).
+    /// <summary>The pay window of room R1 with a project line (3 × 38) and a product line (1 × 10).
     /// Picking a discount package in the combo box reprices the lines (D85: project 85 %, product 50 %; DSP: special
     /// prices 30 and 8; "0": none), AmountHandle rounds the whole bill (0 to the yuan, 2 down), and a deposit the back
     /// office writes off for the room lowers what is still to pay.</summary>
