@@ -1,5 +1,5 @@
 @echo off
-rem Update script (J04): UpdateLoadingViewModel runs it after unzipping the update into Zip\, waits for it and exits.
+rem Update script: UpdateLoadingViewModel runs it after unzipping the update into Zip\, waits for it and exits.
 rem It starts itself again in a window of its own, which waits until VelmeVel.exe has exited,
 rem copies Zip\ over the program folder and starts VelmeVel.exe again.
 cd /d "%~dp0"
