@@ -59,16 +59,15 @@ namespace ComBusinessLayer.BaseBusiness
             }
            
             // Seconds round up to whole minutes: 61 s gives 2.
-            decimal fnMin = (decimal)Math.Ceiling(totalTime / 60.0m);
-            decimal addpriMin = (decimal)Math.Ceiling(addpriceTotalTime / 60.0m);
+            decimal fnMin = Math.Ceiling(totalTime / 60.0m);
+            decimal addpriMin = Math.Ceiling(addpriceTotalTime / 60.0m);
             decimal result = 0;
             if (room.PricingInfo.modetype == 1) //1-按分钟计费
             {
                 // Minutes round up to whole mmin blocks. For example, 25 min with mmin 10 gives 3
                 // × mprice. mmin must not be 0, because decimal division by zero throws. maxamt
                 // caps the result only when it is positive.
-                var onceTimeAmt = Math.Ceiling(fnMin / room.PricingInfo.mmin) * room.PricingInfo.mprice;
-                result = (decimal)onceTimeAmt;
+                result = Math.Ceiling(fnMin / room.PricingInfo.mmin) * room.PricingInfo.mprice;
                 if (result > room.PricingInfo.maxamt && room.PricingInfo.maxamt > 0)
                 {
                     result = room.PricingInfo.maxamt;
@@ -402,7 +401,7 @@ namespace ComBusinessLayer.BaseBusiness
                     }
                     else if (exceedtype == 3)
                     {
-                        var baseday = (decimal)(Math.Ceiling((decimal)(Math.Abs(sp.TotalSeconds)) / 60));
+                        var baseday = Math.Ceiling((decimal)(Math.Abs(sp.TotalSeconds)) / 60);
                         cost += ((currentCost / min) * baseday);
                     }
 
