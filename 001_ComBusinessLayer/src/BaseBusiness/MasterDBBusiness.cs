@@ -25,8 +25,8 @@ namespace ComBusinessLayer.BaseBusiness
                 Models.ClientModels.BusinessResult result = new PayBusiness().MasterCalc(Master, SalePaywaylist);
                 if (result.Success)
                 {
-                    Master = (t_sale_masterDto)((object[])result.ArrayData)[0];
-                    SalePaywaylist = (ObservableCollection<t_sale_paywayDto>)((object[])result.ArrayData)[1];
+                    Master = (t_sale_masterDto)result.ArrayData[0];
+                    SalePaywaylist = (ObservableCollection<t_sale_paywayDto>)result.ArrayData[1];
                 }
             }
         }
