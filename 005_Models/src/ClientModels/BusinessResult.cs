@@ -67,7 +67,7 @@ namespace Models.ClientModels
             // object, and Data stays null. The caller's array is kept by reference, not copied.
             this.Success = success;
             this.Message = message;
-            this.ArrayData = (object[])array;
+            this.ArrayData = array;
         }
 
         public BusinessResult(bool success, string message)
