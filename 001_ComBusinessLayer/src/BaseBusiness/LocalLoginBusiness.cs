@@ -54,7 +54,7 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             
-            store = ((IStoreBusiness)new StoreBusiness()).GetStoreById(strCurSotoreID);
+            store = new StoreBusiness().GetStoreById(strCurSotoreID);
             if (store == null)
             {
                 result.Success = false;
