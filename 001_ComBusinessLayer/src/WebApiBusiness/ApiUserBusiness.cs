@@ -417,9 +417,7 @@ namespace ComBusinessLayer.WebApiBusiness
                     else
                     {
                         RoomProjectDto obj = JsonConvert.DeserializeObject<RoomProjectDto>(such["data"].ToString());
-                        // The cast throws InvalidCastException if DtoMapper returns another type.
-                        // The catch then returns the exception text.
-                        RoomDetailsDto objResult = (RoomDetailsDto)DtoMapper.Convert<RoomProjectDto, RoomDetailsDto>(obj);
+                        RoomDetailsDto objResult = DtoMapper.Convert<RoomProjectDto, RoomDetailsDto>(obj);
                         return new BusinessResult(isSu, "", objResult);
                     }
                 }
@@ -527,7 +525,7 @@ namespace ComBusinessLayer.WebApiBusiness
                             // A missing detail.list node throws here, and the catch returns the
                             // message.
                             List<RoomProjectDto> list = JsonConvert.DeserializeObject<List<RoomProjectDto>>(such["data"]["detail"]["list"].ToString());
-                            obj.list = (ObservableCollection<RoomDetailsDto>)DtoMapper.Convert<List<RoomProjectDto>, ObservableCollection<RoomDetailsDto>>(list);
+                            obj.list = DtoMapper.Convert<List<RoomProjectDto>, ObservableCollection<RoomDetailsDto>>(list);
                         }
                         // When obj is null this still reports success with no object. When data
                         // itself is absent, control falls to the final return: success with an
@@ -728,7 +726,7 @@ namespace ComBusinessLayer.WebApiBusiness
                             List<RoomProjectDto> list = JsonConvert.DeserializeObject<List<RoomProjectDto>>(such["data"]["list"].ToString());
                             // The page rows go through the same RoomProjectDto to RoomDetailsDto
                             // mapping as in GetArtificerInfo.
-                            obj.list = (ObservableCollection<RoomDetailsDto>)DtoMapper.Convert<List<RoomProjectDto>, ObservableCollection<RoomDetailsDto>>(list);
+                            obj.list = DtoMapper.Convert<List<RoomProjectDto>, ObservableCollection<RoomDetailsDto>>(list);
                         }
                         return new BusinessResult(isSu, "", obj);
                     }
