@@ -108,9 +108,8 @@ namespace ComBusinessLayer.WebApiBusiness
                 return new BusinessResult(status, "", servicelist);
             }
 
-            // The cast to object makes this a plain reference test, which is true only when the
-            // key exists.
-            if (httpResult != null && (object)httpResult["retmsg"] != null)
+            // This is a plain reference test, which is true only when the key exists.
+            if (httpResult != null && httpResult["retmsg"] != null)
             {
                 var msg = httpResult["retmsg"].ToString();
                 return new BusinessResult(status, msg);
@@ -139,7 +138,7 @@ namespace ComBusinessLayer.WebApiBusiness
                 return new BusinessResult(status, "", servicelist);
             }
 
-            if (httpResult != null && (object)httpResult["retmsg"] != null)
+            if (httpResult != null && httpResult["retmsg"] != null)
             {
                 var msg = httpResult["retmsg"].ToString();
                 return new BusinessResult(status, msg);
