@@ -239,9 +239,7 @@ namespace ComBusinessLayer.BaseBusiness
                                 else
                                 {
                                     prnItemSet.iSolid = 0;
-                                    // The division is already integer division; Convert.ToInt32 of
-                                    // an int returns it unchanged.
-                                    prnItemSet.iItemWidth = Convert.ToInt32(int.Parse(PrnReceipt.PrnWordWidth) / 2);
+                                    prnItemSet.iItemWidth = int.Parse(PrnReceipt.PrnWordWidth) / 2;
                                     prnItemSet.iAutoWordrap = 0;
                                 }
                                 break;
@@ -277,7 +275,7 @@ namespace ComBusinessLayer.BaseBusiness
                                 else
                                 {
                                     prnItemSet.iSolid = 0;
-                                    prnItemSet.iItemWidth = Convert.ToInt32(int.Parse(PrnReceipt.PrnWordWidth) / 2);
+                                    prnItemSet.iItemWidth = int.Parse(PrnReceipt.PrnWordWidth) / 2;
                                     prnItemSet.iAutoWordrap = 1;
                                     prnItemSet.iPrnAlign = 0;
                                 }
@@ -1333,7 +1331,7 @@ namespace ComBusinessLayer.BaseBusiness
                         else
                         {
                             prnItemSet6.iSolid = 0;
-                            prnItemSet6.iItemWidth = Convert.ToInt32(int.Parse(PrnReceipt.PrnWordWidth) / 2);
+                            prnItemSet6.iItemWidth = int.Parse(PrnReceipt.PrnWordWidth) / 2;
                             prnItemSet6.iAutoWordrap = 0;
                         }
                         break;
@@ -1369,7 +1367,7 @@ namespace ComBusinessLayer.BaseBusiness
                         else
                         {
                             prnItemSet6.iSolid = 0;
-                            prnItemSet6.iItemWidth = Convert.ToInt32(int.Parse(PrnReceipt.PrnWordWidth) / 2);
+                            prnItemSet6.iItemWidth = int.Parse(PrnReceipt.PrnWordWidth) / 2;
                             prnItemSet6.iAutoWordrap = 1;
                             prnItemSet6.iPrnAlign = 0;
                         }
