@@ -737,8 +737,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// </summary>
         public static t_bi_parameter GetParameterByType(int sid, string code, string type)
         {
-            t_bi_parameter pm = DbHelper.DbContext.From<t_bi_parameter>().Where(i => i.sid == sid && i.code == code && i.type == type).Single();
-            return pm;
+            return DbHelper.DbContext.From<t_bi_parameter>().Where(i => i.sid == sid && i.code == code && i.type == type).Single();
         }
 
         public static string GetVarcharPrimaryID()
