@@ -309,14 +309,12 @@ namespace ComBusinessLayer.BaseBusiness
             if (DbHelper.DbContext.DbContextType == DbContextType.Sqlite)
             {
                 var sql = "PRAGMA table_info('" + TableName + "')";
-                List<TableColumnList> ColumnLists = DbHelper.DbContext.Query<TableColumnList>(sql).ToList(); ;
-                return ColumnLists;
+                return DbHelper.DbContext.Query<TableColumnList>(sql).ToList();
             }
             else if (DbHelper.DbContext.DbContextType == DbContextType.MsSql)
             {
                 var sql = "select CHARACTER_MAXIMUM_LENGTH as length,column_name as name,data_type as [type] from information_schema.columns where table_name=@TableName";
-                List<TableColumnList> ColumnLists = DbHelper.DbContext.Query<TableColumnList>(sql, new { TableName }).ToList(); ;
-                return ColumnLists;
+                return DbHelper.DbContext.Query<TableColumnList>(sql, new { TableName }).ToList();
             }
             else
                 return null;
