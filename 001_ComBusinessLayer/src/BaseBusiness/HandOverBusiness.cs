@@ -128,9 +128,7 @@ namespace ComBusinessLayer.BaseBusiness
             // HAVING drops payment methods whose net total is zero or negative.
             sqlstr += " group by t.paywayid, t.payway, t.handoverflag HAVING  sum(t.saleamt)>0 ";
             sqlstr += " order by t.paywayid, t.payway, t.handoverflag ";
-            List<t_sale_obvinor_detailDto> dbList = DbHelper.DbContext.Query<t_sale_obvinor_detailDto>(sqlstr).ToList();
-
-            return dbList;
+            return DbHelper.DbContext.Query<t_sale_obvinor_detailDto>(sqlstr).ToList();
 
         }
 
@@ -274,9 +272,7 @@ namespace ComBusinessLayer.BaseBusiness
 
             sqlstr += " group by t.itype, t.paywayid, t.payway, t.handoverflag ";
             sqlstr += " order by t.itype, t.paywayid, t.payway, t.handoverflag ";
-            List<t_sale_obvinor_detailDto> dbList = DbHelper.DbContext.Query<t_sale_obvinor_detailDto>(sqlstr).ToList();
-
-            return dbList;
+            return DbHelper.DbContext.Query<t_sale_obvinor_detailDto>(sqlstr).ToList();
         }
 
         //保存交班单信息
