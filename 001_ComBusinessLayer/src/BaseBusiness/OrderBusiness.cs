@@ -127,8 +127,7 @@ namespace ComBusinessLayer.BaseBusiness
         {
             var sql = @"select discountamt,amt,billflag,saletype,retailamt,roundamt from t_sale_master  where status = 1 and returnpay=0 and sid = " + info.sid + " and cashid = @operid" +
                 "        and billdate >= '" + info.logintime.ToString("yyyy-MM-dd HH:mm:ss") + "'  and billdate <= '" + info.logouttime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
-            var list = DbHelper.DbContext.Query<t_sale_masterDto>(sql, new SQLiteParameter[] { new SQLiteParameter("@operid", info.operid ?? "") }).ToList();
-            return list;
+            return DbHelper.DbContext.Query<t_sale_masterDto>(sql, new SQLiteParameter[] { new SQLiteParameter("@operid", info.operid ?? "") }).ToList();
         }
 
         public bool UpdateOrder(RoomDetailsDto roomDetailsDto)
