@@ -396,8 +396,7 @@ namespace ComBusinessLayer.BaseBusiness
         public bool IsExistTechnicianByProject(string tid, string projectid)
         {
             // True when the staff member is linked to the project, whatever their status.
-            bool bExist = DbHelper.DbContext.From<t_project_technician>().Where(i => i.projectid == projectid && i.tid == tid).Exists();
-            return bExist;
+            return DbHelper.DbContext.From<t_project_technician>().Where(i => i.projectid == projectid && i.tid == tid).Exists();
         }
 
         /// <summary>
