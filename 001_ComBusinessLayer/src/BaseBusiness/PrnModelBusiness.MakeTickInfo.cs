@@ -1011,7 +1011,7 @@ namespace ComBusinessLayer.BaseBusiness
                             case "实售价":
                                 // Products paid by gift or voucher show ￥0 as the actual price;
                                 // only paytype 0 shows the amount.
-                                if (TmpSaleMaster.SaleProductDtos[iPrnMiddle].paytype == 0)//赠送和券为0
+                                if (TmpSaleMaster.SaleProductDtos[iPrnMiddle].paytype == (int)PublicEnum.ProductOrProjectPaytype.normal)//赠送和券为0
                                 {
                                     TmpPrnMid.sItemValue = "￥" + TmpSaleMaster.SaleProductDtos[iPrnMiddle].amt.ToString("####0.00#");
                                 }
