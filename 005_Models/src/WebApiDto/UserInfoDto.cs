@@ -958,7 +958,7 @@ namespace Models.WebApiDto
             if (value != null)
             {
                 // clockflag 0 takes precedence over tstatus and shows the same set as status 1.
-                if (value.clockflag == 0)
+                if (value.clockflag == (int)YesNoEnum.否)
                 {
                     this.CJYYVisibility = System.Windows.Visibility.Visible;
                     this.QPVisibility = System.Windows.Visibility.Collapsed;
