@@ -476,7 +476,7 @@ namespace ComBusinessLayer.BaseBusiness
                 // When OperationMode is "2" the row labelled with the localized Main_Name string
                 // is left out. In this method sort numbers are fixed rather than counted, so sort
                 // number 2 then goes unused.
-                if (CommBusiness.OperationMode != "2")
+                if (CommBusiness.OperationMode != OperationModeEnum.美发.ToString("d"))
                 {
                     tmpPrnSetItem = new PrnItemSet();
                     tmpPrnSetItem.iAreaSort = 1;

@@ -43,7 +43,7 @@
                  aPrnItemSet.iPrnAlign = 2;
                  PrnItemSetList.Add(aPrnItemSet);
                  //6.2 区域
-                 if (CommBusiness.OperationMode != "2")  //自助模式不显示区域
+                 if (CommBusiness.OperationMode != OperationModeEnum.美发.ToString("d"))  //自助模式不显示区域
                  {
                      aPrnItemSet = new PrnItemSet();
                      aPrnItemSet.iAreaSort = 1;

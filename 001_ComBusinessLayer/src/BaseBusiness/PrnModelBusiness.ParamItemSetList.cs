@@ -209,7 +209,7 @@ namespace ComBusinessLayer.BaseBusiness
                 {
                     // Any OperationMode other than "2", null included, takes the localized
                     // Main_Name label. Mode "2" uses the fixed 手牌号 label instead.
-                    if (CommBusiness.OperationMode != "2")
+                    if (CommBusiness.OperationMode != OperationModeEnum.美发.ToString("d"))
                     {
                         PrnItemSetTemp = new PrnItemSet();
                         PrnItemSetTemp.iAreaSort = 2;

@@ -53,7 +53,7 @@ namespace ComBusinessLayer.BaseBusiness
                 prnItemSet.iPrnAlign = 2;
                 lstItemSet.Add(prnItemSet);
                 // The cashier line is added in every operation mode except "2".
-                if (CommBusiness.OperationMode != "2")
+                if (CommBusiness.OperationMode != OperationModeEnum.美发.ToString("d"))
                 {
                     // ---- cashier name ----
                     prnItemSet = new PrnItemSet();
@@ -303,7 +303,7 @@ namespace ComBusinessLayer.BaseBusiness
                 prnItemSet.iPrnAlign = 2;
                 lstItemSet.Add(prnItemSet);
                 // The cashier line is skipped in operation mode "2", matching layout 1.
-                if (CommBusiness.OperationMode != "2")
+                if (CommBusiness.OperationMode != OperationModeEnum.美发.ToString("d"))
                 {
                     // ---- cashier name ----
                     prnItemSet = new PrnItemSet();

@@ -613,7 +613,7 @@ namespace ComBusinessLayer.BaseBusiness
                             // label; every other setting is the same in both branches. Both
                             // branches use sort number 6 and a width from GetItemLen for the paper
                             // width at font 8.
-                            if (CommBusiness.OperationMode != "2")
+                            if (CommBusiness.OperationMode != OperationModeEnum.美发.ToString("d"))
                             {
                                 prnItemSet4.iAreaSort = 2;
                                 prnItemSet4.iPrnSortNo = 6;

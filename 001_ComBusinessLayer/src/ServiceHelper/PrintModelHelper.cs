@@ -53,7 +53,7 @@ namespace ComBusinessLayer.ServiceHelper
             ticketInfo.iHeigtTimes = 0;
             ticketInfos.Add(ticketInfo);
             // Operation mode "2" leaves out the room line.
-            if (CommBusiness.OperationMode != "2")
+            if (CommBusiness.OperationMode != OperationModeEnum.美发.ToString("d"))
             {
                 ticketInfo = new PrnTicketInfo();
                 ticketInfo.sPrnLineStr = LangHelper.GetXmlLocalizedString(Constants.Appointment_UpdateAppointmentName, "") + roomName;
@@ -414,7 +414,7 @@ namespace ComBusinessLayer.ServiceHelper
             ticketInfos.Add(ticketInfo2);
 
             // Operation mode "2" leaves out the room line, as on the other slips.
-            if (CommBusiness.OperationMode != "2")
+            if (CommBusiness.OperationMode != OperationModeEnum.美发.ToString("d"))
             {
                 PrnTicketInfo ticketInfo3 = new PrnTicketInfo();
                 strPrintInfo = LangHelper.GetXmlLocalizedString(Constants.Print_RoomName, "") + roomName;
@@ -645,7 +645,7 @@ namespace ComBusinessLayer.ServiceHelper
             ticketInfo2.iHeigtTimes = 1;
             ticketInfos.Add(ticketInfo2);
 
-            if (CommBusiness.OperationMode != "2")
+            if (CommBusiness.OperationMode != OperationModeEnum.美发.ToString("d"))
             {
                 PrnTicketInfo ticketInfo3 = new PrnTicketInfo();
                 strPrintInfo = LangHelper.GetXmlLocalizedString(Constants.Print_RoomName, "") + roomName;
