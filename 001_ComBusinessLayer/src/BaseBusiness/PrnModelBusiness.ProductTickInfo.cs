@@ -26,7 +26,7 @@ namespace ComBusinessLayer.BaseBusiness
             List<PrnTicketInfo> richTextBoxInfoList = new List<PrnTicketInfo>();
 
             int iDataLines = 1;//每次获取的最大数据行数，
-            int m_TTX = 0; //当前项是否有值，0为空
+            int iItemHasValue = 0; //当前项是否有值，0为空
             int i = 1;     //当前行已合并的列数
             int iCnt = 0;  //序号起始偏移
             int k = 1;
@@ -114,17 +114,17 @@ namespace ComBusinessLayer.BaseBusiness
                     r.sItemValue = NumsFormatStr(r.iItemDigits.Value, r.sItemValue);//因未统一前面是否传入格式化处理，故保留
                 if (string.IsNullOrWhiteSpace(r.sItemValue))
                 {
-                    m_TTX = 0;
+                    iItemHasValue = 0;
                     r.sItemValue = "";//把null值的情况改为空字符
                 }
                 else
-                    m_TTX = 1;
+                    iItemHasValue = 1;
                 r.sUserDefStr = r.sItemName;//配置处存储的名称
                 temp1 = r.iItemNamePrnYN == 0 ? r.sItemValue : r.sUserDefStr + ":" + r.sItemValue;
                 // An empty value that would stand alone on its own row is skipped, so no blank row
                 // is printed. AutoWordWrap is never set to true, so only the first three
                 // conditions decide this. The continue also skips the increment of i.
-                if (i == 1 && m_TTX == 0 && r.iAutoWordrap == 1 && !AutoWordWrap) continue;
+                if (i == 1 && iItemHasValue == 0 && r.iAutoWordrap == 1 && !AutoWordWrap) continue;
 
                 //票头或者明细合计整理前
                 //如果品名处理按2行处理，其余按1行
@@ -291,14 +291,14 @@ namespace ComBusinessLayer.BaseBusiness
                     // product or from the caller.
                     if (string.IsNullOrWhiteSpace(r.sItemValue))
                     {
-                        m_TTX = 0;
+                        iItemHasValue = 0;
                         r.sItemValue = "";//把null值的情况改为空字符
                     }
                     else
-                        m_TTX = 1;
+                        iItemHasValue = 1;
                     r.sUserDefStr = r.sItemName;//配置处存储的名称
                     temp1 = r.iItemNamePrnYN == 0 ? r.sItemValue : r.sUserDefStr + ":" + r.sItemValue;
-                    if (i == 1 && m_TTX == 0 && r.iAutoWordrap == 1 && !AutoWordWrap) continue;
+                    if (i == 1 && iItemHasValue == 0 && r.iAutoWordrap == 1 && !AutoWordWrap) continue;
                     PrnItemWordCutAndLine(temp1, r.iItemWidth.Value, r.iOverWidth.Value, ref temp, ref iDataLines);
                     content = SplitStrByLen(temp, r.iItemWidth.Value, r.iPrnAlign.Value);
 
@@ -370,9 +370,9 @@ namespace ComBusinessLayer.BaseBusiness
                 // Items with iPrnCurrentItem == 0 are skipped and do not count as columns.
                 if (r.iPrnCurrentItem != 0)
                 {
-                    // m_TTX is recomputed here from this footer item's own value before the check.
-                    m_TTX = string.IsNullOrWhiteSpace(r.sItemValue) ? 0 : 1;
-                    if (i == 1 && m_TTX == 0 && r.iAutoWordrap == 1 && !AutoWordWrap) continue;
+                    // iItemHasValue is recomputed here from this footer item's own value before the check.
+                    iItemHasValue = string.IsNullOrWhiteSpace(r.sItemValue) ? 0 : 1;
+                    if (i == 1 && iItemHasValue == 0 && r.iAutoWordrap == 1 && !AutoWordWrap) continue;
 
                     r.iOverWidth = 2;
                     //@@代表打印回车
