@@ -1283,21 +1283,21 @@ namespace ComBusinessLayer.BaseBusiness
         public static string GetFormatString(string Input)
         {
             string result = "";
-            string xx = "";
-            string yy = "";
+            string visiblePart = "";
+            string mask = "";
             if (string.IsNullOrWhiteSpace(Input))
             {
                 return "";
             }
             if (Input.Length > 4)
             {
-                xx = Input.Substring(0, Input.Length - 4);
-                yy = new string('*', 4);
+                visiblePart = Input.Substring(0, Input.Length - 4);
+                mask = new string('*', 4);
             }
             else
             {
-                xx = Input.Substring(0, 1);
-                yy = new string('*', Input.Length - 1);
+                visiblePart = Input.Substring(0, 1);
+                mask = new string('*', Input.Length - 1);
             }         
 
             if (Input.Length == 1)
@@ -1306,7 +1306,7 @@ namespace ComBusinessLayer.BaseBusiness
             }
             else
             {
-                result = xx + yy;
+                result = visiblePart + mask;
             }
             return result;
         }
