@@ -82,7 +82,7 @@ namespace ComBusinessLayer.BaseBusiness
             if (model == null)
                 return;
             // REPLACE deletes any row that conflicts on a unique constraint and inserts this one.
-            var sb = @"replace into t_oem ( id,oem_name,prefix,content,create_date,edit_date,del ) values ( @id,@oem_name,@prefix,@content,@create_date,@edit_date,@del )";
+            var sql = @"replace into t_oem ( id,oem_name,prefix,content,create_date,edit_date,del ) values ( @id,@oem_name,@prefix,@content,@create_date,@edit_date,@del )";
             var p1 = new System.Data.SQLite.SQLiteParameter("@id", model.id);
             var p2 = new System.Data.SQLite.SQLiteParameter("@oem_name", model.oem_name);
             var p3 = new System.Data.SQLite.SQLiteParameter("@prefix", model.prefix);
@@ -90,7 +90,7 @@ namespace ComBusinessLayer.BaseBusiness
             var p5 = new System.Data.SQLite.SQLiteParameter("@create_date", model.create_date);
             var p6 = new System.Data.SQLite.SQLiteParameter("@edit_date", model.edit_date);
             var p7 = new System.Data.SQLite.SQLiteParameter("@del", model.del);
-            DbHelper.DbContext.Execute(sb, new System.Data.SQLite.SQLiteParameter[] { p1, p2, p3, p4, p5, p6, p7 });
+            DbHelper.DbContext.Execute(sql, new System.Data.SQLite.SQLiteParameter[] { p1, p2, p3, p4, p5, p6, p7 });
         }
 
         public static void LoadOEM()
