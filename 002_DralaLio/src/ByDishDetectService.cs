@@ -134,10 +134,10 @@ namespace DralaLio
             string token = "";
             try
             {
-                string accessToken = "https://aip.baidubce.com/oauth/2.0/token?grant_type=client_credentials&client_id=" + apikey + "&client_secret=" + secKey;
+                string requestUrl = "https://aip.baidubce.com/oauth/2.0/token?grant_type=client_credentials&client_id=" + apikey + "&client_secret=" + secKey;
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
-                Log4NetService.NotesToFile("请求ByDishDetectService.refreshToken => " + accessToken.Split('?')[0]);
-                string resultJsonData = HttpUtils.httpPost(accessToken, parameters, 30);
+                Log4NetService.NotesToFile("请求ByDishDetectService.refreshToken => " + requestUrl.Split('?')[0]);
+                string resultJsonData = HttpUtils.httpPost(requestUrl, parameters, 30);
                 Log4NetService.NotesToFile("返回ByDishDetectService.refreshToken => " + (string.IsNullOrWhiteSpace(resultJsonData) ? "" : "已返回"));
                 if (!string.IsNullOrWhiteSpace(resultJsonData))
                 {
