@@ -25,6 +25,7 @@ using VelmeVel.UI;
 using VelmeVel.View.MemberManageFolder;
 using System.Windows.Controls;
 using SeviceLayer;
+using SeviceLayer.WXPayManage;
 
 namespace VelmeVel.ViewModel.MemberManageFolder
 {
@@ -600,7 +601,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
             // Only cardstatus 1 may have its serial removed. From the status commands below, 0 is
             // set by stop, 2 by lost and 3 by void.
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show("仅状态正常的会员才能删除IC卡序");
                 return;
@@ -663,7 +664,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
 
             // Changing the serial requires cardstatus 2, the status set by the lost command.
-            if (Member.cardstatus != 2)
+            if (Member.cardstatus != (int)MemberStatus.Loss)
             {
                 CMessageBox.Show(Constants.MemberSuppleNeedLostFirst);
                 return;
@@ -1165,7 +1166,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                         // without a dialog. Example: three matches with only one at status 1 means
                         // no dialog; two at status 1 means the dialog opens.
                         var tempMemeberMode = paramBusiness.GetParameter(CommBusiness.GetSID(), Constants.MemberSelectStatusFlag, "1");
-                        var canSelect = tempDtoVipInfoList.Where(c => c.cardstatus == 1);
+                        var canSelect = tempDtoVipInfoList.Where(c => c.cardstatus == (int)MemberStatus.Normal);
                         if (tempMemeberMode != null && tempMemeberMode.value == "1" && canSelect.Count() == 1)
                         {
                             var sel = canSelect.First();
@@ -1242,7 +1243,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 // always open the pick dialog.
                 if (tempMemeberMode != null && tempMemeberMode.value == "1")
                 {
-                    var canSelect = dtoVipInfoList.Where(c => c.cardstatus == 1);
+                    var canSelect = dtoVipInfoList.Where(c => c.cardstatus == (int)MemberStatus.Normal);
                     if (canSelect.Count() == 1)
                     {
                         Member = canSelect.First();
@@ -1469,7 +1470,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
             // Recharge needs cardstatus 1 and an unexpired card; CheckMember also refreshes the
             // type and store names shown.
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return;
@@ -1576,7 +1577,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
             // Point exchange refuses only cardstatus 0; unlike recharge it does not require status
             // 1 or check expiry.
-            if (Member.cardstatus == 0)
+            if (Member.cardstatus == (int)MemberStatus.Deny)
             {
                 CMessageBox.Show(Constants.MemberHasNotIssued);
                 return;
@@ -1621,7 +1622,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
             // Status 0 means already stopped, so stopping it again is refused.
-            if (Member.cardstatus == 0)
+            if (Member.cardstatus == (int)MemberStatus.Deny)
             {
                 CMessageBox.Show(Constants.MemberHasNotIssued);
                 return;
@@ -1636,7 +1637,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
 
             // 0 is the stopped status. Member is then replaced by the record the call returns in
             // Data.
-            BusinessResult br = apiMemberBusiness.UpdateCardStatus(Member, 0);
+            BusinessResult br = apiMemberBusiness.UpdateCardStatus(Member, (int)MemberStatus.Deny);
             if (!br.Success)
             {
                 CMessageBox.Show(br.Message);
@@ -1675,7 +1676,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             SetMemberTypeName();
 
             // Any status other than 1 (stopped, lost or voided) can be set back to 1 here.
-            if (Member.cardstatus == 1)
+            if (Member.cardstatus == (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberHasIssued);
                 return;
@@ -1686,7 +1687,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
 
-            BusinessResult br = apiMemberBusiness.UpdateCardStatus(Member, 1);
+            BusinessResult br = apiMemberBusiness.UpdateCardStatus(Member, (int)MemberStatus.Normal);
             if (!br.Success)
             {
                 CMessageBox.Show(br.Message);
@@ -1723,7 +1724,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
             // Status 3 is the voided status. A voided card is refused here, and after voiding
             // Member is cleared.
-            if (Member.cardstatus == 3)
+            if (Member.cardstatus == (int)MemberStatus.Remove)
             {
                 CMessageBox.Show(Constants.MemberHasVoided);
                 return;
@@ -1739,7 +1740,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
 
-            BusinessResult br = apiMemberBusiness.UpdateCardStatus(Member, 3);
+            BusinessResult br = apiMemberBusiness.UpdateCardStatus(Member, (int)MemberStatus.Remove);
             if (!br.Success)
             {
                 CMessageBox.Show(br.Message);
@@ -1775,7 +1776,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
             // Status 2 is the lost status, which the reissue and serial-change commands require.
-            if (Member.cardstatus == 2)
+            if (Member.cardstatus == (int)MemberStatus.Loss)
             {
                 CMessageBox.Show(Constants.MemberHasLosted);
                 return;
@@ -1791,7 +1792,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
 
-            BusinessResult br = apiMemberBusiness.UpdateCardStatus(Member, 2);
+            BusinessResult br = apiMemberBusiness.UpdateCardStatus(Member, (int)MemberStatus.Loss);
             if (!br.Success)
             {
                 CMessageBox.Show(br.Message);
@@ -1828,7 +1829,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
             // Reissue requires the lost status. Unlike the serial change, it passes Member itself
             // with true as the dialog flag.
-            if (Member.cardstatus != 2)
+            if (Member.cardstatus != (int)MemberStatus.Loss)
             {
                 CMessageBox.Show(Constants.MemberSuppleNeedLostFirst);
                 return;
@@ -1875,7 +1876,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 CMessageBox.Show(Constants.MemberSearchFirst);
                 return;
             }
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return;
@@ -1928,7 +1929,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 }
             }
 
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return;
@@ -1973,7 +1974,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
             // Deposit top-up, transfer and count-card top-up all need status 1 and an unexpired
             // card.
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return;
@@ -2020,7 +2021,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 CMessageBox.Show(Constants.MemberSearchFirst);
                 return;
             }
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return;
@@ -2065,7 +2066,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 CMessageBox.Show(Constants.MemberSearchFirst);
                 return;
             }
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return;
@@ -2114,7 +2115,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
             // Balance adjustment needs status 1 but, unlike the other money commands, does not
             // check expiry.
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return;
@@ -2139,7 +2140,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 CMessageBox.Show(Constants.MemberSearchFirst);
                 return;
             }
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return;
@@ -3242,7 +3243,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
             // Face registration needs status 1; face deletion below does not check status.
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return;
