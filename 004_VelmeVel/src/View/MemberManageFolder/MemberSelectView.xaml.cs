@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using VelmeVel.ViewModel.MemberManageFolder;
 using Models.DtoModels;
+using SeviceLayer.WXPayManage;
 
 namespace VelmeVel.View.MemberManageFolder
 {
@@ -101,7 +102,7 @@ namespace VelmeVel.View.MemberManageFolder
             if (model != null)
             {
                 // Any card status other than 1 paints the row red.
-                if (model.cardstatus!=1)
+                if (model.cardstatus!=(int)MemberStatus.Normal)
                 {
                     dr.Background = Brushes.Red;
                 }

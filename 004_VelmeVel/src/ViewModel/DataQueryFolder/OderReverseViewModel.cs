@@ -16,6 +16,7 @@ using Models.ClientModels;
 using Models.DBModels;
 using Models.DtoModels;
 using SeviceLayer;
+using SeviceLayer.WXPayManage;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -608,19 +609,19 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             {
                 // Card status 0, 2 and 3 are rejected and clear Member. Any other status passes on
                 // to the expiry check.
-                if (Member.cardstatus == 0)
+                if (Member.cardstatus == (int)MemberStatus.Deny)
                 {
                     CMessageBox.Show($"当前会员已经停用,无法使用");
                     Member = null;
                     return;
                 }
-                if (Member.cardstatus == 2)
+                if (Member.cardstatus == (int)MemberStatus.Loss)
                 {
                     CMessageBox.Show("当前会员已经挂失,无法使用");
                     Member = null;
                     return;
                 }
-                if (Member.cardstatus == 3)
+                if (Member.cardstatus == (int)MemberStatus.Remove)
                 {
                     CMessageBox.Show("当前会员已经作废,无法使用");
                     Member = null;
@@ -688,9 +689,9 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                         // dialog.
                         if (statusFlag != null && statusFlag.value == "1")
                         {
-                            if (memberResult.Where(c => c.cardstatus == 1).Count() == 1)//卡状态为1 --会员正常
+                            if (memberResult.Where(c => c.cardstatus == (int)MemberStatus.Normal).Count() == 1)//卡状态为1 --会员正常
                             {
-                                var temp = memberResult.Where(c => c.cardstatus == 1).First();
+                                var temp = memberResult.Where(c => c.cardstatus == (int)MemberStatus.Normal).First();
                                 code = temp.vipid;
                                 cardno = temp.vipno;
                                 isLookCardNO = true;
@@ -767,9 +768,9 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                 t_bi_parameter statusFlag = paramBusiness.GetParameter(CommBusiness.GetSID(), Constants.MemberSelectStatusFlag, "1");//会员多选择打开
                 if (statusFlag != null && statusFlag.value == "1")
                 {
-                    if (list.Where(c => c.cardstatus == 1).Count() == 1)//卡状态为1 --会员正常
+                    if (list.Where(c => c.cardstatus == (int)MemberStatus.Normal).Count() == 1)//卡状态为1 --会员正常
                     {
-                        this.Member = list.Where(c => c.cardstatus == 1).First();
+                        this.Member = list.Where(c => c.cardstatus == (int)MemberStatus.Normal).First();
                     }
                     else//弹出框进行选择
                     {

@@ -12,6 +12,7 @@ using Models.ClientModels;
 using Models.DBModels;
 using Models.DtoModels;
 using SeviceLayer;
+using SeviceLayer.WXPayManage;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -684,7 +685,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
         private int CheckMember(t_vip_infoDto member)
         {
             //验证卡状态
-            if (member.cardstatus != 1)//会员卡状态(1正常、2挂失，3退卡、4过期)
+            if (member.cardstatus != (int)MemberStatus.Normal)//会员卡状态(1正常、2挂失，3退卡、4过期)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return -1;

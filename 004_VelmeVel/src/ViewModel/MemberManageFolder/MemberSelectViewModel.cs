@@ -14,6 +14,7 @@ using VelmeVel.View.MemberManageFolder;
 using Models.DBModels;
 using System.Windows;
 using ComBusinessLayer.IBaseBusiness;
+using SeviceLayer.WXPayManage;
 
 namespace VelmeVel.ViewModel.MemberManageFolder
 {
@@ -434,8 +435,8 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 // becoming empty.
                 if (flag == 1)
                 {
-                    if (orgList.Where(c => c.cardstatus == 1).Count() > 0)
-                        MemberList = orgList.Where(c => c.cardstatus == 1).ToObservableCollection();
+                    if (orgList.Where(c => c.cardstatus == (int)MemberStatus.Normal).Count() > 0)
+                        MemberList = orgList.Where(c => c.cardstatus == (int)MemberStatus.Normal).ToObservableCollection();
                 }
                 else
                 {

@@ -10,6 +10,7 @@ using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
 using Models.DtoModels;
 using SeviceLayer;
+using SeviceLayer.WXPayManage;
 using System;
 using System.Windows.Input;
 using System.Windows;
@@ -381,7 +382,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
 
             //会员卡状态判断
-            if (member.cardstatus != 1)
+            if (member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show("会员[" + member.vipno + "]非正常状态", CMessageBoxIcon.Warning);
                 return -1;

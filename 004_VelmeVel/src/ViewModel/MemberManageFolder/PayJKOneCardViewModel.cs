@@ -8,6 +8,7 @@ using ComBusinessLayer.WebApiBusiness;
 using GalaSoft.MvvmLight.Command;
 using Models.ClientModels;
 using Models.DtoModels;
+using SeviceLayer.WXPayManage;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -186,7 +187,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 return;
             }
 
-            if (Member.cardstatus != 1)
+            if (Member.cardstatus != (int)MemberStatus.Normal)
             {
                 CMessageBox.Show(Constants.MemberStatusInvalid);
                 return;
