@@ -13,6 +13,7 @@ using Models.ClientModels;
 using Models.DtoModels;
 using Newtonsoft.Json.Linq;
 using SeviceLayer;
+using SeviceLayer.IData;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -569,7 +570,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             salemaster.billdate = DateTime.Now;
             salemaster.createtime = DateTime.Now;
             salemaster.billflag = 1;
-            salemaster.upflag = 0;
+            salemaster.upflag = (int)SysDefines.Enu.UpStatusEnum.notNeedUp;
             salemaster.paystatus = 1;
             salemaster.sid = CommBusiness.SID;
             salemaster.spid = CommBusiness.SPID;

@@ -11,6 +11,7 @@ using Models.DBModels;
 using Models.DtoModels;
 using Newtonsoft.Json;
 using SeviceLayer;
+using SeviceLayer.IData;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -311,7 +312,7 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
             model.billdate = DateTime.Now;
             model.createtime = DateTime.Now;
             model.billflag = 1;
-            model.upflag = 0;
+            model.upflag = (int)SysDefines.Enu.UpStatusEnum.notNeedUp;
             model.paystatus = 1;
             model.sid = CommBusiness.SID;
             model.spid = CommBusiness.SPID;
