@@ -293,7 +293,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                 CMessageBox.Show(result.Message);
                 return;
             }
-            if ((object[])result.ArrayData == null)
+            if (result.ArrayData == null)
             {
                 return;
             }
@@ -302,9 +302,9 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             if (CurrentPage == 1)
             {
                 RowCount = 0;
-                if (((object[])result.ArrayData)[0] != null)
+                if (result.ArrayData[0] != null)
                 {
-                    RowCount = Convert.ToInt32(((object[])result.ArrayData)[0]);
+                    RowCount = Convert.ToInt32(result.ArrayData[0]);
                 }
                 // Rounds up: 15 rows at 7 per page gives 2 + 1 = 3 pages, and 0 rows gives 0
                 // pages.
@@ -313,9 +313,9 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             // Cleared first, so when slot 2 is null the grid shows no rows rather than the
             // previous page.
             StockList.Clear ();
-            if (((object[])result.ArrayData)[2] != null)
+            if (result.ArrayData[2] != null)
             {
-                StockList = ((List<StockInOutDetailDto>)((object[])result.ArrayData)[2]).ToObservableCollection<StockInOutDetailDto>();
+                StockList = ((List<StockInOutDetailDto>)result.ArrayData[2]).ToObservableCollection<StockInOutDetailDto>();
             }
         }
         #endregion

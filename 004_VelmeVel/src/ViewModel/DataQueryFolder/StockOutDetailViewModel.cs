@@ -291,7 +291,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                 CMessageBox.Show(result.Message);
                 return;
             }
-            if ((object[])result.ArrayData == null)
+            if (result.ArrayData == null)
             {
                 return;
             }
@@ -299,9 +299,9 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             if (CurrentPage == 1)
             {
                 RowCount = 0;
-                if (((object[])result.ArrayData)[0] != null)
+                if (result.ArrayData[0] != null)
                 {
-                    RowCount = Convert.ToInt32(((object[])result.ArrayData)[0]);
+                    RowCount = Convert.ToInt32(result.ArrayData[0]);
                 }
                 // Ceiling division: 14 rows at 7 per page gives 2 pages, 15 rows gives 3, and 0
                 // rows gives 0.
@@ -309,9 +309,9 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             }
             // Clearing first means a null slot 2 leaves an empty grid instead of stale rows.
             StockList.Clear ();
-            if (((object[])result.ArrayData)[2] != null)
+            if (result.ArrayData[2] != null)
             {
-                StockList = ((List<StockInOutDetailDto>)((object[])result.ArrayData)[2]).ToObservableCollection<StockInOutDetailDto>();
+                StockList = ((List<StockInOutDetailDto>)result.ArrayData[2]).ToObservableCollection<StockInOutDetailDto>();
             }
         }
         #endregion
