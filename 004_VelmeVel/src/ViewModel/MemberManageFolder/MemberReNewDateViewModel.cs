@@ -306,7 +306,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             // the remaining days. With no expiry, or MinValue, it counts 30 days from now.
             if (Member.validdate != null && Member.validdate != DateTime.MinValue)
             {
-                newValidDate = (DateTime)Member.validdate.Value.AddDays(30);
+                newValidDate = Member.validdate.Value.AddDays(30);
             }
             else
             {
