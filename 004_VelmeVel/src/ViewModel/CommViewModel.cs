@@ -444,29 +444,29 @@ namespace VelmeVel.ViewModel
             {
                 // Server type "1", "2" or "3" selects the gateway URL. Any other value leaves it
                 // empty.
-                string ny3 = "";
+                string gatewayUrl = "";
                 string address = "";
                 if (!string.IsNullOrWhiteSpace(CommBusiness.systemParam.LeShuaServerType))
                 {
                     switch (CommBusiness.systemParam.LeShuaServerType)
                     {
                         case "1":  //广州
-                            ny3 = LeshuaBusiness.GetLePosPayURL1();
+                            gatewayUrl = LeshuaBusiness.GetLePosPayURL1();
                             break;
                         case "2"://深圳
-                            ny3 = LeshuaBusiness.GetLePosPayURL2();
+                            gatewayUrl = LeshuaBusiness.GetLePosPayURL2();
                             break;
                         case "3": //顺丰
-                            ny3 = LeshuaBusiness.GetLePosPayURL3();
+                            gatewayUrl = LeshuaBusiness.GetLePosPayURL3();
                             break;
                     }
                 }
-                if (!string.IsNullOrWhiteSpace(ny3))
+                if (!string.IsNullOrWhiteSpace(gatewayUrl))
                 {
-                    int nindex1 = ny3.IndexOf("/", 8, ny3.Length - 8);
+                    int nindex1 = gatewayUrl.IndexOf("/", 8, gatewayUrl.Length - 8);
                     if (nindex1 > 0)
                     {
-                        address = ny3.Substring(8, nindex1 - 8);
+                        address = gatewayUrl.Substring(8, nindex1 - 8);
                     }
                 }
 
