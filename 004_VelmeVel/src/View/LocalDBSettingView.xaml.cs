@@ -123,20 +123,20 @@ namespace VelmeVel.View
             if (ComBusinessLayer.BaseBusiness.CommBusiness.IsTestVersion)
             {
                 dbName = "norsanorxxTest";
-                string cursdName = "server=" + LocalDBIpAddr + "," + LocalDBPort + ";uid=sa;pwd=<db-password>;database=" + dbName + ";MultipleActiveResultSets=true";
+                string connectionString = "server=" + LocalDBIpAddr + "," + LocalDBPort + ";uid=sa;pwd=<db-password>;database=" + dbName + ";MultipleActiveResultSets=true";
                 if (ConfigurationManager.AppSettings["connectionStringTest"] == null)
-                    cfa.AppSettings.Settings.Add("connectionStringTest", cursdName);
+                    cfa.AppSettings.Settings.Add("connectionStringTest", connectionString);
                 else
-                    cfa.AppSettings.Settings["connectionStringTest"].Value = cursdName;
+                    cfa.AppSettings.Settings["connectionStringTest"].Value = connectionString;
             }
             else
             {
                 dbName = "norsanorxx";
-                string cursdName = "server=" + LocalDBIpAddr + "," + LocalDBPort + ";uid=sa;pwd=<db-password>;database=" + dbName + ";MultipleActiveResultSets=true";
+                string connectionString = "server=" + LocalDBIpAddr + "," + LocalDBPort + ";uid=sa;pwd=<db-password>;database=" + dbName + ";MultipleActiveResultSets=true";
                 if (ConfigurationManager.AppSettings["connectionString"] == null)
-                    cfa.AppSettings.Settings.Add("connectionString", cursdName);
+                    cfa.AppSettings.Settings.Add("connectionString", connectionString);
                 else
-                    cfa.AppSettings.Settings["connectionString"].Value = cursdName;
+                    cfa.AppSettings.Settings["connectionString"].Value = connectionString;
             }
             // The save and reload must come first, so that reads through
             // ConfigurationManager.AppSettings from here on return the values just written.
