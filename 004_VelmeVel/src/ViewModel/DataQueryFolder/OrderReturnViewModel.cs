@@ -370,7 +370,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             newmaster.cashname = CommBusiness.systemParam.SysUserModel.name;
             newmaster.sid = CommBusiness.SID;
             newmaster.spid = CommBusiness.SPID;
-            newmaster.cashid = CommBusiness.systemParam.SysUserModel.userid.ToString();
+            newmaster.cashid = CommBusiness.systemParam.SysUserModel.userid;
             newmaster.clienttype = "1";
             bool need = true;
             // Rounding is skipped only when AmountHandleType is "0", OnlinePayNotRemoveZero is
@@ -574,7 +574,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             salemaster.paystatus = 1;
             salemaster.sid = CommBusiness.SID;
             salemaster.spid = CommBusiness.SPID;
-            salemaster.cashid = CommBusiness.systemParam.SysUserModel.userid.ToString();
+            salemaster.cashid = CommBusiness.systemParam.SysUserModel.userid;
             salemaster.clienttype = "1";
             List<t_sale_paywayDto> paywaydtos = new List<t_sale_paywayDto>();
             if (SelectPaywayId == "0")

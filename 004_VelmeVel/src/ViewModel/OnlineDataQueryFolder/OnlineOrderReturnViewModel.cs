@@ -316,7 +316,7 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
             model.paystatus = 1;
             model.sid = CommBusiness.SID;
             model.spid = CommBusiness.SPID;
-            model.cashid = CommBusiness.systemParam.SysUserModel.userid.ToString();
+            model.cashid = CommBusiness.systemParam.SysUserModel.userid;
             model.clienttype = "1";
             model.mallorderflag = 1;
 
