@@ -320,7 +320,7 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
             model.clienttype = "1";
             model.mallorderflag = 1;
 
-            var paywaras = new List<t_sale_paywayDto>();
+            var payways = new List<t_sale_paywayDto>();
             if (SelectPaywayId == "0")
             {
                 // This negates the entries of SalePaywayList itself before cloning them, e.g.
@@ -334,14 +334,14 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
                     pw.rramt = -pw.rramt;
                     pw.saleid = model.saleid;
 
-                    paywaras.Add(pw.DeepClone());
+                    payways.Add(pw.DeepClone());
                 }
             }
             else
             {
                 // If ReturnAmt does not parse, amt stays 0 and a zero cash line is recorded.
                 decimal.TryParse(ReturnAmt, out decimal amt);
-                paywaras.Add(new t_sale_paywayDto
+                payways.Add(new t_sale_paywayDto
                 {
                     createid = CommBusiness.systemParam.SysUserModel.userid,
                     createname = CommBusiness.systemParam.SysUserModel.name,
@@ -355,7 +355,7 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
                     spid = CommBusiness.SPID,
                 });
             }
-            model.SalePaywayDtos = paywaras;
+            model.SalePaywayDtos = payways;
 
             // The order is reloaded so the sign changes below apply to fresh objects, not to
             // SaleProjectList. If the reload fails, the order is still created with only the
