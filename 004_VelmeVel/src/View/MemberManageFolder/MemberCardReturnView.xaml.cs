@@ -177,7 +177,7 @@ namespace VelmeVel.View.MemberManageFolder
             string keyword = (this.FuzzyTextBox.Text ?? string.Empty).ToLower();
 
             //按姓名、编号、卡号模糊筛选技师列表
-            var list7 = this.vm?.UserList?.Where(i =>
+            var matchedUsers = this.vm?.UserList?.Where(i =>
             {
                 bool suc = false;
                 // A null entry in the staff list is skipped instead of being matched.
@@ -195,9 +195,9 @@ namespace VelmeVel.View.MemberManageFolder
             }).ToList();
 
             //赋值listBox
-            if (list7 != null && list7.Count > 0)
+            if (matchedUsers != null && matchedUsers.Count > 0)
             {
-                this.listBox.ItemsSource = list7;
+                this.listBox.ItemsSource = matchedUsers;
                 this.listBox.Visibility = Visibility.Visible;
             }
             else
