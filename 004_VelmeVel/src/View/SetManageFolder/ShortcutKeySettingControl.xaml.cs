@@ -1,6 +1,7 @@
 using VelmeVel.CommControls.CMessageBox;
 using VelmeVel.ViewModel.SetManageFolder;
 using ComBusinessLayer.BaseBusiness;
+using ComBusinessLayer.ServiceHelper;
 using StyleCommon.BaseControls;
 using System.ComponentModel;
 using System.Linq;
@@ -119,7 +120,7 @@ namespace VelmeVel.View.SetManageFolder
             }
             // For type 0 shortcuts, a letter needs a modifier set first. The check relies on A to
             // Z being contiguous in the Key enum.
-            if ((int)Key.A <= (int)e.Key && (int)e.Key <= (int)Key.Z && string.IsNullOrWhiteSpace(vm.selectModel.modifierskey)&&vm.shortcutkeyType==0)
+            if ((int)Key.A <= (int)e.Key && (int)e.Key <= (int)Key.Z && string.IsNullOrWhiteSpace(vm.selectModel.modifierskey)&&vm.shortcutkeyType==(int)ShortCutKeyType.MainView)
             {
                 CMessageBox.Show(Constants.AZSetComboxFirst, "", CMessageBoxButton.OK, CMessageBoxImage.None);
                 e.Handled = true;
@@ -144,7 +145,7 @@ namespace VelmeVel.View.SetManageFolder
                 return;
             }
             // && binds tighter than ||, so F8 and H are refused only when shortcutkeyType is 1.
-            if (e.Key == Key.F8 && vm.shortcutkeyType == 1 || e.Key == Key.H && vm.shortcutkeyType == 1)
+            if (e.Key == Key.F8 && vm.shortcutkeyType == (int)ShortCutKeyType.PayWayType || e.Key == Key.H && vm.shortcutkeyType == (int)ShortCutKeyType.PayWayType)
             {
                 CMessageBox.Show(Constants.SystemHotKeyWarning, "", CMessageBoxButton.OK, CMessageBoxImage.None);
                 e.Handled = true;

@@ -158,7 +158,7 @@ namespace VelmeVel.ViewModel.SetManageFolder
                 CMessageBox.Show("请选择项");
                 return;
             }
-            if (shortcutkeyType == 1)
+            if (shortcutkeyType == (int)ShortCutKeyType.PayWayType)
             {
                 //基础币种不能上下移动
                 if (selectModel.paywaycode == "01" ||
@@ -180,14 +180,14 @@ namespace VelmeVel.ViewModel.SetManageFolder
             }
             // Main-view rows swap seq with the next row in the list. This assumes seq values
             // follow list order.
-            if (shortcutkeyType == 0)
+            if (shortcutkeyType == (int)ShortCutKeyType.MainView)
             {
                 var model = shortcutkeylist[index + 1];
                 var seqValue = selectModel.seq;
                 selectModel.seq = model.seq;
                 model.seq = seqValue;
             }
-            else if (shortcutkeyType == 1)
+            else if (shortcutkeyType == (int)ShortCutKeyType.PayWayType)
             {
                 // Payment rows swap paywayisort with the next row in the list, not by value. The
                 // Move below keeps the display matching.
@@ -206,7 +206,7 @@ namespace VelmeVel.ViewModel.SetManageFolder
                 CMessageBox.Show("请选择项");
                 return;
             }
-            if (shortcutkeyType == 1)
+            if (shortcutkeyType == (int)ShortCutKeyType.PayWayType)
             {
                 //支付不能上下移动
                 if (selectModel.paywaycode == "01" ||
@@ -227,12 +227,12 @@ namespace VelmeVel.ViewModel.SetManageFolder
                 return;
             }
             // A movable payment row stops directly below a "04" row, so it never passes above it.
-            if (shortcutkeyType == 1 && shortcutkeylist[index - 1].paywaycode == "04")
+            if (shortcutkeyType == (int)ShortCutKeyType.PayWayType && shortcutkeylist[index - 1].paywaycode == "04")
             {
                 CMessageBox.Show("此项已置顶");
                 return;
             }
-            if (shortcutkeyType == 0)
+            if (shortcutkeyType == (int)ShortCutKeyType.MainView)
             {
                 //选中数据与上一条数据交换序号
                 var model = shortcutkeylist[index - 1];
@@ -241,7 +241,7 @@ namespace VelmeVel.ViewModel.SetManageFolder
                 model.seq = seqValue;
 
             }
-            else if (shortcutkeyType == 1)
+            else if (shortcutkeyType == (int)ShortCutKeyType.PayWayType)
             {
                 var seq = selectModel.paywayisort;
                 var modelw = shortcutkeylist[index - 1];
@@ -260,7 +260,7 @@ namespace VelmeVel.ViewModel.SetManageFolder
             {
                 // Main-view reset copies the default rows (sid 0) into this store. An empty
                 // default list means nothing is saved and the user is asked to log in again.
-                if (shortcutkeyType == 0)
+                if (shortcutkeyType == (int)ShortCutKeyType.MainView)
                 {
                     var resultList = keyBusiness.GetShortCutKeyList<t_shortcutkeyDto>(ShortCutKeyType.MainView, 0, true).ToObservableCollection();
                     if (resultList == null || (resultList != null && resultList.Count() == 0))
@@ -274,7 +274,7 @@ namespace VelmeVel.ViewModel.SetManageFolder
                         CMessageBox.Show("初始化设置成功");
                     }
                 }
-                else if (shortcutkeyType == 1)
+                else if (shortcutkeyType == (int)ShortCutKeyType.PayWayType)
                 {
                     // Payment reset runs only if the delete succeeds. It rebuilds the default rows
                     // from the current payway list and then saves them for this store.
@@ -307,7 +307,7 @@ namespace VelmeVel.ViewModel.SetManageFolder
         /// </summary>
         public void addDataFinal()
         {
-            if (shortcutkeyType == 0)
+            if (shortcutkeyType == (int)ShortCutKeyType.MainView)
             {
                 // Uses the store's own rows (CommBusiness.SID) and falls back to the defaults
                 // under sid 0 when the store has none.
@@ -322,7 +322,7 @@ namespace VelmeVel.ViewModel.SetManageFolder
                 }
                 RemoveNotMiniVerKey(shortcutkeylist);
             }
-            else if (shortcutkeyType == 1)
+            else if (shortcutkeyType == (int)ShortCutKeyType.PayWayType)
             {
                 // Seeds the default payment rows from the payway list the first time, before the
                 // store's rows are read.
@@ -405,7 +405,7 @@ namespace VelmeVel.ViewModel.SetManageFolder
                 record.paywayisort = index;
             }
             ShortCutKeyType enumShortCutKeyType = ShortCutKeyType.MainView;
-            if (shortcutkeyType == 1)
+            if (shortcutkeyType == (int)ShortCutKeyType.PayWayType)
                 enumShortCutKeyType = ShortCutKeyType.PayWayType;
             keyBusiness.DelStoreShortCutKey(enumShortCutKeyType);
             return keyBusiness.ReplaceShortCutKey(list, shortcutkeyType);
