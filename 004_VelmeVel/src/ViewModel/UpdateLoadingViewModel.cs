@@ -96,25 +96,25 @@ namespace VelmeVel.ViewModel
             get { return new RelayCommand(ActionCloseCommand); }
         }
 
-        private System.Threading.Thread t;
+        private System.Threading.Thread downloadThread;
 
         public UpdateLoadingViewModel(versioninfo version = null)
         {
             Tips = Constants.PleaseHoldingTips;
             if (version == null)
             {
-                t = new System.Threading.Thread(new System.Threading.ThreadStart(DownloadSoft));
-                t.SetApartmentState(System.Threading.ApartmentState.STA);
-                t.IsBackground = true;
-                t.Start();
+                downloadThread = new System.Threading.Thread(new System.Threading.ThreadStart(DownloadSoft));
+                downloadThread.SetApartmentState(System.Threading.ApartmentState.STA);
+                downloadThread.IsBackground = true;
+                downloadThread.Start();
             }
             else
             {
                 updateVersion = version;
-                t = new System.Threading.Thread(new System.Threading.ThreadStart(DownloadVersionSoft));
-                t.SetApartmentState(System.Threading.ApartmentState.STA);
-                t.IsBackground = true;
-                t.Start();
+                downloadThread = new System.Threading.Thread(new System.Threading.ThreadStart(DownloadVersionSoft));
+                downloadThread.SetApartmentState(System.Threading.ApartmentState.STA);
+                downloadThread.IsBackground = true;
+                downloadThread.Start();
             }
         }
 
@@ -290,8 +290,8 @@ namespace VelmeVel.ViewModel
 
         private void ActionCloseCommand()
         {
-            if (t != null)
-                t.Abort();//强制停止线程
+            if (downloadThread != null)
+                downloadThread.Abort();//强制停止线程
             BaseClose();
         }
 
