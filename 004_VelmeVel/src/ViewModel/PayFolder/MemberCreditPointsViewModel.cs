@@ -106,8 +106,8 @@ namespace VelmeVel.ViewModel.PayFolder
             {
                 // Here ArrayData holds points at index 0 and cash amount at index 1; both become
                 // the caps used when an amount is typed.
-                usePoint = ((object[])ret.ArrayData)[0].ToString();
-                pointAmt = ((object[])ret.ArrayData)[1].ToString();
+                usePoint = ret.ArrayData[0].ToString();
+                pointAmt = ret.ArrayData[1].ToString();
                 maxPointAmt = Convert.ToDecimal(pointAmt);
                 maxUsePoint = Convert.ToDecimal(usePoint);
             }
@@ -194,7 +194,7 @@ namespace VelmeVel.ViewModel.PayFolder
                         BusinessResult ret = memberBusiness.GetUsePointByMoney(Member,pamt1,detailList);
                         if (ret.Success)
                         {
-                            upoint = ((object[])ret.ArrayData)[0].ToString();
+                            upoint = ret.ArrayData[0].ToString();
                         }
                     }
                 }
@@ -219,8 +219,8 @@ namespace VelmeVel.ViewModel.PayFolder
                     {
                         // In this result index 0 is the amount and index 1 the points, the reverse
                         // of the constructor's result.
-                        pamt = ((object[])ret.ArrayData)[0].ToString();
-                        upoint = ((object[])ret.ArrayData)[1].ToString();
+                        pamt = ret.ArrayData[0].ToString();
+                        upoint = ret.ArrayData[1].ToString();
                     }
                 }
                 textchange = false;
