@@ -974,19 +974,19 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             {
                 case ClockWayEnum.轮钟:
                     SelectProject1.Min = SelectProject1.smin;
-                    SelectProject1.Price = (decimal)SelectProject1.lprice;
+                    SelectProject1.Price = SelectProject1.lprice;
                     break;
                 case ClockWayEnum.Call钟:
                     SelectProject1.Min = SelectProject1.smin;
-                    SelectProject1.Price = (decimal)SelectProject1.cprice;
+                    SelectProject1.Price = SelectProject1.cprice;
                     break;
                 case ClockWayEnum.点钟:
                     SelectProject1.Min = SelectProject1.smin;
-                    SelectProject1.Price = (decimal)SelectProject1.dprice;
+                    SelectProject1.Price = SelectProject1.dprice;
                     break;
                 case ClockWayEnum.选钟:
                     SelectProject1.Min = SelectProject1.smin;
-                    SelectProject1.Price = (decimal)SelectProject1.xprice;
+                    SelectProject1.Price = SelectProject1.xprice;
                     break;
                 default:
                     break;
