@@ -95,7 +95,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
                 // The room is now open, so its keep-time warning is dropped.
                 roomBusines.DeleteRoomKeepTimeWarn(_selectRoom.roomid);
-                _selectRoom.DActualPrice = (decimal)_selectRoom.RoomDetailsList.Sum(i => i.ActualPrice);
+                _selectRoom.DActualPrice = _selectRoom.RoomDetailsList.Sum(i => i.ActualPrice);
                 _selectRoom.OpenRoomDateTime = Convert.ToDateTime(businessresult.Data2);
                 // Local fields change only after the server accepts the bill, and UpdateRoomStatus
                 // then stores them.
