@@ -199,7 +199,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 // against either locknum or handcardno.
                 IntPtr ptrcardno = DelphiCallDll.ReadLock(CommBusiness.HandLockBand);
 
-                string stmpcardno = Marshal.PtrToStringAnsi((IntPtr)ptrcardno);
+                string stmpcardno = Marshal.PtrToStringAnsi(ptrcardno);
                 Log4NetService.NotesToFile("读到的卡号：" + stmpcardno);
                 var handcardinfo = handCardList.FirstOrDefault(i => i.locknum == stmpcardno || i.handcardno == stmpcardno);
                 // An unknown card gives null here, which never equals HandCardNo. It therefore
@@ -235,7 +235,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
                     ptrcardno = DelphiCallDll.ReadLock(CommBusiness.HandLockBand);
 
-                    stmpcardno = Marshal.PtrToStringAnsi((IntPtr)ptrcardno);
+                    stmpcardno = Marshal.PtrToStringAnsi(ptrcardno);
                     Log4NetService.NotesToFile("读到的新卡号：" + stmpcardno);
                     var handcardinfonew = handCardList.FirstOrDefault(i => i.locknum == stmpcardno || i.handcardno == stmpcardno);
                     // The new card is written only when the card on the encoder is the selected
