@@ -54,13 +54,8 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 m_SelectReferees = value;
                 if(value != null)
                 {
-                    var tJ = value as t_technician_infoDto;
-
-                    if(tJ != null)
-                    {
-                        AboutMaster.refjobid = tJ.jobid;
-                        AboutMaster.refname = tJ.name;
-                    }
+                    AboutMaster.refjobid = value.jobid;
+                    AboutMaster.refname = value.name;
                 }
                 RaisePropertyChanged(() => SelectReferees);
             }
