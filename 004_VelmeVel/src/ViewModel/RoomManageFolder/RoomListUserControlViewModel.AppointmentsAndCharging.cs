@@ -46,12 +46,12 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             }
             // Status 2 marks a cancelled booking and 3 a checked-in one, going by the messages
             // here and in ActionCancelCommand.
-            if (SelectAboutMaster.status == 2)
+            if (SelectAboutMaster.status == ParameterModel.AboutStatus.Cancel)
             {
                 CMessageBox.Show("该预约已取消");
                 return;
             }
-            else if (SelectAboutMaster.status == 3)
+            else if (SelectAboutMaster.status == ParameterModel.AboutStatus.InGuest)
             {
                 CMessageBox.Show("该预约已入客");
                 return;
@@ -78,7 +78,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         if (isSuccess)
                         {
                             //修改预约状态为已入客
-                            SelectAboutMaster.status = 3;
+                            SelectAboutMaster.status = ParameterModel.AboutStatus.InGuest;
                             CMessageBox.ShowSuccess("入客成功");
                             // The server status is updated only when the store's chescardflag is
                             // 1. If that update fails, the message is shown but the local check-in
@@ -197,12 +197,12 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 return;
             }
             // Any status above 2 counts as checked in and cannot be cancelled.
-            if (SelectAboutMaster.status == 2)
+            if (SelectAboutMaster.status == ParameterModel.AboutStatus.Cancel)
             {
                 CMessageBox.Show("预约已经取消,请勿重复操作");
                 return;
             }
-            else if (SelectAboutMaster.status > 2)
+            else if (SelectAboutMaster.status > ParameterModel.AboutStatus.Cancel)
             {
                 CMessageBox.Show("预约已经入客,不能取消");
                 return;
