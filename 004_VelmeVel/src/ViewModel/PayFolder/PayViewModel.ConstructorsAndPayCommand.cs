@@ -378,7 +378,7 @@ namespace VelmeVel.ViewModel.PayFolder
                 decimal selectamt = 0;
                 string tips = string.Empty;
                 //1表示仅打折项目可以使用会员卡
-                if (membertype.salelimitflag == 1)
+                if (membertype.salelimitflag == (int)SaleLimitFlag.JY)
                 {
                     //salelimitflag="1" 打折项目可以使用  需要判断消费增中允许使用会员卡的给出提示
                     foreach (var item in RoomDetailsList.Where(i => i.PayStatus == 0 && !i.IsGiving))
