@@ -267,7 +267,7 @@ new { status = "5", name = "锁定" }
             // This matches the default filters: cards with stopflag 0 and status "1". Field
             // initializers run before this body. The items are the same objects as in
             // _listHandcardInfo, so check marks set here live on those objects.
-            DisplayHandCardList = new ObservableCollection<t_handcard_infoDto>(listHandcardInfo?.Where(i=>i.stopflag == 0 && i.handcardstatus.ToString() == SelectHandCardStatus));
+            DisplayHandCardList = new ObservableCollection<t_handcard_infoDto>(listHandcardInfo?.Where(i=>i.stopflag == (int)EnumDisable.Invoke && i.handcardstatus.ToString() == SelectHandCardStatus));
             HandCardTypeList = handBusiness.GetHandTypeList().ToObservableCollection<object>();
             // The read-card button is shown only when CommBusiness.HandKey is above zero.
             // ActionReadCardCommand checks the same condition.
@@ -309,7 +309,7 @@ new { status = "5", name = "锁定" }
         {
             // Every search starts again from the full list and drops stopped cards. Number search
             // matches part of handcardno or the exact snnum.
-            var items = _listHandcardInfo.Where(i => i.stopflag == 0);
+            var items = _listHandcardInfo.Where(i => i.stopflag == (int)EnumDisable.Invoke);
             if (!string.IsNullOrWhiteSpace(SelectHandCardTypeId) && SelectHandCardTypeId != "0")
             {
                 items = items.Where(i => i.handcardtypeid == SelectHandCardTypeId);

@@ -146,7 +146,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             SPHFJBHandCardVisibility = Visibility.Collapsed;
             // A stopped card overrides its status, so only QY is shown whatever handcardstatus
             // holds.
-            if (selecthandcard.stopflag == 1)
+            if (selecthandcard.stopflag == (int)EnumDisable.Disable)
             {
                 PGHandCardVisibility = Visibility.Collapsed;
                 KPHandCardVisibility = Visibility.Collapsed;
