@@ -957,11 +957,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             // full list.
             if (clockWay.ClockWayEnum == ClockWayEnum.Call钟 && _isguest)
             {
-                DisPlayTechnicianList = TechnicianList.Where(i => i.tstatus == 6 || i.tstatus == 5).ToObservableCollection();
+                DisPlayTechnicianList = TechnicianList.Where(i => i.tstatus == (int)TechnicianStateEnum.接钟 || i.tstatus == (int)TechnicianStateEnum.休息锁钟).ToObservableCollection();
             }
             else if (_isguest)
             {
-                DisPlayTechnicianList = TechnicianList.Where(i => i.tstatus == 0 || i.tstatus == 4).ToObservableCollection();
+                DisPlayTechnicianList = TechnicianList.Where(i => i.tstatus == (int)TechnicianStateEnum.空闲 || i.tstatus == (int)TechnicianStateEnum.休息中).ToObservableCollection();
             }
 
             SelectProjectRelatedTechnician.SelectClockWay = clockWay.ClockWayEnum;

@@ -805,7 +805,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                             {
                                 viewmodel.TechnicianList = (technicianResult.Data as ObservableCollection<ArtificerChangeDto>).Select(i => new t_technician_infoDto() { name = i.name, jobid = i.jobid, code = i.code, userid = i.userid }).ToList();
                                 viewmodel.DisPlayTechnicianList = viewmodel.TechnicianList.ToObservableCollection();
-                                viewmodel.SelectTechnician = viewmodel.TechnicianList.FirstOrDefault(i => i.tstatus == 0);
+                                viewmodel.SelectTechnician = viewmodel.TechnicianList.FirstOrDefault(i => i.tstatus == (int)TechnicianStateEnum.空闲);
                                 viewmodel.NewUserName = viewmodel.SelectTechnician?.displayname;
                             }
                             else
@@ -1090,7 +1090,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                             {
                                 item.TechnicianList = (technicianResult.Data as ObservableCollection<ArtificerChangeDto>).Select(i => new t_technician_infoDto() { name = i.name, jobid = i.jobid, code = i.code, userid = i.userid }).ToList();
                                 item.DisPlayTechnicianList = item.TechnicianList.ToObservableCollection();
-                                item.SelectTechnician = item.TechnicianList.FirstOrDefault(i => i.tstatus == 0);
+                                item.SelectTechnician = item.TechnicianList.FirstOrDefault(i => i.tstatus == (int)TechnicianStateEnum.空闲);
                                 item.NewUserName = item.SelectTechnician?.displayname;
                             }
                         }
@@ -1126,11 +1126,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                         //点钟且派工点钟设置为不显示排钟技师
                         if (CommBusiness.dclockservicetid == 1)
                         {
-                            item.DisPlayTechnicianList = item.TechnicianList.Where(i => i.tstatus == 0 || i.tstatus == 4 || i.tstatus == 5 || i.tstatus == 6)?.ToObservableCollection();
+                            item.DisPlayTechnicianList = item.TechnicianList.Where(i => i.tstatus == (int)TechnicianStateEnum.空闲 || i.tstatus == (int)TechnicianStateEnum.休息中 || i.tstatus == (int)TechnicianStateEnum.休息锁钟 || i.tstatus == (int)TechnicianStateEnum.接钟)?.ToObservableCollection();
                         }
                         else
                         {
-                            item.DisPlayTechnicianList = item.TechnicianList.Where(i => i.tstatus == 0 || i.tstatus == 4)?.ToObservableCollection();
+                            item.DisPlayTechnicianList = item.TechnicianList.Where(i => i.tstatus == (int)TechnicianStateEnum.空闲 || i.tstatus == (int)TechnicianStateEnum.休息中)?.ToObservableCollection();
                         }
                     }
                     item.SelectClockWay = clockway.ClockWayEnum;
@@ -1192,18 +1192,18 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 //选钟 Call钟
                 if (clockway.ClockWayEnum == ClockWayEnum.Call钟)
                 {
-                    SelectProjectRelatedTechnician.DisPlayTechnicianList = SelectProjectRelatedTechnician.TechnicianList.Where(i => i.tstatus == 1 || i.tstatus == 2 || i.tstatus == 3 || i.tstatus == 6 || i.tstatus == 5)?.ToObservableCollection();
+                    SelectProjectRelatedTechnician.DisPlayTechnicianList = SelectProjectRelatedTechnician.TechnicianList.Where(i => i.tstatus == (int)TechnicianStateEnum.服务中 || i.tstatus == (int)TechnicianStateEnum.点钟 || i.tstatus == (int)TechnicianStateEnum.到钟 || i.tstatus == (int)TechnicianStateEnum.接钟 || i.tstatus == (int)TechnicianStateEnum.休息锁钟)?.ToObservableCollection();
                 }
                 else
                 {
                     //点钟且点钟时轮钟分配有技师排班的技师入钟
                     if (CommBusiness.dclockservicetid == 1)
                     {
-                        SelectProjectRelatedTechnician.DisPlayTechnicianList = SelectProjectRelatedTechnician.TechnicianList.Where(i => i.tstatus == 0 || i.tstatus == 4 || i.tstatus == 5 || i.tstatus == 6)?.ToObservableCollection();
+                        SelectProjectRelatedTechnician.DisPlayTechnicianList = SelectProjectRelatedTechnician.TechnicianList.Where(i => i.tstatus == (int)TechnicianStateEnum.空闲 || i.tstatus == (int)TechnicianStateEnum.休息中 || i.tstatus == (int)TechnicianStateEnum.休息锁钟 || i.tstatus == (int)TechnicianStateEnum.接钟)?.ToObservableCollection();
                     }
                     else
                     {
-                        SelectProjectRelatedTechnician.DisPlayTechnicianList = SelectProjectRelatedTechnician.TechnicianList.Where(i => i.tstatus == 0 || i.tstatus == 4)?.ToObservableCollection();
+                        SelectProjectRelatedTechnician.DisPlayTechnicianList = SelectProjectRelatedTechnician.TechnicianList.Where(i => i.tstatus == (int)TechnicianStateEnum.空闲 || i.tstatus == (int)TechnicianStateEnum.休息中)?.ToObservableCollection();
                     }
 
                 }
@@ -1603,15 +1603,15 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 {
                     // Unlike ActionClockWayCommand, 轮钟 with LClockSelectUser 1 is limited to
                     // tstatus 0 and 4 even when dclockservicetid is 1.
-                    projectRelatedTechnicianDto.DisPlayTechnicianList = projectRelatedTechnicianDto.TechnicianList.Where(i => i.tstatus == 0 || i.tstatus == 4)?.ToObservableCollection();
+                    projectRelatedTechnicianDto.DisPlayTechnicianList = projectRelatedTechnicianDto.TechnicianList.Where(i => i.tstatus == (int)TechnicianStateEnum.空闲 || i.tstatus == (int)TechnicianStateEnum.休息中)?.ToObservableCollection();
                 }
                 else if (CommBusiness.dclockservicetid == 1)
                 {
-                    projectRelatedTechnicianDto.DisPlayTechnicianList = projectRelatedTechnicianDto.TechnicianList.Where(i => i.tstatus == 0 || i.tstatus == 4 || i.tstatus == 5 || i.tstatus == 6)?.ToObservableCollection();
+                    projectRelatedTechnicianDto.DisPlayTechnicianList = projectRelatedTechnicianDto.TechnicianList.Where(i => i.tstatus == (int)TechnicianStateEnum.空闲 || i.tstatus == (int)TechnicianStateEnum.休息中 || i.tstatus == (int)TechnicianStateEnum.休息锁钟 || i.tstatus == (int)TechnicianStateEnum.接钟)?.ToObservableCollection();
                 }
                 else
                 {
-                    projectRelatedTechnicianDto.DisPlayTechnicianList = projectRelatedTechnicianDto.TechnicianList.Where(i => i.tstatus == 0 || i.tstatus == 4)?.ToObservableCollection();
+                    projectRelatedTechnicianDto.DisPlayTechnicianList = projectRelatedTechnicianDto.TechnicianList.Where(i => i.tstatus == (int)TechnicianStateEnum.空闲 || i.tstatus == (int)TechnicianStateEnum.休息中)?.ToObservableCollection();
                 }
             }
 
