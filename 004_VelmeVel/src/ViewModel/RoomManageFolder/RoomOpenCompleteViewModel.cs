@@ -457,7 +457,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             var app = productView.SelectProductList?.Where(i => i.purchaseqty > 0);
 
             //此处仅更新房间状态，开台内容再更新，手牌除外
-            if (SelectRoom != null && CommBusiness.OperationMode == "1" && !_isHandCardModel && SelectRoom.roomstatus != 4)
+            if (SelectRoom != null && CommBusiness.OperationMode == "1" && !_isHandCardModel && SelectRoom.roomstatus != (int)EnumStatus.OPEN)
             {
                 // The server status is changed first. The local room copy is set to 4 only after
                 // the server accepts it, and a failure stops before any product is added. Rooms
@@ -465,7 +465,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 var updateResult = apiRoomBusiness.UpdateRooomStatus(SelectRoom.roomid, 4);
                 if (updateResult.Success)
                 {
-                    SelectRoom.roomstatus = 4;
+                    SelectRoom.roomstatus = (int)EnumStatus.OPEN;
                     roomBusines.UpdateRoomStatus(SelectRoom);
                 }
                 else
@@ -483,7 +483,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 if (updateResult.Success)
                 {
                     this.SelectRoom = _getRoomInfoFunc(productView.SelectRoomId);
-                    SelectRoom.roomstatus = 4;
+                    SelectRoom.roomstatus = (int)EnumStatus.OPEN;
                     roomBusines.UpdateRoomStatus(SelectRoom);
                 }
                 else
@@ -543,12 +543,12 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             //服务列表日志
             Log4NetService.NotesToFile("服务选择开始");
             //此处仅更新房间状态，开台内容再更新，手牌除外
-            if (CommBusiness.OperationMode == "1" && !_isHandCardModel && SelectRoom.roomstatus != 4)
+            if (CommBusiness.OperationMode == "1" && !_isHandCardModel && SelectRoom.roomstatus != (int)EnumStatus.OPEN)
             {
                 var updateResult = apiRoomBusiness.UpdateRooomStatus(SelectRoom.roomid, 4);
                 if (updateResult.Success)
                 {
-                    SelectRoom.roomstatus = 4;
+                    SelectRoom.roomstatus = (int)EnumStatus.OPEN;
                     roomBusines.UpdateRoomStatus(SelectRoom);
                 }
                 else
@@ -563,7 +563,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 if (updateResult.Success)
                 {
                     this.SelectRoom = _getRoomInfoFunc(viewModel.SelectRoomId);
-                    SelectRoom.roomstatus = 4;
+                    SelectRoom.roomstatus = (int)EnumStatus.OPEN;
                     roomBusines.UpdateRoomStatus(SelectRoom);
                 }
                 else
