@@ -232,7 +232,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             #region 支付尝试下钟
             // With PayAutoDown set to 1, checkout first clocks down running projects. Refusing the
             // prompt cancels checkout.
-            if (CommBusiness.PayAutoDown == 1 && SelectDetailsList.Any(i => i.IsSelected && i.type == 0 && i.State == 1))
+            if (CommBusiness.PayAutoDown == 1 && SelectDetailsList.Any(i => i.IsSelected && i.type == 0 && i.State == (int)RoomState.Using))
             {
                 if (CMessageBox.Show($"确定项目下钟后结账", $"提示", CMessageBoxButton.YesNO) != CMessageBoxResult.Yes)
                 {
@@ -298,7 +298,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         {
             // Only selected project lines (type 0) with State 1 are clocked down. Processing stops
             // at the first failure, and earlier lines stay clocked down on the server.
-            var clocks = selectDetailsList.Where(i => i.IsSelected && i.type == 0 && i.State == 1);
+            var clocks = selectDetailsList.Where(i => i.IsSelected && i.type == 0 && i.State == (int)RoomState.Using);
             foreach (var item in clocks)
             {
                 //执行下钟
