@@ -106,14 +106,14 @@ namespace VelmeVel.Update
                 //订阅消息到达事件
                 consumer.Received += (model, ea) =>
                 {
+                    var body = ea.Body.ToArray();
                     //调用线程池线程
                     ThreadPool.UnsafeQueueUserWorkItem(state =>
                     {
                         try
                         {
                             var routkey = ea.RoutingKey;
-                            var body = ea.Body;
-                            var message = Encoding.UTF8.GetString(body.ToArray());
+                            var message = Encoding.UTF8.GetString(body);
 
                             if (writeLog == 1 || (!string.IsNullOrWhiteSpace(routkey) && routkey.StartsWith(Queue2Key)))
                             {
