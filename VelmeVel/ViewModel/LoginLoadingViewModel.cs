@@ -234,6 +234,7 @@ namespace VelmeVel.ViewModel
         /// </summary>
         private void UpdateServiceData()
         {
+            updateFailDatas = false;
             ProgressBarVisibility = Visibility.Visible;
 
             CommBusiness.RequestSynDataTime = string.IsNullOrWhiteSpace(CommBusiness.RequestSynDataTime) ? "" : CommBusiness.RequestSynDataTime;
@@ -522,6 +523,7 @@ namespace VelmeVel.ViewModel
 
                 if (downModel == null)
                 {
+                    updateFailDatas = true;
                     isLoopGetData = false;
                     updateAll = false;
                 }
