@@ -1288,6 +1288,11 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             // 0.
             this.MemberIssueToRechargeVisibility = isChecked ? Visibility.Collapsed : Visibility.Visible;
             this.MemberIssueToRechargeHeight = isChecked ? 90 : 0;
+            if (!isChecked)
+            {
+                this.RechargeAmt = string.Empty;
+                this.SendAmt = "0";
+            }
         }
 
         /// <summary>
