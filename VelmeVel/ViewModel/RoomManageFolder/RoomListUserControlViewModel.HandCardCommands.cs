@@ -234,7 +234,7 @@ namespace VelmeVel.ViewModel.RoomManageFolder
         /// </summary>
         private void ActiomDeleteAlHandCardCommand(String handcardid)
         {
-            t_handcard_infoDto handcardinfo = HandCardList.FirstOrDefault(i => i.handcardid == handcardid);
+            AlHandCardDto handcardinfo = SelectHandCard.handcardList.FirstOrDefault(i => i.handcardid == handcardid);
             if (CMessageBox.Show("确定与【" + handcardinfo.handcardno + "】手牌取消联牌状态？", "取消联牌", CMessageBoxButton.YesNO) != CMessageBoxResult.Yes)
             {
                 return;
