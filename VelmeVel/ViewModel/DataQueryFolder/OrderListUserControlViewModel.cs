@@ -933,6 +933,10 @@ namespace VelmeVel.ViewModel.DataQueryFolder
         //订单退货
         private void ActionOrderReturnCommand()
         {
+            if (SelectSaleMaster == null)
+            {
+                return;
+            }
             //退货操作权限
             if (!BaseHelper.OnlyCheckPermission(EnumPermission.订单退货))
             {
@@ -1043,6 +1047,10 @@ namespace VelmeVel.ViewModel.DataQueryFolder
         //结账
         private void ActionPayOrderCommand()
         {
+            if (SelectSaleMaster == null)
+            {
+                return;
+            }
             OderReverseView orderReverseView = new OderReverseView(SelectSaleMaster);
             var response = orderReverseView.ShowDialog();
             if (response == true)
@@ -1467,6 +1475,10 @@ namespace VelmeVel.ViewModel.DataQueryFolder
         //打印
         private void ActionDailyStatementPrintCommand()
         {
+            if (OBVINORPrintItems == null)
+            {
+                return;
+            }
             var model = new PrnSendModelDto();
             model.PrnTicketNums = 1;
             model.TicketRePrint = false;

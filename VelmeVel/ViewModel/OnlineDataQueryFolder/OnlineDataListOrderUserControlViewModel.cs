@@ -237,6 +237,10 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
 
         private void ActionOrderReturnCommand()
         {
+            if (SelectSaleMaster == null)
+            {
+                return;
+            }
             OnlineOrderReturnView orderReturnView = new OnlineOrderReturnView(SelectSaleMaster);
             // The list is queried again only when the return dialog closes with true.
             if (orderReturnView.ShowDialog() == true)

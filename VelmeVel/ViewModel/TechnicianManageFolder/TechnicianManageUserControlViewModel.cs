@@ -2402,6 +2402,11 @@ namespace VelmeVel.ViewModel.TechnicianManageFolder
 
         private  void ActionClearStateCommand()
         {
+            if (SelectUser == null)
+            {
+                CMessageBox.Show("您还未选择要清除异常的" + LangHelper.GetXmlLocalizedString(Constants.Main_ServiceName) + "！", CMessageBoxIcon.Warning);
+                return;
+            }
             BusinessResult businessResult=apiUserBusiness.ClearStateTechnician(SelectUser.userid);
             if (businessResult.Success)
             {
