@@ -835,6 +835,10 @@ namespace VelmeVel.ViewModelHelper
         public static void SetDataSource(t_room_infoDto room, string selectBedid, Models.ClientModels.BusinessResult setresult, ObservableCollection<t_handcard_infoDto> handCardList = null, bool IsCheckHandCard = false)
         {
             GetRoomListDto projectResult = setresult.Data as GetRoomListDto;
+            if (projectResult == null)
+            {
+                return;
+            }
             // SystemDateTime is replaced with the local system time only when a pricing list is
             // present. This must happen before roomdto copies it on the next line.
             if (room != null && projectResult.pricinglist != null && projectResult.pricinglist.Count > 0)//防止最后一个人有钟数走了但是下一个人又来到了房间
