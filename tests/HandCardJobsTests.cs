@@ -160,7 +160,8 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal(new[] { "A008", "A009" }, JArray.Parse((string)form["handcardlist"]).Select(c => (string)c["handcardno"]));
     }
 
-    // Taking a card out of the picked card's group sends the group's other cards under the picked card.
+    // Taking a card out of the picked card's group sends the group's other cards under the picked card, also
+    // when a search shows only the picked card on the board.
     [Fact]
     public void SplitACardFromTheGroup_SendsTheRest()
     {
@@ -168,7 +169,7 @@ public class HandCardJobsTests : RoomApiTests
         System.Windows.Window.User = AnswerYes;
         AlHandCardDto[] Group() => new[] { new AlHandCardDto { handcardid = "H1", handcardno = "A008" }, new AlHandCardDto { handcardid = "H2", handcardno = "A009" }, new AlHandCardDto { handcardid = "H3", handcardno = "A010" } };
         var picked = new t_handcard_infoDto { handcardid = "H1", handcardno = "A008", handcardList = new(Group()) };
-        var tab = HandCardTab(picked, new() { handcardid = "H2", handcardno = "A009", handcardList = new(Group()) }, new() { handcardid = "H3", handcardno = "A010", handcardList = new(Group()) });
+        var tab = HandCardTab(picked);
         tab.SelectHandCard = picked;
 
         tab.DeleteAlHandCardCommand.Execute("H2");
