@@ -1,9 +1,14 @@
 using System.Collections.ObjectModel;
 using ComBusinessLayer.BaseBusiness;
+using Models.ClientModels;
 using Models.DBModels;
 using Models.DtoModels;
 using Newtonsoft.Json.Linq;
+using VelmeVel.ViewModel.DataQueryFolder;
+using VelmeVel.ViewModel.OnlineDataQueryFolder;
 using VelmeVel.ViewModel.PayFolder;
+using VelmeVel.ViewModel.TechnicianManageFolder;
+using VelmeVel.ViewModelHelper;
 
 namespace Tests;
 
@@ -55,5 +60,29 @@ public class ViewModelRulesTests : StubTests, IClassFixture<TimesCardMaps>
         var writeoff = JArray.Parse(stub.Requests()).Last(r => (string)r["path"] == "/saledeposit/writeoffDeposit");
         Assert.Equal("R1", (string)writeoff["form"]["roomhandcardid"]);
         Assert.Equal((decimal)receivable + (decimal)deposit, decimal.Parse((string)writeoff["form"]["writeamt"]));
+    }
+
+    // Buttons pressed with nothing to act on: order return and pay, online order return and the daily print before a
+    // statement was loaded do nothing, clearing a technician's state warns, as their sibling commands do; a bill
+    // opened with a reply that holds no room bill leaves the bill panel as it is.
+    [Fact]
+    public void NothingToActOn_NothingDoneOrWarned()
+    {
+        Grant(EnumPermission.订单退货);
+        var orders = (OrderListUserControlViewModel)Activator.CreateInstance(typeof(OrderListUserControlViewModel), new object[] { null });
+        // the technician page without its constructor, which sizes its cards from the screen (Windows Forms)
+        var technicians = (TechnicianManageUserControlViewModel)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(TechnicianManageUserControlViewModel));
+        int shown = WindowsShown();
+
+        orders.OrderReturnCommand.Execute(null);
+        orders.PayOrderCommand.Execute(null);
+        orders.DailyStatementPrintCommand.Execute(null);
+        new OnlineDataListOrderUserControlViewModel().OrderReturnCommand.Execute(null);
+        technicians.ClearStateCommand.Execute(null);
+        RoomOperationHelper.SetDataSource(null, "", new BusinessResult { Success = true });
+
+        Assert.StartsWith("您还未选择要清除异常的", Assert.Single(MessageBoxTexts(shown)));
+        Assert.Equal(shown + 1, WindowsShown());
+        Assert.Empty(Requests("/sale/clearErrBill"));
     }
 }
