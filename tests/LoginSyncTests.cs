@@ -154,4 +154,24 @@ public class LoginSyncTests : StubTests
         Assert.Equal(new[] { "t_room_info 1 5000 ", "t_room_info 2 5000 ", "sys_user 1 5000 ", "t_room_info 1 5000 2025-03-01 09:00:00" },
             asked.Select(f => $"{f["tablename"]} {f["page"]} {f["pagesize"]} {f["updatetime"]}"));
     }
+
+    // A data exchange (DataExchangeView: LoginLoadingViewModel(false, 1), then its OK command) in which the back office
+    // refuses a table ends with "部分数据下载异常"; the next exchange in the same window starts clean.
+    [Fact]
+    public void DataExchange_WarnsOfARefusedTable_AndTheNextStartsClean()
+    {
+        const string warning = "部分数据下载异常\r\n建议稍后重试";
+        stub.Reply("/update/tabledown.do", WebApiStubFixture.Ok(Array.Empty<object>()));
+        stub.Reply("/update/tabledown.do", @"{""retcode"":1,""retmsg"":""拒绝"",""data"":null}", @"{""tablename"":""t_discount_master""}");
+        using var closed = new AutoResetEvent(false);
+        var vm = new LoginLoadingViewModel(false, 1) { _closeAction = () => closed.Set() };
+        void Exchange() { vm.OKCommand.Execute(null); Assert.True(closed.WaitOne(TimeSpan.FromSeconds(60))); }
+
+        Exchange();
+        Assert.True(Said(warning));
+        int shown = WindowsShown();
+        stub.Reply("/update/tabledown.do", WebApiStubFixture.Ok(Array.Empty<object>()), @"{""tablename"":""t_discount_master""}");
+        Exchange();
+        Assert.DoesNotContain(warning, MessageBoxTexts(shown));
+    }
 }
