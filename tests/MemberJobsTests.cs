@@ -5,6 +5,7 @@ using Models.DBModels;
 using Models.DtoModels;
 using Newtonsoft.Json.Linq;
 using VelmeVel.ViewModel.MemberManageFolder;
+using VelmeVel.ViewModel.PayFolder;
 
 namespace Tests;
 
@@ -124,6 +125,28 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal("V1", members.CheckDupMemberByVipNo("8001").Single().vipid);
         Assert.Empty(members.CheckDupMemberByVipNo("8002"));
         Assert.Equal("V1", members.CheckDupMemberByMobile("13800001234").Single().vipid);
+    }
+
+    // Issuing a card: the top-up switched on, a top-up typed, the switch turned off again: the top-up is dropped,
+    // so the pay window (WeChat) asks only for the card's fee.
+    [Fact]
+    public void IssueCard_TopUpSwitchedOff_OnlyTheFeeIsCharged()
+    {
+        Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1, sellmoney = 100, nowmoney = 100 });
+        Insert(new t_bi_payway { spid = 1, sid = 1, payid = "03", code = "03", name = "微信", status = 1, rate = 1 });
+        CommBusiness.PaymentPlat = ComBusinessLayer.Model.EnumPaymentPlatForm.ShouQianBa;
+        decimal? asked = null;
+        System.Windows.Window.User = w => { asked = (w.DataContext as OnlinePayViewModel)?.ReceivableAmount ?? asked; return false; };
+        var vm = new MamberOpenCardViewModel(new t_vip_infoDto { vipno = "8009", name = "陈一", mobile = "13800001234" }) { PayID = "03" };
+
+        vm.MemberIssueShowRechargeFlag = "1";
+        vm.MemberIssueShowRechargeFlagChangedCommand.Execute(null);
+        vm.RechargeAmt = "200";
+        vm.MemberIssueShowRechargeFlag = "0";
+        vm.MemberIssueShowRechargeFlagChangedCommand.Execute(null);
+        vm.OKCommand.Execute(null);
+
+        Assert.Equal(100m, asked);
     }
 
     // This store may recharge a card type when the type's VIPARGE row is for this store or for all (sid 0).
