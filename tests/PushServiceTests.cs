@@ -68,33 +68,43 @@ public class PushServiceTests : LocalDb, IDisposable
         JObject.Parse("{\"retcode\":\"" + retcode + "\",\"responsetime\":\"2024-05-06 07:08:09\""
             + (retmsg == null ? "" : ",\"retmsg\":\"" + retmsg + "\"") + ",\"data\":" + data + "}");
 
+    /// <summary>
+    /// What UpdateProgram.Start(1, account, store code, machine, log) runs on its thread, on the local broker set in
+    /// RabbitMQServerIP: the STA thread it starts is Windows-only, so the service is started here as that thread
+    /// starts it. Gives the back office's connection, its channel with the exchange declared, and the machine's
+    /// routing key and queue.
+    /// </summary>
+    private static IConnection StartService(out IModel channel, out string machineKey, out string queue)
+    {
+        new ParamBusiness().UpdateParameter(new t_bi_parameter(0, 0, Constants.RabbitMQServerIP, "127.0.0.1", ""));
+        // a machine number of this run's own, so that a run beside it on the broker has another queue
+        new ParamBusiness().UpdateParameter(new t_bi_parameter(1, 1, Constants.MACH_NO, "T" + Environment.ProcessId, ""));
+        var factory = new ConnectionFactory { HostName = "127.0.0.1", Port = 5672, UserName = "YOUR_RABBITMQ_USER", Password = "YOUR_RABBITMQ_PASSWORD" };
+        var backOffice = factory.CreateConnection();
+        channel = backOffice.CreateModel();
+        channel.ExchangeDeclare("yxx", ExchangeType.Topic, durable: true);
+
+        string account = CommBusiness.systemParam.StoreInfo.account, storecode = CommBusiness.systemParam.StoreInfo.code;
+        string machno = CommBusiness.GetMachNo();
+        machineKey = "yxx." + account + "." + storecode + "." + machno;
+        queue = account + "-" + storecode + "-" + machno;
+        UpdateProgram.Rabbit = new RabbitService(account, storecode, machno, 0);
+        UpdateProgram.Rabbit.Receive2(1);
+        return backOffice;
+    }
+
     // After login the program starts the service for this store and machine on the host in RabbitMQServerIP;
     // the back office's pushes to the machine's key and to the broadcast key stamp the sync times, a message that is
     // not a JSON object is logged and the service goes on, and on exit the service leaves the broker.
     [Fact]
     public void PushService_ReceivesOnTheMachineAndBroadcastKeys_UntilExit()
     {
-        new ParamBusiness().UpdateParameter(new t_bi_parameter(0, 0, Constants.RabbitMQServerIP, "127.0.0.1", ""));
-        // a machine number of this run's own, so that a run beside it on the broker has another queue
-        new ParamBusiness().UpdateParameter(new t_bi_parameter(1, 1, Constants.MACH_NO, "T" + Environment.ProcessId, ""));
-        var factory = new ConnectionFactory { HostName = "127.0.0.1", Port = 5672, UserName = "YOUR_RABBITMQ_USER", Password = "YOUR_RABBITMQ_PASSWORD" };
-        using var backOffice = factory.CreateConnection();
-        using var channel = backOffice.CreateModel();
-        channel.ExchangeDeclare("yxx", ExchangeType.Topic, durable: true);
-
-        // What UpdateProgram.Start(1, account, store code, machine, log) runs on its thread: the STA thread it starts
-        // is Windows-only, so the service is started here as that thread starts it.
-        string account = CommBusiness.systemParam.StoreInfo.account, storecode = CommBusiness.systemParam.StoreInfo.code;
-        string machno = CommBusiness.GetMachNo();
-        UpdateProgram.Rabbit = new RabbitService(account, storecode, machno, 0);
+        using var backOffice = StartService(out var channel, out var machineKey, out var queue);
         try
         {
-            UpdateProgram.Rabbit.Receive2(1);
-
             void Publish(string key, string body) => channel.BasicPublish("yxx", key, null, Encoding.UTF8.GetBytes(body));
-            Publish("yxx." + account + "." + storecode + "." + machno, "[1]");
-            Publish("yxx." + account + "." + storecode + "." + machno,
-                "{\"retcode\":\"1\",\"responsetime\":\"\",\"data\":\"2024-05-06 07:08:09\",\"otherdata\":\"2\"}");
+            Publish(machineKey, "[1]");
+            Publish(machineKey, "{\"retcode\":\"1\",\"responsetime\":\"\",\"data\":\"2024-05-06 07:08:09\",\"otherdata\":\"2\"}");
             Publish("yxx", "{\"retcode\":\"671\",\"responsetime\":\"\",\"data\":\"2024-05-06 08:00:00\"}");
 
             var clock = Stopwatch.StartNew();
@@ -111,7 +121,6 @@ public class PushServiceTests : LocalDb, IDisposable
         }
 
         // the machine's queue (auto-delete) goes with the service's connection
-        string queue = account + "-" + storecode + "-" + machno;
         var wait = Stopwatch.StartNew();
         bool gone = false;
         while (!gone && wait.Elapsed < TimeSpan.FromSeconds(10))
@@ -121,6 +130,38 @@ public class PushServiceTests : LocalDb, IDisposable
             catch (OperationInterruptedException) { gone = true; }
         }
         Assert.True(gone, "queue " + queue + " still on the broker after UpdateProgram.Exit");
+    }
+
+    // Pushes that arrive close together are each handled once, with their own body: the handler takes the body
+    // before the client reuses the delivery's buffer for the next push.
+    [Fact]
+    public void PushBurst_HandlesEachBillOnceWithItsOwnBody()
+    {
+        using var backOffice = StartService(out var channel, out var machineKey, out _);
+        var expected = new List<string>();
+        try
+        {
+            void Publish(string retcode, string data) => channel.BasicPublish("yxx", machineKey, null, Encoding.UTF8.GetBytes(Push(retcode, data).ToString()));
+            string name = new string('x', 2000); // the project pushes far longer than the clock pushes
+            for (int i = 1; i <= 20; i++)
+            {
+                string n = i.ToString("00");
+                Publish("678", "{\"billid\":\"B" + n + "\",\"projectid\":\"P" + n + "\",\"min\":\"60\",\"projectname\":\"" + name + "\"}");
+                Publish("675", "{\"billid\":\"C" + n + "\",\"qty\":" + i + ",\"productlist\":[{\"productid\":\"G1\",\"qty\":2}]}");
+                expected.AddRange(new[] { "UpdateProjectAction(billid=B" + n + ")", "AddClockAction(billid=C" + n + ")" });
+            }
+
+            var wait = Stopwatch.StartNew();
+            while (wait.Elapsed < TimeSpan.FromSeconds(15) && calls.Count < expected.Count)
+                Thread.Sleep(100);
+        }
+        finally
+        {
+            UpdateProgram.Exit();
+        }
+
+        lock (calls)
+            Assert.Equal(expected.Order(), calls.Order());
     }
 
     // A heartbeat with blank data leaves the last receive time as it was.
