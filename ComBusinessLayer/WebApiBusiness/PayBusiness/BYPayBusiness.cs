@@ -22,7 +22,7 @@ namespace ComBusinessLayer.WebApiBusiness.PayBusiness
         /// <summary>
         /// URI
         /// </summary>
-        public static string BYPayURI = "http://pay.payhost.example/pay-gateway";
+        public static string BYPayURI = "https://pay.payhost.example/pay-gateway";
         public static string notify_url = "http://pay.payhost.example/notify.do";
         /// <summary>
         /// 微信
