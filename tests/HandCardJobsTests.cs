@@ -160,6 +160,20 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal(new[] { "A008", "A009" }, JArray.Parse((string)form["handcardlist"]).Select(c => (string)c["handcardno"]));
     }
 
+    // The merge dialog opens for a card the server lists as not in use (so not on the dialog's board, which
+    // starts on status 1) with that card picked.
+    [Fact]
+    public void MergeDialog_ForACardOffItsBoard_OpensWithTheCardPicked()
+    {
+        Ok("/salebill/getHandcardList", new { list = new[] { new { handcardid = "H1", handcardno = "A008", handcardstatus = 0 }, new { handcardid = "H2", handcardno = "A009", handcardstatus = 1 } },
+            pages = 1, total = 2, sumdata = new { ddnum = 0, zdnum = 1, ldnum = 0 } });
+
+        var dialog = new RoomHandCardMergeViewModel(new t_handcard_infoDto { handcardid = "H1", handcardno = "A008" }, new ObservableCollection<t_handcard_infoDto>());
+
+        Assert.Equal(("H1", "A008"), dialog.HandCardList.Select(c => (c.handcardid, c.handcardno)).Single());
+        Assert.Equal(new[] { "H2" }, dialog.DisplayHandCardList.Select(c => c.handcardid));
+    }
+
     // Taking a card out of the picked card's group sends the group's other cards under the picked card, also
     // when a search shows only the picked card on the board.
     [Fact]

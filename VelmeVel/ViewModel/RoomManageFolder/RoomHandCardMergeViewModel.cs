@@ -286,8 +286,11 @@ new { status = "5", name = "锁定" }
                     new t_handcard_infoDto(){ handcardno = handcardInfo.handcardno,handcardid = handcardInfo.handcardid,handcardList= handcardInfo.handcardList}
                 };
                 var s = DisplayHandCardList.FirstOrDefault(i => i.handcardid == handcardInfo.handcardid);
-                s.IsChecked = true;
-                s.LastIsChecked = true;
+                if (s != null)
+                {
+                    s.IsChecked = true;
+                    s.LastIsChecked = true;
+                }
             }
             else
             {
@@ -295,8 +298,11 @@ new { status = "5", name = "锁定" }
                 foreach (var item in handcardInfo.handcardList)
                 {
                     var s = DisplayHandCardList.FirstOrDefault(i => i.handcardid == item.handcardid);
-                    s.IsChecked = true;
-                    s.LastIsChecked = true;
+                    if (s != null)
+                    {
+                        s.IsChecked = true;
+                        s.LastIsChecked = true;
+                    }
                     HandCardList.Add(new t_handcard_infoDto() { handcardno = s?.handcardno, handcardid = s?.handcardid, handcardList = handcardInfo.handcardList });
                 }
             }
