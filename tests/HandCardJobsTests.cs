@@ -10,6 +10,7 @@ using Models.DtoModels.LDModelDto;
 using Models.WebApiDto;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using VelmeVel.ViewModel;
 using VelmeVel.ViewModel.RoomManageFolder;
 
 namespace Tests;
@@ -27,12 +28,12 @@ public class HandCardJobsTests : RoomApiTests
         Insert(new t_handcard_info { sid = 1, spid = 1, handcardid = handcardid, handcardno = handcardno, handcardtypeid = "T1", status = 1, stopflag = 0, handcardstatus = handcardstatus });
 
     /// <summary>The room page's view model without its constructor, which starts BarCodeHook (a Win32 keyboard hook,
-    /// kernel32): the business objects and lists that the hand-card tab's paging and splitting use, as its field
+    /// kernel32): the business objects and lists that the hand-card tab's paging, skin and splitting use, as its field
     /// initialisers make them.</summary>
     private static RoomListUserControlViewModel HandCardTab(params t_handcard_infoDto[] cards)
     {
         var tab = (RoomListUserControlViewModel)RuntimeHelpers.GetUninitializedObject(typeof(RoomListUserControlViewModel));
-        foreach (var (field, business) in new (string, object)[] { ("apiHandCardBusiness", new ApiHandCardBusiness()), ("apiRoomBusiness", new ApiRoomBusiness()), ("handBusiness", new HandBusiness()), ("productBusiness", new ProductBusiness()) })
+        foreach (var (field, business) in new (string, object)[] { ("apiHandCardBusiness", new ApiHandCardBusiness()), ("apiRoomBusiness", new ApiRoomBusiness()), ("handBusiness", new HandBusiness()), ("productBusiness", new ProductBusiness()), ("iCardSkinBusiness", new ICardSkinBusiness()), ("paramBusiness", new ParamBusiness()) })
             typeof(RoomListUserControlViewModel).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tab, business);
         tab.RoomList = new ObservableCollection<t_room_infoDto>();
         tab.HandCardList = new ObservableCollection<t_handcard_infoDto>(cards);
@@ -82,6 +83,39 @@ public class HandCardJobsTests : RoomApiTests
         tab.DownCommand.Execute(null);
 
         Assert.Equal(new[] { "1", "2", "3" }, Forms("/salebill/getHandcardList").Select(f => (string)f["page"]));
+    }
+
+    // Picking a hand-card skin of another size lays the board out again: on a 1600 × 900 main area the 140 × 100
+    // cards made 7 rows of 10, the 300 × 240 ones make 3 rows of 5, and the board asks for pages of 15.
+    [Fact]
+    public void NewHandCardSkinOfAnotherSize_LaysTheBoardOutAgain()
+    {
+        Maps.Use(cfg => cfg.CreateMap<t_appearancesetting, t_appearancesettingDto>());
+        Insert(new t_appearancesetting { sid = 1, spid = 1, appearancesettingid = "A1", appearancesettingtype = 0 },
+               new t_appearancesetting { sid = 1, spid = 1, appearancesettingid = "S1", appearancesettingtype = 2, cardwidth = 140, cardheight = 100 },
+               new t_appearancesetting { sid = 1, spid = 1, appearancesettingid = "S2", appearancesettingtype = 2, cardwidth = 300, cardheight = 240 });
+        Ok("/salebill/getHandcardList", new { list = Array.Empty<object>(), pages = 0, total = 0, sumdata = new { ddnum = 0, zdnum = 0, ldnum = 0 } });
+        var (width, height) = (CommViewModel.MainWidth, CommViewModel.MainHeight);
+        (CommViewModel.MainWidth, CommViewModel.MainHeight) = (1600, 900);
+        CommBusiness.RoomIsRefresh = true; // the room list is being fetched: no second fetch is started
+        try
+        {
+            var tab = HandCardTab();
+            typeof(RoomListUserControlViewModel).GetField("handcardappearancesettingDto", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tab, new ICardSkinBusiness().GetDefaultCardSkin("S1", 2));
+            (tab.handCardRow, tab.handCardColumn, tab.pagesize) = (7, 10, 70);
+            tab.HandCardIsChecked = true;
+            new ParamBusiness().UpdateParameter(new t_bi_parameter(CommBusiness.SID, CommBusiness.SPID, Constants.HandCardDefaultId, "S2"));
+
+            typeof(RoomListUserControlViewModel).GetMethod("UpdateCardSkinInfo", BindingFlags.NonPublic | BindingFlags.Instance, new[] { typeof(string) }).Invoke(tab, new object[] { "" });
+
+            Assert.Equal((3, 5, 15), (tab.handCardRow, tab.handCardColumn, tab.pagesize));
+            Assert.Equal("15", (string)Form("/salebill/getHandcardList")["pagesize"]);
+        }
+        finally
+        {
+            CommBusiness.RoomIsRefresh = false;
+            (CommViewModel.MainWidth, CommViewModel.MainHeight) = (width, height);
+        }
     }
 
     // Opening a card sends it with opentype 2 and no room; the card's room bill and open time come back.

@@ -218,10 +218,11 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
             var cardSkinEntity = paramBusiness.GetParameter(CommBusiness.SID, Constants.RoomCardDefaultId, "");
             var hancardSkinEntity = paramBusiness.GetParameter(CommBusiness.SID, Constants.HandCardDefaultId, "");
-            handCardRow = (int)((CommViewModel.MainHeight - 50 - 61) / (handcardappearancesettingDto.cardheight + 10));
-            handCardColumn = (int)(CommViewModel.MainWidth / (handcardappearancesettingDto.cardwidth + 10));
             appearancesettingDto = iCardSkinBusiness.GetDefaultCardSkin(cardSkinEntity.value, 0);
             handcardappearancesettingDto = iCardSkinBusiness.GetDefaultCardSkin(hancardSkinEntity.value, 2);
+            handCardRow = (int)((CommViewModel.MainHeight - 50 - 61) / (handcardappearancesettingDto.cardheight + 10));
+            handCardColumn = (int)(CommViewModel.MainWidth / (handcardappearancesettingDto.cardwidth + 10));
+            pagesize = handCardRow * handCardColumn;
             RefreshData(false);
             if (HandCardIsChecked)
             {
