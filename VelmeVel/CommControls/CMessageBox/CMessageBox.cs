@@ -614,11 +614,11 @@ namespace VelmeVel.CommControls.CMessageBox
             cMessageBoxWindow.CancelButtonVisibility = Visibility.Collapsed;
             cMessageBoxWindow.OrdinaryMsgVisibility = Visibility.Visible;
             cMessageBoxWindow.InquiryVisibility = Visibility.Collapsed;
-            //置顶
-            cMessageBoxWindow.Topmost = true;
 
             Application.Current.Dispatcher.Invoke(new System.Action(delegate
             {
+                //置顶
+                cMessageBoxWindow.Topmost = true;
                 BaseHelper.WindowTopmoust(cMessageBoxWindow);
                 cMessageBoxWindow.ShowDialog();
             }));
