@@ -93,14 +93,15 @@ namespace VelmeVel.ViewModel.PayFolder
                     if (textBox.IsFocused)//光标聚焦
                     {
                         if (!decimal.TryParse(CreditAmount, out decimal doubleAmt)) return;
-                        // A credit above the payment is capped: the whole payment is credited and
-                        // nothing remains to pay.
+                        // A credit above the payment is capped: the whole payment is credited,
+                        // nothing remains to pay and the discount is 0.00.
                         if (doubleAmt > PaymentAmount)
                         {
                             m_CreditAmount = PaymentAmount.ToString();
                             PaidAmount = 0;
                             DCreditAmount = PaymentAmount;
                             CreditAmount = PaymentAmount.ToString("0.00");
+                            Discount = "0.00";
                         }
                         else
                         {
