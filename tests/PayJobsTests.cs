@@ -490,6 +490,24 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((true, 20m), (closed, dialog.DCreditAmount));
     }
 
+    // OK again after a deposit refund failed sends only the deposits not yet refunded.
+    [Fact]
+    public void DepositRefundRetried_SendsOnlyTheFailedDeposit()
+    {
+        stub.Reply("/saledeposit/retpayDeposit", Ok());
+        stub.Reply("/saledeposit/retpayDeposit", @"{""retcode"":1,""retmsg"":""退款失败""}", @"{""billid"":""D2""}");
+        bool closed = false;
+        var deposits = new ObservableCollection<DepositInfo> { new() { billid = "D1", ktamt = 100 }, new() { billid = "D2", ktamt = 50 } };
+        var dialog = new PayDepositWriteDownViewModel(deposits, "H1", 150) { _OkcloseAction = () => closed = true };
+
+        dialog.OkCommand.Execute(null);
+        stub.Reply("/saledeposit/retpayDeposit", Ok(), @"{""billid"":""D2""}");
+        dialog.OkCommand.Execute(null);
+
+        Assert.True(closed);
+        Assert.Equal(new[] { "D1", "D2", "D2" }, Forms("/saledeposit/retpayDeposit").Select(f => (string)f["billid"]));
+    }
+
     // Removing a room from a rounded bill rounds the rest once.
     [Fact]
     public void RemovingARoomAfterRounding_RoundsTheRestOnce()

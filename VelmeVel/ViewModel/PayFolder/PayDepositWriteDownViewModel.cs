@@ -96,20 +96,20 @@ namespace VelmeVel.ViewModel.PayFolder
         /// </summary>
         private void ActionOkCommand()
         {
-            int p = 0;
             // Each deposit is refunded separately with the same refund method, and a failure does
-            // not stop the rest. Pressing OK again sends every item again.
-            foreach (DepositInfo item in DepositInfoList)
+            // not stop the rest. A refunded deposit leaves the list, so pressing OK again sends
+            // only the deposits still to refund.
+            foreach (DepositInfo item in DepositInfoList.ToList())
             {
                 var res = apiRoomBusiness.ReturnDeposit(this.rettype, item.billid, item.ktamt.ToString());
                 if (res.Success)
                 {
-                    p++;
+                    DepositInfoList.Remove(item);
                 }
             }
             // The success message appears only when every refund succeeded. Otherwise the window
             // stays open with no message.
-            if (p == DepositInfoList.Count)
+            if (DepositInfoList.Count == 0)
             {
                 CMessageBox.Show("退押金成功");
                 this._OkcloseAction();
