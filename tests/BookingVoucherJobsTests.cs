@@ -299,10 +299,10 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         Assert.Null(dialog.douYinFavourableModel);
     }
 
-    private static object Gift(decimal minamt = 0, int checking = 0, int usescope2 = 1) => new
+    private static object Gift(decimal minamt = 0, int checking = 0, int usescope2 = 1, bool projects = true) => new
     {
         fid = "F1", fno = "G100", faceamt = 50, minamt, checking, secret = "8888", usescope1 = 1, usescope2,
-        projectlist = new[] { new { projectid = "PJ1", name = "足浴" } },
+        projectlist = new[] { new { projectid = "PJ1", name = "足浴" } }.Where(_ => projects),
         productlist = new[] { new { productid = "P5", name = "果盘" } },
     };
 
@@ -329,11 +329,12 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         Assert.Equal(new[] { (1, "F1"), (0, (string)null) }, lines.Select(l => (l.mpptflag, l.mpptbillid)));
     }
 
-    // The certificate is refused when the server refuses it, the bill is below its minimum, its check code is wrong,
-    // or it may not be combined with the bill's room offer.
+    // The certificate is refused when the server refuses it, the bill is below its minimum, it lists only products
+    // none of which is booked, its check code is wrong, or it may not be combined with the bill's room offer.
     [Theory]
     [InlineData("refused", "礼券已使用")]
     [InlineData("minamt", "礼券不满足折扣")]
+    [InlineData("productsonly", "礼券不满足折扣")]
     [InlineData("checksum", "校验码不正确请重新输入")]
     [InlineData("roomoffer", "此券不能和满减优惠同享")]
     public void GiftCertificate_RefusedCases(string rule, string message)
@@ -341,7 +342,7 @@ public class BookingVoucherJobsTests : ApiJobTests, IDisposable
         if (rule == "refused")
             Refuse("/mppt/query", "礼券已使用");
         else
-            Ok("/mppt/query", Gift(minamt: rule == "minamt" ? 200 : 0, checking: rule == "checksum" ? 1 : 0, usescope2: rule == "roomoffer" ? 0 : 1));
+            Ok("/mppt/query", Gift(minamt: rule == "minamt" ? 200 : 0, checking: rule == "checksum" ? 1 : 0, usescope2: rule == "roomoffer" ? 0 : 1, projects: rule != "productsonly"));
         bool closed = false;
 
         var dialog = new PayGiftCertificateViewModel(GiftLines(rule == "roomoffer" ? (int)SeviceLayer.WXPayManage.BoosType.ROOM : 0), 118)

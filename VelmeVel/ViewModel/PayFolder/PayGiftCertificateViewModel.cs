@@ -130,9 +130,9 @@ namespace VelmeVel.ViewModel.PayFolder
                 }
             }
           
-            // The no-match refusal applies only when the voucher lists both products and projects;
-            // with either list empty, zero matches still passes.
-            if (no == 0 && data.projectlist != null && data.projectlist.Count > 0 && data.productlist != null && data.productlist.Count > 0)
+            // A voucher listing products or projects is refused when no line matches; one with
+            // neither list is unrestricted.
+            if (no == 0 && ((data.projectlist != null && data.projectlist.Count > 0) || (data.productlist != null && data.productlist.Count > 0)))
             {
                 CMessageBox.Show("礼券不满足折扣");
                 return;
