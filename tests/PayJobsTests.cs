@@ -490,6 +490,21 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((true, 20m), (closed, dialog.DCreditAmount));
     }
 
+    // A credit typed above the payment credits it all at discount 0, which the cashier's minimum discount refuses.
+    [Fact]
+    public void CreditAboveThePayment_IsHeldToTheMinimumDiscount()
+    {
+        CommBusiness.systemParam.SysUserModel.dsc = 80;
+        bool closed = false;
+        var dialog = new CreditAmountViewModel(() => closed = true, 100) { Discount = "10.00", CreditAmount = "150" };
+
+        dialog.TextChangedCommand.Execute(new System.Windows.Controls.TextBox { Name = "ActualPrice", IsFocused = true });
+        dialog.OkCommand.Execute(null);
+
+        Assert.True(Said("当前收银员最低折扣80%"));
+        Assert.False(closed);
+    }
+
     // OK again after a deposit refund failed sends only the deposits not yet refunded.
     [Fact]
     public void DepositRefundRetried_SendsOnlyTheFailedDeposit()

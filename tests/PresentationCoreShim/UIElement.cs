@@ -10,6 +10,7 @@ namespace System.Windows
 {
     public class UIElement : Media.Visual
     {
+        public bool IsFocused { get; set; }
     }
 
     public class RoutedEventArgs : EventArgs

@@ -40,6 +40,8 @@ namespace System.Windows
     {
         public object DataContext { get; set; }
 
+        public string Name { get; set; }
+
         public bool IsLoaded => false;
 
         /// <summary>Never raised: no window is loaded here.</summary>
