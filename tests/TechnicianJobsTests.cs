@@ -233,6 +233,24 @@ public class TechnicianJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Single(technicians.GetTechnicianList());
     }
 
+    // Rotation pick with nobody named (service type 1): of today's free, clocked-in staff the one with the fewest
+    // rotation picks is chosen, and that count goes up by one.
+    [Fact]
+    public void Rotation_AutomaticPick_TakesTheFewestPicks_AndCountsIt()
+    {
+        Insert(new sys_user { sid = 1, spid = 1, userid = "U7", code = "007", status = 1, tflag = 1, tstatus = 0, clockflag = 1 },
+               new sys_user { sid = 1, spid = 1, userid = "U8", code = "008", status = 1, tflag = 1, tstatus = 0, clockflag = 1 });
+        Insert(new t_user_scheduling { sid = 1, spid = 1, usid = "S7", userid = "U7", shiftid = "S1", status = 1, datetime = DateTime.Today },
+               new t_user_scheduling { sid = 1, spid = 1, usid = "S8", userid = "U8", shiftid = "S1", status = 1, datetime = DateTime.Today });
+        Insert(new t_sort_technician { sid = 1, spid = 1, tid = "U7", Sort = 1, iTodayLzNums = 2 },
+               new t_sort_technician { sid = 1, spid = 1, tid = "U8", Sort = 5, iTodayLzNums = 1 });
+
+        var picked = new TechnicianBusiness().TechnicianPaiGong("-1", "-1", -1, "-1", 1);
+
+        Assert.Equal("U8", Assert.Single(picked).tid);
+        Assert.Equal(2, Db.ExecuteScalar<int>("select iTodayLzNums from t_sort_technician where tid = 'U8'"));
+    }
+
     // Every technician call: a refused call carries the server's message, and an empty answer (as when the
     // server can't be reached) is a failure, not an exception.
     [Theory]

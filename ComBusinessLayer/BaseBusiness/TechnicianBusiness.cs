@@ -742,7 +742,7 @@ namespace ComBusinessLayer.BaseBusiness
                         if (listTemp.Count > 0)
                         {
                             sNewtid = listTemp[0].userid;
-                            sTemp = " update t_sort_technician set iTodayLzNums = isnull(iTodayLzNums, 0) + 1 where tid = @tid ";
+                            sTemp = " update t_sort_technician set iTodayLzNums = ifnull(iTodayLzNums, 0) + 1 where tid = @tid ";
                             DbHelper.DbContext.Execute(sTemp, new { tid = sNewtid });
                         }
                         else
