@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.ServiceHelper;
+using ComBusinessLayer.WebApiBusiness;
 using Models.ClientModels;
 using Models.DBModels;
 using Models.DtoModels;
@@ -336,6 +337,18 @@ public class LocalDatabaseTests : LocalDb
         new DBModelHelper().CheckModelUpdate();
 
         Assert.Equal(2, Count("t_bi_parameter where code = '" + Constants.MACH_NO + "'"));
+    }
+
+    // A whole-table refresh whose copy into the live table fails (a null in a NOT NULL column, which the
+    // staging copy lets through) returns false and leaves the live rows as they were.
+    [Fact]
+    public void UpdateAll_FailedCopy_KeepsTheLiveRows()
+    {
+        Db.Execute("create table t_full_refresh (id text primary key, name text not null)");
+        Db.Execute("insert into t_full_refresh (id, name) values (@id, @name)", new { id = "A", name = "旧" });
+
+        Assert.False(new UpdateDataBusiness().UpdateALL("t_full_refresh", new[] { new { id = "B", name = (string)null } }.ToList()));
+        Assert.Equal("旧", Db.ExecuteScalar<string>("select name from t_full_refresh where id = 'A'"));
     }
 
     // The room's saved order and hand card are updated and read back in a store whose sid differs from its spid.

@@ -120,16 +120,21 @@ namespace ComBusinessLayer.WebApiBusiness
             if (DbHelper.DbContext.ExecuteBool($@"CREATE TABLE {tablename} AS SELECT * FROM {table} WHERE 1=2") &&
                 ReplaceData(tablename, "", updateList))
             {
+                // The clear and the copy back run in one transaction, so a failed copy keeps the
+                // live rows.
+                DbHelper.DbContext.BeginTransaction();
                 if (DbHelper.DbContext.ExecuteBool($@"DELETE FROM {table} "))
                 {
                     // SELECT * is used unchanged because the staging table was created from this
                     // table and has the same column order.
                     if (DbHelper.DbContext.ExecuteBool($@"REPLACE INTO {table} SELECT * FROM {tablename} "))
                     {
+                        DbHelper.DbContext.CommitTransaction();
                         DbHelper.DbContext.ExecuteBool($@"DROP TABLE {tablename} ");
                         return true;
                     }
                 }
+                DbHelper.DbContext.RollbackTransaction();
             }
            
             return false;
