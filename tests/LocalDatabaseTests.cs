@@ -249,6 +249,17 @@ public class LocalDatabaseTests : LocalDb
         Assert.Equal(expected, Charge(pricing, day + " 20:00:00", day + " 17:00:00", day + " 19:30:00"));
     }
 
+    // Mode 3 with the room paused and resumed: each start/stop period is billed by the bands, and they add up.
+    [Fact]
+    public void TimeBands_PausedAndResumed_BillsEachPeriod()
+    {
+        Insert(new t_room_pricingmode_time { sid = 1, spid = 1, pricingmodeid = "PM3", starttime = "08:00:00", endtime = "18:00:00", min = 60, price = 30, weekprice = 40, isort = 1 },
+               new t_room_pricingmode_time { sid = 1, spid = 1, pricingmodeid = "PM3", starttime = "18:00:00", endtime = "08:00:00", min = 60, price = 50, weekprice = 60, isort = 2 });
+        var pricing = new ReplacementChargeDto { modetype = 3, pricingmodeid = "PM3", exceedtype = 0 };
+
+        Assert.Equal(80, Charge(pricing, "2024-01-15 20:00:00", "2024-01-15 10:00:00", "2024-01-15 11:00:00", "2024-01-15 18:00:00", "2024-01-15 19:00:00"));
+    }
+
     // Mode 4 is a fixed price whatever the time; an unknown mode charges nothing.
     [Theory]
     [InlineData(4, 88)]

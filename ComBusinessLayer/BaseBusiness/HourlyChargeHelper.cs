@@ -133,21 +133,24 @@ namespace ComBusinessLayer.BaseBusiness
             }
             else if (room.PricingInfo.modetype == 3) //3-分时段计费
             {
-                // A null list is logged and the charge is 0. Mode 3 bills just the first pair, TimeData[0]
-                // to TimeData[1]; any later pairs are ignored.
+                // A null list is logged and the charge is 0. Mode 3 bills each start/stop pair by the
+                // bands and adds them up.
                 var timeList = roomBusines.GetRoomPricigmodeById(room.PricingInfo.pricingmodeid);
                 if (timeList == null)
                 {
                     Log4NetService.NotesToFile("当前房间计费规则未设置时间段，请前往后台检查该计费规则！" + room.PricingInfo.pricingmodeid);
                     return result;
                 }
-                var starttime = TimeData[0];
-                var endtime = TimeData[1];
+                for (int i = 0; i < TimeData.Count; i += 2)
+                {
+                    var starttime = TimeData[i];
+                    var endtime = TimeData[i + 1];
 
-                // Rounds to two decimals by formatting and parsing back, both in the current
-                // culture.
-                result = decimal.Parse(string.Format("{0:F2}",
-                                       CalculateCost(room.PricingInfo.exceedtype, starttime.ToString("yyyy-MM-dd HH:mm:ss"), endtime.ToString("yyyy-MM-dd HH:mm:ss"), timeList)));
+                    // Rounds each pair to two decimals by formatting and parsing back, both in the
+                    // current culture.
+                    result += decimal.Parse(string.Format("{0:F2}",
+                                           CalculateCost(room.PricingInfo.exceedtype, starttime.ToString("yyyy-MM-dd HH:mm:ss"), endtime.ToString("yyyy-MM-dd HH:mm:ss"), timeList)));
+                }
             }
             else if (room.PricingInfo.modetype == 4)
             {
