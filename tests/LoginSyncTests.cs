@@ -113,6 +113,33 @@ public class LoginSyncTests : StubTests
         Assert.True(watch.Elapsed < TimeSpan.FromSeconds(Constants.HttpTimeOut), watch.Elapsed.ToString());
     }
 
+    // The token expired (the "LogBack" message LoginViewModel registers for): a re-login that gets an empty reply
+    // (network down) is tried again a second later, and the next try logs back in.
+    [Fact]
+    public async Task TokenExpired_ReloginRetriesAfterAnEmptyReply()
+    {
+        GC.Collect(); // the login windows of earlier tests no longer hear the message
+        GC.WaitForPendingFinalizers();
+        stub.Reply("/yxxlogin", "\"\"");
+        var vm = new LoginViewModel(() => { }) { LoginOptions = 0, Account = "acct01", Code = "0001", Password = "123456" };
+        var reply = JObject.Parse(LoginReply);
+        reply["data"]["parameters"]["ClockUpInClockType"] = "0";
+        try
+        {
+            var logBack = Task.Run(() => GalaSoft.MvvmLight.Messaging.Messenger.Default.Send("token失效", "LogBack"));
+            Assert.True(SpinWait.SpinUntil(() => Requests("/yxxlogin").Count > 0, TimeSpan.FromSeconds(10)));
+            stub.Reply("/yxxlogin", reply.ToString());
+
+            await logBack.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(2, Requests("/yxxlogin").Count);
+            Assert.Equal("tk-1", CommBusiness.stoken);
+        }
+        finally
+        {
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(vm);
+        }
+    }
+
     // As LoginLoadingViewModel.UpdateData does for a full exchange: pages of 5000 until a short page, then BatchUpdateList.
     private static List<T> Download<T>(string table)
     {

@@ -307,7 +307,7 @@ namespace VelmeVel.ViewModel
                 int iret = LoginAfter(ret);
                 Log4NetService.NotesToFile("登录返回长度:" + (ret == null ? 0 : ret.Length));
                 JObject obj = (JObject)JsonConvert.DeserializeObject(ret);
-                if (obj["retcode"] == null || obj["retcode"].ToString() == "0")
+                if (obj != null && (obj["retcode"] == null || obj["retcode"].ToString() == "0"))
                 {
                     return;
                 }
