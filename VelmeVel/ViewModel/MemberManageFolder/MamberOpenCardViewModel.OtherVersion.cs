@@ -202,7 +202,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             if (dbMemberTypeList != null && dbMemberTypeList.Count() > 0)
             {
                 bool isSelectTypeID = false;
-                defaultTypeIDParam = paramBusiness.GetParameter(CommBusiness.GetSID(), Constants.RabbitServerStatusFlag, "");
+                defaultTypeIDParam = paramBusiness.GetParameter(CommBusiness.GetSID(), Constants.MemberIssueDefaultTypeID, "");
                 if (defaultTypeIDParam != null)
                 {
                     if (!string.IsNullOrWhiteSpace(defaultTypeIDParam.value))
