@@ -149,6 +149,27 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal(100m, asked);
     }
 
+    // Issuing a card of the second type: the next issue dialog opens on that type, and the message server's
+    // status flag (RabbitServerStatusFlag, which the push service keeps) gets no member type.
+    [Fact]
+    public void IssueCard_NextIssueOpensOnTheLastType_TheServerStatusFlagUntouched()
+    {
+        Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1 }, new t_vip_type { sid = 1, spid = 1, typeid = "T2", name = "银卡", status = 1 });
+        Insert(new t_bi_payway { spid = 1, sid = 1, payid = "01", code = "01", name = "现金", status = 1, rate = 1 });
+        new ParamBusiness().UpdateParameter(new t_bi_parameter(0, 0, Constants.RabbitServerStatusFlag, "1", ""));
+        Ok("/vipInfo/add", new { sid = 1, spid = 1, vipid = "V9", vipno = "8009", name = "陈一", typeid = "T2", cardstatus = 1, status = 1 });
+        var vm = new MamberOpenCardViewModel(new t_vip_infoDto { vipno = "8009", name = "陈一", mobile = "13800001234" }) { PrintPT = "0" };
+        Assert.Equal("T1", vm.Member.typeid);
+
+        vm.Member.typeid = "T2";
+        vm.SelectionChangedCommand.Execute(null);
+        vm.OKCommand.Execute(null);
+
+        Assert.True(Said(Constants.OperSuccessfully));
+        Assert.Equal(new[] { "1" }, Db.Query<string>("select value from t_bi_parameter where code = @code", new { code = Constants.RabbitServerStatusFlag }));
+        Assert.Equal("T2", new MamberOpenCardViewModel(new t_vip_infoDto { vipno = "8010", name = "王五" }).Member.typeid);
+    }
+
     // This store may recharge a card type when the type's VIPARGE row is for this store or for all (sid 0).
     // (The recharge itself goes behind the wait window.)
     [Theory]

@@ -514,7 +514,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             {
 
                 bool flag = false;
-                defaultTypeIDParam = paramBusiness.GetParameter(CommBusiness.GetSID(), Constants.RabbitServerStatusFlag, "");
+                defaultTypeIDParam = paramBusiness.GetParameter(CommBusiness.GetSID(), Constants.MemberIssueDefaultTypeID, "");
                 //获取上次开卡时选中的会员类型
                 if (defaultTypeIDParam != null && !string.IsNullOrWhiteSpace(defaultTypeIDParam.value))
                 {
