@@ -248,6 +248,24 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(1, Db.ExecuteScalar<int>("select upflag from t_sale_master where saleid = 'S9'"));
     }
 
+    // The refund window of an online order whose lines the server refused: OK with the original way (preselected)
+    // does nothing: no question, no refund, no return bill.
+    [Fact]
+    public void OnlineRefund_OrderNotLoaded_OriginalWayDoesNothing()
+    {
+        stub.Reply("/order/getMallOrderDetailed", @"{""retcode"":1,""retmsg"":""订单不存在"",""data"":null}");
+        System.Windows.Window.User = AnswerYes;
+        var vm = new VelmeVel.ViewModel.OnlineDataQueryFolder.OnlineOrderReturnViewModel(new t_sale_masterDto { saleid = "M1", billno = "W0001", amt = 99 });
+        int shown = WindowsShown();
+
+        vm.OKCommand.Execute(null);
+
+        Assert.True(Said("订单不存在"));
+        Assert.Empty(MessageBoxTexts(shown));
+        Assert.Equal(new[] { "/order/getMallOrderDetailed" }, JArray.Parse(stub.Requests()).Select(r => (string)r["path"]));
+        Assert.Equal(0, Db.ExecuteScalar<int>("select count(*) from t_sale_master"));
+    }
+
     // The order settings (auto-print, voice) are saved for this store and read back when the window opens again.
     [Fact]
     public void OrderSettings_AreSavedAndReadBack()

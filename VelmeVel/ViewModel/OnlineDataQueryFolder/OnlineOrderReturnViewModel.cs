@@ -216,6 +216,10 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
                 CMessageBox.Show("请选择退货支付方式");
                 return;
             }
+            if (SelectPaywayId == "0" && SalePaywayList == null)
+            {
+                return;
+            }
 
             var count = Salemaster.billno;
 
