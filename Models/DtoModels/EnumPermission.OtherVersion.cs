@@ -111,7 +111,7 @@ namespace Models.DtoModels
         TSPP = 124,
         
         [Description("退房间")]
-        TFJ = 124,
+        TFJ = 125,
         
         /// <summary>
         /// 201 to 207 sit under JZGL.
