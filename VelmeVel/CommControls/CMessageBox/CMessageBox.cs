@@ -230,29 +230,33 @@ namespace VelmeVel.CommControls.CMessageBox
             cMessageBoxWindow.ImgHeight = 74;
             cMessageBoxWindow.textAlignment = HorizontalAlignment.Center;
 
-            Image img = new Image();
-
-            if (IsPaySuccess == true)
+            // The image is an element of the window, so it is built and added on the dispatcher's thread.
+            Application.Current.Dispatcher.Invoke(new System.Action(delegate
             {
-                // Success and failure write to different properties, IsPayMessageOKBoxText and
-                // IsPayMessageBoxText, so whichever one is not set keeps its default.
-                cMessageBoxWindow.IsPayMessageOKBoxText = "订单支付成功";
-                // The pack URI loads from the resources of the StyleCommon assembly. The file must be
-                // compiled as a Resource at exactly this path, or no image appears.
-                img.Source = new BitmapImage(new System.Uri("/StyleCommon;component/Resource/Img/CommImg/paySuccess.png", System.UriKind.Relative));
-            }
-            else
-            {
-                cMessageBoxWindow.IsPayMessageBoxText = "订单支付失败";
-                img.Source = new BitmapImage(new System.Uri("/StyleCommon;component/Resource/Img/CommImg/payfail.png", System.UriKind.Relative));
-            }
+                Image img = new Image();
 
-            img.Stretch = Stretch.None;
-            img.VerticalAlignment = VerticalAlignment.Bottom;
-            img.HorizontalAlignment = HorizontalAlignment.Center;
-            img.Margin = new Thickness(0, 0, 0, 7);
-            cMessageBoxWindow.GM.Children.Add(img);
-            Grid.SetRow(img, 1);
+                if (IsPaySuccess == true)
+                {
+                    // Success and failure write to different properties, IsPayMessageOKBoxText and
+                    // IsPayMessageBoxText, so whichever one is not set keeps its default.
+                    cMessageBoxWindow.IsPayMessageOKBoxText = "订单支付成功";
+                    // The pack URI loads from the resources of the StyleCommon assembly. The file must be
+                    // compiled as a Resource at exactly this path, or no image appears.
+                    img.Source = new BitmapImage(new System.Uri("/StyleCommon;component/Resource/Img/CommImg/paySuccess.png", System.UriKind.Relative));
+                }
+                else
+                {
+                    cMessageBoxWindow.IsPayMessageBoxText = "订单支付失败";
+                    img.Source = new BitmapImage(new System.Uri("/StyleCommon;component/Resource/Img/CommImg/payfail.png", System.UriKind.Relative));
+                }
+
+                img.Stretch = Stretch.None;
+                img.VerticalAlignment = VerticalAlignment.Bottom;
+                img.HorizontalAlignment = HorizontalAlignment.Center;
+                img.Margin = new Thickness(0, 0, 0, 7);
+                cMessageBoxWindow.GM.Children.Add(img);
+                Grid.SetRow(img, 1);
+            }));
             // OrdinaryMsgVisibility and InquiryVisibility are not set here, so they stay at the
             // window's defaults.
             cMessageBoxWindow.OKButtonVisibility = Visibility.Visible;
