@@ -176,18 +176,23 @@ namespace VelmeVel.CommControls.CMessageBox
             cMessageBoxWindow.ImgeStyle = "0";
             cMessageBoxWindow.ImgHeight = 74;
             cMessageBoxWindow.textAlignment = HorizontalAlignment.Center;
-            // Stretch.None draws the image at its natural pixel size, and the centring keeps it in
-            // the middle of its cell.
-            img.Stretch = Stretch.None;
-            img.VerticalAlignment = VerticalAlignment.Center;
-            img.HorizontalAlignment = HorizontalAlignment.Center;
-            // The caller's own Image is restyled and added to GM. A WPF element can have only one
-            // logical parent, so passing an Image that already sits in another panel throws.
-            cMessageBoxWindow.GM.Children.Add(img);
+            // GM belongs to the dispatcher's thread, so the image (made on that thread too) is restyled and
+            // added there.
+            Application.Current.Dispatcher.Invoke(new System.Action(delegate
+            {
+                // Stretch.None draws the image at its natural pixel size, and the centring keeps it in
+                // the middle of its cell.
+                img.Stretch = Stretch.None;
+                img.VerticalAlignment = VerticalAlignment.Center;
+                img.HorizontalAlignment = HorizontalAlignment.Center;
+                // The caller's own Image is restyled and added to GM. A WPF element can have only one
+                // logical parent, so passing an Image that already sits in another panel throws.
+                cMessageBoxWindow.GM.Children.Add(img);
 
-            // Row index 1 is the second row, so the image appears below whatever GM holds in row
-            // 0.
-            Grid.SetRow(img, 1);
+                // Row index 1 is the second row, so the image appears below whatever GM holds in row
+                // 0.
+                Grid.SetRow(img, 1);
+            }));
             cMessageBoxWindow.OKButtonVisibility = Visibility.Visible;
             cMessageBoxWindow.CancelButtonVisibility = Visibility.Collapsed;
             cMessageBoxWindow.YesButtonVisibility = Visibility.Collapsed;
