@@ -553,6 +553,19 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal(1, Db.ExecuteScalar<int>("select count(*) from t_room_timingreminder"));
     }
 
+    // The keep-room warning, spoken (AliPayPlayVoiceTwo 1), gives the minutes left, not an order's takings.
+    [Fact]
+    public void KeepRoomWarning_SpeaksTheMinutesLeft()
+    {
+        CommBusiness.systemParam.AliPayPlayVoiceTwo = "1";
+        string log = Path.Combine(AppContext.BaseDirectory, "Log", "LogInfo", DateTime.Now.ToString("yyyyMMdd") + ".log");
+        string before = File.Exists(log) ? File.ReadAllText(log) : "";
+
+        PlayVoice.RoomKeepTimeWarn(5);
+
+        Assert.Contains("即将结束倒计时，剩余时间5分钟", File.ReadAllText(log)[before.Length..]);
+    }
+
     // A room memo goes by room and comes back on the room; a hand-card memo goes to the same endpoint by card.
     [Fact]
     public void Memos_OnRoomAndHandCard()

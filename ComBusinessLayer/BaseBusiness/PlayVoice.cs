@@ -56,11 +56,11 @@ namespace ComBusinessLayer.BaseBusiness
         /// <summary>
         /// 房间保留时间不足提醒
         /// </summary>
-        /// <param name="mplaytotal"></param>
+        /// <param name="mplaytotal">剩余分钟</param>
         public static void RoomKeepTimeWarn(decimal mplaytotal) {
             if (CommBusiness.systemParam.AliPayPlayVoiceTwo == "1") {
-                Log4NetService.NotesToFile("线上支付语音播放的内容：" + mplaytotal.ToString());
-                string voice = "线上订单收款" + mplaytotal.ToString("#0.##") + "元";
+                string voice = GetPlayVoiceStr(VoiceWavFileEnum.TimeoutReminder, "", "", "", "", mplaytotal.ToString("#0.##"));
+                Log4NetService.NotesToFile("房间保留时间提醒的内容：" + voice);
                 System.Threading.Tasks.Task.Factory.StartNew(() => {
                     try {
                         if (speech == null) {
@@ -78,7 +78,7 @@ namespace ComBusinessLayer.BaseBusiness
                 return;
             }
 
-            PlaySoundWithMoneyOne(Constants.XSZF, mplaytotal);
+            PlayWavFile(WeiZhiFuBillStatus.RoomKeepTime);
         }
 
         /// <summary>
