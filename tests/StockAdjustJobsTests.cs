@@ -123,6 +123,22 @@ public class StockAdjustJobsTests : StubTests, IClassFixture<StockMaps>, IDispos
         Assert.Contains("共处理【3】条数据\r\n【3】条导入成功\r\n【0】条导入失败", texts);
     }
 
+    // A stock lookup that fails after a good one gives the new line no figures from the earlier lookup.
+    [Fact]
+    public void ImportXls_FailedStockLookup_TakesNoEarlierFigures()
+    {
+        stub.Reply(StockPath, Ok(new[] { new { productid = "P2", stockqty = 4, incounterqty = 4, outcounterqty = 0 } }));
+        var vm = NewSlip();
+        vm.Master.billtype = 3;                 // 其它入库
+        vm.Master.adjustcounterid = "C1";
+        Import(vm, Sheet(new object[] { "水", "690002", 3, 1 }));
+        stub.Reply(StockPath, @"{""retcode"":1,""retmsg"":""库存查询失败""}");
+
+        Import(vm, Sheet(new object[] { "水", "690002", 3, 2 }));
+
+        Assert.Equal(new[] { 4m, 0m }, vm.BindDetailList.Select(d => d.stockqty));
+    }
+
     // Import row rules: an unknown barcode, a product not kept in stock (stockflag 0) and a quantity not above zero each
     // fail the row with their reason; a row without a quantity fails with no reason; a row whose barcode cell is blank is
     // skipped uncounted. No failed row becomes a line.

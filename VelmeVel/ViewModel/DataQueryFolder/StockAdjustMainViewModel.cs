@@ -459,12 +459,12 @@ namespace VelmeVel.ViewModel.DataQueryFolder
         /// <param name="list"></param>
         private void GetStockQty(List<t_bi_productDto> list)
         {
-            // On failure StockQtyList keeps its previous contents, so lines matched afterwards
-            // take figures from the last successful lookup.
+            // On failure StockQtyList is emptied, so no line takes figures from an earlier lookup.
             var result = apiStockBusiness.GetCounterTotalByProduct(Master, list);
             if (result.Success == false)
             {
                 CMessageBox.Show(result.Message);
+                StockQtyList = new List<t_kc_modify_detailDto>();
                 return;
             }
             StockQtyList = (List<t_kc_modify_detailDto>)result.Data;
