@@ -554,15 +554,17 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((60m, 40m), (vm.DepositAmt, vm.ReceivableAmount));
     }
 
-    // A project left out of the discount package picked next goes back to its list price.
-    [Fact]
-    public void NextPackageWithoutTheProject_RestoresItsListPrice()
+    // A project (or the service fee) left out of the discount package picked next goes back to its list price.
+    [Theory]
+    [InlineData("PJ1")]
+    [InlineData("00000000000000000001")]
+    public void NextPackageWithoutTheProject_RestoresItsListPrice(string projectId)
     {
         Insert(Payway("01", "现金"));
-        Insert(new t_discount_master { spid = 1, sid = 1, billid = "DSP", name = "特价", dtype = 1, status = 1, jsfdiscount = 100 },
+        Insert(new t_discount_master { spid = 1, sid = 1, billid = "DSP", name = "特价", dtype = 1, status = 1, jsfdiscount = 80 },
                new t_discount_master { spid = 1, sid = 1, billid = "D9", name = "9折", dtype = 0, status = 1, jsfdiscount = 100 });
         Insert(new t_discount_detail_project { spid = 1, sid = 1, mbillid = "DSP", projectid = "PJ1", lprice = 80 });
-        var vm = PayWindow(null, Line("PJ1", 100));
+        var vm = PayWindow(null, Line(projectId, 100));
 
         vm.SelectDiscountBillid = "DSP";
         vm.SelectDiscountBillid = "D9";

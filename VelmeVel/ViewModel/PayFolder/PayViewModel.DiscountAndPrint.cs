@@ -206,10 +206,10 @@ namespace VelmeVel.ViewModel.PayFolder
                                         {
                                             if (Member == null)
                                             {
-                                                item.ActualPrice = item.Count * item.Price;
+                                                item.ActualPrice = item.Count * item.SellPrice;
                                                 item.DiscountPrice = item.OriginalPrice - item.ActualPrice;
                                                 item.Discount = 100;
-                                                item.Price = item.Price;
+                                                item.Price = item.SellPrice;
                                             }
                                             else
                                             {
