@@ -505,7 +505,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.False(closed);
     }
 
-    // OK again after a deposit refund failed sends only the deposits not yet refunded.
+    // A deposit refund that fails is told with the server's message; OK again sends only the deposits not yet refunded.
     [Fact]
     public void DepositRefundRetried_SendsOnlyTheFailedDeposit()
     {
@@ -520,6 +520,7 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         dialog.OkCommand.Execute(null);
 
         Assert.True(closed);
+        Assert.True(Said("退款失败"));
         Assert.Equal(new[] { "D1", "D2", "D2" }, Forms("/saledeposit/retpayDeposit").Select(f => (string)f["billid"]));
     }
 

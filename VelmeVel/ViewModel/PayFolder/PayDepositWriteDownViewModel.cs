@@ -106,9 +106,13 @@ namespace VelmeVel.ViewModel.PayFolder
                 {
                     DepositInfoList.Remove(item);
                 }
+                else
+                {
+                    CMessageBox.Show(res.Message, CMessageBoxIcon.Warning);
+                }
             }
             // The success message appears only when every refund succeeded. Otherwise the window
-            // stays open with no message.
+            // stays open after each failure's message.
             if (DepositInfoList.Count == 0)
             {
                 CMessageBox.Show("退押金成功");
