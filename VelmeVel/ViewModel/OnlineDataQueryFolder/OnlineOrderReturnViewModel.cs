@@ -192,6 +192,12 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
 
         #endregion ICommand
 
+        /// <summary>
+        /// Set once the money was refunded, so that OK again after a later failure does not refund
+        /// it a second time.
+        /// </summary>
+        private bool isMoneyBack;
+
         #region 业务层
 
         private IApiOrderBusiness orderBusiness = new ApiOrderBusiness();
@@ -273,10 +279,11 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
 
                 // ReturnMoney answers with an array: [0] is a bool success flag and [1] is the
                 // message. On failure no return order is created and the dialog stays open.
-                var backResult = returnBusiness.ReturnMoney(SalePaywayList, Salemaster.billno);
+                var backResult = isMoneyBack ? new object[] { true } : returnBusiness.ReturnMoney(SalePaywayList, Salemaster.billno);
 
                 if ((bool)backResult[0])
                 {
+                    isMoneyBack = true;
                     OrderReturn();
                 }
                 else
@@ -327,10 +334,9 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
             var payways = new List<t_sale_paywayDto>();
             if (SelectPaywayId == "0")
             {
-                // This negates the entries of SalePaywayList itself before cloning them, e.g.
-                // payamt 30 -> -30. It must therefore run once per loaded list, or the signs flip
-                // back.
-                foreach (var pw in SalePaywayList)
+                // This negates clones of the entries of SalePaywayList, e.g. payamt 30 -> -30, so
+                // the list itself keeps its signs when OK is pressed again.
+                foreach (var pw in SalePaywayList.Select(c => c.DeepClone()))
                 {
                     pw.changeamt = -pw.changeamt;
                     pw.payamt = -pw.payamt;
@@ -338,7 +344,7 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
                     pw.rramt = -pw.rramt;
                     pw.saleid = model.saleid;
 
-                    payways.Add(pw.DeepClone());
+                    payways.Add(pw);
                 }
             }
             else
