@@ -266,6 +266,30 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(0, Db.ExecuteScalar<int>("select count(*) from t_sale_master"));
     }
 
+    // OK again on an online refund after a failure: the card visit given back and the WeChat refund made are not done
+    // twice (the refund refused at first, then the return bill not saved), and the bill kept at last offsets the sale.
+    [Fact]
+    public void OnlineRefund_OkAgain_GivesTheVisitAndTheMoneyBackOnce()
+    {
+        CommBusiness.PaymentPlat = EnumPaymentPlatForm.LANVOVEXPay;
+        stub.Reply("/order/getMallOrderDetailed", Ok(new { servicelist = new object[0], productlist = new object[0], projectlist = new[] { new { projectname = "SPA", paytype = 3 } }, paywaylist = new[] { Line("03", "微信", 99, "SN6") } }));
+        stub.Reply("/vipInfo/saleVipCardTimes", Ok());
+        stub.Reply("/cpay/refund", @"{""code"":""500"",""msg"":""余额不足""}");
+        System.Windows.Window.User = w => w.GetType().Name == "OnlinePayRefundWarning" || AnswerYes(w);
+        var vm = new VelmeVel.ViewModel.OnlineDataQueryFolder.OnlineOrderReturnViewModel(new t_sale_masterDto { saleid = "M1", billno = "W0001", amt = 99 }) { _OkcloseAction = () => { } };
+
+        vm.OKCommand.Execute(null);
+        stub.Reply("/cpay/refund", @"{""code"":""200"",""msg"":""""}");
+        Db.Execute("create trigger nopay before insert on t_sale_payway begin select raise(abort, 'full'); end");
+        vm.OKCommand.Execute(null);
+        Db.Execute("drop trigger nopay");
+        vm.OKCommand.Execute(null);
+
+        Assert.True(Said("余额不足") && Said("退款失败"));
+        Assert.Equal((1, 2), (Requests("/vipInfo/saleVipCardTimes").Count, Requests("/cpay/refund").Count));
+        Assert.Equal((-99m, -99m), (Db.ExecuteScalar<decimal>("select amt from t_sale_master"), Db.ExecuteScalar<decimal>("select payamt from t_sale_payway")));
+    }
+
     // The order settings (auto-print, voice) are saved for this store and read back when the window opens again.
     [Fact]
     public void OrderSettings_AreSavedAndReadBack()

@@ -193,9 +193,11 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
         #endregion ICommand
 
         /// <summary>
-        /// Set once the money was refunded, so that OK again after a later failure does not refund
-        /// it a second time.
+        /// Set once the card visits were restored and once the money was refunded, so that OK again
+        /// after a later failure does neither a second time.
         /// </summary>
+        private bool isCardBack;
+
         private bool isMoneyBack;
 
         #region 业务层
@@ -265,7 +267,7 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
                     upmemberList.Add(item);
                 }
 
-                if (upmemberList.Count > 0)
+                if (upmemberList.Count > 0 && !isCardBack)
                 {
                     // Visits are restored before ReturnMoney. A failure here stops the whole
                     // return before any money is refunded.
@@ -275,6 +277,7 @@ namespace VelmeVel.ViewModel.OnlineDataQueryFolder
                         CMessageBox.Show(isBackResult.Message);
                         return;
                     }
+                    isCardBack = true;
                 }
 
                 // ReturnMoney answers with an array: [0] is a bool success flag and [1] is the
