@@ -290,6 +290,19 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((-99m, -99m), (Db.ExecuteScalar<decimal>("select amt from t_sale_master"), Db.ExecuteScalar<decimal>("select payamt from t_sale_payway")));
     }
 
+    // A cash refund of an online order keeps a return bill whose cash line offsets the sale, as its amounts do.
+    [Fact]
+    public void OnlineRefund_InCash_KeepsANegativeCashLine()
+    {
+        stub.Reply("/order/getMallOrderDetailed", Ok(new { servicelist = new object[0], productlist = new object[0], projectlist = new object[0], paywaylist = new[] { Line("03", "微信", 99, "SN6") } }));
+        System.Windows.Window.User = AnswerYes;
+        var vm = new VelmeVel.ViewModel.OnlineDataQueryFolder.OnlineOrderReturnViewModel(new t_sale_masterDto { saleid = "M1", billno = "W0001", amt = 99 }) { _OkcloseAction = () => { }, SelectPaywayId = "1" };
+
+        vm.OKCommand.Execute(null);
+
+        Assert.Equal(("01", -99m, -99m), (Db.ExecuteScalar<string>("select payid from t_sale_payway"), Db.ExecuteScalar<decimal>("select rramt from t_sale_payway"), Db.ExecuteScalar<decimal>("select amt from t_sale_master")));
+    }
+
     // The order settings (auto-print, voice) are saved for this store and read back when the window opens again.
     [Fact]
     public void OrderSettings_AreSavedAndReadBack()
