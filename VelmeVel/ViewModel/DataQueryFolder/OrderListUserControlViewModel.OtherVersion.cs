@@ -638,6 +638,12 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
         private object retPaySaleId;
 
+        /// <summary>
+        /// The bill whose card counts were given back by an attempt that then failed at
+        /// ReturnMoney, so a retry on it does not give them back a second time.
+        /// </summary>
+        private object cardBackSaleId;
+
         private ObservableCollection<SumModel> m_SumModel = new ObservableCollection<SumModel>();
 
         public ObservableCollection<SumModel> SumModel
@@ -1013,7 +1019,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                 // The member call runs only when such lines exist. If it fails, the message is
                 // shown and nothing further happens, so payments are not returned and OrderRetPay
                 // is not called.
-                if (details.Count > 0)
+                if (details.Count > 0 && !object.Equals(cardBackSaleId, SelectSaleMaster.saleid))
 
                 {
 
@@ -1039,6 +1045,8 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
                     }
 
+                    cardBackSaleId = SelectSaleMaster.saleid;
+
                 }
 
 
@@ -1047,9 +1055,19 @@ namespace VelmeVel.ViewModel.DataQueryFolder
 
 
 
-                // Gives back the bill's payways by bill number. Its result is not checked before
-                // OrderRetPay runs.
-                returnBusiness.ReturnMoney(paywaymodel, SelectSaleMaster.billno);
+                // Gives back the bill's payways by bill number. If that fails, the message is
+                // shown and nothing further happens, so OrderRetPay is not called.
+                object[] backResult = returnBusiness.ReturnMoney(paywaymodel, SelectSaleMaster.billno);
+
+                if (!(bool)backResult[0])
+
+                {
+
+                    CMessageBox.Show(backResult[1].ToString());
+
+                    return;
+
+                }
 
             }
 
@@ -1076,6 +1094,8 @@ namespace VelmeVel.ViewModel.DataQueryFolder
             // Reached only after OrderRetPay succeeds. Local payways are removed and the returnpay
             // flag is set to 1, which ActionPayOrderCommand puts back to 0.
             isSuccess = false;
+
+            cardBackSaleId = null;
 
             orderBusiness.DeleteSalePayway(SelectSaleMaster.saleid);
 
