@@ -149,6 +149,25 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal(100m, asked);
     }
 
+    // Issuing a card where a referrer is required (Refbillflag 1) and none is chosen: refused before the pay window opens.
+    [Fact]
+    public void IssueCard_ReferrerRequiredButNone_RefusedBeforePaying()
+    {
+        Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1, sellmoney = 100, nowmoney = 100 });
+        Insert(new t_bi_payway { spid = 1, sid = 1, payid = "03", code = "03", name = "微信", status = 1, rate = 1 });
+        CommBusiness.PaymentPlat = ComBusinessLayer.Model.EnumPaymentPlatForm.ShouQianBa;
+        bool paying = false;
+        System.Windows.Window.User = w => { paying |= w.DataContext is OnlinePayViewModel; return false; };
+        var vm = new MamberOpenCardViewModel(new t_vip_infoDto { vipno = "8009", name = "陈一", mobile = "13800001234" }) { PayID = "03" };
+
+        CommBusiness.Refbillflag = 1;
+        vm.OKCommand.Execute(null);
+        CommBusiness.Refbillflag = 0;
+
+        Assert.True(Said("请选择推荐人"));
+        Assert.False(paying);
+    }
+
     // Issuing a card of the second type: the next issue dialog opens on that type, and the message server's
     // status flag (RabbitServerStatusFlag, which the push service keeps) gets no member type.
     [Fact]

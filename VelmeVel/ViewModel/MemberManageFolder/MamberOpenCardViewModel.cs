@@ -1018,6 +1018,12 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             {
                 return;
             }
+            // The referrer is checked before CheckPay takes the money.
+            if (CommBusiness.Refbillflag == 1 && string.IsNullOrWhiteSpace(this.Member.jscardid) && MemberRoyalyModelList == null)
+            {
+                CMessageBox.Show("请选择推荐人");
+                return;
+            }
 
             //2、判断付款是否符合系统要求
             if (this.CheckPay() < 0)
