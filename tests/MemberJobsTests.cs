@@ -168,6 +168,32 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.False(paying);
     }
 
+    // Renewing paid by WeChat (LANVOVEX) when the server refuses the renewal: the payment is refunded the way it came.
+    [Fact]
+    public void Renew_RefusedAfterPaying_RefundsThePayment()
+    {
+        UseStubGateways();
+        CommBusiness.PaymentPlat = ComBusinessLayer.Model.EnumPaymentPlatForm.LANVOVEXPay;
+        Insert(new t_bi_payway { spid = 1, sid = 1, payid = "03", code = "03", name = "微信", status = 1, rate = 1 });
+        stub.Reply("/cpay/query", @"{""result_code"":""200"",""biz_response"":{""result_code"":""SUCCESS"",""data"":{""sn"":""SN8"",""trade_no"":""W8"",""order_status"":""SUCCESS""}}}");
+        stub.Reply("/cpay/refund", @"{""code"":""200"",""msg"":""""}");
+        Refuse("/vipInfo/renewDate", "续期失败");
+        System.Windows.Window.User = w =>
+        {
+            if (w.DataContext is not OnlinePayViewModel pay)
+                return w.GetType().Name == "CMessageBoxWindow" && AnswerYes(w);
+            pay.fkmTagTextBoxText = "134567890123456789";
+            pay.QueryCommand.Execute(null);
+            return true;
+        };
+        var vm = new MemberReNewDateViewModel(Member()) { PayID = "03", PayAmtText = "50" };
+
+        vm.OKCommand.Execute(null);
+
+        Assert.True(Said("续期失败"));
+        Assert.Equal("SN8", (string)Requests("/cpay/refund").Single()["json"]["out_trade_no"]);
+    }
+
     // Issuing a card of the second type: the next issue dialog opens on that type, and the message server's
     // status flag (RabbitServerStatusFlag, which the push service keeps) gets no member type.
     [Fact]

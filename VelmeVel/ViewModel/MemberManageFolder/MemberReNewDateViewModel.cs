@@ -439,6 +439,12 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             if (!rslt.Success)
             {
                 CMessageBox.Show(rslt.Message, 0, "");
+                // The payment FinalyPay took goes back the way it came.
+                if (PayID == "02" || PayID == "03" || PayID == "04" || PayID == "13")
+                {
+                    var back = new ReturnBusiness().ReturnMoney(CommViewModel.LastCommPaySalePaywayList.ToList(), BillNo);
+                    if (!(bool)back[0]) CMessageBox.Show(back[1].ToString(), 0, "");
+                }
                 return;
             }
             // Replaced with the record returned by the server so the caller sees the new expiry.
