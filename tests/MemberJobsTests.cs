@@ -168,16 +168,19 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.False(paying);
     }
 
-    // Renewing paid by WeChat (LANVOVEX) when the server refuses the renewal: the payment is refunded the way it came.
-    [Fact]
-    public void Renew_RefusedAfterPaying_RefundsThePayment()
+    // Renewing or issuing a card paid by WeChat (LANVOVEX) when the server refuses it: the payment is refunded the way it came.
+    [Theory]
+    [InlineData("/vipInfo/renewDate")]
+    [InlineData("/vipInfo/add")]
+    public void RefusedAfterPaying_RefundsThePayment(string path)
     {
         UseStubGateways();
         CommBusiness.PaymentPlat = ComBusinessLayer.Model.EnumPaymentPlatForm.LANVOVEXPay;
+        Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1, sellmoney = 100, nowmoney = 100 });
         Insert(new t_bi_payway { spid = 1, sid = 1, payid = "03", code = "03", name = "微信", status = 1, rate = 1 });
         stub.Reply("/cpay/query", @"{""result_code"":""200"",""biz_response"":{""result_code"":""SUCCESS"",""data"":{""sn"":""SN8"",""trade_no"":""W8"",""order_status"":""SUCCESS""}}}");
         stub.Reply("/cpay/refund", @"{""code"":""200"",""msg"":""""}");
-        Refuse("/vipInfo/renewDate", "续期失败");
+        Refuse(path, "服务器拒绝");
         System.Windows.Window.User = w =>
         {
             if (w.DataContext is not OnlinePayViewModel pay)
@@ -186,11 +189,13 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
             pay.QueryCommand.Execute(null);
             return true;
         };
-        var vm = new MemberReNewDateViewModel(Member()) { PayID = "03", PayAmtText = "50" };
+        var ok = path == "/vipInfo/add"
+            ? new MamberOpenCardViewModel(new t_vip_infoDto { vipno = "8009", name = "陈一", mobile = "13800001234" }) { PayID = "03" }.OKCommand
+            : new MemberReNewDateViewModel(Member()) { PayID = "03", PayAmtText = "50" }.OKCommand;
 
-        vm.OKCommand.Execute(null);
+        ok.Execute(null);
 
-        Assert.True(Said("续期失败"));
+        Assert.True(Said("服务器拒绝"));
         Assert.Equal("SN8", (string)Requests("/cpay/refund").Single()["json"]["out_trade_no"]);
     }
 

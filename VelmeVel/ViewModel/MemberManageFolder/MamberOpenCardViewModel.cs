@@ -1079,6 +1079,12 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             if (!bresult.Success)
             {
                 CMessageBox.Show(bresult.Message);
+                // The payment CheckPay took goes back the way it came.
+                if (PayID == "02" || PayID == "03" || PayID == "04" || PayID == "13")
+                {
+                    var back = new ReturnBusiness().ReturnMoney(CommViewModel.LastCommPaySalePaywayList.ToList(), BillNo);
+                    if (!(bool)back[0]) CMessageBox.Show(back[1].ToString());
+                }
                 return;
             }
 
