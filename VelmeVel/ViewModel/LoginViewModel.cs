@@ -343,7 +343,7 @@ namespace VelmeVel.ViewModel
             {
                 if (loginmethod == "CodeLogin")
                 {
-                    if (Code.Length == 11)
+                    if (Code?.Length == 11)
                     {
                         ret = loginBusiness.MobileLoginSystem(Code, Password);
                     }
