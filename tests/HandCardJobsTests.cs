@@ -208,6 +208,19 @@ public class HandCardJobsTests : RoomApiTests
         Assert.Equal(new[] { "H2" }, dialog.DisplayHandCardList.Select(c => c.handcardid));
     }
 
+    // A merged card whose group has a card not in use (so off the dialog's board) opens with the whole group picked.
+    [Fact]
+    public void MergeDialog_ForAGroupWithACardOffItsBoard_PicksTheWholeGroup()
+    {
+        Ok("/salebill/getHandcardList", new { list = new[] { new { handcardid = "H1", handcardno = "A008", handcardstatus = 1 }, new { handcardid = "H2", handcardno = "A009", handcardstatus = 0 } },
+            pages = 1, total = 2, sumdata = new { ddnum = 0, zdnum = 1, ldnum = 0 } });
+        var group = new ObservableCollection<AlHandCardDto> { new() { handcardid = "H1", handcardno = "A008" }, new() { handcardid = "H2", handcardno = "A009" } };
+
+        var dialog = new RoomHandCardMergeViewModel(new t_handcard_infoDto { handcardid = "H1", handcardno = "A008", handcardList = group }, new ObservableCollection<t_handcard_infoDto>());
+
+        Assert.Equal(new[] { ("H1", "A008"), ("H2", "A009") }, dialog.HandCardList.Select(c => (c.handcardid, c.handcardno)));
+    }
+
     // Taking a card out of the picked card's group sends the group's other cards under the picked card, also
     // when a search shows only the picked card on the board.
     [Fact]

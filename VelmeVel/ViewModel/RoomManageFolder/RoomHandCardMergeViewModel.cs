@@ -303,7 +303,7 @@ new { status = "5", name = "锁定" }
                         s.IsChecked = true;
                         s.LastIsChecked = true;
                     }
-                    HandCardList.Add(new t_handcard_infoDto() { handcardno = s?.handcardno, handcardid = s?.handcardid, handcardList = handcardInfo.handcardList });
+                    HandCardList.Add(new t_handcard_infoDto() { handcardno = s?.handcardno ?? item.handcardno, handcardid = s?.handcardid ?? item.handcardid, handcardList = handcardInfo.handcardList });
                 }
             }
         }
