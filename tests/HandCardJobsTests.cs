@@ -118,6 +118,30 @@ public class HandCardJobsTests : RoomApiTests
         }
     }
 
+    // A refresh whose load throws (here the local counters can't be read) leaves the board free: the next refresh
+    // loads the cards again.
+    [Fact]
+    public void Refresh_AfterALoadThatThrew_LoadsAgain()
+    {
+        Maps.Use(cfg => { cfg.CreateMap<t_appearancesetting, t_appearancesettingDto>(); cfg.CreateMap<GetHandCardListDto, t_handcard_infoDto>(); });
+        Insert(new t_appearancesetting { sid = 1, spid = 1, appearancesettingid = "A1", appearancesettingtype = 0 });
+        Ok("/salebill/getHandcardList", new { list = new[] { new { handcardid = "H1", handcardno = "A008", handcardstatus = 1 } }, pages = 1, total = 1, sumdata = new { ddnum = 0, zdnum = 1, ldnum = 0 } });
+        Db.Execute("drop table t_bi_counter");
+        CommBusiness.OperationMode = "2";
+        var tab = HandCardTab();
+        try
+        {
+            tab.RefreshData();
+            Assert.True(SpinWait.SpinUntil(() => Sent("/salebill/getHandcardList") == 1 && !CommBusiness.RoomIsRefresh, TimeSpan.FromSeconds(5)));
+            tab.RefreshData();
+            Assert.True(SpinWait.SpinUntil(() => Sent("/salebill/getHandcardList") == 2 && !CommBusiness.RoomIsRefresh, TimeSpan.FromSeconds(5)));
+        }
+        finally
+        {
+            CommBusiness.RoomIsRefresh = false;
+        }
+    }
+
     // Opening a card sends it with opentype 2 and no room; the card's room bill and open time come back.
     [Fact]
     public void OpenCard_SendsTheCardWithOpenType2()

@@ -405,37 +405,42 @@ namespace VelmeVel.ViewModel.RoomManageFolder
             // means hand cards). Later refreshes in that mode reload rooms only.
             Task.Factory.StartNew(() => {
                 CommBusiness.RoomIsRefresh = true;
-                if (CommBusiness.OperationMode == "0")
+                try
                 {
-                    GetRoomListInfo(0);
-                    HandCardIsChecked = false;
-                }
-                else if (CommBusiness.OperationMode == "2")
-                {
-                    HandCardIsChecked = true;
-                    ActionSwitchModeCommand("hand");
-                }
-                else if (initialize)
-                {
-                    if (appearancesettingDto.DisplayPriorityType == 1)
+                    if (CommBusiness.OperationMode == "0")
+                    {
+                        GetRoomListInfo(0);
+                        HandCardIsChecked = false;
+                    }
+                    else if (CommBusiness.OperationMode == "2")
                     {
                         HandCardIsChecked = true;
                         ActionSwitchModeCommand("hand");
                     }
+                    else if (initialize)
+                    {
+                        if (appearancesettingDto.DisplayPriorityType == 1)
+                        {
+                            HandCardIsChecked = true;
+                            ActionSwitchModeCommand("hand");
+                        }
+                        else
+                        {
+                            RoomIsChecked = true;
+                            GetRoomListInfo(0);
+                        }
+                    }
                     else
                     {
-                        RoomIsChecked = true;
                         GetRoomListInfo(0);
                     }
                 }
-                else
+                finally
                 {
-                    GetRoomListInfo(0);
+                    // The flag is cleared at the end of the background task, also when it throws,
+                    // not when RefreshData returns.
+                    CommBusiness.RoomIsRefresh = false;
                 }
-
-                // The flag is cleared at the end of the background task, not when RefreshData
-                // returns.
-                CommBusiness.RoomIsRefresh = false;
 
             });
 
