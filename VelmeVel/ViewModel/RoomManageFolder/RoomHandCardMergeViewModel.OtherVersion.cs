@@ -177,27 +177,34 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 ReadCardVisibility = Visibility.Visible;
             }
 
-            // A tag with no group starts with itself as the only entry. It must be among the shown
-            // tags, or the lookup below gives null.
+            // A tag with no group starts with itself as the only entry. It is ticked only when it is
+            // among the shown tags.
             if (handcardInfo.handcardList==null ||handcardInfo.handcardList.Count== 0)
             {
                 HandCardList = new ObservableCollection<t_handcard_infoDto>() { new t_handcard_infoDto()
                 { handcardno = handcardInfo.handcardno,handcardid=handcardInfo.handcardid,handcardList=handcardInfo.handcardList} };
 
-                DisplayHandCardList.FirstOrDefault(i => i.handcardid == handcardInfo.handcardid).IsChecked = true;
-                DisplayHandCardList.FirstOrDefault(i => i.handcardid == handcardInfo.handcardid).LastIsChecked = true;
+                var s = DisplayHandCardList.FirstOrDefault(i => i.handcardid == handcardInfo.handcardid);
+                if (s != null)
+                {
+                    s.IsChecked = true;
+                    s.LastIsChecked = true;
+                }
             }
             else
             {
                 HandCardList = new ObservableCollection<t_handcard_infoDto>();
                 foreach (var item in handcardInfo.handcardList)
                 {
-                    // Existing group members start ticked, and each must be among the shown tags.
+                    // Existing group members start ticked when they are among the shown tags.
                     // LastIsChecked mirrors IsChecked so the next click knows the prior state.
                     var handcardinfo = DisplayHandCardList.FirstOrDefault(i => i.handcardid == item.handcardid);
-                    handcardinfo.IsChecked = true;
-                    handcardinfo.LastIsChecked = true;
-                    HandCardList.Add(new t_handcard_infoDto() {handcardno=handcardinfo?.handcardno,handcardid= handcardinfo?.handcardid, handcardList=handcardInfo.handcardList });
+                    if (handcardinfo != null)
+                    {
+                        handcardinfo.IsChecked = true;
+                        handcardinfo.LastIsChecked = true;
+                    }
+                    HandCardList.Add(new t_handcard_infoDto() {handcardno=handcardinfo?.handcardno ?? item.handcardno,handcardid= handcardinfo?.handcardid ?? item.handcardid, handcardList=handcardInfo.handcardList });
                 }
             }
 
