@@ -303,6 +303,25 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal(("01", -99m, -99m), (Db.ExecuteScalar<string>("select payid from t_sale_payway"), Db.ExecuteScalar<decimal>("select rramt from t_sale_payway"), Db.ExecuteScalar<decimal>("select amt from t_sale_master")));
     }
 
+    // OK again on a return the original way after the refund was refused gives the card visit back only once.
+    [Fact]
+    public void ReturnOrder_OkAgain_GivesTheVisitBackOnce()
+    {
+        CommBusiness.PaymentPlat = EnumPaymentPlatForm.LANVOVEXPay;
+        stub.Reply("/sale/getSaleInfo", Ok(new { t_sale_master = new { saleid = "S1" }, t_sale_product = new object[0], t_sale_project = new[] { new { projectname = "SPA", paytype = 3 } }, t_sale_payway = new[] { Line("03", "微信", 99, "SN6") } }));
+        stub.Reply("/vipInfo/saleVipCardTimes", Ok());
+        stub.Reply("/cpay/refund", @"{""code"":""500"",""msg"":""余额不足""}");
+        System.Windows.Window.User = w => w.GetType().Name == "OnlinePayRefundWarning" || w.GetType().Name == "CMessageBoxWindow" && AnswerYes(w);
+        var vm = new OrderReturnViewModel(new t_sale_masterDto { saleid = "S1", billno = "B0001", amt = 99 }) { _OkcloseAction = () => { } };
+
+        vm.OKCommand.Execute(null);
+        stub.Reply("/cpay/refund", @"{""code"":""200"",""msg"":""""}");
+        vm.OKCommand.Execute(null);
+
+        Assert.True(Said("余额不足"));
+        Assert.Equal((1, -99m), (Requests("/vipInfo/saleVipCardTimes").Count, Db.ExecuteScalar<decimal>("select amt from t_sale_master")));
+    }
+
     // The order settings (auto-print, voice) are saved for this store and read back when the window opens again.
     [Fact]
     public void OrderSettings_AreSavedAndReadBack()

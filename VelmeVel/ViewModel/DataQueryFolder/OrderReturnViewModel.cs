@@ -134,6 +134,12 @@ namespace VelmeVel.ViewModel.DataQueryFolder
         IJKCardMemberBusiness jKCardMemberBusiness = new JKCardMemberBusiness();
         #endregion
 
+        /// <summary>
+        /// Set once the card visits were restored, so that OK again after a failed refund does not
+        /// restore them a second time.
+        /// </summary>
+        private bool isCardBack;
+
         public ICommand OKCommand
         {
             get { return new RelayCommand(ActionOKCommand); }
@@ -255,7 +261,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                     member.Add("cardno", pojectdto.cardno);
                     cards.Add(member);
                 }
-                if (cards.Count > 0)
+                if (cards.Count > 0 && !isCardBack)
                 {
                     string billno = memberBusiness.GetMemberBillNo();
                     BusinessResult cardnumsales = apiMemberBusiness.CardNumSales(new t_vip_infoDto { vipid = Salemaster.vipid, vipno = Salemaster.vipno }, cards, this.Remark, billno, "2");
@@ -264,6 +270,7 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                         CMessageBox.Show(cardnumsales.Message);
                         return;
                     }
+                    isCardBack = true;
                 }
                 var response = returnBusiness.ReturnMoney(SalePaywayList, Salemaster.billno);
                 // ReturnMoney answers with a bool success flag at index 0 and a message at index
