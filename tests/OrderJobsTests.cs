@@ -322,6 +322,19 @@ public class OrderJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.Equal((1, -99m), (Requests("/vipInfo/saleVipCardTimes").Count, Db.ExecuteScalar<decimal>("select amt from t_sale_master")));
     }
 
+    // A cash return of an order keeps a return bill whose cash line offsets the sale, as its amounts do.
+    [Fact]
+    public void ReturnOrder_InCash_KeepsANegativeCashLine()
+    {
+        stub.Reply("/sale/getSaleInfo", Ok(new { t_sale_master = new { saleid = "S1" }, t_sale_product = new object[0], t_sale_project = new object[0], t_sale_payway = new[] { Line("03", "微信", 99, "SN6") } }));
+        System.Windows.Window.User = w => w.GetType().Name == "CMessageBoxWindow" && AnswerYes(w);
+        var vm = new OrderReturnViewModel(new t_sale_masterDto { saleid = "S1", billno = "B0001", amt = 99 }) { _OkcloseAction = () => { }, SelectPaywayId = "1" };
+
+        vm.OKCommand.Execute(null);
+
+        Assert.Equal(("01", -99m, -99m), (Db.ExecuteScalar<string>("select payid from t_sale_payway"), Db.ExecuteScalar<decimal>("select rramt from t_sale_payway"), Db.ExecuteScalar<decimal>("select amt from t_sale_master")));
+    }
+
     // The order settings (auto-print, voice) are saved for this store and read back when the window opens again.
     [Fact]
     public void OrderSettings_AreSavedAndReadBack()

@@ -607,10 +607,10 @@ namespace VelmeVel.ViewModel.DataQueryFolder
                     createid = CommBusiness.systemParam.SysUserModel.userid,
                     createname = CommBusiness.systemParam.SysUserModel.name,
                     createtime = DateTime.Now,
-                    payamt = returnAmt,
+                    payamt = -returnAmt,
                     payid = "01",
                     payname = "现金",
-                    rramt = returnAmt,
+                    rramt = -returnAmt,
                     saleid = salemaster.saleid,
                     sid = CommBusiness.SID,
                     spid = CommBusiness.SPID
