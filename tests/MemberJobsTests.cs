@@ -168,15 +168,18 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.False(paying);
     }
 
-    // Renewing or issuing a card paid by WeChat (LANVOVEX) when the server refuses it: the payment is refunded the way it came.
+    // Renewing, issuing a card or recharging, paid by WeChat (LANVOVEX), when the server refuses it: the payment is
+    // refunded the way it came.
     [Theory]
     [InlineData("/vipInfo/renewDate")]
     [InlineData("/vipInfo/add")]
+    [InlineData("/vipInfo/changeMoney")]
     public void RefusedAfterPaying_RefundsThePayment(string path)
     {
         UseStubGateways();
         CommBusiness.PaymentPlat = ComBusinessLayer.Model.EnumPaymentPlatForm.LANVOVEXPay;
-        Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1, sellmoney = 100, nowmoney = 100 });
+        Insert(new t_vip_type { sid = 1, spid = 1, typeid = "T1", name = "金卡", status = 1, sellmoney = 100, nowmoney = 100, vipaddvalueflag = 1 });
+        Insert(new t_mp_store { sid = 1, spid = 1, sbillid = "T1", billflag = "VIPARGE" });
         Insert(new t_bi_payway { spid = 1, sid = 1, payid = "03", code = "03", name = "微信", status = 1, rate = 1 });
         stub.Reply("/cpay/query", @"{""result_code"":""200"",""biz_response"":{""result_code"":""SUCCESS"",""data"":{""sn"":""SN8"",""trade_no"":""W8"",""order_status"":""SUCCESS""}}}");
         stub.Reply("/cpay/refund", @"{""code"":""200"",""msg"":""""}");
@@ -189,9 +192,12 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
             pay.QueryCommand.Execute(null);
             return true;
         };
-        var ok = path == "/vipInfo/add"
-            ? new MamberOpenCardViewModel(new t_vip_infoDto { vipno = "8009", name = "陈一", mobile = "13800001234" }) { PayID = "03" }.OKCommand
-            : new MemberReNewDateViewModel(Member()) { PayID = "03", PayAmtText = "50" }.OKCommand;
+        var ok = path switch
+        {
+            "/vipInfo/add" => new MamberOpenCardViewModel(new t_vip_infoDto { vipno = "8009", name = "陈一", mobile = "13800001234" }) { PayID = "03" }.OKCommand,
+            "/vipInfo/changeMoney" => new MemberRechargeViewModel(Member()) { PayID = "03", PayAmtText = "50", SendAmt = "0" }.OKCommand,
+            _ => new MemberReNewDateViewModel(Member()) { PayID = "03", PayAmtText = "50" }.OKCommand,
+        };
 
         ok.Execute(null);
 

@@ -561,6 +561,12 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             if (!resultData.Success)
             {
                 CMessageBox.Show(resultData.Message);
+                // The payment FinalyPay took goes back the way it came.
+                if (PayID == "02" || PayID == "03" || PayID == "04" || PayID == "13")
+                {
+                    var back = new ReturnBusiness().ReturnMoney(CommViewModel.LastCommPaySalePaywayList.ToList(), BillNo);
+                    if (!(bool)back[0]) CMessageBox.Show(back[1].ToString());
+                }
                 return -1;
             }
 
