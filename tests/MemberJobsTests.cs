@@ -168,13 +168,14 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.False(paying);
     }
 
-    // Renewing, issuing a card, recharging or buying a times card, paid by WeChat (LANVOVEX), when the server refuses
-    // it: the payment is refunded the way it came.
+    // Renewing, issuing a card, recharging, buying a times card or repaying signed bills, paid by WeChat (LANVOVEX),
+    // when the server refuses it: the payment is refunded the way it came.
     [Theory]
     [InlineData("/vipInfo/renewDate")]
     [InlineData("/vipInfo/add")]
     [InlineData("/vipInfo/changeMoney")]
     [InlineData("/vipInfo/byVipCardTimes")]
+    [InlineData("/vipInfo/vipWritten")]
     public void RefusedAfterPaying_RefundsThePayment(string path)
     {
         UseStubGateways();
@@ -183,6 +184,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Insert(new t_mp_store { sid = 1, spid = 1, sbillid = "T1", billflag = "VIPARGE" });
         Insert(new t_bi_payway { spid = 1, sid = 1, payid = "03", code = "03", name = "微信", status = 1, rate = 1 });
         Ok("/vipOnceCardSet/getItemList", new[] { new { typeid = "C1", projectid = "P1", salemoney = 50 } });
+        Ok("/vipInfo/getVipWrittenList", new { list = new[] { new { billid = "B1", prepayamt = 50 } } });
         stub.Reply("/cpay/query", @"{""result_code"":""200"",""biz_response"":{""result_code"":""SUCCESS"",""data"":{""sn"":""SN8"",""trade_no"":""W8"",""order_status"":""SUCCESS""}}}");
         stub.Reply("/cpay/refund", @"{""code"":""200"",""msg"":""""}");
         Refuse(path, "服务器拒绝");
@@ -199,6 +201,7 @@ public class MemberJobsTests : ApiJobTests, IClassFixture<StaffMaps>
             "/vipInfo/add" => new MamberOpenCardViewModel(new t_vip_infoDto { vipno = "8009", name = "陈一", mobile = "13800001234" }) { PayID = "03" }.OKCommand,
             "/vipInfo/changeMoney" => new MemberRechargeViewModel(Member()) { PayID = "03", PayAmtText = "50", SendAmt = "0" }.OKCommand,
             "/vipInfo/byVipCardTimes" => Picked(new MemberCardNumAddViewModel(Member()) { PayID = "03" }),
+            "/vipInfo/vipWritten" => new MemberWrittenRePaymentViewModel(Member()) { PayID = "03" }.OKCommand,
             _ => new MemberReNewDateViewModel(Member()) { PayID = "03", PayAmtText = "50" }.OKCommand,
         };
         static System.Windows.Input.ICommand Picked(MemberCardNumAddViewModel vm) { (vm.SelectedItem = vm.CardNumSetList[0]).IsSelected = true; return vm.OKCommand; }
