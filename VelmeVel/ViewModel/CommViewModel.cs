@@ -426,6 +426,16 @@ namespace VelmeVel.ViewModel
         }
 
         /// <summary>
+        /// Gives back, the way it came, the payment that the last pay step put in
+        /// LastCommPaySalePaywayList, and shows the message when that fails.
+        /// </summary>
+        public static void CommReturnPay(string billno)
+        {
+            var back = new ReturnBusiness().ReturnMoney(LastCommPaySalePaywayList.ToList(), billno);
+            if (!(bool)back[0]) CMessageBox.CMessageBox.Show(back[1].ToString(), 0, "");
+        }
+
+        /// <summary>
         /// Runs only when the platform is LESHUA and the pay plugin is enabled. If the gateway host
         /// resolves to a local address, mobile payment is switched off.
         /// </summary>

@@ -1018,7 +1018,8 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             {
                 return;
             }
-            // The referrer is checked before CheckPay takes the money.
+            // When Refbillflag is 1, either a single referrer or a multi-referrer list must be
+            // present. It is checked before CheckPay takes the money.
             if (CommBusiness.Refbillflag == 1 && string.IsNullOrWhiteSpace(this.Member.jscardid) && MemberRoyalyModelList == null)
             {
                 CMessageBox.Show("请选择推荐人");
@@ -1048,14 +1049,6 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             {
                 sal = techInfo.name;
             }
-            // When Refbillflag is 1, either a single referrer or a multi-referrer list must be
-            // present.
-            if (CommBusiness.Refbillflag == 1 && string.IsNullOrWhiteSpace(this.Member.jscardid) && MemberRoyalyModelList == null)
-            {
-                CMessageBox.Show("请选择推荐人");
-                return;
-            }
-
             decimal rechargeAmt;
             decimal.TryParse(this.RechargeAmt, out rechargeAmt);
             decimal sendAmt;
@@ -1081,10 +1074,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 CMessageBox.Show(bresult.Message);
                 // The payment CheckPay took goes back the way it came.
                 if (PayID == "02" || PayID == "03" || PayID == "04" || PayID == "13")
-                {
-                    var back = new ReturnBusiness().ReturnMoney(CommViewModel.LastCommPaySalePaywayList.ToList(), BillNo);
-                    if (!(bool)back[0]) CMessageBox.Show(back[1].ToString());
-                }
+                    CommViewModel.CommReturnPay(BillNo);
                 return;
             }
 

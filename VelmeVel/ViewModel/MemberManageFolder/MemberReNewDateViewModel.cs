@@ -441,10 +441,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 CMessageBox.Show(rslt.Message, 0, "");
                 // The payment FinalyPay took goes back the way it came.
                 if (PayID == "02" || PayID == "03" || PayID == "04" || PayID == "13")
-                {
-                    var back = new ReturnBusiness().ReturnMoney(CommViewModel.LastCommPaySalePaywayList.ToList(), BillNo);
-                    if (!(bool)back[0]) CMessageBox.Show(back[1].ToString(), 0, "");
-                }
+                    CommViewModel.CommReturnPay(BillNo);
                 return;
             }
             // Replaced with the record returned by the server so the caller sees the new expiry.

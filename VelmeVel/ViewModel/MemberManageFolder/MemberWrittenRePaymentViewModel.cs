@@ -292,10 +292,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 CMessageBox.Show(result.Message);
                 // The payment FinalyPay took goes back the way it came.
                 if (PayID == "02" || PayID == "03" || PayID == "04" || PayID == "13")
-                {
-                    var back = new ReturnBusiness().ReturnMoney(CommViewModel.LastCommPaySalePaywayList.ToList(), BillNo);
-                    if (!(bool)back[0]) CMessageBox.Show(back[1].ToString());
-                }
+                    CommViewModel.CommReturnPay(BillNo);
                 return;
             }
             // The record returned by the submission replaces Member, so Member holds the updated
