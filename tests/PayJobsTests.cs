@@ -505,6 +505,23 @@ public class PayJobsTests : StubTests, IClassFixture<SaleMaps>
         Assert.False(closed);
     }
 
+    // The discount box refuses a rate above 10 as it is typed, with decimals too (10.5 would credit a negative amount).
+    [Theory]
+    [InlineData("10.", "5", true)]
+    [InlineData("9.", "5", false)]
+    public void DiscountRateAboveTen_IsRefusedAsTyped(string text, string typed, bool refused)
+    {
+        var view = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(   // its XAML is not loaded here
+            typeof(CreditAmountViewModel).Assembly.GetType("VelmeVel.View.PayFolder.CreditAmountView"));
+        const System.Reflection.BindingFlags own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        view.GetType().GetField("DiscountRate", own).SetValue(view, new System.Windows.Controls.TextBox { Text = text });
+        var typing = new System.Windows.Input.TextCompositionEventArgs(typed);
+
+        view.GetType().GetMethod("DiscountRate_PreviewTextInput", own).Invoke(view, new object[] { null, typing });
+
+        Assert.Equal(refused, typing.Handled);
+    }
+
     // A deposit refund that fails is told with the server's message; OK again sends only the deposits not yet refunded.
     [Fact]
     public void DepositRefundRetried_SendsOnlyTheFailedDeposit()

@@ -30,4 +30,12 @@ namespace System.Windows.Input
 
         public Key Key { get; }
     }
+
+    /// <summary>Text typed into a box: the tests hand it to a view's text-input handler.</summary>
+    public class TextCompositionEventArgs : RoutedEventArgs
+    {
+        public TextCompositionEventArgs(string text) => Text = text;
+
+        public string Text { get; }
+    }
 }

@@ -32,10 +32,9 @@ namespace VelmeVel.View.PayFolder
                 return;
             }
             // Checks the text as it would read with the new input appended: "1" then "1" gives 11,
-            // which is rejected, while "10" passes. Text with a point fails int parsing, so the
-            // cap only applies to whole numbers.
-            int n = 0;
-            if (int.TryParse(DiscountRate.Text + e.Text, out n) && n > 10)
+            // which is rejected, while "10" passes; "10.5" is rejected too.
+            decimal n = 0;
+            if (decimal.TryParse(DiscountRate.Text + e.Text, out n) && n > 10)
             {
                 e.Handled = true;
             }

@@ -38,7 +38,7 @@ namespace VelmeVel.View.PayFolder
         /// </summary>
         private void DiscountRate_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            int i;
+            decimal i;
 
             if (DiscountRate.Text.Contains(".") && e.Text == ".")
             {
@@ -47,10 +47,9 @@ namespace VelmeVel.View.PayFolder
             }
 
             //e.Text 正在输入信息 DiscountRate.Text
-            if (int.TryParse(DiscountRate.Text + e.Text, out i))
+            if (decimal.TryParse(DiscountRate.Text + e.Text, out i))
             {
-                // Only text that parses as an int reaches this check: "9" plus "5" gives 95 and is
-                // refused, while "9.5" does not parse as an int and is not checked here.
+                // "9" plus "5" gives 95 and is refused, and so is "10." plus "5"; "9.5" passes.
                 if (i > 10)
                 {
                     e.Handled = true;

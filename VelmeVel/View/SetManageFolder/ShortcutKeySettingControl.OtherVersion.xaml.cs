@@ -88,6 +88,7 @@ namespace VelmeVel.View.SetManageFolder
             {
                 (sender as TextBox).Text = string.Empty;
                 vm.selectModel.key = string.Empty;
+                vm.selectModel.openflag = 0;
                 e.Handled = true;
                 return;
             }
@@ -155,9 +156,10 @@ namespace VelmeVel.View.SetManageFolder
                 return;
             }
 
-            // Store the key name (for example "F5"). The event is marked handled so the box does
-            // not also type the character.
+            // Store the key name (for example "F5") and switch the row on. The event is marked
+            // handled so the box does not also type the character.
             vm.selectModel.key = e.Key.ToString();
+            vm.selectModel.openflag = 1;
             e.Handled = true;
         }
     }
