@@ -442,10 +442,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 CMessageBox.CMessageBox.Show(resutl.Message);
                 // The payment CheckPay took goes back the way it came.
                 if (PayID == "02" || PayID == "03" || PayID == "04" || PayID == "13")
-                {
-                    var back = new ReturnBusiness().ReturnMoney(CommViewModel.LastCommPaySalePaywayList.ToList(), BillNo);
-                    if (!(bool)back[0]) CMessageBox.CMessageBox.Show(back[1].ToString());
-                }
+                    CommViewModel.CommReturnPay(BillNo);
                 return;
             }
 

@@ -269,10 +269,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
                 CMessageBox.Show(result.Message);
                 // The payment FinalyPay took goes back the way it came.
                 if (PayID == "02" || PayID == "03" || PayID == "04" || PayID == "13")
-                {
-                    var back = new ReturnBusiness().ReturnMoney(CommViewModel.LastCommPaySalePaywayList.ToList(), BillNo);
-                    if (!(bool)back[0]) CMessageBox.Show(back[1].ToString());
-                }
+                    CommViewModel.CommReturnPay(BillNo);
                 return;
             }
 
