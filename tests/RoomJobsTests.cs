@@ -387,6 +387,27 @@ public class RoomJobsTests : RoomApiTests
         Assert.Equal("S1", (string)Form("/salebill/delService")["onlyid"]);
     }
 
+    // Under the "block" oversell rule the delivery dialog checks each ticked line against its counter's stock:
+    // beer ordered twice (1, then 5) with 3 in stock is refused for the second line.
+    [Fact]
+    public void DeliveryDialog_BlocksALineAboveTheStock()
+    {
+        Ok("/stockproduct/getProductCounterTotal", new[] { new { counterid = "C1", countername = "吧台", productid = "P1", sumqty = 3 } });
+        CommBusiness.OverStockPerSale = "3";
+        bool closed = false;
+        var lines = new List<RoomDetailsDto> { new() { onlyid = "O1", productId = "P1", Name = "啤酒", Count = 1 }, new() { onlyid = "O2", productId = "P1", Name = "啤酒", Count = 5 } };
+        var dialog = new VelmeVel.ViewModel.RoomManageFolder.RoomDeliveryProductViewModel(lines, "101", null, null) { _OkcloseAction = () => closed = true };
+        try
+        {
+            dialog.Load();
+            dialog.OkCommand.Execute(null);
+        }
+        finally { CommBusiness.OverStockPerSale = "1"; }
+
+        Assert.False(closed);
+        Assert.True(Said("商品【啤酒】库存不足"));
+    }
+
     // Changing room moves the bill from the old room to the new one; a hand card is bound to a room by id and
     // name, and unbound with both empty.
     [Fact]

@@ -122,9 +122,9 @@ namespace VelmeVel.ViewModel.RoomManageFolder
                 if(item.SelectDetail is counterDto)
                 {
                    var counterDto = item.SelectDetail as counterDto;
-                    // The room detail is matched by product id, so if the same product appears
-                    // twice, the first detail's count is used.
-                    RoomDetailsDto roomDetailsdto = _roomDetailsDtos.FirstOrDefault(i => i.productId == counterDto.productid);
+                    // The room detail is matched by the line's own id, so if the same product
+                    // appears twice, each detail's count is used.
+                    RoomDetailsDto roomDetailsdto = _roomDetailsDtos.FirstOrDefault(i => i.onlyid == item.onlyid);
                     // A product is short when stock minus the delivered count is below zero,
                     // e.g. 2 in stock and 3 delivered counts as short.
                     if (counterDto.sumqty - roomDetailsdto.Count < 0)

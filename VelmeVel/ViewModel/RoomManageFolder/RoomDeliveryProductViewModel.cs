@@ -189,9 +189,9 @@ namespace VelmeVel.ViewModel.RoomManageFolder
 
                 if (resultmodel != null)
                 {
-                    // Matched by product id, first match only. If a product was ordered twice, the
-                    // first order's Count is used.
-                    var model = _roomDetailsDtos.FirstOrDefault(i => i.productId == resultmodel.productid);
+                    // Matched by the line's own id, so a product ordered twice is checked with each
+                    // line's Count.
+                    var model = _roomDetailsDtos.FirstOrDefault(i => i.onlyid == item.onlyid);
 
                     // Short only when stock is below the ordered count. Stock 2 with Count 3 gives
                     // -1 and is listed; equal stock passes.
