@@ -131,6 +131,27 @@ public class MemberCardJobsTests : ApiJobTests, IClassFixture<StaffMaps>
         Assert.Equal((password, password), (Stored().password, vm.Member.password));
     }
 
+    // A reset made in the password dialog opened from the member page reaches the page's card.
+    [Fact]
+    public void PasswordReset_FromTheMemberPage_KeepsTheResetCard()
+    {
+        Grant(EnumPermission.vipPwd);
+        Insert(Card());
+        Ok("/vipInfo/changePwd", Reply(new { password = "1" }));
+        Window.User = w =>
+        {
+            if (w.DataContext is not MemberUpdatePwdViewModel dialog)
+                return AnswerYes(w);
+            Run(dialog, "InitPwdCommand");
+            return w.DialogResult == true;
+        };
+        var vm = new MemberManageUserControlViewModel { Member = Member() };
+
+        vm.MemberChangePwdCommand.Execute(null);
+
+        Assert.Equal("1", vm.Member.password);
+    }
+
     // The password dialog's checks, each refused before any request.
     [Theory]
     [InlineData("999", "456", "456", "原密码输入有误，请重新输入")]

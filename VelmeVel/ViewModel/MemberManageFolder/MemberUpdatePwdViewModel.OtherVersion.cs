@@ -182,6 +182,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
 
             Member = (t_vip_infoDto)result.Data;
             CMessageBox.ShowOK(Constants.SaveSuccessfully, "初始化");
+            BaseOKClose();
         }
         #endregion
     }

@@ -190,6 +190,7 @@ namespace VelmeVel.ViewModel.MemberManageFolder
             }
 
             CMessageBox.ShowOK(Constants.SaveSuccessfully + Environment.NewLine + "会员卡初始密码为 1", "初始化", 3);
+            this.BaseOKClose();
         }
         #endregion
     }
