@@ -11,6 +11,7 @@ using Models.DtoModels;
 using Models.WebApiDto;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using VelmeVel.ViewModel.RoomManageFolder;
 using VelmeVel.ViewModelHelper;
 
 namespace Tests;
@@ -53,6 +54,7 @@ public abstract class RoomApiTests : ApiJobTests, IDisposable
         CommBusiness.G4DING = null;
         CommBusiness.ProductPs = "0";
         CommBusiness.CtrlLightList = new List<CtrlLightListDto>();
+        CommBusiness.OverStockPerSale = "1";
     }
 
     protected int Sent(string path) => Requests(path).Count;
@@ -396,13 +398,10 @@ public class RoomJobsTests : RoomApiTests
         CommBusiness.OverStockPerSale = "3";
         bool closed = false;
         var lines = new List<RoomDetailsDto> { new() { onlyid = "O1", productId = "P1", Name = "啤酒", Count = 1 }, new() { onlyid = "O2", productId = "P1", Name = "啤酒", Count = 5 } };
-        var dialog = new VelmeVel.ViewModel.RoomManageFolder.RoomDeliveryProductViewModel(lines, "101", null, null) { _OkcloseAction = () => closed = true };
-        try
-        {
-            dialog.Load();
-            dialog.OkCommand.Execute(null);
-        }
-        finally { CommBusiness.OverStockPerSale = "1"; }
+        var dialog = new RoomDeliveryProductViewModel(lines, "101", null, null) { _OkcloseAction = () => closed = true };
+
+        dialog.Load();
+        dialog.OkCommand.Execute(null);
 
         Assert.False(closed);
         Assert.True(Said("商品【啤酒】库存不足"));
